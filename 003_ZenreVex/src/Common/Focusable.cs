@@ -1,0 +1,140 @@
+using System.Collections.Generic;
+using System.Windows;
+using System.Windows.Input;
+using Common;
+
+namespace ZenreVex.Common
+{
+	/// <summary>
+	/// Mixin to enable a UIElement to be focused.
+	/// </summary>
+	public class Focusable
+	{
+		private static Dictionary<string, FrameworkElement> dict;
+
+		public static readonly DependencyProperty EnabledProperty;
+
+		public static readonly DependencyProperty FocusGroupProperty;
+
+		public static readonly DependencyProperty IsFocusedProperty;
+
+		static Focusable()
+		{
+			dict = new Dictionary<string, FrameworkElement>();
+			EnabledProperty = DependencyProperty.RegisterAttached("Enabled", typeof(bool), typeof(Focusable),
+				new PropertyMetadata(false, EnabledChanged));
+			FocusGroupProperty = DependencyProperty.RegisterAttached("FocusGroup", typeof(string), typeof(Focusable),
+				new PropertyMetadata(string.Empty));
+			IsFocusedProperty = DependencyProperty.RegisterAttached("IsFocused", typeof(bool), typeof(Focusable),
+				new PropertyMetadata(false, IsFocusedChanged));
+		}
+
+		public static bool GetEnabled(DependencyObject obj)
+		{
+			return (bool)obj.GetValue(EnabledProperty);
+		}
+
+		public static void SetEnabled(DependencyObject obj, bool value)
+		{
+			obj.SetValue(EnabledProperty, value);
+		}
+
+		public static string GetFocusGroup(DependencyObject obj)
+		{
+			return (string)obj.GetValue(FocusGroupProperty);
+		}
+
+		public static void SetFocusGroup(DependencyObject obj, string value)
+		{
+			obj.SetValue(FocusGroupProperty, value);
+		}
+
+		public static bool GetIsFocused(DependencyObject obj)
+		{
+			return (bool)obj.GetValue(IsFocusedProperty);
+		}
+
+		public static void SetIsFocused(DependencyObject obj, bool value)
+		{
+			obj.SetValue(IsFocusedProperty, value);
+		}
+
+		private static void EnabledChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
+		{
+			var fe = (FrameworkElement)d;
+
+			fe.PreviewMouseDown += FeElementOnPreviewMouseDown;
+
+			if ((bool)e.NewValue == false)
+			{
+				return;
+			}
+		}
+
+		private static void IsFocusedChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
+		{
+			var fe = d as FrameworkElement;
+			if (!(bool)e.NewValue)
+			{
+				RemoveFocus(fe);
+				return;
+			}
+
+			AddFocused(fe);
+
+		}
+
+		/// <summary>
+		/// Handles every mouse press on an element whose Enabled was ever set; the handler is
+		/// attached on each Enabled change, including a change to false.
+		/// </summary>
+		private static void FeElementOnPreviewMouseDown(object sender, MouseButtonEventArgs e)
+		{
+			var fe = sender as FrameworkElement;
+
+			string fg = GetFocusGroup(fe);
+			// The dictionary holds at most one focused element per group name; elements with no
+			// group share the empty-string key.
+			var focused = dict.GetValue(fg);
+			// Clicking the element that already holds focus in its group changes nothing.
+			if (Equals(focused, fe))
+			{
+				return;
+			}
+
+			if (Equals(focused, fe) == false && focused != null)
+			{
+				// Clearing the previous holder first keeps only one element per group with
+				// IsFocused true.
+				RemoveFocus(focused);
+			}
+			AddFocused(fe);
+		}
+
+		/// <summary>
+		/// Setting IsFocused to true re-enters IsFocusedChanged, which calls this again; the second
+		/// pass finds the value unchanged, so the callback does not fire again.
+		/// </summary>
+		private static void AddFocused(FrameworkElement fe)
+		{
+			string fg = GetFocusGroup(fe);
+
+			SetIsFocused(fe, true);
+			dict.AddOrSet(fg, fe);
+		}
+
+		/// <summary>
+		/// Removes the group's entry by group name, not by element, so whatever element is stored
+		/// for that group is dropped.
+		/// </summary>
+		private static void RemoveFocus(FrameworkElement fe)
+		{
+			string fg;
+
+			fg = GetFocusGroup(fe);
+
+			SetIsFocused(fe, false);
+			dict.RemoveIfExists(fg);
+		}
+	}
+}

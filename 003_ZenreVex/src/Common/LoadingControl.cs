@@ -1,0 +1,55 @@
+using System;
+using System.Threading.Tasks;
+using System.Windows;
+using System.Windows.Controls;
+using Common;
+using ZenreVex.Common;
+using ObteTia;
+using ObteTia.Controls;
+
+namespace ZenreVex.Common
+{
+	public class LoadingControl : Border
+	{
+		public MaterialProgressRing ProgressRing { get; set; }
+
+		public bool IsDelayedLoadingPerformed { get; set; }
+
+		public FrameworkElement Content { get; set; }
+
+		public IRequireLoad IRequireLoad { get; set; }
+
+		/// <summary>
+		/// Runs at most once per instance: the flag stops a second Loaded event from subscribing
+		/// ReloadRequested again or loading twice.
+		/// </summary>
+		private void OnLoaded(object sender, RoutedEventArgs e)
+		{
+			if (IsDelayedLoadingPerformed)
+			{
+				return;
+			}
+			IRequireLoad.ReloadRequested += OnReloadRequested;
+			IsDelayedLoadingPerformed = true;
+			// Load runs off the UI thread; swapping in Content must be marshalled back through
+			// DispatcherHelper.
+			Task.Factory.StartNew((Action)delegate
+			{
+				IRequireLoad.Load();
+			}).ContinueWith((Task a) => DispatcherHelper.Invoke(delegate
+			{
+				base.Child = Content.AnimateOpacity(200);
+			}));
+		}
+
+		/// <summary>
+		/// Shows the progress ring during Reload, then fades Content back in over 200.
+		/// </summary>
+		private async void OnReloadRequested()
+		{
+			base.Child = ProgressRing;
+			await Task.Factory.StartNew((Action)IRequireLoad.Reload);
+			base.Child = Content.AnimateOpacity(200);
+		}
+	}
+}

@@ -1,0 +1,220 @@
+using Common;
+using ZenreVex.Common;
+using ZenreVex.DataView;
+using ZenreVex.Model;
+using System;
+using System.Collections.Generic;
+using System.Collections.Specialized;
+using System.ComponentModel;
+using System.Linq;
+using System.Windows;
+using System.Windows.Shapes;
+
+namespace ZenreVex.Config
+{
+	/// <summary>
+	/// Preview of a 13x13 preflop chart that rebuilds all its children whenever the view model, a
+	/// colour range list, a range or a picked colour changes.
+	/// </summary>
+	public class ConfigPreflopDiagramPreviewView : SimpleGrid
+	{
+		private PreflopDiagramSize Size;
+		/// <summary>
+		/// Shared by every instance; created once in the static constructor, so brushes built for
+		/// one preview are reused by the others.
+		/// </summary>
+		public static BrushCache PreflopDiagramBrushCache;
+		private List<PreflopDiagramCellRenderData> Cells;
+		public static readonly DependencyProperty IsDoubleDiagramProperty = DependencyProperty.Register("IsDoubleDiagram", typeof(bool), typeof(ConfigPreflopDiagramPreviewView), new PropertyMetadata(true));
+		public static readonly DependencyProperty IsRaiseDiagramProperty = DependencyProperty.Register("IsRaiseDiagram", typeof(bool), typeof(ConfigPreflopDiagramPreviewView), new PropertyMetadata(true));
+		/// <summary>
+		/// Indexed [row][column] over the 13x13 grid; each value is how many entries fall in that
+		/// cell, and zero cells are skipped when rendering.
+		/// </summary>
+		private int[][] AllCount;
+		private int[][] RaiseCount;
+
+		private ConfigPreflopDiagramViewModel Model => DataContext.Cast<ConfigPreflopDiagramViewModel>();
+
+		public bool IsDoubleDiagram
+		{
+			get
+			{
+				return (bool)GetValue(IsDoubleDiagramProperty);
+			}
+			set
+			{
+				SetValue(IsDoubleDiagramProperty, value);
+			}
+		}
+
+		public bool IsRaiseDiagram
+		{
+			get
+			{
+				return (bool)GetValue(IsRaiseDiagramProperty);
+			}
+			set
+			{
+				SetValue(IsRaiseDiagramProperty, value);
+			}
+		}
+
+		protected override void OnInitialized(EventArgs e)
+		{
+			base.OnInitialized(e);
+			// Subscriptions are made when the DataContext arrives, not here, because the model is
+			// read through DataContext and may still be unset now.
+			DataContextChanged += OnDataContextChanged;
+
+            // The chart is square, so both sides take the same edge length.
+            Width = Size.Edge;
+            Height = Size.Edge;
+            Background = PreflopDiagramBrushProvider.GetBackgroundBrush(Size.Id);
+        }
+
+		/// <summary>
+		/// Each DataContext change adds handlers to the new model without removing those on the old
+		/// one.
+		/// </summary>
+		private void OnDataContextChanged(object sender, DependencyPropertyChangedEventArgs e)
+		{
+			Update();
+			Model.PropertyChanged += OnModelPropertyChanged;
+			// Union drops duplicates, so a range present in both lists is subscribed only once.
+			Model.CallColorRanges.Items.Union(Model.RaiseColorRanges.Items).ForEach(SubscribeColorRange);
+			Model.CallColorRanges.Items.CollectionChanged += OnCallColorRangesChanged;
+			Model.RaiseColorRanges.Items.CollectionChanged += OnRaiseColorRangesChanged;
+		}
+
+		private void SubscribeColorRange(ColorRangeViewModel colorRange)
+		{
+			colorRange.ColorPicker.SelectedColorChanged += OnSelectedColorChanged;
+			colorRange.Range.PropertyChanged += OnRangePropertyChanged;
+			colorRange.PropertyChanged += OnColorRangePropertyChanged;
+		}
+
+		private void Update()
+		{
+			// The model is rebuilt from the view model on every redraw, so the preview shows
+			// unsaved edits.
+			ConfigPreflopDiagram modelForPreview = Model.GetModel();
+			Children.Clear();
+			Cells.Clear();
+			int num = 0;
+			int num2 = 0;
+			double num3 = 0.0;
+			double num4 = 0.0;
+			for (int i = 0; i < 13; i++)
+			{
+				for (int j = 0; j < 13; j++)
+				{
+					int num5 = AllCount[i][j];
+					int num6 = RaiseCount[i][j];
+					if (num5 > 0)
+					{
+						// Cell index here is column-major (13 * j + i), while cell ids passed on
+						// below are row-major (k * 13 + l); the two agree only for the weight
+						// lookup as written.
+						num4 += (double)num5 / (double)PreflopDiagramHelper.GetCellWeight((13 * j) + i);
+						num2++;
+					}
+					if (num6 > 0)
+					{
+						num3 += (double)num6 / (double)PreflopDiagramHelper.GetCellWeight((13 * j) + i);
+						num++;
+					}
+				}
+			}
+			// Average weighted count over non-empty cells; if no cell is non-empty the divisor is
+			// zero and the result is NaN, not an exception, since this is double division.
+			double raiseOverCall = num3 / (double)num;
+			double callOverRaise = num4 / (double)num2;
+			for (int k = 0; k < 13; k++)
+			{
+				for (int l = 0; l < 13; l++)
+				{
+					int num7 = AllCount[k][l];
+					int num8 = RaiseCount[k][l];
+					List<int> list = new List<int>();
+					List<int> list2 = new List<int>();
+					// Builds the list 0..count-1, e.g. a count of 3 gives [0, 1, 2].
+					for (int m = 0; m < num7; m++)
+					{
+						list.Add(m);
+					}
+					for (int n = 0; n < num8; n++)
+					{
+						list2.Add(n);
+					}
+					if (num7 > 0 || num8 > 0)
+					{
+						// The cast to byte holds because the largest id is 12 * 13 + 12 = 168.
+						Cells.Add(new PreflopDiagramCellRenderData((byte)((k * 13) + l), list, list2, raiseOverCall, callOverRaise, IsRaiseDiagram, null, IsDoubleDiagram, Size, modelForPreview));
+					}
+				}
+			}
+			// Each cell is Edge / 13 wide, e.g. an edge of 260 gives 20-pixel cells.
+			Children.Add(new PreflopDiagramDataRendered(Cells, Size.Edge / 13.0, PreflopDiagramBrushCache, Size));
+			// Added last so it draws over the cells; it ignores hit testing so it does not block
+			// mouse input to the chart below.
+			Children.Add(new Rectangle
+			{
+				Fill = PreflopDiagramBrushProvider.GetForegroundBrush(Size.Id),
+				IsHitTestVisible = false
+			});
+		}
+
+		static ConfigPreflopDiagramPreviewView()
+		{
+			PreflopDiagramBrushCache = new BrushCache();
+		}
+
+		private void OnModelPropertyChanged(object sender, PropertyChangedEventArgs e)
+		{
+			Update();
+		}
+
+		private void OnCallColorRangesChanged(object sender, NotifyCollectionChangedEventArgs e)
+		{
+			// Redraws first, then subscribes added items; removed items stay subscribed and still
+			// trigger redraws.
+			Update();
+			if (e.NewItems != null)
+			{
+				foreach (object newItem in e.NewItems)
+				{
+					SubscribeColorRange(newItem.Cast<ColorRangeViewModel>());
+				}
+			}
+		}
+
+		private void OnRaiseColorRangesChanged(object sender, NotifyCollectionChangedEventArgs e)
+		{
+			Update();
+			if (e.NewItems == null)
+			{
+				return;
+			}
+			foreach (object newItem in e.NewItems)
+			{
+				SubscribeColorRange(newItem.Cast<ColorRangeViewModel>());
+			}
+		}
+
+		private void OnColorRangePropertyChanged(object sender, PropertyChangedEventArgs e)
+		{
+			Update();
+		}
+
+		private void OnRangePropertyChanged(object sender, PropertyChangedEventArgs e)
+		{
+			Update();
+		}
+
+		private void OnSelectedColorChanged(string color)
+		{
+			Update();
+		}
+	}
+}

@@ -1,0 +1,18 @@
+using System.Windows;
+using System.Windows.Controls;
+using Common;
+using ZenreVex;
+
+namespace ZenreVex.Config
+{
+	public partial class ConfigPreflopDiagramView : System.Windows.Controls.UserControl
+	{
+		/// <summary>
+		/// Layout and bindings are defined in XAML.
+		/// </summary>
+		public ConfigPreflopDiagramView()
+		{
+			InitializeComponent();
+		}
+	}
+}

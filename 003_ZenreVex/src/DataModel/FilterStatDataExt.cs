@@ -1,0 +1,27 @@
+using System.Runtime.CompilerServices;
+
+namespace ZenreVex.DataModel
+{
+    public static class FilterStatDataExt
+    {
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public static double StatValue(this FilterStatData statData)
+        {
+            // Zero cases short-circuits to 0, so no division happens when opportunities is also 0.
+            if (statData.StatData.Cases == 0)
+                return 0;
+
+            // Cases over opportunities as a percentage, rounded to a whole number: 3 of 8 gives
+            // 37.5, rounded to 38.
+            double value = (double) statData.StatData.Cases / statData.StatData.Opportunities * 100;
+            return System.Math.Round(value);
+        }
+
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public static FilterStatData ToFsd(this StatData statData, ushort filterShortId)
+        {
+            return new FilterStatData(filterShortId, statData);
+        }
+    }
+}

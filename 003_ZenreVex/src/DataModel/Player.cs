@@ -1,0 +1,34 @@
+using System.Runtime.CompilerServices;
+using ZenreVex;
+using ZenreVex.DataModel;
+using ZenreVex.Poker;
+using ZenreVex.Poker.PokerDatabase;
+
+namespace ZenreVex.DataModel
+{
+    public class Player
+    {
+        public ZenreVex.Poker.Rooms Room;
+        public string Nickname;
+
+        public BaseStats BaseStats;
+
+        public ZenreVex.Poker.NicknameRoom NicknameRoom
+        {
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            get { return Nickname.ToNicknameRoom(Room); }
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public override int GetHashCode()
+        {
+            // Hashes by room and nickname through NicknameRoom, so players with equal identity
+            // share a hash code.
+            ZenreVex.Poker.NicknameRoom nicknameRoom = new ZenreVex.Poker.NicknameRoom();
+            nicknameRoom.Room = Room;
+            nicknameRoom.Nickname = Nickname;
+
+            return nicknameRoom.GetHashCode();
+        }
+    }
+}

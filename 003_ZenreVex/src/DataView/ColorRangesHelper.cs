@@ -1,0 +1,31 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Runtime.CompilerServices;
+using ZenreVex.Model;
+
+namespace ZenreVex.DataView
+{
+	/// <summary>
+	/// Maps a stat value to a display color using the first configured range that contains it.
+	/// </summary>
+	public class ColorRangesHelper
+	{
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public static string GetColor(List<ColorRange> colorRanges, double? statValue)
+		{
+			// A missing stat gives no color rather than matching a range.
+			if (!statValue.HasValue)
+			{
+				return null;
+			}
+			// Order matters: with overlapping ranges the earliest wins; no match yields null.
+			return colorRanges.FirstOrDefault((ColorRange x) => x.Range.Contains(statValue.Value))?.Color;
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public ColorRangesHelper()
+		{
+		}
+	}
+}

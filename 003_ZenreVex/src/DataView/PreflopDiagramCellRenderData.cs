@@ -1,0 +1,107 @@
+using ZenreVex.Common;
+using ZenreVex.Presentation.Views.Windows.PreflopReportReviewWindow;
+using System.Collections;
+using System.Collections.Generic;
+using System.Globalization;
+using System.Windows;
+using ZenreVex.Config;
+using ZenreVex.Model;
+using ZenreVex.Poker;
+using ZenreVex.Poker.Converters;
+using System.Windows.Media;
+using Color = System.Windows.Media.Color;
+
+namespace ZenreVex.DataView
+{
+    public class PreflopDiagramCellRenderData
+    {
+        private const string WhiteBrushName = White;
+        const string White = "White";
+        readonly bool? isRaiseFilter;
+        public bool? IsRaiseFilter => isRaiseFilter;
+        public List<int> RaiseHands;
+        public List<int> CallHands;
+        public NicknameRoom Player;
+        public int CellNmb
+        {
+            get
+            {
+                return PreflopDiagramHelper.GetCellNmb(Row, Column);
+            }
+        }
+        public bool IsDoubleCell;
+        public bool IsRaiseOnlyCell;
+        public bool IsCallOnlyCell;
+        public string CallColor;
+        public string RaiseColor;
+        public string CallHandsCountString;
+        public string RaiseHandsCountString;
+        public string CallHandsCountBrush;
+        public string RaiseHandsCountBrush;
+        public double RaiseHandsCountFontSize;
+        public double CallHandsCountFontSize;
+
+        public int Column;
+        public int Row;
+        public PreflopDiagramSize Size;
+        public int BaseFilterHandsCount
+        {
+            get
+            {
+                // A null filter counts both raise and call hands.
+                if (IsRaiseFilter == false)
+                {
+                    return CallHands?.Count ?? 0;
+                }
+                else if (IsRaiseFilter == true)
+                {
+                    if (RaiseHands == null) return 0;
+                    return RaiseHands.Count;
+                }
+                // If either list is null the lifted sum is null, so the result is 0 even when the
+                // other list has hands.
+                var result = RaiseHands?.Count + CallHands?.Count;
+                return result ?? 0;
+            }
+        }
+        public double CellEdge;
+
+        private string HandsCountToString(int value, bool highNumberFormatting)
+        {
+            // With high-number formatting, anything above 999 becomes "∞"; otherwise the limit is
+            // 9999, so 10000 and above become "∞".
+            if (highNumberFormatting)
+            {
+                if (value > 999) return "∞";
+            }
+            else
+            {
+                if (value >= 10000) return "∞";
+            }
+            return value.ToString(CultureInfo.InvariantCulture);
+        }
+        /// <summary>
+        /// Yields call hands first, then raise hands; a null list is skipped and duplicates are
+        /// kept.
+        /// </summary>
+        public IEnumerable<int> GetAllHandsIds()
+        {
+            if (CallHands != null)
+            {
+                foreach (var i in CallHands)
+                {
+                    yield return i;
+                }
+            }
+            if (RaiseHands != null)
+            {
+                foreach (var i in RaiseHands)
+                {
+                    yield return i;
+                }
+            }
+        }
+
+        public bool HasDataToExport;
+    }
+}

@@ -1,0 +1,93 @@
+using System;
+using System.Collections.Generic;
+using Common;
+using ZenreVex.Database;
+using ZenreVex.DataView;
+using ZenreVex.ParseAndProcess;
+using ZenreVex.Poker;
+using CalsaLiaLive;
+using CalsaLiaLive.LiveActions;
+
+namespace ZenreVex.Live
+{
+    /// <summary>
+    /// Builds a processed Hand from a captured action sequence, opening a new street record at each
+    /// deal so later actions land on that street.
+    /// </summary>
+    public class LiveActionsToHandConverter : ILiveHandActionsConverter
+    {
+        public Hand Convert(LiveHandActions liveHandActions)
+        {
+            if (liveHandActions == null)
+                throw new ArgumentNullException(nameof(liveHandActions));
+
+            liveHandActions.Verify();
+
+            StreetData streetData = null;
+
+            StartHandLive startHandLive = liveHandActions.StartHandLive;
+            Hand hand = Hand.FromStartHandLive(startHandLive);
+
+            // Preflop has no deal action, so its street record is created up front; actions before
+            // any deal go here.
+            streetData = new StreetData { Street = Streets.Preflop };
+
+            hand.StreetDatas = new List<StreetData> { streetData };
+
+            foreach (ILiveAction liveAction in liveHandActions.Actions)
+            {
+                // Order matters: a deal replaces streetData, so every following action is attached
+                // to the newly dealt street.
+                if (liveAction is DealLive)
+                {
+                    var dealLive = (DealLive) liveAction;
+                    streetData = new StreetData
+                    {
+                        Street = dealLive.Street.ToStreets(),
+                        StreetBoardCards = dealLive.StreetCards.ReadCards()
+                    };
+                    hand.StreetDatas.Add(streetData);
+                }
+                else if (liveAction is ActionLive)
+                {
+                    var actionLive = (ActionLive) liveAction;
+
+                    // A missing type cannot be mapped to an action kind, so the whole conversion
+                    // fails rather than guessing.
+                    if (!actionLive.Type.HasValue)
+                        throw new InvalidOperationException("Action should have type defined");
+
+                    streetData.Actions.Add(new ActionInHand
+                    {
+                        Type = actionLive.Type.Value.ToActionTypes(),
+                        Amount = actionLive.Amount ?? 0,
+                        Nickname = startHandLive.GetNickname(actionLive.SeatNmb)
+                    });
+                }
+                else if (liveAction is ShowedCardsLive)
+                {
+                    var showedCardsLive = (ShowedCardsLive) liveAction;
+                    hand.GetPlayer(showedCardsLive.SeatNmb).PocketCards = new PocketCards(showedCardsLive.PoketCards);
+                }
+                else if (liveAction is SummaryLive)
+                {
+                    // Summary entries without shown cards leave the player's existing pocket cards
+                    // unchanged.
+                    foreach (SummaryPlayerInfoLive playerInfoLive in ((SummaryLive) liveAction).SummaryPlayerInfos)
+                    {
+                        if (playerInfoLive.ShownCards != null)
+                        {
+                            PlayerInHand player = hand.GetPlayer(playerInfoLive.SeatNmb);
+                            player.PocketCards = new PocketCards(playerInfoLive.ShownCards);
+                        }
+                    }
+                }
+            }
+
+            // Falls back to a helper that treats everyone alike when no IRegHelper is registered.
+            hand.Process(Workflow.Get<IRegHelper>() ?? new RegHelper_EveryoneFish());
+
+            return hand;
+        }
+    }
+}

@@ -1,0 +1,53 @@
+using Common;
+using ZenreVex.Common;
+using ZenreVex.Model.Interfaces;
+using ProtoBuf;
+using System.Windows;
+
+namespace ZenreVex.Model
+{
+    [ProtoContract]
+    public class HandsCounterCellContent : ProtoObject, IFilterContainer, IHasFontOptions, IHasTemplatableFontOptions,
+                                           IAlignable, IShouldBeShownAfterFold
+    {
+        [ProtoMember(1)]
+        public int FilterId { get; set; }
+
+        [ProtoMember(2)]
+        public Templatable<FontOptions> TemplatableFontOptions { get; set; }
+
+        /// <summary>
+        /// IsRequired makes protobuf write the alignment even at its default value, so it survives
+        /// a round trip.
+        /// </summary>
+        [ProtoMember(3, IsRequired = true)]
+        public HorizontalAlignment HorizontalAlignment { get; set; }
+
+        [ProtoMember(4, IsRequired = true)]
+        public VerticalAlignment VerticalAlignment { get; set; }
+
+        public override string ToString()
+        {
+            // Shows "not found" when FilterId refers to no loaded filter.
+            return "HC:" + (FilterId.GetEntity<Filter>()?.Name ?? "not found");
+        }
+
+        #region IHasTemplatableFontOptions
+
+        public FontOptions FontOptions
+        {
+            get { return TemplatableFontOptions?.Value; }
+            // Creates the templatable wrapper on first set; the value is stored as a custom value,
+            // overriding any template.
+            set
+            {
+                if (TemplatableFontOptions == null)
+                    TemplatableFontOptions = new Templatable<FontOptions>();
+
+                TemplatableFontOptions.SetCustomValue(value);
+            }
+        }
+
+        #endregion
+    }
+}

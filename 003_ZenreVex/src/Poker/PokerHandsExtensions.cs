@@ -1,0 +1,24 @@
+using System.Runtime.CompilerServices;
+using ZenreVex.ParseAndProcess;
+
+namespace ZenreVex.Poker
+{
+    /// <summary>
+    /// Rank comparisons with the PokerHands ordering, higher values being the stronger hands.
+    /// </summary>
+    public static class PokerHandsExtensions
+    {
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public static bool LessThen(this PokerHands hand, PokerHands handToCompare)
+        {
+            // Strictly weaker rank; equal ranks give false.
+            return hand < handToCompare;
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public static bool MoreOrEqualThen(this PokerHands hand, PokerHands handToCompare)
+        {
+            return hand >= handToCompare;
+        }
+    }
+}

@@ -1,0 +1,15 @@
+using HudElements;
+using Misc;
+using PopupHud;
+using System.Windows;
+using System.Windows.Controls;
+
+namespace ZenreVex.PopupHudEditor
+{
+	/// <summary>
+	/// Interaction logic for StatPageView.xaml
+	/// </summary>
+	public partial class StatPageView : UserControl
+	{
+	}
+}

@@ -1,0 +1,41 @@
+using System.Collections.Generic;
+using System.Linq;
+using System.Runtime.CompilerServices;
+using ZenreVex.ParseAndProcess;
+
+namespace ZenreVex.Replayer.Helpers
+{
+    /// <summary>
+    /// Builds replay list entries from parsed hands, filling in the hero's voluntary play and
+    /// result where the hero was found.
+    /// </summary>
+    public class ReplayerHandListItemHelper
+    {
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public static IEnumerable<ReplayerHandListItem> Convert(IEnumerable<Hand> hands, string heroname)
+        {
+            // Lazy: each hand converts only when the sequence is enumerated, and again on every
+            // enumeration.
+            return hands.Select(x => Convert(x, heroname));
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public static ReplayerHandListItem Convert(Hand hand, string heroname)
+        {
+            var item = new ReplayerHandListItem { Hand = hand, FinalPot = hand.FinalPotSize, HasShowdown = hand.HasShowDown };
+
+            // When the hero is not at the table, only pot size and showdown are set.
+            var hero = hand.FindPlayer(heroname);
+            if (hero != null)
+            {
+                item.HeroDidVpip = hero.DidVpip;
+
+                // Winnings stay at their default unless the hero voluntarily put money in.
+                if (hero.DidVpip)
+                    item.HeroAmountWon = hero.AmountWonInHand;
+            }
+
+            return item;
+        }
+    }
+}

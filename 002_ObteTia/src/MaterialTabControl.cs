@@ -489,7 +489,7 @@ namespace ObteTia
         public void MoveItem(int fromIndex, int toIndex, Rect finalSlotBounds)
         {
             _isMoving = true;
-            MoveItem(fromIndex, toIndex, finalSlotBounds);
+            ItemsControlExtensions.MoveItem(this, fromIndex, toIndex, finalSlotBounds);
             _isMoving = false;
         }
 

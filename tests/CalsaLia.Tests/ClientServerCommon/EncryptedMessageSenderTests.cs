@@ -1,0 +1,84 @@
+using System.Collections.Concurrent;
+using System.Diagnostics;
+using System.Linq;
+using System.Net;
+using System.Net.Sockets;
+using System.Security.Cryptography;
+using System.Threading.Tasks;
+using ClientServerCommon;
+using LicenseServer;
+using Xunit;
+using ZenreVex.Common;
+
+namespace CalsaLia.Tests.ClientServerCommon
+{
+    public class EncryptedMessageSenderTests
+    {
+        private class Observer : ILoadStatusObserver
+        {
+            public readonly ConcurrentQueue<string> Events = new ConcurrentQueue<string>();
+
+            public void OnStatusChanged(string status) => Events.Enqueue(status);
+
+            public void OnConnectionLost() => Events.Enqueue("lost");
+
+            public void OnReconnected() => Events.Enqueue("reconnected");
+        }
+
+        [Fact]
+        public async Task StandInAnswersVersionAndRefusesLicenceAndTrial()
+        {
+            using (var server = new Server(0))
+            {
+                server.Start();
+                var sender = new EncryptedMessageSender { Host = "127.0.0.1", Port = server.Port };
+                var observer = new Observer();
+
+                await sender.RequestKeyUntilConnectedAsync(observer);
+                var version = await sender.RequestUntilConnectedAsync(new VersionInfoRequest { CurrentClientVersion = "3.1.17" }, observer);
+                var licence = await sender.RequestUntilConnectedAsync(new LicenseInfoRequest(), observer);
+                var trial = await sender.RequestUntilConnectedAsync(new TrialInfoRequest(), observer);
+                var pokerMaster = await sender.RequestUntilConnectedAsync(new PokerMasterLicenseRequest(), observer);
+
+                Assert.Empty(observer.Events);
+                Assert.False(version.IsUnsupported);
+                Assert.False(version.IsRequired);
+                Assert.Equal("3.1.17", version.CurrentVersion);
+                Assert.False(licence.SubscriptionInfo(sender.Decryptor).IsActive);
+                Assert.False(trial.TrialInfo(sender.Decryptor).IsActive);
+                Assert.Null(pokerMaster.PokerMasterSubscriptionInfo(sender.Decryptor));
+                Assert.False(pokerMaster.TrialInfo(sender.Decryptor).IsActive);
+
+                // Licence data changed on the client no longer matches the server's signature.
+                licence.SignedSubscriptionInfo.Data = MessageWire.Serialize(new SubscriptionInfo { IsActive = true });
+                Assert.Throws<CryptographicException>(() => licence.SubscriptionInfo(sender.Decryptor));
+            }
+        }
+
+        [Fact]
+        public async Task KeyExchangeReportsLostConnectionUntilServerAnswers()
+        {
+            var probe = new TcpListener(IPAddress.Loopback, 0);
+            probe.Start();
+            var port = ((IPEndPoint)probe.LocalEndpoint).Port;
+            probe.Stop();
+
+            var sender = new EncryptedMessageSender { Host = "127.0.0.1", Port = port, RetryDelayMs = 20 };
+            var observer = new Observer();
+            var keyExchange = sender.RequestKeyUntilConnectedAsync(observer);
+
+            var clock = Stopwatch.StartNew();
+            while (observer.Events.IsEmpty && clock.ElapsedMilliseconds < 5000)
+                await Task.Delay(10);
+            Assert.False(keyExchange.IsCompleted);
+
+            using (var server = new Server(port))
+            {
+                server.Start();
+                Assert.Same(keyExchange, await Task.WhenAny(keyExchange, Task.Delay(5000)));
+            }
+            Assert.Equal(new[] { "lost", "reconnected" }, observer.Events.ToArray());
+            Assert.NotNull(sender.Decryptor);
+        }
+    }
+}

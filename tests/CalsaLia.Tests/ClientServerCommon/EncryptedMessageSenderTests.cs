@@ -1,6 +1,6 @@
+using System;
 using System.Collections.Concurrent;
 using System.Diagnostics;
-using System.Linq;
 using System.Net;
 using System.Net.Sockets;
 using System.Security.Cryptography;
@@ -12,8 +12,22 @@ using ZenreVex.Common;
 
 namespace CalsaLia.Tests.ClientServerCommon
 {
-    public class EncryptedMessageSenderTests
+    public class EncryptedMessageSenderTests : IClassFixture<EncryptedMessageSenderTests.StandIn>
     {
+        // One stand-in for the class: making its RSA key takes seconds under Mono.
+        public class StandIn : IDisposable
+        {
+            public readonly Server Server = new Server(0);
+
+            public StandIn() => Server.Start();
+
+            public void Dispose() => Server.Dispose();
+        }
+
+        private readonly Server server;
+
+        public EncryptedMessageSenderTests(StandIn standIn) => server = standIn.Server;
+
         private class Observer : ILoadStatusObserver
         {
             public readonly ConcurrentQueue<string> Events = new ConcurrentQueue<string>();
@@ -28,31 +42,27 @@ namespace CalsaLia.Tests.ClientServerCommon
         [Fact]
         public async Task StandInAnswersVersionAndRefusesLicenceAndTrial()
         {
-            using (var server = new Server(0))
-            {
-                server.Start();
-                var sender = new EncryptedMessageSender { Host = "127.0.0.1", Port = server.Port };
-                var observer = new Observer();
+            var sender = new EncryptedMessageSender { Host = "127.0.0.1", Port = server.Port };
+            var observer = new Observer();
 
-                await sender.RequestKeyUntilConnectedAsync(observer);
-                var version = await sender.RequestUntilConnectedAsync(new VersionInfoRequest { CurrentClientVersion = "3.1.17" }, observer);
-                var licence = await sender.RequestUntilConnectedAsync(new LicenseInfoRequest(), observer);
-                var trial = await sender.RequestUntilConnectedAsync(new TrialInfoRequest(), observer);
-                var pokerMaster = await sender.RequestUntilConnectedAsync(new PokerMasterLicenseRequest(), observer);
+            await sender.RequestKeyUntilConnectedAsync(observer);
+            var version = await sender.RequestUntilConnectedAsync(new VersionInfoRequest { CurrentClientVersion = "3.1.17" }, observer);
+            var licence = await sender.RequestUntilConnectedAsync(new LicenseInfoRequest(), observer);
+            var trial = await sender.RequestUntilConnectedAsync(new TrialInfoRequest(), observer);
+            var pokerMaster = await sender.RequestUntilConnectedAsync(new PokerMasterLicenseRequest(), observer);
 
-                Assert.Empty(observer.Events);
-                Assert.False(version.IsUnsupported);
-                Assert.False(version.IsRequired);
-                Assert.Equal("3.1.17", version.CurrentVersion);
-                Assert.False(licence.SubscriptionInfo(sender.Decryptor).IsActive);
-                Assert.False(trial.TrialInfo(sender.Decryptor).IsActive);
-                Assert.Null(pokerMaster.PokerMasterSubscriptionInfo(sender.Decryptor));
-                Assert.False(pokerMaster.TrialInfo(sender.Decryptor).IsActive);
+            Assert.Empty(observer.Events);
+            Assert.False(version.IsUnsupported);
+            Assert.False(version.IsRequired);
+            Assert.Equal("3.1.17", version.CurrentVersion);
+            Assert.False(licence.SubscriptionInfo(sender.Decryptor).IsActive);
+            Assert.False(trial.TrialInfo(sender.Decryptor).IsActive);
+            Assert.Null(pokerMaster.PokerMasterSubscriptionInfo(sender.Decryptor));
+            Assert.False(pokerMaster.TrialInfo(sender.Decryptor).IsActive);
 
-                // Licence data changed on the client no longer matches the server's signature.
-                licence.SignedSubscriptionInfo.Data = MessageWire.Serialize(new SubscriptionInfo { IsActive = true });
-                Assert.Throws<CryptographicException>(() => licence.SubscriptionInfo(sender.Decryptor));
-            }
+            // Licence data changed on the client no longer matches the server's signature.
+            licence.SignedSubscriptionInfo.Data = MessageWire.Serialize(new SubscriptionInfo { IsActive = true });
+            Assert.Throws<CryptographicException>(() => licence.SubscriptionInfo(sender.Decryptor));
         }
 
         [Fact]
@@ -72,11 +82,9 @@ namespace CalsaLia.Tests.ClientServerCommon
                 await Task.Delay(10);
             Assert.False(keyExchange.IsCompleted);
 
-            using (var server = new Server(port))
-            {
-                server.Start();
-                Assert.Same(keyExchange, await Task.WhenAny(keyExchange, Task.Delay(5000)));
-            }
+            // The next retry finds the server.
+            sender.Port = server.Port;
+            Assert.Same(keyExchange, await Task.WhenAny(keyExchange, Task.Delay(5000)));
             Assert.Equal(new[] { "lost", "reconnected" }, observer.Events.ToArray());
             Assert.NotNull(sender.Decryptor);
         }

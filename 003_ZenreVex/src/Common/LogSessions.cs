@@ -92,7 +92,7 @@ namespace ZenreVex.Common {
 			// Applied once immediately so the current settings take effect, then again whenever
 			// the logging settings object is replaced.
 			OnConfigLoggingOnChanged(ConfigLogging.I);
-			Workflow.EventAggregator.GetEvent<CompositeEvents.SingletonChanged<ConfigLogging>>().Subscribe(OnConfigLoggingOnChanged);
+			Workflow.EventAggregator.GetEvent<global::Common.CompositeEvents.SingletonChanged<ConfigLogging>>().Subscribe(OnConfigLoggingOnChanged);
 		}
 
 		/// <summary>

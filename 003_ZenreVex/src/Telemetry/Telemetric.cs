@@ -5,7 +5,7 @@ using System.Runtime.CompilerServices;
 using System.Windows;
 using Common;
 using Common.CompositeEvents;
-using Common.Workflow;
+using static Common.Workflow;
 using ZenreVex.Hud;
 using ZenreVex.Import;
 using Microsoft.ApplicationInsights;

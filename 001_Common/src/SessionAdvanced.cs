@@ -1,0 +1,97 @@
+using System;
+using System.Collections.Generic;
+using Gurock.SmartInspect;
+
+namespace Common
+{
+    /// <summary>
+    /// Log session with exception levels, messages logged once per key, and named counters.
+    /// </summary>
+    public class SessionAdvanced : Session
+    {
+        private readonly HashSet<string> loggedKeys = new HashSet<string>();
+        private readonly Dictionary<string, int> counters = new Dictionary<string, int>();
+
+        public SessionAdvanced(SmartInspect parent, string name)
+            : base(parent, name)
+        {
+        }
+
+        public void LogException(string title, Exception ex, Level level)
+        {
+            Log(level, title, ex?.ToString());
+        }
+
+        /// <summary>
+        /// Without a key the title, exception type and message make the key, so an exception that
+        /// repeats in a loop is logged the first time only.
+        /// </summary>
+        public void LogExceptionUnique(string title, Exception ex, string key = null, Level level = Level.Error)
+        {
+            if (FirstTime(key ?? title + "|" + ex?.GetType().FullName + "|" + ex?.Message))
+                LogException(title, ex, level);
+        }
+
+        public void LogErrorUnqiue(string message, string key = null, Level level = Level.Error)
+        {
+            if (FirstTime(key ?? message))
+                Log(level, message);
+        }
+
+        public void IncCounter(string name)
+        {
+            int value;
+            lock (counters)
+            {
+                counters.TryGetValue(name, out value);
+                counters[name] = ++value;
+            }
+            Log(Level.Message, name + " = " + value);
+        }
+
+        private bool FirstTime(string key)
+        {
+            lock (loggedKeys)
+                return loggedKeys.Add(key);
+        }
+    }
+
+    public static class SessionAdvancedExtensions
+    {
+        /// <summary>
+        /// Yields the items until the source throws; the exception is logged and ends the
+        /// sequence instead of reaching the caller.
+        /// </summary>
+        public static IEnumerable<T> EnumerateCatch<T>(this IEnumerable<T> source, SessionAdvanced log)
+        {
+            IEnumerator<T> enumerator;
+            try
+            {
+                enumerator = source.GetEnumerator();
+            }
+            catch (Exception ex)
+            {
+                log.LogException("in EnumerateCatch", ex);
+                yield break;
+            }
+
+            using (enumerator)
+            {
+                while (true)
+                {
+                    try
+                    {
+                        if (!enumerator.MoveNext())
+                            yield break;
+                    }
+                    catch (Exception ex)
+                    {
+                        log.LogException("in EnumerateCatch", ex);
+                        yield break;
+                    }
+                    yield return enumerator.Current;
+                }
+            }
+        }
+    }
+}

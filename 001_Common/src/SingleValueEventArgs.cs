@@ -1,0 +1,14 @@
+using System;
+
+namespace Common
+{
+    public class SingleValueEventArgs<T> : EventArgs
+    {
+        public SingleValueEventArgs(T value)
+        {
+            Value = value;
+        }
+
+        public T Value { get; }
+    }
+}

@@ -10,7 +10,7 @@ namespace ZenreVex.Common
     /// </summary>
     public class ColorDialogViewModel : ViewModelBase<string>
     {
-        public event EventHandler<SingleValueEventArgs<string>> SelectedColorChanged;
+        public event EventHandler<SingleValueEventArgs<string>> SelectedColorChanged = delegate { };
 
         #region Constructors
         [MethodImpl(MethodImplOptions.NoInlining)]

@@ -7,10 +7,8 @@ namespace Common
         // Held for the life of the process; the system releases it when the process ends.
         private static Mutex instanceMutex;
 
-        /// <summary>
-        /// Waits up to waitMs for an instance that is closing (e.g. a restart) to end before
-        /// deciding that another one runs.
-        /// </summary>
+        // Waits up to waitMs for an instance that is closing (e.g. a restart) to end before
+        // deciding that another one runs.
         public static bool IsAnotherInstanceExisted(int waitMs)
         {
             instanceMutex = new Mutex(false, @"Local\CalsaLia.SingleInstance");

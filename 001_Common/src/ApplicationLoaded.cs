@@ -2,9 +2,7 @@ using Microsoft.Practices.Prism.Events;
 
 namespace Common
 {
-    /// <summary>
-    /// Published once the main window has loaded.
-    /// </summary>
+    // Published once the main window has loaded.
     public class ApplicationLoaded : CompositePresentationEvent<object>
     {
     }

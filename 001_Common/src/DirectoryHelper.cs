@@ -5,9 +5,7 @@ namespace Common
 {
     public static class DirectoryHelper
     {
-        /// <summary>
-        /// Per-user folder of the program's own files (settings); %AppData%\CalsaLia on Windows.
-        /// </summary>
+        // Per-user folder of the program's own files (settings); %AppData%\CalsaLia on Windows.
         public static string DataDirectory { get; set; } =
             Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData), "CalsaLia");
 

@@ -2,9 +2,7 @@ using Newtonsoft.Json;
 
 namespace Common
 {
-    /// <summary>
-    /// JSON text of objects for the logs; loops in the object graph are skipped, not thrown.
-    /// </summary>
+    // JSON text of objects for the logs; loops in the object graph are skipped, not thrown.
     public static class JsonHelper
     {
         private static readonly JsonSerializerSettings settings = new JsonSerializerSettings

@@ -5,9 +5,7 @@ using System.Windows.Markup;
 
 namespace Common
 {
-    /// <summary>
-    /// One-way value converter that XAML can use inline as a markup extension.
-    /// </summary>
+    // One-way value converter that XAML can use inline as a markup extension.
     public abstract class MarkupConverter : MarkupExtension, IValueConverter
     {
         public abstract object Convert(object value, Type targetType, object parameter, CultureInfo culture);

@@ -6,16 +6,12 @@ using System.Windows.Media;
 
 namespace Common
 {
-    /// <summary>
-    /// Drags an element (by its margin) or a window (by its position) with the mouse. Moved
-    /// reports the shift, on every mouse move or once when the button is released.
-    /// </summary>
+    // Drags an element (by its margin) or a window (by its position) with the mouse. Moved
+    // reports the shift, on every mouse move or once when the button is released.
     public static class MovingHelper
     {
-        /// <summary>
-        /// Where the pointer is measured: in the nearest Grid around the element, or in the whole
-        /// HUD surface (the element's root visual).
-        /// </summary>
+        // Where the pointer is measured: in the nearest Grid around the element, or in the whole
+        // HUD surface (the element's root visual).
         public enum ContainerTypes
         {
             Grid,
@@ -69,9 +65,7 @@ namespace Common
 
         public static void SetContainerType(UIElement el, ContainerTypes value) => el.SetValue(ContainerTypeProperty, value);
 
-        /// <summary>
-        /// Asked when a drag starts; false keeps the element where it is.
-        /// </summary>
+        // Asked when a drag starts; false keeps the element where it is.
         public static readonly DependencyProperty ConditionProperty = DependencyProperty.RegisterAttached(
             "Condition", typeof(Func<bool>), typeof(MovingHelper), new PropertyMetadata(null));
 
@@ -79,10 +73,8 @@ namespace Common
 
         public static void SetCondition(UIElement el, Func<bool> value) => el.SetValue(ConditionProperty, value);
 
-        /// <summary>
-        /// Listen to the Preview (tunnelling) mouse events, which arrive even when a child such
-        /// as a button handles the click.
-        /// </summary>
+        // Listen to the Preview (tunnelling) mouse events, which arrive even when a child such
+        // as a button handles the click.
         public static readonly DependencyProperty SubsribeOnPreviewEventsProperty = DependencyProperty.RegisterAttached(
             "SubsribeOnPreviewEvents", typeof(bool), typeof(MovingHelper), new PropertyMetadata(false));
 
@@ -97,9 +89,7 @@ namespace Common
 
         public static void SetAllowCaptureMouse(UIElement el, bool value) => el.SetValue(AllowCaptureMouseProperty, value);
 
-        /// <summary>
-        /// True: Moved is raised with each step while dragging; false: once with the whole shift.
-        /// </summary>
+        // True: Moved is raised with each step while dragging; false: once with the whole shift.
         public static readonly DependencyProperty PublishBoolEventContinuoslyProperty = DependencyProperty.RegisterAttached(
             "PublishBoolEventContinuosly", typeof(bool), typeof(MovingHelper), new PropertyMetadata(false));
 

@@ -4,10 +4,8 @@ using ProtoBuf.Meta;
 
 namespace Common
 {
-    /// <summary>
-    /// protobuf-net helpers. Serializing and cloning go by the object's runtime type, so a value
-    /// held in a base-typed variable keeps its own contract.
-    /// </summary>
+    // protobuf-net helpers. Serializing and cloning go by the object's runtime type, so a value
+    // held in a base-typed variable keeps its own contract.
     public static class ProtoHelper
     {
         public static byte[] SerializeToBytes<T>(this T obj)

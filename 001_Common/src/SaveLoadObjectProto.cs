@@ -7,9 +7,7 @@ namespace Common
 {
     public class SaveLoadObjectProto
     {
-        /// <summary>
-        /// A missing or unreadable file gives null, so callers skip it.
-        /// </summary>
+        // A missing or unreadable file gives null, so callers skip it.
         public T LoadObject<T>(string path)
         {
             try

@@ -4,10 +4,8 @@ using System.Runtime.Serialization;
 
 namespace Common
 {
-    /// <summary>
-    /// Dictionary for settings objects: protobuf-net writes it as a map, and it keeps the
-    /// serialization constructor that a Dictionary subclass needs for runtime serialization.
-    /// </summary>
+    // Dictionary for settings objects: protobuf-net writes it as a map, and it keeps the
+    // serialization constructor that a Dictionary subclass needs for runtime serialization.
     [Serializable]
     public class SerializableDictionary<TKey, TValue> : Dictionary<TKey, TValue>
     {

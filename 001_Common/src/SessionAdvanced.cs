@@ -4,9 +4,6 @@ using Gurock.SmartInspect;
 
 namespace Common
 {
-    /// <summary>
-    /// Log session with exception levels, messages logged once per key, and named counters.
-    /// </summary>
     public class SessionAdvanced : Session
     {
         private readonly HashSet<string> loggedKeys = new HashSet<string>();
@@ -22,10 +19,8 @@ namespace Common
             Log(level, title, ex?.ToString());
         }
 
-        /// <summary>
-        /// Without a key the title, exception type and message make the key, so an exception that
-        /// repeats in a loop is logged the first time only.
-        /// </summary>
+        // Without a key the title, exception type and message make the key, so an exception that
+        // repeats in a loop is logged the first time only.
         public void LogExceptionUnique(string title, Exception ex, string key = null, Level level = Level.Error)
         {
             if (FirstTime(key ?? title + "|" + ex?.GetType().FullName + "|" + ex?.Message))
@@ -58,10 +53,8 @@ namespace Common
 
     public static class SessionAdvancedExtensions
     {
-        /// <summary>
-        /// Yields the items until the source throws; the exception is logged and ends the
-        /// sequence instead of reaching the caller.
-        /// </summary>
+        // Yields the items until the source throws; the exception is logged and ends the
+        // sequence instead of reaching the caller.
         public static IEnumerable<T> EnumerateCatch<T>(this IEnumerable<T> source, SessionAdvanced log)
         {
             IEnumerator<T> enumerator;

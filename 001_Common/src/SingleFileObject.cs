@@ -6,18 +6,14 @@ using ProtoBuf;
 
 namespace Common
 {
-    /// <summary>
-    /// Settings object kept in one protobuf file per type under the program's data folder.
-    /// </summary>
+    // Settings object kept in one protobuf file per type under the program's data folder.
     [Serializable]
     public class SingleFileObject<T> where T : SingleFileObject<T>, new()
     {
         private static string FilePath => Path.Combine(DirectoryHelper.DataDirectory, "Settings", typeof(T).Name + ".bin");
 
-        /// <summary>
-        /// Reads the saved values into this instance and returns it; without a file the instance
-        /// keeps its defaults. An unreadable file gives a fresh default instance.
-        /// </summary>
+        // Reads the saved values into this instance and returns it; without a file the instance
+        // keeps its defaults. An unreadable file gives a fresh default instance.
         public T Load()
         {
             if (!File.Exists(FilePath))

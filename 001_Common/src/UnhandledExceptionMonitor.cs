@@ -2,10 +2,8 @@ using System;
 
 namespace Common
 {
-    /// <summary>
-    /// Reports exceptions that no code caught, on any thread; the UI thread's own ones are
-    /// handled by the dispatcher before they get here.
-    /// </summary>
+    // Reports exceptions that no code caught, on any thread; the UI thread's own ones are
+    // handled by the dispatcher before they get here.
     public static class UnhandledExceptionMonitor
     {
         public static event Action<Exception> UnhandledException;

@@ -1,9 +1,7 @@
 namespace Common
 {
-    /// <summary>
-    /// Editable state over a model: SetModel copies the model into the view model, GetModel
-    /// writes the edits back. Parent links a view model to the one that holds it.
-    /// </summary>
+    // Editable state over a model: SetModel copies the model into the view model, GetModel
+    // writes the edits back. Parent links a view model to the one that holds it.
     public abstract class ViewModelBase : ObservableObject, IHasParent
     {
         public object Parent { get; set; }
@@ -17,9 +15,7 @@ namespace Common
         {
         }
 
-        /// <summary>
-        /// Model and Parent are set before SetModel runs, so an override may already read them.
-        /// </summary>
+        // Model and Parent are set before SetModel runs, so an override may already read them.
         public ViewModelBase(T model, bool setModel = true, object parent = null)
         {
             Model = model;
@@ -35,10 +31,8 @@ namespace Common
             Model = model;
         }
 
-        /// <summary>
-        /// Writes the edited state into the given model and returns it; the base keeps no state
-        /// apart from the model itself.
-        /// </summary>
+        // Writes the edited state into the given model and returns it; the base keeps no state
+        // apart from the model itself.
         public virtual T GetModel(T model)
         {
             return model;

@@ -5,11 +5,9 @@ using Microsoft.Practices.Prism.Events;
 
 namespace Common
 {
-    /// <summary>
-    /// Application-wide service locator and event hub. An instance answers for the type it was
-    /// registered under and, when an interface or abstract type is asked for, for every such
-    /// type it implements.
-    /// </summary>
+    // Application-wide service locator and event hub. An instance answers for the type it was
+    // registered under and, when an interface or abstract type is asked for, for every such
+    // type it implements.
     public static class Workflow
     {
         private static readonly Dictionary<Type, object> instances = new Dictionary<Type, object>();
@@ -22,10 +20,8 @@ namespace Common
                 instances[typeof(T)] = instance;
         }
 
-        /// <summary>
-        /// A concrete class with a public parameterless constructor that was not registered is
-        /// created on first request and kept; anything else unregistered gives null.
-        /// </summary>
+        // A concrete class with a public parameterless constructor that was not registered is
+        // created on first request and kept; anything else unregistered gives null.
         public static T Get<T>()
         {
             var type = typeof(T);

@@ -2,9 +2,7 @@ using Microsoft.Practices.Prism.Events;
 
 namespace Common.CompositeEvents
 {
-    /// <summary>
-    /// Published with the settings object after it has been saved.
-    /// </summary>
+    // Published with the settings object after it has been saved.
     public class SingletonChanged<T> : CompositePresentationEvent<T>
     {
     }

@@ -1,8 +1,6 @@
 namespace Common.ObjectCopier
 {
-    /// <summary>
-    /// Deep copier of the entities the factories clone.
-    /// </summary>
+    // Deep copier of the entities the factories clone.
     public interface IObjectCopier
     {
         T Copy<T>(T source);

@@ -12,7 +12,7 @@ namespace ZenreVex.Common {
 		private static ConfigWindowsPositions instance;
 
 		[ProtoBuf.ProtoMember(1)]
-		public SerializableDictionary<string, string> Placements;
+		public SerializableDictionary<string, string> Placements = new SerializableDictionary<string, string>();
 
         public static ConfigWindowsPositions I
         {

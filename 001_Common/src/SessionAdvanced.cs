@@ -20,16 +20,16 @@ namespace Common
         }
 
         // Without a key the title, exception type and message make the key, so an exception that
-        // repeats in a loop is logged the first time only.
+        // repeats in a loop is logged the first time only. An inactive session uses up no key.
         public void LogExceptionUnique(string title, Exception ex, string key = null, Level level = Level.Error)
         {
-            if (FirstTime(key ?? title + "|" + ex?.GetType().FullName + "|" + ex?.Message))
+            if (Active && FirstTime(key ?? title + "|" + ex?.GetType().FullName + "|" + ex?.Message))
                 LogException(title, ex, level);
         }
 
         public void LogErrorUnqiue(string message, string key = null, Level level = Level.Error)
         {
-            if (FirstTime(key ?? message))
+            if (Active && FirstTime(key ?? message))
                 Log(level, message);
         }
 

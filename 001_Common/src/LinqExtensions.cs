@@ -50,12 +50,6 @@ namespace Common
             list.AddRange(sorted);
         }
 
-        public static T Do<T>(this T obj, Action<T> action)
-        {
-            action(obj);
-            return obj;
-        }
-
         // An equal item already in the list moves to the index instead of being duplicated.
         public static void InsertAndRefresh<T>(this IList<T> list, int index, T item)
         {

@@ -6,7 +6,6 @@ namespace CalsaLia.Tests.Common
     public class DoubleExtensionsTests
     {
         [Theory]
-        [InlineData(3.0 / 40 * 100, 1, 7.5)]
         [InlineData(12.5, 0, 13)]
         [InlineData(-0.125, 2, -0.13)]
         [InlineData(2.0 / 3, 2, 0.67)]

@@ -2,7 +2,6 @@ using System;
 using System.Diagnostics.CodeAnalysis;
 using System.Linq;
 using System.Runtime.CompilerServices;
-using ClientServerCommon;
 using ZenreVex.Common;
 using ZenreVex.Model;
 using ZenreVex.ParseAndProcess;

@@ -15,6 +15,20 @@ namespace ZenreVex
     {
         readonly Dictionary<string, HandHsMask> heroMasks;
 
+        public HandStrengthAnalyzer(Hand hand)
+        {
+            var board = new Board(hand.Board ?? string.Empty);
+            heroMasks = hand.Players.ToDictionary(player => player.Nickname, player => new HandHsMask
+            {
+                FlopHandValueMask = GetHandValues(Streets.Flop, player, board),
+                TurnHandValueMask = GetHandValues(Streets.Turn, player, board),
+                RiverHandValueMask = GetHandValues(Streets.River, player, board),
+                FlopBoardMask = BoardToMaskConverter.GetFlopMask(board),
+                TurnBoardMask = BoardToMaskConverter.GetTurnMask(board),
+                RiverBoardMask = BoardToMaskConverter.GetRiverMask(board)
+            });
+        }
+
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public CaseOpp CheckHandForFilter(HandStrengthProxy hsProxy, string nickname)
         {

@@ -509,21 +509,21 @@ namespace ZenreVex.Poker
         }
 
         /// <summary>
-        /// Convert Hand2NoteLive.Street To Poker.Streets
+        /// Convert CalsaLiaLive.Street To Poker.Streets
         /// </summary>
-        /// <param name="street">Hand2NoteLive.Street</param>
+        /// <param name="street">CalsaLiaLive.Street</param>
         /// <returns>street street</returns>
-        public static Streets ToStreets(this Hand2NoteLive.Street street)
+        public static Streets ToStreets(this CalsaLiaLive.Street street)
         {
             switch (street)
             {
-                case Hand2NoteLive.Street.Preflop:
+                case CalsaLiaLive.Street.Preflop:
                     return Streets.Preflop;
-                case Hand2NoteLive.Street.Flop:
+                case CalsaLiaLive.Street.Flop:
                     return Streets.Flop;
-                case Hand2NoteLive.Street.Turn:
+                case CalsaLiaLive.Street.Turn:
                     return Streets.Turn;
-                case Hand2NoteLive.Street.River:
+                case CalsaLiaLive.Street.River:
                     return Streets.River;
                 default:
                     throw new InvalidOperationException();

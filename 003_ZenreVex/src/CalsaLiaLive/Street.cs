@@ -1,0 +1,10 @@
+namespace CalsaLiaLive
+{
+    public enum Street
+    {
+        Preflop,
+        Flop,
+        Turn,
+        River
+    }
+}

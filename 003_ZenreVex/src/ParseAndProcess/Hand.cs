@@ -1,0 +1,145 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using ZenreVex.Common;
+using ZenreVex.Poker;
+
+namespace ZenreVex.ParseAndProcess
+{
+    /// <summary>
+    /// A hand as read: the players with their stacks and posted blinds, the streets with their
+    /// actions in order, the board and the game. Process adds the measures of every action.
+    /// </summary>
+    public class Hand
+    {
+        // An action that leaves less than this share of the effective stack behind counts as
+        // all-in: what is left is committed anyway.
+        private const double AlmostAllinShare = 0.05;
+
+        // Fixed-limit betting stops at a bet and three raises on a street.
+        private const int LimitBetsCap = 4;
+
+        public List<PlayerInHand> Players = new List<PlayerInHand>();
+        public List<StreetData> StreetDatas { get; set; } = new List<StreetData>();
+
+        // The community cards, e.g. "AhKs7d2c".
+        public string Board;
+
+        public double SBAmount;
+        public double BBAmount;
+        public double Ante;
+        public int TableSize;
+
+        public bool IsTourney;
+        public bool IsLimit;
+        public bool IsPotLimit;
+        public bool IsCap;
+        public bool IsOmaha;
+        public bool IsZoom;
+
+        public bool HasStraddle => Players.Any(player => player.PostedStraddle);
+
+        // The chips of one orbit of blinds and antes: the unit of the "in M" measures.
+        public double M => SBAmount + BBAmount + Ante * Players.Count;
+
+        /// <summary>
+        /// Walks the streets in order, keeping what each player has put in, and fills each action's
+        /// measures as they stood just before it.
+        /// </summary>
+        public void Process()
+        {
+            var invested = new Dictionary<PlayerInHand, double>();
+            var onStreet = new Dictionary<PlayerInHand, double>();
+            var folded = new HashSet<PlayerInHand>();
+
+            // A straddle is a voluntary third blind of two big blinds.
+            foreach (var player in Players)
+            {
+                double blind = player.PostedStraddle ? 2 * BBAmount
+                    : player.PostedBigBlindFirst ? BBAmount
+                    : player.PostedSmallBlindFirst ? SBAmount : 0;
+                invested[player] = Math.Min(Ante + blind, player.InitialStacksize);
+                onStreet[player] = Math.Max(invested[player] - Ante, 0);
+            }
+
+            foreach (var streetData in StreetDatas)
+            {
+                bool isPreflop = streetData.Street == Streets.Preflop;
+                if (!isPreflop)
+                {
+                    foreach (var player in Players)
+                        onStreet[player] = 0;
+                }
+
+                // Preflop the biggest blind stands as the first bet and sets the least raise.
+                int betsCount = isPreflop ? 1 : 0;
+                double lastRaiseSize = isPreflop ? onStreet.Values.Max() : BBAmount;
+                double betUnit = streetData.Street >= Streets.Turn ? 2 * BBAmount : BBAmount;
+                ActionInHand previous = null;
+
+                foreach (var action in streetData.Actions)
+                {
+                    var player = Players.First(x => x.Nickname == action.Nickname);
+                    var others = Players.Where(x => x != player && !folded.Contains(x)).ToList();
+                    double behind = player.InitialStacksize - invested[player];
+                    double toMatch = onStreet.Values.Max();
+                    double pot = invested.Values.Sum();
+                    double allinTo = onStreet[player] + behind;
+
+                    action.Street = streetData.Street;
+                    action.PreviousNonFoldAction = previous;
+                    action.AmountToCall = Math.Min(toMatch - onStreet[player], behind);
+                    action.EffStacksize = Math.Max(Math.Min(player.InitialStacksize,
+                        others.Select(x => x.InitialStacksize).DefaultIfEmpty(0).Max()) - invested[player], 0);
+                    action.EffPotBeforeAction = invested.Values.Sum(x => Math.Min(x, player.InitialStacksize));
+
+                    double added = action.Type == ActionTypes.Call ? action.AmountToCall
+                        : action.Type == ActionTypes.Bet || action.Type == ActionTypes.Raise ? Math.Min(action.Amount - onStreet[player], behind)
+                        : 0;
+                    double prevAmount = previous?.Amount ?? 0;
+                    double amountEff = Math.Min(action.Amount, onStreet[player] + action.EffStacksize);
+
+                    action.EffStacksizeInBB = action.EffStacksize / BBAmount;
+                    action.EffStacksizeInM = action.EffStacksize / M;
+                    action.EffStacksizeToPrevAction = prevAmount > 0 ? action.EffStacksize / prevAmount : 0;
+                    action.AmountToPot = action.EffPotBeforeAction > 0 ? action.Amount / action.EffPotBeforeAction : 0;
+                    action.AmountEffInBB = amountEff / BBAmount;
+                    action.AmountEffInM = amountEff / M;
+                    action.AmountToPrevAction = prevAmount > 0 ? action.Amount / prevAmount : 0;
+                    action.IsAlmostAllin = added > 0 && action.EffStacksize - added < action.EffStacksize * AlmostAllinShare;
+
+                    // A raise needs a bet to raise, chips beyond the call and someone left who can
+                    // still answer it.
+                    action.IsRaisePossible = toMatch > 0 && behind > action.AmountToCall
+                                             && others.Any(x => x.InitialStacksize > invested[x])
+                                             && !(IsLimit && betsCount >= LimitBetsCap);
+
+                    action.PossibleBetAmountRange = toMatch > 0 || behind <= 0 ? new Range()
+                        : IsLimit ? new Range(Math.Min(betUnit, behind), Math.Min(betUnit, behind))
+                        : new Range(Math.Min(BBAmount, behind), IsPotLimit ? Math.Min(pot, behind) : behind);
+
+                    // Raise-to totals: at least the last raise again on top of the bet, at most all-in
+                    // (pot limit: the pot after the call).
+                    action.PossibleRaiseAmountRange = !action.IsRaisePossible ? new Range()
+                        : IsLimit ? new Range(Math.Min(toMatch + betUnit, allinTo), Math.Min(toMatch + betUnit, allinTo))
+                        : new Range(Math.Min(toMatch + lastRaiseSize, allinTo),
+                            IsPotLimit ? Math.Min(toMatch + pot + action.AmountToCall, allinTo) : allinTo);
+
+                    if (action.Type == ActionTypes.Bet || action.Type == ActionTypes.Raise)
+                    {
+                        betsCount++;
+                        lastRaiseSize = Math.Max(lastRaiseSize, onStreet[player] + added - toMatch);
+                    }
+
+                    invested[player] += added;
+                    onStreet[player] += added;
+
+                    if (action.Type == ActionTypes.Fold)
+                        folded.Add(player);
+                    else
+                        previous = action;
+                }
+            }
+        }
+    }
+}

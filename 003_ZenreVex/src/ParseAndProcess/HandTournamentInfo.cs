@@ -1,0 +1,8 @@
+namespace ZenreVex.ParseAndProcess
+{
+    public class HandTournamentInfo
+    {
+        public int TableSize;
+        public bool IsDoubleOrNothing;
+    }
+}

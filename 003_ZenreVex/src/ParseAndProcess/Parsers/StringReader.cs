@@ -1,0 +1,61 @@
+using System.Globalization;
+
+namespace ZenreVex.ParseAndProcess.Parsers
+{
+    /// <summary>
+    /// A cursor over one line of a hand history that reads it piece by piece.
+    /// </summary>
+    public class StringReader
+    {
+        private int position;
+
+        public string Stroke { get; }
+
+        public StringReader(string stroke)
+        {
+            Stroke = stroke;
+        }
+
+        public StringReader Skip(int count)
+        {
+            position += count;
+            return this;
+        }
+
+        /// <summary>
+        /// The digits at the cursor; null when there are none.
+        /// </summary>
+        public int? ReadInt()
+        {
+            int start = position;
+            while (position < Stroke.Length && char.IsDigit(Stroke[position]))
+                position++;
+            return position > start ? int.Parse(Stroke.Substring(start, position - start), CultureInfo.InvariantCulture) : (int?)null;
+        }
+
+        /// <summary>
+        /// The text from the cursor up to the absolute index, which the cursor then stands at.
+        /// </summary>
+        public string ReadUntil(int absoluteIndex)
+        {
+            string text = Stroke.Substring(position, absoluteIndex - position);
+            position = absoluteIndex;
+            return text;
+        }
+
+        /// <summary>
+        /// The first number from the cursor on, after any currency sign, with thousands commas
+        /// left out: "$1,250.50" gives 1250.5. Null when no number follows.
+        /// </summary>
+        public double? ReadDouble()
+        {
+            while (position < Stroke.Length && !char.IsDigit(Stroke[position]))
+                position++;
+            int start = position;
+            while (position < Stroke.Length && (char.IsDigit(Stroke[position]) || Stroke[position] == '.' || Stroke[position] == ','))
+                position++;
+            string number = Stroke.Substring(start, position - start).Replace(",", string.Empty);
+            return number.Length > 0 ? double.Parse(number, CultureInfo.InvariantCulture) : (double?)null;
+        }
+    }
+}

@@ -1,0 +1,11 @@
+using System.Collections.Generic;
+using ZenreVex.Poker;
+
+namespace ZenreVex.ParseAndProcess
+{
+    public class StreetData
+    {
+        public Streets Street;
+        public List<ActionInHand> Actions = new List<ActionInHand>();
+    }
+}

@@ -1,0 +1,11 @@
+namespace ZenreVex.Poker
+{
+    public enum ActionTypes
+    {
+        Fold,
+        Check,
+        Call,
+        Bet,
+        Raise
+    }
+}

@@ -11,9 +11,7 @@ namespace ZenreVex.Common
             return Enum.GetValues(typeof(T)).Cast<T>();
         }
 
-        /// <summary>
-        /// The single-bit values of a [Flags] enum that are set in value.
-        /// </summary>
+        // The single-bit values of a [Flags] enum that are set in value.
         public static IEnumerable<T> GetFlags<T>(T value) where T : struct, Enum
         {
             return GetValues<T>().Where(flag =>

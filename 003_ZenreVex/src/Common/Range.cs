@@ -3,10 +3,8 @@ using ProtoBuf;
 
 namespace ZenreVex.Common
 {
-    /// <summary>
-    /// Closed interval [Left, Right]; Right may be infinite. Made without bounds it is empty:
-    /// it contains and intersects nothing.
-    /// </summary>
+    // Closed interval [Left, Right]; Right may be infinite. Made without bounds it is empty:
+    // it contains and intersects nothing.
     [ProtoContract]
     public class Range : IEquatable<Range>
     {

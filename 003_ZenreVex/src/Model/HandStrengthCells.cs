@@ -10,9 +10,7 @@ namespace ZenreVex.Model
         public bool Opp { get; set; }
     }
 
-    /// <summary>
-    /// What one player's hand makes on each street, and the board textures.
-    /// </summary>
+    // What one player's hand makes on each street, and the board textures.
     public class HandHsMask
     {
         public HandValues FlopHandValueMask;
@@ -23,18 +21,14 @@ namespace ZenreVex.Model
         public RiverBoard RiverBoardMask;
     }
 
-    /// <summary>
-    /// One named condition of a hand-strength filter; a zero mask sets no condition on its
-    /// street.
-    /// </summary>
+    // One named condition of a hand-strength filter; a zero mask sets no condition on its
+    // street.
     public class HandStrengthCardCell : HandHsMask
     {
         public bool RequiresBoardHit => FlopBoardMask != 0 || TurnBoardMask != 0 || RiverBoardMask != 0;
     }
 
-    /// <summary>
-    /// A boolean expression over named cells, e.g. "A && !(B || C)".
-    /// </summary>
+    // A boolean expression over named cells, e.g. "A && !(B || C)".
     public class HandStrengthProxy
     {
         public string Exression;

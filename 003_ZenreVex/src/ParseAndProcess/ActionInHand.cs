@@ -3,10 +3,8 @@ using ZenreVex.Poker;
 
 namespace ZenreVex.ParseAndProcess
 {
-    /// <summary>
-    /// One action as read (type, amount, who) and the measures Hand.Process adds. Amount is the
-    /// bet or raise total on the street ("raises to"), or the chips put in by a call.
-    /// </summary>
+    // One action as read (type, amount, who) and the measures Hand.Process adds. Amount is the
+    // bet or raise total on the street ("raises to"), or the chips put in by a call.
     public class ActionInHand
     {
         public ActionTypes Type { get; set; }

@@ -6,10 +6,8 @@ using ZenreVex.Poker;
 
 namespace ZenreVex.ParseAndProcess
 {
-    /// <summary>
-    /// A hand as read: the players with their stacks and posted blinds, the streets with their
-    /// actions in order, the board and the game. Process adds the measures of every action.
-    /// </summary>
+    // A hand as read: the players with their stacks and posted blinds, the streets with their
+    // actions in order, the board and the game. Process adds the measures of every action.
     public class Hand
     {
         // An action that leaves less than this share of the effective stack behind counts as
@@ -42,10 +40,8 @@ namespace ZenreVex.ParseAndProcess
         // The chips of one orbit of blinds and antes: the unit of the "in M" measures.
         public double M => SBAmount + BBAmount + Ante * Players.Count;
 
-        /// <summary>
-        /// Walks the streets in order, keeping what each player has put in, and fills each action's
-        /// measures as they stood just before it.
-        /// </summary>
+        // Walks the streets in order, keeping what each player has put in, and fills each action's
+        // measures as they stood just before it.
         public void Process()
         {
             var invested = new Dictionary<PlayerInHand, double>();

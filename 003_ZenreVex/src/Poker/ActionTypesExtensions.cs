@@ -2,10 +2,8 @@ namespace ZenreVex.Poker
 {
     public static class ActionTypesExtensions
     {
-        /// <summary>
-        /// Actions taken at the same kind of decision: fold, call and raise answer a bet; check
-        /// and bet are the choice when nothing is to be called.
-        /// </summary>
+        // Actions taken at the same kind of decision: fold, call and raise answer a bet; check
+        // and bet are the choice when nothing is to be called.
         public static bool IsAnalogueTo(this ActionTypes type, ActionTypes other)
         {
             return IsFacingBet(type) == IsFacingBet(other);

@@ -3,11 +3,9 @@ using System.Linq;
 
 namespace ZenreVex.Poker
 {
-    /// <summary>
-    /// Community cards in the order dealt, with the texture questions the board masks ask. The
-    /// second and third "cards" of a street are those of the second and third highest distinct
-    /// ranks, so they are null on a board with fewer ranks.
-    /// </summary>
+    // Community cards in the order dealt, with the texture questions the board masks ask. The
+    // second and third "cards" of a street are those of the second and third highest distinct
+    // ranks, so they are null on a board with fewer ranks.
     public class Board
     {
         private readonly List<Card> cards;
@@ -22,9 +20,7 @@ namespace ZenreVex.Poker
             return cards.Count < CardsCount(street);
         }
 
-        /// <summary>
-        /// The board as it stands on the street, e.g. four cards on the turn.
-        /// </summary>
+        // The board as it stands on the street, e.g. four cards on the turn.
         public List<Card> GetBoardCards(Streets street)
         {
             return cards.Take(CardsCount(street)).ToList();
@@ -44,10 +40,8 @@ namespace ZenreVex.Poker
 
         public bool IsFlopXXX => RankPattern(Flop) == "3";
 
-        /// <summary>
-        /// A flop with exactly one pair: fromCard is the paired rank and toCard the rank of the
-        /// third card.
-        /// </summary>
+        // A flop with exactly one pair: fromCard is the paired rank and toCard the rank of the
+        // third card.
         public bool IsFlopPaired(out int fromCard, out int toCard)
         {
             var groups = Flop.GroupBy(card => card.Rank).OrderByDescending(group => group.Count()).ToList();
@@ -85,10 +79,8 @@ namespace ZenreVex.Poker
         public bool IsTurnBoard4s => HasRun(TurnBoardCards, 4);
         public bool IsTurnBoardInARowWith1Gap => HasRunWithOneGap(TurnBoardCards);
 
-        /// <summary>
-        /// The smallest difference between two different ranks of the turn board, 0 when all
-        /// four cards share one rank.
-        /// </summary>
+        // The smallest difference between two different ranks of the turn board, 0 when all
+        // four cards share one rank.
         public int MinNonZeroGapTurn
         {
             get

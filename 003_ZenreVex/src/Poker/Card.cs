@@ -19,9 +19,7 @@ namespace ZenreVex.Poker
         public int Rank { get; }
         public Suits Suit { get; }
 
-        /// <summary>
-        /// Reads a card written as rank and suit letters, e.g. "Ah" or "Td".
-        /// </summary>
+        // Reads a card written as rank and suit letters, e.g. "Ah" or "Td".
         public Card(string abbreviation)
         {
             int rank = abbreviation.Length == 2 ? RankChars.IndexOf(char.ToUpperInvariant(abbreviation[0])) : -1;

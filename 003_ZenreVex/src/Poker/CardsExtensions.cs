@@ -11,9 +11,7 @@ namespace ZenreVex.Poker
             return Card.ToSuitChar(suit).ToString();
         }
 
-        /// <summary>
-        /// The suit letters of the cards in their order, e.g. "hsh".
-        /// </summary>
+        // The suit letters of the cards in their order, e.g. "hsh".
         public static string GetSuitStr(this List<Card> cards)
         {
             return new string(cards.Select(card => Card.ToSuitChar(card.Suit)).ToArray());
@@ -29,9 +27,7 @@ namespace ZenreVex.Poker
             return cards.Count == 2 && cards[0].Rank == cards[1].Rank;
         }
 
-        /// <summary>
-        /// Reads cards written one after another, with or without spaces: "AhKs7d".
-        /// </summary>
+        // Reads cards written one after another, with or without spaces: "AhKs7d".
         public static List<Card> ReadCards(this string cards)
         {
             var text = cards.Replace(" ", string.Empty);

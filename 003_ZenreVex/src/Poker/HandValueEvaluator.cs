@@ -5,11 +5,9 @@ namespace ZenreVex.Poker
 {
     public static class HandValueEvaluator
     {
-        /// <summary>
-        /// The hand values of the pocket cards with the board of the street: the strongest made
-        /// hand that a hole card takes part in, and the draws left while the hand is below a
-        /// straight. A street not dealt yet gives HighCard.
-        /// </summary>
+        // The hand values of the pocket cards with the board of the street: the strongest made
+        // hand that a hole card takes part in, and the draws left while the hand is below a
+        // straight. A street not dealt yet gives HighCard.
         public static HandValues GetHandValueMask(List<Card> pocketCards, Board board, Streets street)
         {
             if (street == Streets.Preflop || board.IsEmptyOnStreet(street))

@@ -2,10 +2,8 @@ using System;
 
 namespace ZenreVex.Poker
 {
-    /// <summary>
-    /// What a player's hand makes on a street: one made-hand bit (the strongest that uses a hole
-    /// card) plus any draw bits. HighCard (0) is "nothing", and in a filter cell "no condition".
-    /// </summary>
+    // What a player's hand makes on a street: one made-hand bit (the strongest that uses a hole
+    // card) plus any draw bits. HighCard (0) is "nothing", and in a filter cell "no condition".
     [Flags]
     public enum HandValues
     {

@@ -2,10 +2,8 @@ using System;
 
 namespace ZenreVex.Poker
 {
-    /// <summary>
-    /// One bit per seat; a lower value acts later preflop, and the bits follow the table order
-    /// from the big blind back to UTG (see PositionExtensions).
-    /// </summary>
+    // One bit per seat; a lower value acts later preflop, and the bits follow the table order
+    // from the big blind back to UTG (see PositionExtensions).
     [Flags]
     public enum Positions
     {

@@ -4,11 +4,9 @@ namespace ZenreVex.ParseAndProcess.Helpers
 {
     public static class TournamentSummaryParseHelper
     {
-        /// <summary>
-        /// Tells tournament summaries from hand histories by the file name the room gives them:
-        /// PokerStars starts a summary with "TS" and the date ("TS20200105 T1234 ..."), the other
-        /// rooms put "summary" in the name.
-        /// </summary>
+        // Tells tournament summaries from hand histories by the file name the room gives them:
+        // PokerStars starts a summary with "TS" and the date ("TS20200105 T1234 ..."), the other
+        // rooms put "summary" in the name.
         public static bool IsTournamentSummary(string fileName)
         {
             return fileName.Length > 2 && fileName.StartsWith("TS", StringComparison.Ordinal) && char.IsDigit(fileName[2])

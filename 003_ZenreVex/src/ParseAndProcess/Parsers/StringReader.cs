@@ -2,9 +2,7 @@ using System.Globalization;
 
 namespace ZenreVex.ParseAndProcess.Parsers
 {
-    /// <summary>
-    /// A cursor over one line of a hand history that reads it piece by piece.
-    /// </summary>
+    // A cursor over one line of a hand history that reads it piece by piece.
     public class StringReader
     {
         private int position;
@@ -22,9 +20,7 @@ namespace ZenreVex.ParseAndProcess.Parsers
             return this;
         }
 
-        /// <summary>
-        /// The digits at the cursor; null when there are none.
-        /// </summary>
+        // The digits at the cursor; null when there are none.
         public int? ReadInt()
         {
             int start = position;
@@ -33,9 +29,7 @@ namespace ZenreVex.ParseAndProcess.Parsers
             return position > start ? int.Parse(Stroke.Substring(start, position - start), CultureInfo.InvariantCulture) : (int?)null;
         }
 
-        /// <summary>
-        /// The text from the cursor up to the absolute index, which the cursor then stands at.
-        /// </summary>
+        // The text from the cursor up to the absolute index, which the cursor then stands at.
         public string ReadUntil(int absoluteIndex)
         {
             string text = Stroke.Substring(position, absoluteIndex - position);
@@ -43,10 +37,8 @@ namespace ZenreVex.ParseAndProcess.Parsers
             return text;
         }
 
-        /// <summary>
-        /// The first number from the cursor on, after any currency sign, with thousands commas
-        /// left out: "$1,250.50" gives 1250.5. Null when no number follows.
-        /// </summary>
+        // The first number from the cursor on, after any currency sign, with thousands commas
+        // left out: "$1,250.50" gives 1250.5. Null when no number follows.
         public double? ReadDouble()
         {
             while (position < Stroke.Length && !char.IsDigit(Stroke[position]))

@@ -4,7 +4,6 @@ namespace ZenreVex.ParseAndProcess
 {
     public class PlayerInHand
     {
-        public int SeatNmb;
         public string Nickname;
         public double InitialStacksize;
 

@@ -35,6 +35,13 @@ namespace ZenreVex.ParseAndProcess
         public bool IsOmaha;
         public bool IsZoom;
 
+        // The hand's identity: a room numbers its hands, and no two of its hands share a number.
+        public Rooms Room;
+        public long GameNumber;
+        public DateTime DatePlayed;
+
+        public bool HasHero;
+
         public bool HasStraddle => Players.Any(player => player.PostedStraddle);
 
         // The chips of one orbit of blinds and antes: the unit of the "in M" measures.

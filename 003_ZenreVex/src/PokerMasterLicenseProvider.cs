@@ -2,7 +2,7 @@ using System;
 using ClientServerCommon;
 using Common;
 using ZenreVex.ParseAndProcess;
-using Hand2NoteLive.LiveActions;
+using CalsaLiaLive.LiveActions;
 
 namespace ZenreVex
 {

@@ -15,6 +15,12 @@ namespace ZenreVex.Live
 
         private readonly AutoImportHelper autoImportHelper;
 
+        public LiveAutoImportService()
+        {
+            importStateProvider = Workflow.Get<ImportStateProvider>();
+            autoImportHelper = Workflow.Get<AutoImportHelper>();
+        }
+
         public void ImportLiveHand(string hh, ZenreVex.ParseAndProcess.Hand hand, LiveHandActions liveActions)
         {
             // Live hands are dropped rather than queued while a manual import runs.

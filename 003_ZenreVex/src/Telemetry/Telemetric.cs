@@ -59,8 +59,8 @@ namespace ZenreVex.Telemetry
         [MethodImpl(MethodImplOptions.NoInlining)]
         public static TelemetryClient SetContextProperty(string property, object value)
         {
-            // A null value throws here; every value is stored as its string form.
-            Main.Context.Properties[property] = value.ToString();
+            // Every value is stored as its string form; a null value is stored as null.
+            Main.Context.Properties[property] = value?.ToString();
             return Main;
         }
 

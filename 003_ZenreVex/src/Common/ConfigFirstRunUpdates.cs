@@ -1,0 +1,21 @@
+using System.Collections.Generic;
+using System.Runtime.CompilerServices;
+using Common;
+using ProtoBuf;
+
+namespace ZenreVex.Common
+{
+    /// <summary>
+    /// Names of the first-run updates already made on this machine.
+    /// </summary>
+    [ProtoContract]
+    public class ConfigFirstRunUpdates : SingleFileObject<ConfigFirstRunUpdates>
+    {
+        static ConfigFirstRunUpdates _i;
+
+        public static ConfigFirstRunUpdates I { [MethodImpl(MethodImplOptions.NoInlining)] get => _i ?? (_i = new ConfigFirstRunUpdates().Load()); }
+
+        [ProtoMember(1)]
+        public List<string> DoneUpdates = new List<string>();
+    }
+}

@@ -1,0 +1,18 @@
+using System.Collections.Generic;
+using System.Runtime.CompilerServices;
+using Common;
+using ProtoBuf;
+
+namespace ZenreVex.Model
+{
+    [ProtoContract]
+    public class ConfigGameTypes : SingleFileObject<ConfigGameTypes>
+    {
+        static ConfigGameTypes _i;
+
+        public static ConfigGameTypes I { [MethodImpl(MethodImplOptions.NoInlining)] get => _i ?? (_i = new ConfigGameTypes().Load()); }
+
+        [ProtoMember(1)]
+        public List<GameTypeOption> GameTypes = new List<GameTypeOption>();
+    }
+}

@@ -1,0 +1,12 @@
+using ProtoBuf;
+
+namespace ZenreVex.Model
+{
+    /// <summary>
+    /// HUD layout profile.
+    /// </summary>
+    [ProtoContract]
+    public class HudProfile : MultiEntity
+    {
+    }
+}

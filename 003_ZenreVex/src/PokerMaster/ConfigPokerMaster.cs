@@ -1,0 +1,27 @@
+using System.Runtime.CompilerServices;
+using CalsaLia.PokerMasterCore.Services;
+using Common;
+using ProtoBuf;
+
+namespace ZenreVex.PokerMaster
+{
+    /// <summary>
+    /// Settings of the PokerMaster capture.
+    /// </summary>
+    [ProtoContract]
+    public class ConfigPokerMaster : SingleFileObject<ConfigPokerMaster>, IPokerMasterSettings
+    {
+        static ConfigPokerMaster _i;
+
+        public static ConfigPokerMaster I { [MethodImpl(MethodImplOptions.NoInlining)] get => _i ?? (_i = new ConfigPokerMaster().Load()); }
+
+        /// <summary>
+        /// Set once the licence server reports a PokerMaster subscription for this user.
+        /// </summary>
+        [ProtoMember(1)]
+        public bool IsRelevantToUser { get; set; }
+
+        [ProtoMember(2, IsRequired = true)]
+        public int CapturePort { get; set; } = 47701;
+    }
+}

@@ -1,0 +1,38 @@
+using System.Windows.Media.Animation;
+using System.Windows;
+using Common;
+using ZenreVex.Database;
+using ZenreVex.Import;
+
+namespace ZenreVex
+{
+    public class ZenreVexModule
+    {
+        private static bool isMetadataOverridden;
+
+        /// <summary>
+        /// Registers the services the rest of the program gets from Workflow.
+        /// </summary>
+        public void Initialize()
+        {
+            Workflow.RegisterInstance(new PsdCache());
+            Workflow.RegisterInstance(new ImportStateProvider());
+            Workflow.RegisterInstance(new AutoImportHelper());
+        }
+
+        /// <summary>
+        /// WPF defaults for the whole program, set on the UI thread before any window opens; WPF
+        /// allows this once per process.
+        /// </summary>
+        public static void OverrideMetadata()
+        {
+            if (isMetadataOverridden)
+                return;
+            isMetadataOverridden = true;
+
+            // HUD and popup animations over the poker tables run at 30 frames a second, which
+            // spares the CPU the poker clients need.
+            Timeline.DesiredFrameRateProperty.OverrideMetadata(typeof(Timeline), new FrameworkPropertyMetadata { DefaultValue = 30 });
+        }
+    }
+}

@@ -17,14 +17,25 @@ namespace CalsaLia.PokerMasterCore
         public event EventHandler<PacketReceivedEventArgs> PacketReceived;
 
         /// <summary>
-        /// Receives until the process ends.
+        /// Receives until the process ends; without its port there is no capture.
         /// </summary>
         public void Start()
         {
             var sessionService = Workflow.Get<PokerMasterSessionService>();
             PacketReceived += sessionService.OnPacketReceived;
 
-            using (var capture = new UdpClient(new IPEndPoint(IPAddress.Loopback, sessionService.Settings.CapturePort)))
+            UdpClient capture;
+            try
+            {
+                capture = new UdpClient(new IPEndPoint(IPAddress.Loopback, sessionService.Settings.CapturePort));
+            }
+            catch (SocketException e)
+            {
+                sessionService.Logger.LogMessage("Capture can't listen on port " + sessionService.Settings.CapturePort + ": " + e.Message);
+                return;
+            }
+
+            using (capture)
             {
                 while (true)
                 {

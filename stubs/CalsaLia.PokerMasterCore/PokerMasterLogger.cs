@@ -12,6 +12,11 @@ namespace CalsaLia.PokerMasterCore.Services
             this.session = session;
         }
 
+        public void LogMessage(string message)
+        {
+            session.LogMessage(message);
+        }
+
         public void LogPacket(PacketReceivedEventArgs packet, string body)
         {
             session.LogString($"PM {packet.IPSource}:{packet.Source.Port}->{packet.IPDestination}:{packet.Destination.Port}", body);

@@ -6,20 +6,21 @@ namespace CalsaLia.PokerMasterCore.Services
     public class PokerMasterSessionService
     {
         private readonly PokerMasterBodyDecryptor decryptor;
-        private readonly PokerMasterLogger logger;
 
         public PokerMasterSessionService(IPokerMasterSettings settings, PokerMasterBodyDecryptor decryptor, PokerMasterLogger logger)
         {
             Settings = settings;
             this.decryptor = decryptor;
-            this.logger = logger;
+            Logger = logger;
         }
 
         public IPokerMasterSettings Settings { get; }
 
+        public PokerMasterLogger Logger { get; }
+
         public void OnPacketReceived(object sender, PacketReceivedEventArgs packet)
         {
-            logger.LogPacket(packet, decryptor.Decrypt(packet.Body));
+            Logger.LogPacket(packet, decryptor.Decrypt(packet.Body));
         }
     }
 }

@@ -1,0 +1,10 @@
+namespace ZenreVex.Import
+{
+    public partial class ImportAnimatedCardsView
+    {
+        public ImportAnimatedCardsView()
+        {
+            InitializeComponent();
+        }
+    }
+}

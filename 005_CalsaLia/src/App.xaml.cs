@@ -75,6 +75,7 @@ namespace CalsaLia
             {
                 MessageBox.Show("32bit OS is not supported by this instanse. Please, download 32bit installer of CalsaLia");
                 ApplicationHelper.ShutDown();
+                return;
             }
 
             if (ApplicationInstanceHelper.IsAnotherInstanceExisted(5000))

@@ -5,6 +5,7 @@ using System.Text;
 using System.Threading.Tasks;
 using System.Timers;
 using System.Windows;
+using System.Windows.Input;
 using System.Windows.Interop;
 using Common;
 using Gurock.SmartInspect;
@@ -12,7 +13,7 @@ using ZenreVex;
 using ZenreVex.Common;
 using ZenreVex.Database;
 using ZenreVex.Hud;
-using ZenreVex.Loader;
+using static ZenreVex.Loader;
 using ZenreVex.ParseAndProcess;
 using ZenreVex.Telemetry;
 using Microsoft.Practices.Prism.Events;
@@ -47,6 +48,14 @@ namespace CalsaLia
         private DateTime _delayTime;
 
         private readonly Dictionary<IntPtr, DateTime> _receivedTimestampOnTable = new Dictionary<IntPtr, DateTime>();
+
+        public MainWindow()
+        {
+            InitializeComponent();
+            Loaded += OnLoaded;
+            Closing += Window_Closing;
+            CommandBindings.Add(new CommandBinding(SystemCommands.CloseWindowCommand, (sender, e) => OnCloseButtonClick()));
+        }
 
         private void Window_Closing(object sender, CancelEventArgs e)
         {

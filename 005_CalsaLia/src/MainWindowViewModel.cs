@@ -1,0 +1,10 @@
+using System.Reflection;
+using Common;
+
+namespace CalsaLia
+{
+    public class MainWindowViewModel : ObservableObject
+    {
+        public string Title { get; } = "CalsaLia " + Assembly.GetExecutingAssembly().GetName().Version;
+    }
+}

@@ -78,7 +78,7 @@ public class DealMessageData : IDynamicMessageData
     /// <summary>
     /// The board cards dealt on this street.
     /// </summary>
-    public List<Card> NewBoardCards;
+    public List<Card> NewBoardCards = new List<Card>();
 
     /// <summary>
     /// Gets or sets the original message.

@@ -174,7 +174,7 @@ namespace ZenreVex.Hud
                     if (board_cards != null && (board_cards.Length == 2 || board.Street == Streets.Flop))
                     {
                         // Null characters are stripped before the cards are parsed.
-                        var board_cards_list = board_cards.Trim().Remove("\0").GetCards();
+                        var board_cards_list = board_cards.Trim().Remove("\0").ReadCards();
 
                         if (board_cards_list?.Count > 0)
                             board.NewBoardCards.AddRange(board_cards_list);

@@ -1,3 +1,6 @@
+using System;
+using ZenreVex.Poker;
+
 namespace ZenreVex.Hud
 {
     // The program that sent a dynamic message: a poker client's helper or a caption tool.
@@ -35,6 +38,22 @@ namespace ZenreVex.Hud
         public static bool IsPacific(this SideSoftware sideSoftware)
         {
             return sideSoftware == SideSoftware.PacificPokerOh || sideSoftware == SideSoftware.PacificCaption;
+        }
+
+        public static Rooms ToRoom(this SideSoftware sideSoftware)
+        {
+            switch (sideSoftware)
+            {
+                case SideSoftware.Pokerstars: return Rooms.PokerStars;
+                case SideSoftware.IPoker:
+                case SideSoftware.IPokerTools: return Rooms.IPoker;
+                case SideSoftware.PacificPokerOh:
+                case SideSoftware.PacificCaption: return Rooms.Pacific;
+                case SideSoftware.PartyPoker:
+                case SideSoftware.PartyCaption: return Rooms.PartyPoker;
+                case SideSoftware.WPNTools: return Rooms.WinningPokerNetwork;
+                default: throw new ArgumentOutOfRangeException(nameof(sideSoftware), sideSoftware, "No room is known for this side software");
+            }
         }
 
         public static string ToAbbr(this SideSoftware sideSoftware)

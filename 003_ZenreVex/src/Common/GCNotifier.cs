@@ -1,52 +1,37 @@
 using System;
-using ZenreVex.Common;
+using System.Threading;
 
-namespace Common
+namespace ZenreVex.Common
 {
-    // Learns of every garbage collection through a sentinel object that is collected each time
-    // and re-creates itself from its finalizer; every n-th collection is logged.
+    /// <summary>
+    /// Watches garbage collection: every intervalSeconds it logs the collection counts and the
+    /// memory in use, when a full (generation 2) collection has run since the last look.
+    /// </summary>
     public class GCNotifier : IDisposable
     {
-        private readonly GCLogger _logger;
-        private readonly int _n;
-        private int _collections;
-        private volatile bool _isDisposed;
+        private readonly GCLogger logger;
+        private readonly Timer timer;
+        private int lastGen2Count;
 
-        public GCNotifier(GCLogger logger, int n)
+        public GCNotifier(GCLogger logger, int intervalSeconds)
         {
-            _logger = logger;
-            _n = n;
-            new Sentinel(this);
+            this.logger = logger;
+            lastGen2Count = GC.CollectionCount(2);
+            timer = new Timer(Check, null, TimeSpan.FromSeconds(intervalSeconds), TimeSpan.FromSeconds(intervalSeconds));
         }
 
-        private void OnCollected()
+        private void Check(object state)
         {
-            if (++_collections % _n == 0)
-                _logger.LogCollections(GC.CollectionCount(0), GC.CollectionCount(1), GC.CollectionCount(2), GC.GetTotalMemory(false));
+            var gen2Count = GC.CollectionCount(2);
+            if (gen2Count == lastGen2Count)
+                return;
+            lastGen2Count = gen2Count;
+            logger.LogCollections(GC.CollectionCount(0), GC.CollectionCount(1), gen2Count, GC.GetTotalMemory(false));
         }
 
         public void Dispose()
         {
-            _isDisposed = true;
-        }
-
-        private class Sentinel
-        {
-            private readonly GCNotifier _owner;
-
-            public Sentinel(GCNotifier owner)
-            {
-                _owner = owner;
-            }
-
-            ~Sentinel()
-            {
-                if (_owner._isDisposed || Environment.HasShutdownStarted)
-                    return;
-
-                _owner.OnCollected();
-                new Sentinel(_owner);
-            }
+            timer.Dispose();
         }
     }
 }

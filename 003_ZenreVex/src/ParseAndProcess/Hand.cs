@@ -6,10 +6,8 @@ using ZenreVex.Poker;
 
 namespace ZenreVex.ParseAndProcess
 {
-    /// <summary>
-    /// A hand as read: the players with their stacks and posted blinds, the streets with their
-    /// actions in order, the board and the game. Process adds the measures of every action.
-    /// </summary>
+    // A hand as read: the players with their stacks and posted blinds, the streets with their
+    // actions in order, the board and the game. Process adds the measures of every action.
     public class Hand
     {
         // An action that leaves less than this share of the effective stack behind counts as
@@ -37,15 +35,20 @@ namespace ZenreVex.ParseAndProcess
         public bool IsOmaha;
         public bool IsZoom;
 
+        // The hand's identity: a room numbers its hands, and no two of its hands share a number.
+        public Rooms Room;
+        public long GameNumber;
+        public DateTime DatePlayed;
+
+        public bool HasHero;
+
         public bool HasStraddle => Players.Any(player => player.PostedStraddle);
 
         // The chips of one orbit of blinds and antes: the unit of the "in M" measures.
         public double M => SBAmount + BBAmount + Ante * Players.Count;
 
-        /// <summary>
-        /// Walks the streets in order, keeping what each player has put in, and fills each action's
-        /// measures as they stood just before it.
-        /// </summary>
+        // Walks the streets in order, keeping what each player has put in, and fills each action's
+        // measures as they stood just before it.
         public void Process()
         {
             var invested = new Dictionary<PlayerInHand, double>();

@@ -8,6 +8,7 @@ namespace ZenreVex.Poker
         Pacific,
         IPoker,
         WinningPokerNetwork,
-        Winamax
+        Winamax,
+        PokerMaster
     }
 }

@@ -1,6 +1,7 @@
 using System.Windows.Media.Animation;
 using System.Windows;
 using Common;
+using ZenreVex.Common;
 using ZenreVex.Database;
 using ZenreVex.Import;
 
@@ -18,6 +19,7 @@ namespace ZenreVex
             Workflow.RegisterInstance(new PsdCache());
             Workflow.RegisterInstance(new ImportStateProvider());
             Workflow.RegisterInstance(new AutoImportHelper());
+            Workflow.RegisterInstance<IMessageDialogService>(new MessageDialogService());
         }
 
         /// <summary>

@@ -43,6 +43,20 @@ namespace ZenreVex.Hud
 
         #endregion
 
+        public HudManager()
+        {
+            TableHudManagers = new Dictionary<IntPtr, TableHudManager>();
+            _findTable = new FindTableHelper();
+            _handledDyn = new HashSet<long>();
+            _regHelper = Workflow.Get<IRegHelper>() ?? new RegHelper_EveryoneFish();
+            _tablesPsdCache = Workflow.Get<TablesPsdCache>();
+            EventAggregator.GetEvent<StatPageItemMovedInHud>().Subscribe(OnStatPageItemMovedInHud);
+            EventAggregator.GetEvent<HudMenuMoved>().Subscribe(OnHudMenuMoved);
+            EventAggregator.GetEvent<ShowdownSeatViewMoved>().Subscribe(OnShowdownSeatViewMoved);
+            EventAggregator.GetEvent<ShowdownBoardViewMoved>().Subscribe(OnShowdownBoardViewMoved);
+            EventAggregator.GetEvent<TableClosed>().Subscribe(OnTableClosed);
+        }
+
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public void OnDynamicMessagesReceived(DynamicMessagesSequence msg)
         {

@@ -10,7 +10,6 @@ using ClientServerCommon;
 using Common;
 using Gurock.SmartInspect;
 using ZenreVex.Common;
-using ZenreVex.Common.DispatcherExtension;
 using ZenreVex.Config;
 using ZenreVex.Database;
 using ZenreVex.Entities;
@@ -46,6 +45,20 @@ namespace ZenreVex.Hud
     private readonly TablesPsdCache _tablesPsdCache;
 
     public SessionAdvanced Log;
+
+    public TableHudManager(IntPtr tableHwnd, Rooms room, bool isReplayer)
+    {
+      _tableHwnd = tableHwnd;
+      _room = room;
+      IsReplayer = isReplayer;
+      _lockObject = new object();
+      _regHelper = Workflow.Get<IRegHelper>() ?? new RegHelper_EveryoneFish();
+      _handsFlow = new TableDynamicHandsFlow();
+      _tablesInStatsMode = new List<string>();
+      _handFromMessagesProvider = new Dictionary<SideSoftware, HandFromMessageManager>();
+      _tablesPsdCache = Workflow.Get<TablesPsdCache>();
+      Log = LogSessions.GetTableSession(tableHwnd);
+    }
 
 
 

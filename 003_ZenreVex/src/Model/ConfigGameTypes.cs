@@ -14,5 +14,11 @@ namespace ZenreVex.Model
 
         [ProtoMember(1)]
         public List<GameTypeOption> GameTypes = new List<GameTypeOption>();
+
+        // The game types last chosen for the HUD, the latest first.
+        [ProtoMember(2)]
+        public List<GameTypeOption> PreviousGameTypesInHud = new List<GameTypeOption>();
+
+        public bool RequiresProfilesDialog;
     }
 }

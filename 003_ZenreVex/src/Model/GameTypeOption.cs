@@ -19,5 +19,9 @@ namespace ZenreVex.Model
 
         [ProtoMember(4)]
         public int PopupProfileId;
+
+        public override bool Equals(object obj) => obj is GameTypeOption other && other.Id == Id;
+
+        public override int GetHashCode() => Id;
     }
 }

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using ZenreVex.Common;
+using ZenreVex.Hud;
 using ZenreVex.Poker;
 
 namespace ZenreVex.ParseAndProcess
@@ -35,25 +36,41 @@ namespace ZenreVex.ParseAndProcess
         public bool IsOmaha;
         public bool IsZoom;
 
+        // A hand the HUD built from the poker client's messages while it is played, and the
+        // messages it was last built from.
+        public bool IsDynamic;
+        public DynamicMessagesSequence DynamicMessage { get; set; }
+
+        // The table window and its title (null when the title is not this hand's).
+        public IntPtr TableHwnd { get; set; }
+        public string TableTitle;
+
         // The hand's identity: a room numbers its hands, and no two of its hands share a number.
         public Rooms Room;
         public long GameNumber;
         public DateTime DatePlayed;
 
+        // The table's name as the room writes it; the HUD finds the table window by it.
+        public string TableName;
+
         public bool HasHero;
+
+        public PlayerInHand HeroPlayer => Players.FirstOrDefault(player => player.IsHero);
 
         public bool HasStraddle => Players.Any(player => player.PostedStraddle);
 
-        // The chips of one orbit of blinds and antes: the unit of the "in M" measures.
-        public double M => SBAmount + BBAmount + Ante * Players.Count;
+        // The chips of one orbit of blinds and antes: the unit of the "in M" measures. Players
+        // sitting out pay no ante.
+        public double M => SBAmount + BBAmount + Ante * Players.Count(player => !player.IsSittingOut);
 
         // Walks the streets in order, keeping what each player has put in, and fills each action's
         // measures as they stood just before it.
-        public void Process()
+        public void Process(IRegHelper regHelper)
         {
             var invested = new Dictionary<PlayerInHand, double>();
             var onStreet = new Dictionary<PlayerInHand, double>();
-            var folded = new HashSet<PlayerInHand>();
+            // A player sitting out takes no part: posts nothing and is nobody's opponent.
+            var folded = new HashSet<PlayerInHand>(Players.Where(player => player.IsSittingOut));
 
             // A straddle is a voluntary third blind of two big blinds.
             foreach (var player in Players)
@@ -61,7 +78,7 @@ namespace ZenreVex.ParseAndProcess
                 double blind = player.PostedStraddle ? 2 * BBAmount
                     : player.PostedBigBlindFirst ? BBAmount
                     : player.PostedSmallBlindFirst ? SBAmount : 0;
-                invested[player] = Math.Min(Ante + blind, player.InitialStacksize);
+                invested[player] = player.IsSittingOut ? 0 : Math.Min(Ante + blind, player.InitialStacksize);
                 onStreet[player] = Math.Max(invested[player] - Ante, 0);
             }
 

@@ -7,6 +7,13 @@ namespace ZenreVex.ParseAndProcess
         public string Nickname;
         public double InitialStacksize;
 
+        // Seats count from 1.
+        public int SeatNmb;
+        public Positions Position;
+        public bool IsHero;
+        public bool IsDealer;
+        public bool IsSittingOut;
+
         public bool PostedSmallBlindFirst;
         public bool PostedBigBlindFirst;
         public bool PostedStraddle;

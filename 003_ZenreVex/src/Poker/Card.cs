@@ -31,6 +31,12 @@ namespace ZenreVex.Poker
             Suit = (Suits)suit;
         }
 
+        // "Ah", "Td": the form the constructor reads.
+        public override string ToString()
+        {
+            return string.Concat(RankChars[Rank - 2], SuitChars[(int)Suit]);
+        }
+
         internal static char ToSuitChar(Suits suit) => SuitChars[(int)suit];
     }
 }

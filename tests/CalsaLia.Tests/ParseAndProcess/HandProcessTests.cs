@@ -44,7 +44,7 @@ namespace CalsaLia.Tests.ParseAndProcess
             var btnBet = Act(hand, Streets.Flop, "btn", ActionTypes.Bet, 6.75);
             var strFlopCall = Act(hand, Streets.Flop, "str", ActionTypes.Call, 6.75);
 
-            hand.Process();
+            hand.Process(new RegHelper_EveryoneFish());
 
             Assert.True(hand.HasStraddle);
             Assert.Equal((2.0, 3.5, 4.0, 100.0), (btnRaise.AmountToCall, btnRaise.EffPotBeforeAction, btnRaise.PossibleRaiseAmountRange.Left, btnRaise.PossibleRaiseAmountRange.Right));
@@ -80,7 +80,7 @@ namespace CalsaLia.Tests.ParseAndProcess
             var shove = Act(hand, Streets.Preflop, "sb", ActionTypes.Raise, 20);
             var call = Act(hand, Streets.Preflop, "bb", ActionTypes.Call, 19);
 
-            hand.Process();
+            hand.Process(new RegHelper_EveryoneFish());
 
             Assert.Equal((19.5, true, 2.0, 20.0), (shove.EffStacksize, shove.IsAlmostAllin, shove.PossibleRaiseAmountRange.Left, shove.PossibleRaiseAmountRange.Right));
             Assert.Equal((19.0, 19.0, true, false), (call.AmountToCall, call.EffStacksize, call.IsAlmostAllin, call.IsRaisePossible));
@@ -102,7 +102,7 @@ namespace CalsaLia.Tests.ParseAndProcess
             var btnFold = Act(hand, Streets.Preflop, "btn", ActionTypes.Fold);
             var sbFold = Act(hand, Streets.Preflop, "sb", ActionTypes.Fold);
 
-            hand.Process();
+            hand.Process(new RegHelper_EveryoneFish());
 
             Assert.Equal((1.0, 1.8, 1.8, 2.0, 49.9), (btnFold.AmountToCall, btnFold.EffPotBeforeAction, hand.M, btnFold.PossibleRaiseAmountRange.Left, btnFold.PossibleRaiseAmountRange.Right));
             Assert.Equal((0.5, true), (sbFold.AmountToCall, sbFold.IsRaisePossible));
@@ -123,7 +123,7 @@ namespace CalsaLia.Tests.ParseAndProcess
             Act(limit, Streets.Preflop, "a", ActionTypes.Raise, 4);
             var cappedCall = Act(limit, Streets.Preflop, "b", ActionTypes.Call, 1);
             var turnBet = Act(limit, Streets.Turn, "b", ActionTypes.Bet, 2);
-            limit.Process();
+            limit.Process(new RegHelper_EveryoneFish());
 
             Assert.False(cappedCall.IsRaisePossible);
             Assert.Equal((2.0, 2.0), (turnBet.PossibleBetAmountRange.Left, turnBet.PossibleBetAmountRange.Right));
@@ -131,7 +131,7 @@ namespace CalsaLia.Tests.ParseAndProcess
             var potLimit = NewHand(Player("a", 100, sb: true), Player("b", 100, bb: true));
             potLimit.IsPotLimit = true;
             var open = Act(potLimit, Streets.Preflop, "a", ActionTypes.Raise, 3);
-            potLimit.Process();
+            potLimit.Process(new RegHelper_EveryoneFish());
 
             Assert.Equal((2.0, 3.0), (open.PossibleRaiseAmountRange.Left, open.PossibleRaiseAmountRange.Right));
         }

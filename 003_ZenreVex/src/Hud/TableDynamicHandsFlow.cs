@@ -1,0 +1,40 @@
+using System.Linq;
+using ZenreVex.ParseAndProcess;
+using ZenreVex.Poker;
+
+namespace ZenreVex.Hud
+{
+    // The live hands of one table as TableHudManager accepts them: the game now played, whether
+    // the hero has folded in it, and the latest hand.
+    public class TableDynamicHandsFlow
+    {
+        private Hand _lastHand;
+
+        // The first letter is the Cyrillic С (U+0421), as TableHudManager writes it.
+        public long СurrentGamenumber { get; private set; }
+
+        public bool IsHerosFoldHappened { get; private set; }
+
+        // A new game number starts a new hand with the hero still in it. A hand is built from
+        // everything received for its game, so a fold of the hero is seen in every later hand too.
+        public void OnDynamicHandReceived(Hand hand)
+        {
+            if (hand.GameNumber != СurrentGamenumber)
+            {
+                СurrentGamenumber = hand.GameNumber;
+                IsHerosFoldHappened = false;
+            }
+
+            PlayerInHand hero = hand.HeroPlayer;
+            if (hero != null && hand.StreetDatas.SelectMany(x => x.Actions).Any(x => x.Type == ActionTypes.Fold && x.Nickname == hero.Nickname))
+                IsHerosFoldHappened = true;
+
+            _lastHand = hand;
+        }
+
+        public Hand GetLastHand()
+        {
+            return _lastHand;
+        }
+    }
+}

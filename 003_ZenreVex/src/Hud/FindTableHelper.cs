@@ -1,7 +1,6 @@
 using System;
 using Common;
 using ZenreVex.Poker;
-using HudBase;
 
 namespace ZenreVex.Hud
 {

@@ -40,6 +40,9 @@ namespace ZenreVex.ParseAndProcess
         public long GameNumber;
         public DateTime DatePlayed;
 
+        // The table's name as the room writes it; the HUD finds the table window by it.
+        public string TableName;
+
         public bool HasHero;
 
         public bool HasStraddle => Players.Any(player => player.PostedStraddle);

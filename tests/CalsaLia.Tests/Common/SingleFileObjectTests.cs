@@ -6,6 +6,7 @@ using ZenreVex.RangeResearch;
 
 namespace CalsaLia.Tests.Common
 {
+    [Collection("DataDirectory")]
     public class SingleFileObjectTests
     {
         [Fact]

@@ -20,6 +20,15 @@ namespace ZenreVex.ParseAndProcess.Parsers
             return this;
         }
 
+        public StringReader SkipTo(int absoluteIndex)
+        {
+            position = absoluteIndex;
+            return this;
+        }
+
+        // The character at the cursor; '\0' past the end.
+        public char Current => position < Stroke.Length ? Stroke[position] : '\0';
+
         // The digits at the cursor; null when there are none.
         public int? ReadInt()
         {
@@ -27,6 +36,16 @@ namespace ZenreVex.ParseAndProcess.Parsers
             while (position < Stroke.Length && char.IsDigit(Stroke[position]))
                 position++;
             return position > start ? int.Parse(Stroke.Substring(start, position - start), CultureInfo.InvariantCulture) : (int?)null;
+        }
+
+        // Like ReadInt; without moveCursor the cursor stays where it was.
+        public int? ReadIntFromCurrent(bool moveCursor)
+        {
+            int start = position;
+            int? value = ReadInt();
+            if (!moveCursor)
+                position = start;
+            return value;
         }
 
         // The text from the cursor up to the absolute index, which the cursor then stands at.

@@ -1,0 +1,12 @@
+namespace ZenreVex.Poker
+{
+    public static class RoomsExtensions
+    {
+        // The window class of the room's table windows; null where it is not known, which lets
+        // the table search take a window of any class.
+        public static string GetClassName(this Rooms room)
+        {
+            return room == Rooms.PokerStars ? "PokerStarsTableFrameClass" : null;
+        }
+    }
+}

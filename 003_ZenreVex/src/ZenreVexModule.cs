@@ -18,6 +18,7 @@ namespace ZenreVex
             Workflow.RegisterInstance(new PsdCache());
             Workflow.RegisterInstance(new ImportStateProvider());
             Workflow.RegisterInstance(new AutoImportHelper());
+            Workflow.RegisterInstance(new HandsOnTableProvider());
         }
 
         /// <summary>

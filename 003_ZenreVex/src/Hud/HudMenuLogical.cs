@@ -7,6 +7,12 @@ namespace ZenreVex.Hud
         ZenreVex.DataView.FrameworkElementLogical
     {
         private readonly DataView.StatisticsViewContext _models;
+
+        public HudMenuLogical(DataView.StatisticsViewContext context)
+        {
+            _models = context;
+            global::Common.Workflow.EventAggregator.GetEvent<HudMenuMoved>().Subscribe(OnHudMenuMoved);
+        }
         
         public Model.GameTypeOption GameType
         {

@@ -7,5 +7,9 @@ namespace ZenreVex.Hud
     /// </summary>
     public partial class HudMenuView : UserControl
     {
+        public HudMenuView()
+        {
+            InitializeComponent();
+        }
     }
 }

@@ -9,6 +9,14 @@ namespace ZenreVex.Hud
     {
         private IntPtr _tableHwnd;
 
+        public HudMenuViewModel(Model.GameTypeOption gameType, int hudProfileId, Common.ISwitchProfileDialogObserver observer, IntPtr tableHwnd)
+        {
+            TableHwnd = tableHwnd;
+            _isPopupsDisabled = Config.ConfigHudGeneral.I.DisablePopups;
+            _isHudLocked = Config.ConfigHudGeneral.I.IsHudLocked;
+            SwitchDialog = new Common.SwitchGametypeProfileDialogViewModel<Model.HudProfile>(gameType, hudProfileId, observer);
+        }
+
         public IntPtr TableHwnd
         {
             get => this._tableHwnd;
@@ -111,7 +119,7 @@ namespace ZenreVex.Hud
                 if (action.Amount / hand.BBAmount > 4)
                     return true;
 
-                if (action.Type == ActionType.Fold)
+                if (action.Type == Poker.ActionTypes.Fold)
                     continue;
 
                 if (hasAction)

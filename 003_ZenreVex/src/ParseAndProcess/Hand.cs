@@ -41,11 +41,17 @@ namespace ZenreVex.ParseAndProcess
         public DateTime DatePlayed;
 
         public bool HasHero;
+        public string Heroname;
 
         public bool HasStraddle => Players.Any(player => player.PostedStraddle);
 
         // The chips of one orbit of blinds and antes: the unit of the "in M" measures.
         public double M => SBAmount + BBAmount + Ante * Players.Count;
+
+        // Two or more players were still in the hand when it ended.
+        public bool HasShowDown => Players.Count - GetAllActions().Count(x => x.Type == ActionTypes.Fold) >= 2;
+
+        public IEnumerable<ActionInHand> GetAllActions() => StreetDatas.SelectMany(x => x.Actions);
 
         // Walks the streets in order, keeping what each player has put in, and fills each action's
         // measures as they stood just before it.

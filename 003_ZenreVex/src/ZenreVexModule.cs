@@ -20,6 +20,7 @@ namespace ZenreVex
             Workflow.RegisterInstance(new ImportStateProvider());
             Workflow.RegisterInstance(new AutoImportHelper());
             Workflow.RegisterInstance<IMessageDialogService>(new MessageDialogService());
+            Workflow.RegisterInstance(new HandsOnTableProvider());
         }
 
         /// <summary>

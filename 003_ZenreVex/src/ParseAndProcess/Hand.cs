@@ -54,6 +54,7 @@ namespace ZenreVex.ParseAndProcess
         public string TableName;
 
         public bool HasHero;
+        public string Heroname;
 
         public PlayerInHand HeroPlayer => Players.FirstOrDefault(player => player.IsHero);
 
@@ -62,6 +63,11 @@ namespace ZenreVex.ParseAndProcess
         // The chips of one orbit of blinds and antes: the unit of the "in M" measures. Players
         // sitting out pay no ante.
         public double M => SBAmount + BBAmount + Ante * Players.Count(player => !player.IsSittingOut);
+
+        // Two or more players were still in the hand when it ended.
+        public bool HasShowDown => Players.Count - GetAllActions().Count(x => x.Type == ActionTypes.Fold) >= 2;
+
+        public IEnumerable<ActionInHand> GetAllActions() => StreetDatas.SelectMany(x => x.Actions);
 
         // Walks the streets in order, keeping what each player has put in, and fills each action's
         // measures as they stood just before it.

@@ -7,6 +7,10 @@ namespace ZenreVex.ParseAndProcess
         public string Nickname;
         public double InitialStacksize;
 
+        // Seats count from 1.
+        public int SeatNmb;
+        public bool IsHero;
+
         public bool PostedSmallBlindFirst;
         public bool PostedBigBlindFirst;
         public bool PostedStraddle;
@@ -14,5 +18,9 @@ namespace ZenreVex.ParseAndProcess
         public PocketCards PocketCards { get; set; }
 
         public bool IsCardsKnown => PocketCards != null;
+
+        // The player's share of the pot when the money went in before the board was complete;
+        // null when there was no such all-in.
+        public double? WinAllInChance;
     }
 }

@@ -6,9 +6,13 @@ namespace ZenreVex.Poker
     {
         public List<Card> ListCards { get; }
 
+        // The cards written one after another, e.g. "AhJs".
+        public string AbbreviationAhJs { get; }
+
         public PocketCards(string cards)
         {
             ListCards = cards.ReadCards();
+            AbbreviationAhJs = cards.Replace(" ", string.Empty);
         }
     }
 }

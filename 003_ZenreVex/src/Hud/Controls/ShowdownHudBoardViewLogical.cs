@@ -18,6 +18,13 @@ namespace ZenreVex.Hud.Controls
         private string _board;
         private readonly StatisticsViewContext _statisticsViewContext;
 
+        public ShowdownHudBoardViewLogical(StatisticsViewContext context, HudDeltaParams hudDeltaParams)
+        {
+            _statisticsViewContext = context;
+            _hudDeltaParams = hudDeltaParams;
+            EventAggregator.GetEvent<ShowdownBoardViewMoved>().Subscribe(BoardLogicalMoved);
+        }
+
         public HudDeltaParams HudDeltaParams
         {
             get { return _hudDeltaParams; }

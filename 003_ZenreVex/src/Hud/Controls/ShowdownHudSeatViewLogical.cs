@@ -7,7 +7,6 @@ using static Common.Workflow;
 using ZenreVex.Common;
 using ZenreVex.DataView;
 using ZenreVex.Hud.Entities;
-using ZenreVex.Hud.Factory;
 using ZenreVex.Hud.Helpers;
 using Point = System.Windows.Point;
 
@@ -25,6 +24,14 @@ namespace ZenreVex.Hud.Controls
         private ShowdownSeatHudInfo _info;
         public readonly HudDeltaParams HudDeltaParams;
         public int SeatNmb { get { return _seatNmb; } }
+
+        public ShowdownHudSeatViewLogical(StatisticsViewContext context, HudDeltaParams hudDeltaParams, int seatNmb)
+        {
+            _context = context;
+            HudDeltaParams = hudDeltaParams;
+            _seatNmb = seatNmb;
+            EventAggregator.GetEvent<ShowdownSeatViewMoved>().Subscribe(_onRootViewMoved);
+        }
 
         public void OnShowdownSeatHudInfoChanged(ShowdownSeatHudInfo info)
         {

@@ -21,5 +21,9 @@ namespace ZenreVex.ParseAndProcess
         public PocketCards PocketCards { get; set; }
 
         public bool IsCardsKnown => PocketCards != null;
+
+        // The player's share of the pot when the money went in before the board was complete;
+        // null when there was no such all-in.
+        public double? WinAllInChance;
     }
 }

@@ -52,6 +52,7 @@ namespace CalsaLia
         public MainWindow()
         {
             InitializeComponent();
+            _partyPokerDynamicHandHelper = new PartyPokerDynamicHandHelper();
             Loaded += OnLoaded;
             Closing += Window_Closing;
             CommandBindings.Add(new CommandBinding(SystemCommands.CloseWindowCommand, (sender, e) => OnCloseButtonClick()));

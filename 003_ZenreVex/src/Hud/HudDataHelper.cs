@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using System.Linq;
 using Common;
+using ZenreVex.Common;
 using ZenreVex.Model;
 using ZenreVex.ParseAndProcess;
 using ZenreVex.Replayer;

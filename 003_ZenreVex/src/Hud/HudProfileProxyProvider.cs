@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using Common;
+using ZenreVex.Common;
 using ZenreVex.Model;
 
 namespace ZenreVex.Hud

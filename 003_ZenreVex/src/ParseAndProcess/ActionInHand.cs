@@ -16,6 +16,9 @@ namespace ZenreVex.ParseAndProcess
         // The last action on the same street that was not a fold.
         public ActionInHand PreviousNonFoldAction;
 
+        // Who acts after this action; null once nobody can.
+        public PlayerInHand NextPlayerToAct;
+
         // Chips the player still has to put in to call, at most what is left of the stack.
         public double AmountToCall;
 

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using ZenreVex.Common;
+using ZenreVex.Config;
 using ZenreVex.Hud;
 using ZenreVex.Poker;
 
@@ -58,6 +59,50 @@ namespace ZenreVex.ParseAndProcess
 
         public PlayerInHand HeroPlayer => Players.FirstOrDefault(player => player.IsHero);
 
+        // The player whose nickname is the hero's name set for the room.
+        public PlayerInHand HeroPlayerByConfig
+        {
+            get
+            {
+                var heroname = ConfigRooms.I.GetHeroname(Room) ?? ConfigHeronames.I.GetSingleHeroname(Room);
+                return Players.FirstOrDefault(player => player.Nickname == heroname);
+            }
+        }
+
+        public PlayerInHand HeroPlayerSitOuted => HeroPlayer != null && HeroPlayer.IsSittingOut ? HeroPlayer : null;
+
+        // A hand from a live feed, and one whose live data is not yet confirmed.
+        public bool IsLive;
+        public bool IsLiveUnverified;
+
+        // A table where players have no lasting nicknames.
+        public bool IsAnonimousTable;
+
+        public HandTournamentInfo TournamentInfo;
+
+        // The hand history text, where the hand was read from one.
+        public string HHString;
+        public string HH => HHString ?? string.Empty;
+
+        // Nothing but the blinds and antes has happened yet.
+        public bool IsInInitialState => !GetAllActions().Any();
+
+        public ActionInHand LastAction => GetAllActions().LastOrDefault();
+
+        // Preflop the player after the biggest blind acts first.
+        public PlayerInHand FirstPlayerToAct
+        {
+            get
+            {
+                var seats = Players.OrderBy(x => x.SeatNmb).ToList();
+                var opener = seats.FirstOrDefault(x => x.PostedStraddle) ?? seats.FirstOrDefault(x => x.PostedBigBlindFirst);
+                int start = opener == null ? -1 : seats.IndexOf(opener);
+                return Enumerable.Range(1, seats.Count).Select(k => seats[(start + k + seats.Count) % seats.Count]).FirstOrDefault(x => !x.IsSittingOut);
+            }
+        }
+
+        public bool IsLastActionHerosFold() => LastAction != null && LastAction.Type == ActionTypes.Fold && LastAction.Nickname == HeroPlayer?.Nickname;
+
         public bool HasStraddle => Players.Any(player => player.PostedStraddle);
 
         // The chips of one orbit of blinds and antes: the unit of the "in M" measures. Players
@@ -102,6 +147,7 @@ namespace ZenreVex.ParseAndProcess
                 double lastRaiseSize = isPreflop ? onStreet.Values.Max() : BBAmount;
                 double betUnit = streetData.Street >= Streets.Turn ? 2 * BBAmount : BBAmount;
                 ActionInHand previous = null;
+                var acted = new HashSet<PlayerInHand>();
 
                 foreach (var action in streetData.Actions)
                 {
@@ -161,11 +207,30 @@ namespace ZenreVex.ParseAndProcess
                     onStreet[player] += added;
 
                     if (action.Type == ActionTypes.Fold)
+                    {
                         folded.Add(player);
+                        player.IsFolded = true;
+                    }
                     else
                         previous = action;
+
+                    acted.Add(player);
+                    action.NextPlayerToAct = GetNextPlayerToAct(player, folded, invested, onStreet, acted);
                 }
             }
+        }
+
+        // The next player clockwise who can still act. Once all of them have acted and matched the
+        // bet the street is over, and the first of them after the button opens the next one.
+        private PlayerInHand GetNextPlayerToAct(PlayerInHand actor, HashSet<PlayerInHand> folded, Dictionary<PlayerInHand, double> invested,
+            Dictionary<PlayerInHand, double> onStreet, HashSet<PlayerInHand> acted)
+        {
+            var seats = Players.OrderBy(x => x.SeatNmb).ToList();
+            var canAct = seats.Where(x => !folded.Contains(x) && x.InitialStacksize > invested[x]).ToList();
+            double toMatch = onStreet.Values.Max();
+            bool streetOver = canAct.All(x => acted.Contains(x) && onStreet[x] == toMatch);
+            int start = seats.IndexOf(streetOver ? seats.FirstOrDefault(x => x.IsDealer) ?? actor : actor);
+            return Enumerable.Range(1, seats.Count).Select(k => seats[(start + k) % seats.Count]).FirstOrDefault(canAct.Contains);
         }
     }
 }

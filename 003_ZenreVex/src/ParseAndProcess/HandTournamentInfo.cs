@@ -3,6 +3,7 @@ namespace ZenreVex.ParseAndProcess
     public class HandTournamentInfo
     {
         public int TableSize;
+        public double BuyIn;
         public bool IsDoubleOrNothing;
     }
 }

@@ -13,6 +13,7 @@ namespace ZenreVex.ParseAndProcess
         public bool IsHero;
         public bool IsDealer;
         public bool IsSittingOut;
+        public bool IsFolded;
 
         public bool PostedSmallBlindFirst;
         public bool PostedBigBlindFirst;

@@ -1,7 +1,6 @@
 using System.Windows.Media.Animation;
 using System.Windows;
 using Common;
-using ZenreVex.Common;
 using ZenreVex.Database;
 using ZenreVex.Import;
 
@@ -19,7 +18,6 @@ namespace ZenreVex
             Workflow.RegisterInstance(new PsdCache());
             Workflow.RegisterInstance(new ImportStateProvider());
             Workflow.RegisterInstance(new AutoImportHelper());
-            Workflow.RegisterInstance<IMessageDialogService>(new MessageDialogService());
             Workflow.RegisterInstance(new HandsOnTableProvider());
         }
 

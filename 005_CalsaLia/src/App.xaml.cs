@@ -97,6 +97,7 @@ namespace CalsaLia
             // The dispatcher is registered before loading starts, so later code can marshal work
             // back to the UI thread.
             Workflow.RegisterInstance(Current.Dispatcher);
+            Workflow.RegisterInstance<IMessageDialogService>(new MessageDialogService());
 
             Workflow.RegisterInstance(new GCNotifier(new ZenreVex.Common.GCLogger(), 50));
 

@@ -3,6 +3,7 @@
 // each subscriber on the publishing thread.
 using System;
 using System.Collections.Generic;
+using System.Reflection;
 
 namespace Microsoft.Practices.Prism.Events
 {
@@ -30,23 +31,57 @@ namespace Microsoft.Practices.Prism.Events
         }
     }
 
+    // As in Prism, a subscriber's object is held weakly: once nothing else uses it, it gets no
+    // more events and is let go.
     public class CompositePresentationEvent<TPayload> : EventBase
     {
-        private readonly List<Action<TPayload>> _subscribers = new List<Action<TPayload>>();
+        private readonly List<Subscription> _subscribers = new List<Subscription>();
 
         public void Subscribe(Action<TPayload> action)
         {
             lock (_subscribers)
-                _subscribers.Add(action);
+                _subscribers.Add(new Subscription(action));
         }
 
         public void Publish(TPayload payload)
         {
-            Action<TPayload>[] subscribers;
+            var subscribers = new List<Action<TPayload>>();
             lock (_subscribers)
-                subscribers = _subscribers.ToArray();
+            {
+                foreach (var subscription in _subscribers)
+                    subscribers.Add(subscription.GetAction());
+                _subscribers.RemoveAll(x => !x.IsAlive);
+            }
             foreach (var subscriber in subscribers)
-                subscriber(payload);
+                subscriber?.Invoke(payload);
+        }
+
+        private class Subscription
+        {
+            private readonly Action<TPayload> _staticAction;
+            private readonly WeakReference _target;
+            private readonly MethodInfo _method;
+
+            public Subscription(Action<TPayload> action)
+            {
+                if (action.Target == null)
+                    _staticAction = action;
+                else
+                {
+                    _target = new WeakReference(action.Target);
+                    _method = action.Method;
+                }
+            }
+
+            public bool IsAlive => _staticAction != null || _target.IsAlive;
+
+            public Action<TPayload> GetAction()
+            {
+                if (_staticAction != null)
+                    return _staticAction;
+                var target = _target.Target;
+                return target == null ? null : (Action<TPayload>)Delegate.CreateDelegate(typeof(Action<TPayload>), target, _method);
+            }
         }
     }
 }

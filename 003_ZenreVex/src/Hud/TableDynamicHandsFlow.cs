@@ -1,11 +1,13 @@
 using System.Linq;
+using Common;
+using ZenreVex.Import;
 using ZenreVex.ParseAndProcess;
 using ZenreVex.Poker;
 
 namespace ZenreVex.Hud
 {
     // The live hands of one table as TableHudManager accepts them: the game now played, whether
-    // the hero has folded in it, and the latest hand.
+    // the hero has folded in it, and the latest hand. Each hand also goes to the table's hand list.
     public class TableDynamicHandsFlow
     {
         private Hand _lastHand;
@@ -30,6 +32,7 @@ namespace ZenreVex.Hud
                 IsHerosFoldHappened = true;
 
             _lastHand = hand;
+            Workflow.Get<HandsOnTableProvider>().AddHand(hand.TableHwnd, hand);
         }
 
         public Hand GetLastHand()

@@ -1,6 +1,8 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using Common;
+using ZenreVex.Hud;
 using ZenreVex.ParseAndProcess;
 
 namespace ZenreVex.Import
@@ -12,6 +14,11 @@ namespace ZenreVex.Import
         private const int HandsPerTable = 200;
 
         private readonly Dictionary<IntPtr, List<Hand>> _hands = new Dictionary<IntPtr, List<Hand>>();
+
+        public HandsOnTableProvider()
+        {
+            Workflow.EventAggregator.GetEvent<TableClosed>().Subscribe(HandleTableClosed);
+        }
 
         public void AddHand(IntPtr tableHwnd, Hand hand)
         {

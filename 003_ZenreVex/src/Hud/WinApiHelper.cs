@@ -97,7 +97,7 @@ namespace ZenreVex.Hud
         }
 
         // A hung window gives no answer within 100 ms and counts as untitled.
-        private static string GetTextByMessage(IntPtr hwnd)
+        public static string GetTextByMessage(IntPtr hwnd)
         {
             var text = new StringBuilder(512);
             SendMessageTimeout(hwnd, WmGetText, (IntPtr)text.Capacity, text, SmtoAbortIfHung, 100, out _);

@@ -1,8 +1,7 @@
 using System;
 using System.Globalization;
-using System.Runtime.InteropServices;
-using System.Text;
 using System.Text.RegularExpressions;
+using ZenreVex.Hud;
 using ZenreVex.Poker;
 
 namespace ZenreVex.OCR.TableTitleOCR
@@ -35,9 +34,6 @@ namespace ZenreVex.OCR.TableTitleOCR
     // and the stakes after a dash: "Halley II - $0.01/$0.02 USD - No Limit Hold'em".
     public class TableTitleDataHelper
     {
-        private const uint WmGetText = 0x000D;
-        private const uint SmtoAbortIfHung = 0x0002;
-
         private static readonly Regex Stakes = new Regex(@"(\d[\d,]*(?:\.\d+)?)\s*/\s*[^\d\s/]*(\d[\d,]*(?:\.\d+)?)");
 
         // The title is asked from the window itself, which also answers for a table that is a child
@@ -48,9 +44,7 @@ namespace ZenreVex.OCR.TableTitleOCR
             if (Environment.OSVersion.Platform != PlatformID.Win32NT)
                 return null;
 
-            var title = new StringBuilder(512);
-            SendMessageTimeout(tableHwnd, WmGetText, (IntPtr)title.Capacity, title, SmtoAbortIfHung, 100, out _);
-            return title.ToString();
+            return WinApiHelper.GetTextByMessage(tableHwnd);
         }
 
         // Null for an empty title.
@@ -81,9 +75,5 @@ namespace ZenreVex.OCR.TableTitleOCR
         {
             return double.Parse(amount.Replace(",", string.Empty), CultureInfo.InvariantCulture);
         }
-
-        [DllImport("user32.dll", CharSet = CharSet.Unicode)]
-        private static extern IntPtr SendMessageTimeout(IntPtr hwnd, uint msg, IntPtr wParam, StringBuilder lParam,
-            uint flags, uint timeout, out IntPtr result);
     }
 }

@@ -24,7 +24,18 @@ namespace ZenreVex.Database
               CREATE TABLE reports (
                   report_id integer PRIMARY KEY,
                   header bytea NOT NULL,
-                  data bytea);"
+                  data bytea);",
+            // The players' statistics (a PlayerStatisticsData each) and the tournaments known
+            // from summaries.
+            @"CREATE TABLE players (
+                  room_id integer NOT NULL,
+                  nickname text NOT NULL,
+                  psd bytea NOT NULL,
+                  PRIMARY KEY (room_id, nickname));
+              CREATE TABLE tournaments (
+                  tournament_id bigint PRIMARY KEY,
+                  room_id integer NOT NULL,
+                  info bytea NOT NULL);"
         };
 
         public static bool IsBuilt(ServerConnection server, string databaseName)

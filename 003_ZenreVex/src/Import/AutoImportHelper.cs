@@ -21,7 +21,7 @@ namespace ZenreVex.Import
             using (var transaction = connection.BeginTransaction())
             using (var command = new NpgsqlCommand(
                 "INSERT INTO handhistory (room_id, game_number, date_played, hh) VALUES (@room, @gameNumber, @datePlayed, @hh) " +
-                "ON CONFLICT (room_id, game_number) DO NOTHING", connection, transaction))
+                "ON CONFLICT (room_id, game_number) DO NOTHING RETURNING hh_id", connection, transaction))
             {
                 var room = command.Parameters.Add("room", NpgsqlDbType.Integer);
                 var gameNumber = command.Parameters.Add("gameNumber", NpgsqlDbType.Bigint);
@@ -33,7 +33,11 @@ namespace ZenreVex.Import
                     gameNumber.Value = parsed.Hand.GameNumber;
                     datePlayed.Value = parsed.Hand.DatePlayed;
                     hh.Value = parsed.HandHistory;
-                    imported += command.ExecuteNonQuery();
+                    // A hand already stored returns no row.
+                    if (!(command.ExecuteScalar() is int id))
+                        continue;
+                    parsed.Hand.IdInDatabase = id;
+                    imported++;
                 }
                 transaction.Commit();
             }

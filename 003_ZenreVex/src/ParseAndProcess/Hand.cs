@@ -54,6 +54,12 @@ namespace ZenreVex.ParseAndProcess
         // The table's name as the room writes it; the HUD finds the table window by it.
         public string TableName;
 
+        // The row of the stored hand in the database; 0 until the import stores it.
+        public int IdInDatabase;
+
+        // All that went into the pot and was matched, known once Process has run.
+        public double FinalPotSize;
+
         public bool HasHero;
         public string Heroname;
 
@@ -113,6 +119,8 @@ namespace ZenreVex.ParseAndProcess
         public bool HasShowDown => Players.Count - GetAllActions().Count(x => x.Type == ActionTypes.Fold) >= 2;
 
         public IEnumerable<ActionInHand> GetAllActions() => StreetDatas.SelectMany(x => x.Actions);
+
+        public PlayerInHand FindPlayer(string nickname) => Players.FirstOrDefault(x => x.Nickname == nickname);
 
         // Walks the streets in order, keeping what each player has put in, and fills each action's
         // measures as they stood just before it.
@@ -217,6 +225,27 @@ namespace ZenreVex.ParseAndProcess
                     acted.Add(player);
                     action.NextPlayerToAct = GetNextPlayerToAct(player, folded, invested, onStreet, acted);
                 }
+            }
+
+            SetResults(folded, invested);
+        }
+
+        // The pot and each player's result. A bet nobody matched goes back to its player. When the
+        // hand builder named no winner and one player is left, he takes the pot.
+        private void SetResults(HashSet<PlayerInHand> folded, Dictionary<PlayerInHand, double> invested)
+        {
+            var returned = Players.ToDictionary(x => x, x => Math.Max(invested[x] - Players.Where(other => other != x).Select(other => invested[other]).DefaultIfEmpty(0).Max(), 0));
+            FinalPotSize = invested.Values.Sum() - returned.Values.Sum();
+            var left = Players.Where(x => !folded.Contains(x)).ToList();
+            if (left.Count == 1 && Players.All(x => x.AmountCollected == 0))
+                left[0].AmountCollected = FinalPotSize;
+
+            var preflop = StreetDatas.Where(x => x.Street == Streets.Preflop).SelectMany(x => x.Actions).ToList();
+            foreach (var player in Players)
+            {
+                player.WentToSd = left.Count > 1 && left.Contains(player);
+                player.DidVpip = preflop.Any(x => x.Nickname == player.Nickname && (x.Type == ActionTypes.Call || x.Type == ActionTypes.Raise || x.Type == ActionTypes.Bet));
+                player.AmountWonInHand = player.AmountCollected - (invested[player] - returned[player]);
             }
         }
 

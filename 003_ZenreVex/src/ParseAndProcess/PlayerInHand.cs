@@ -26,5 +26,16 @@ namespace ZenreVex.ParseAndProcess
         // The player's share of the pot when the money went in before the board was complete;
         // null when there was no such all-in.
         public double? WinAllInChance;
+
+        // What the player took from the pot, as the hand builder read it.
+        public double AmountCollected;
+
+        public bool IsWinner => AmountCollected > 0;
+
+        // Set by Hand.Process: still in the hand at the end with another player; put money in
+        // preflop by choice; collected less what went in and was matched.
+        public bool WentToSd;
+        public bool DidVpip;
+        public double AmountWonInHand;
     }
 }

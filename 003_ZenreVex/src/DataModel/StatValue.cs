@@ -1,0 +1,14 @@
+namespace ZenreVex.DataModel
+{
+    /// <summary>
+    /// A stat as shown: cases of opportunities, the percentage (null without opportunities) and
+    /// its text.
+    /// </summary>
+    public class StatValue
+    {
+        public int Cases { get; set; }
+        public int Opps { get; set; }
+        public double? Value { get; set; }
+        public string ValueString { get; set; }
+    }
+}

@@ -336,6 +336,11 @@ namespace CalsaLia
             LogSessions.Hud.LeaveMethod("OnPartyCaptionMsgReceived");
         }
 
+        private void OnSettingsClick(object sender, RoutedEventArgs e)
+        {
+            new ZenreVex.Config.ConfigWindow { Owner = this }.ShowDialog();
+        }
+
         private void OnCloseButtonClick()
         {
             MessageBoxResult res = Workflow.Get<IMessageDialogService>().ShowYesNoCancelDialog(

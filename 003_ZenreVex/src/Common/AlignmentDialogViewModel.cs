@@ -13,6 +13,17 @@ namespace ZenreVex.Common
     /// </summary>
     public class AlignmentDialogViewModel : ObservableObject
     {
+        public AlignmentDialogViewModel()
+        {
+            PropertyChanged += OnPropertyChanged;
+        }
+
+        public AlignmentDialogViewModel(VerticalAlignment vertical, HorizontalAlignment horizontal)
+            : this()
+        {
+            Align(vertical, horizontal);
+        }
+
         #region Public Methods
 
         [MethodImpl(MethodImplOptions.NoInlining)]

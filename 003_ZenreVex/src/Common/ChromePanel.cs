@@ -193,6 +193,7 @@ namespace ZenreVex.Common
             if (Mouse.LeftButton != MouseButtonState.Pressed)
             {
                 this.cancelDrag();
+                return;
             }
 
             // Distance moved since the last frame, not since the drag started.

@@ -11,6 +11,13 @@ namespace ZenreVex.Common
 {
 	public class LoadingControl : Border
 	{
+		public LoadingControl()
+		{
+			ProgressRing = new MaterialProgressRing { IsIndeterminate = true };
+			Child = ProgressRing;
+			Loaded += OnLoaded;
+		}
+
 		public MaterialProgressRing ProgressRing { get; set; }
 
 		public bool IsDelayedLoadingPerformed { get; set; }

@@ -2,7 +2,6 @@ using System.Net.Sockets;
 using System.Windows;
 using System.Security.Cryptography;
 using ZenreVex.Database;
-using ZenreVex.Localizator;
 
 namespace ZenreVex.Config
 {

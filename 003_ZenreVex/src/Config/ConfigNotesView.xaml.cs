@@ -2,15 +2,12 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Threading;
 using ZenreVex.Poker;
-using ZenreVex.CardControl;
 using ZenreVex.Config;
 using System.Windows.Media.Effects;
 using System.Xml.Serialization;
 using Common;
 using ZenreVex.Database;
-using ZenreVex.Database.LightNotesDatabase;
 using ZenreVex.Common;
-using ZenreVex.Localizator;
 
 namespace ZenreVex.Config
 {

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using ZenreVex.Localizator;
 using System.Windows;
 
 namespace ZenreVex.Config

@@ -1,13 +1,8 @@
 using Common;
 using ZenreVex.Common;
-using ZenreVex.Common.OAuth;
-using ZenreVex.Common.StructuralEquality;
 using ZenreVex.Database;
 using ZenreVex.DataView;
-using ZenreVex.DataView.Light;
-using ZenreVex.Localizator;
 using ZenreVex.Poker;
-using ZenreVex.PopupTools;
 using ProtoBuf;
 using System.Net.Sockets;
 using System.Security.Cryptography;

@@ -1,0 +1,18 @@
+using System;
+using System.Windows;
+
+namespace ZenreVex.Common
+{
+    public class AlignmentDialogChangedEventArgs : EventArgs
+    {
+        public AlignmentDialogChangedEventArgs(VerticalAlignment verticalAlignment, HorizontalAlignment horizontalAlignment)
+        {
+            VerticalAlignment = verticalAlignment;
+            HorizontalAlignment = horizontalAlignment;
+        }
+
+        public VerticalAlignment VerticalAlignment { get; }
+
+        public HorizontalAlignment HorizontalAlignment { get; }
+    }
+}

@@ -1,3 +1,7 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+
 namespace ZenreVex.Poker
 {
     public static class ActionTypesExtensions
@@ -7,6 +11,12 @@ namespace ZenreVex.Poker
         public static bool IsAnalogueTo(this ActionTypes type, ActionTypes other)
         {
             return IsFacingBet(type) == IsFacingBet(other);
+        }
+
+        // The other actions open at the same decision, e.g. fold and raise for a call.
+        public static List<ActionTypes> GetAnalogActionTypes(this ActionTypes type)
+        {
+            return Enum.GetValues(typeof(ActionTypes)).Cast<ActionTypes>().Where(x => x != type && x.IsAnalogueTo(type)).ToList();
         }
 
         private static bool IsFacingBet(ActionTypes type)

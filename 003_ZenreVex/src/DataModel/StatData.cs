@@ -223,13 +223,16 @@ namespace ZenreVex.DataModel
             AmountWon += statData.AmountWon;
 
             // Pooled mean weighted by each side's Cases, e.g. averages 2 over 3 cases and 6 over 1
-            // case give (6+6)/4 = 3. If both sides have zero Cases the division is 0/0 and the
-            // result is NaN.
-            float actionProfitAverage = (statData.ActionProfitAverage * statData.Cases + ActionProfitAverage * Cases) / (statData.Cases + Cases);
-            // The spread is merged using the old average and old Cases of this object, so it must
-            // run before ActionProfitAverage and Cases are overwritten below.
-            ActionProfitDispersion = StandartDeviation(ActionProfitDispersion, ActionProfitAverage, Cases, statData.ActionProfitDispersion, statData.ActionProfitAverage, statData.Cases, actionProfitAverage);
-            ActionProfitAverage = actionProfitAverage;
+            // case give (6+6)/4 = 3. With no cases on either side there is nothing to pool, and the
+            // mean and spread stay as they are.
+            if (statData.Cases + Cases > 0)
+            {
+                float actionProfitAverage = (statData.ActionProfitAverage * statData.Cases + ActionProfitAverage * Cases) / (statData.Cases + Cases);
+                // The spread is merged using the old average and old Cases of this object, so it
+                // must run before ActionProfitAverage and Cases are overwritten below.
+                ActionProfitDispersion = StandartDeviation(ActionProfitDispersion, ActionProfitAverage, Cases, statData.ActionProfitDispersion, statData.ActionProfitAverage, statData.Cases, actionProfitAverage);
+                ActionProfitAverage = actionProfitAverage;
+            }
             ActionProfit += statData.ActionProfit;
             // Cases is added last because the average and spread formulas above still need this
             // object's count from before the merge.

@@ -55,6 +55,7 @@ namespace ZenreVex.Hud
             EventAggregator.GetEvent<ShowdownSeatViewMoved>().Subscribe(OnShowdownSeatViewMoved);
             EventAggregator.GetEvent<ShowdownBoardViewMoved>().Subscribe(OnShowdownBoardViewMoved);
             EventAggregator.GetEvent<TableClosed>().Subscribe(OnTableClosed);
+            EventAggregator.GetEvent<HandAutoImported>().Subscribe(HandleHandAutoImported);
         }
 
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]

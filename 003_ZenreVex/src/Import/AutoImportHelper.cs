@@ -12,11 +12,12 @@ namespace ZenreVex.Import
     {
         /// <summary>
         /// Stores the hands that are not in the database yet (a hand is known by its room and
-        /// game number) and returns how many were stored.
+        /// game number), adds them to their players' statistics, lets the HUD redraw their tables
+        /// and returns how many were stored.
         /// </summary>
         public int ImportNewHands(IEnumerable<HandLightParseResult> hands)
         {
-            int imported = 0;
+            var stored = new List<Hand>();
             using (var connection = ConnectionProvider.OpenConnection())
             using (var transaction = connection.BeginTransaction())
             using (var command = new NpgsqlCommand(
@@ -37,14 +38,16 @@ namespace ZenreVex.Import
                     if (!(command.ExecuteScalar() is int id))
                         continue;
                     parsed.Hand.IdInDatabase = id;
-                    imported++;
+                    stored.Add(parsed.Hand);
                 }
                 transaction.Commit();
             }
-            LogSessions.AutoImport.LogMessage("Hands imported: " + imported);
-            if (imported > 0)
+            LogSessions.AutoImport.LogMessage("Hands imported: " + stored.Count);
+            foreach (var hand in stored)
+                Workflow.EventAggregator.GetEvent<HandAutoImported>().Publish(hand);
+            if (stored.Count > 0)
                 Workflow.Get<PsdCache>().OnHandsAutoImported();
-            return imported;
+            return stored.Count;
         }
     }
 }

@@ -32,6 +32,12 @@ public class TournamentSummaryBuildHelper
     /// </summary>
     private static SubscriptionInfo subscriptionInfo;
 
+    public TournamentSummaryBuildHelper(IPsdForTournamentSummaryProvider playerStatisticsDataProvider, TournamentInfoRepository tournamentInfoRepository)
+    {
+        this.playerStatisticsDataProvider = playerStatisticsDataProvider;
+        this.tournamentInfoRepository = tournamentInfoRepository;
+    }
+
     /// <summary>
     /// Builds the tournament summary and catches any exceptions.
     /// </summary>
@@ -104,9 +110,9 @@ public class TournamentSummaryBuildHelper
                 }
 
                 // The buy-in with rake is counted once per entry. For example, 1100 with 3 entries
-                // is 3300, converted into the totals' currency. The prize is passed unconverted.
+                // is 3300. The prize and the buy-in are converted into the totals' currency.
                 psd.WinnningsSummary.TournamentsWinData.OnFinishedTournament(
-                    t.Prize,
+                    CurrencyExtensions.ConvertCurrencies(t.Prize, summaryData.Currency, psd.WinnningsSummary.TournamentsWinData.Currency),
                     CurrencyExtensions.ConvertCurrencies(summaryData.BuyInWithRake, summaryData.Currency,
                         psd.WinnningsSummary.TournamentsWinData.Currency) * t.EntriesCount);
 

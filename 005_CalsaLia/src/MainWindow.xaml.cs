@@ -39,7 +39,7 @@ namespace CalsaLia
 
         private IRegHelper _regHelper;
 
-        private HudManager _hudManager = new HudManager();
+        private HudManager _hudManager = Workflow.Get<HudManager>();
 
         private static int _gameNumberInSeq = 1;
 

@@ -1,6 +1,8 @@
 // Stand-in for the session service of the PokerMaster capture library (CalsaLia.PokerMasterCore),
 // which follows the app's connections and decodes their messages. This one decrypts each captured
-// packet body and logs it.
+// packet body, logs it and hands it on with its packet.
+using System;
+
 namespace CalsaLia.PokerMasterCore.Services
 {
     public class PokerMasterSessionService
@@ -18,9 +20,13 @@ namespace CalsaLia.PokerMasterCore.Services
 
         public PokerMasterLogger Logger { get; }
 
+        public event Action<PacketReceivedEventArgs, string> BodyReceived;
+
         public void OnPacketReceived(object sender, PacketReceivedEventArgs packet)
         {
-            Logger.LogPacket(packet, decryptor.Decrypt(packet.Body));
+            var body = decryptor.Decrypt(packet.Body);
+            Logger.LogPacket(packet, body);
+            BodyReceived?.Invoke(packet, body);
         }
     }
 }

@@ -1,12 +1,9 @@
 using System;
-using ZenreVex.Live.Builders;
+using System.Linq;
 using ZenreVex.Live.Entities;
 using ZenreVex.Poker;
-using ZenreVex.Poker.Tags;
 using ZenreVex.ParseAndProcess;
 using Common;
-using ZenreVex.Products;
-using HandHistories.Objects.Cards;
 
 namespace ZenreVex.Live
 {
@@ -89,6 +86,29 @@ namespace ZenreVex.Live
         }
 
         protected SeatStateLive GetSeatState(int seatNmb) => this.SeatsStates[seatNmb];
+
+        // A fold, a check when the bet stays, a call up to the highest bet on the street (or less,
+        // all-in), else a bet or, over a bet, a raise.
+        private ActionDataLive ActionFromSeatStates(SeatStateLive newState, SeatStateLive storedState)
+        {
+            double highestBet = SeatsStates.NotNull().Max(x => x.BetAmount);
+            var action = new ActionDataLive { SeatNmb = newState.SeatNmb };
+            if (newState.IsFolded)
+                action.ActionType = ActionTypes.Fold;
+            else if (newState.BetAmount <= storedState.BetAmount)
+                action.ActionType = ActionTypes.Check;
+            else if (newState.BetAmount <= highestBet)
+            {
+                action.ActionType = ActionTypes.Call;
+                action.Amount = newState.BetAmount - storedState.BetAmount;
+            }
+            else
+            {
+                action.ActionType = highestBet > 0 ? ActionTypes.Raise : ActionTypes.Bet;
+                action.Amount = newState.BetAmount;
+            }
+            return action;
+        }
 
         public virtual void HandleShownCards(int seatNmb, PocketCards pocketCards)
         {

@@ -27,6 +27,17 @@ namespace ZenreVex.Live
 
         private readonly HudManager hudManager;
 
+        public LiveActionsHub(ILiveHandActionsConverter liveActionsConverter, ILiveActionHhConverter hhConverter, ILiveHandsSaver liveHandsSaver, ILiveActionPostProcessor postProcessor, SessionAdvanced log)
+        {
+            this.liveActionsConverter = liveActionsConverter;
+            this.hhConverter = hhConverter;
+            this.liveHandsSaver = liveHandsSaver;
+            this.postProcessor = postProcessor;
+            this.log = log;
+            liveAutoImportService = Workflow.Get<LiveAutoImportService>();
+            hudManager = Workflow.Get<HudManager>();
+        }
+
         /// <summary>
         /// The HUD gets the hand on every update that has a table window. Saving and importing
         /// happen only once the hand has ended.

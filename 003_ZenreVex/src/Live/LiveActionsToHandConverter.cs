@@ -47,6 +47,7 @@ namespace ZenreVex.Live
                         StreetBoardCards = dealLive.StreetCards.ReadCards()
                     };
                     hand.StreetDatas.Add(streetData);
+                    hand.Board = dealLive.Board;
                 }
                 else if (liveAction is ActionLive)
                 {

@@ -86,7 +86,9 @@ namespace ZenreVex.Live
                             $" [{board.GetStreetBoardString(Streets.Turn).SplitCards(" ")}] [{board.RiverCard.Abbreviation}]");
                     }
                 }
-                
+
+                // The highest bet on the street so far: a raise writes what it adds to it.
+                double streetBet = streetActions.Street == Streets.Preflop ? initialState.BBAmount : 0;
                 foreach (ActionDataLive action in streetActions.Actions)
                 {
                     switch (action.ActionType)
@@ -103,13 +105,15 @@ namespace ZenreVex.Live
                     // Amounts within 1e-05 of zero, as on a check or fold, are left out.
                     if (!action.Amount.IsAlmostZero(1e-05))
                     {
-                        builder.Append($" ${action.Amount.ToString(CultureInfo.InvariantCulture)}");
+                        builder.Append($" ${(action.ActionType == ActionTypes.Raise ? action.Amount - streetBet : action.Amount).ToString(CultureInfo.InvariantCulture)}");
                     }
-                    // A raise writes its amount twice, as "raises $X to $X".
+                    // A raise writes the increment and then the total, as "raises $X to $Y".
                     if (action.ActionType == ActionTypes.Raise)
                     {
                         builder.Append($" to ${action.Amount.ToString(CultureInfo.InvariantCulture)}");
                     }
+                    if (action.ActionType == ActionTypes.Raise || action.ActionType == ActionTypes.Bet)
+                        streetBet = action.Amount;
                 }
             }
 

@@ -2,13 +2,13 @@ using System.Collections.Generic;
 using System.Linq;
 using Common;
 using ZenreVex.ParseAndProcess;
-using ZenreVex.Live.Entities;
+using ZenreVex.Hud.Entities;
 
 namespace ZenreVex.Live
 {
     public class ShowdownDataLive
     {
-        public List<ShowdownPlayerDataLive> PlayersData;
+        public List<ShowdownSeatHudInfo> PlayersData;
 
         /// <summary>
         /// Only non-hero players whose pocket cards are known are taken, so the hero's cards never
@@ -18,7 +18,7 @@ namespace ZenreVex.Live
         {
             PlayersData =
                 hand.Players.Where(x => !x.IsHero && x.PocketCards != null)
-                    .ToList(x => ShowdownPlayerDataLive.FromPlayerInHand(x))
+                    .ToList(x => ShowdownSeatHudInfo.FromPlayer(x))
         };
     }
 }

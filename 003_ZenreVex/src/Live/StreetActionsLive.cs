@@ -12,10 +12,17 @@ namespace ZenreVex.Live
         public List<ActionDataLive> Actions;
 
         public Streets Street;
+
+        public StreetActionsLive(Streets street)
+        {
+            Street = street;
+            Actions = new List<ActionDataLive>();
+        }
+
         /// <summary>
         /// Null when the street has no actions or only folds.
         /// </summary>
-        public ActionTypes? LastNonFoldAction => Actions.LastOrDefault(x => x.ActionType != ActionTypes.FOLD)?.ActionType;
+        public ActionTypes? LastNonFoldAction => Actions.LastOrDefault(x => x.ActionType != ActionTypes.Fold)?.ActionType;
 
         public static StreetActionsLive FromStreetData(StreetData streetData, InitialHandStateLive initialHandState)
         {

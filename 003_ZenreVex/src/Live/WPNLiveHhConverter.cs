@@ -13,6 +13,11 @@ namespace ZenreVex.Live
     {
         private readonly string tableNamePrefix;
 
+        public WPNLiveHhConverter(string tableNamePrefix)
+        {
+            this.tableNamePrefix = tableNamePrefix;
+        }
+
         /// <summary>
         /// Writes the hand as text: header, seats, antes, blinds and dealt cards come from the
         /// start info, then each action in order. The summary block is written only when a

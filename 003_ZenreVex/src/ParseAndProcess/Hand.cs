@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using CalsaLiaLive.LiveActions;
 using ZenreVex.Common;
 using ZenreVex.Config;
 using ZenreVex.Hud;
@@ -113,6 +114,43 @@ namespace ZenreVex.ParseAndProcess
         public bool HasShowDown => Players.Count - GetAllActions().Count(x => x.Type == ActionTypes.Fold) >= 2;
 
         public IEnumerable<ActionInHand> GetAllActions() => StreetDatas.SelectMany(x => x.Actions);
+
+        public PlayerInHand GetPlayer(int seatNmb) => Players.First(x => x.SeatNmb == seatNmb);
+
+        // A PokerMaster hand as the live capture starts it: the table, blinds and seats, before
+        // any street.
+        public static Hand FromStartHandLive(StartHandLive start)
+        {
+            var hand = new Hand
+            {
+                IsLive = true,
+                Room = Rooms.PokerMaster,
+                GameNumber = start.GameNumber,
+                DatePlayed = start.Date,
+                TableName = start.TableName,
+                TableSize = start.TableSize,
+                SBAmount = start.SBAmount,
+                BBAmount = start.BBAmount,
+                Ante = start.Ante,
+                IsTourney = start.IsTourney,
+                IsOmaha = start.IsOmaha,
+                HasHero = start.HasHero,
+                Heroname = start.Seats.FirstOrDefault(x => x.IsHero)?.Nickname
+            };
+            hand.Players = start.Seats.Select(x => new PlayerInHand(hand)
+            {
+                SeatNmb = x.SeatNmb,
+                Nickname = x.Nickname,
+                InitialStacksize = x.Stacksize,
+                IsHero = x.IsHero,
+                IsDealer = x.IsDealer,
+                PostedSmallBlindFirst = x.PostedSmallBlind,
+                PostedBigBlindFirst = x.PostedBigBlind,
+                PostedStraddle = x.PostedStraddle,
+                PocketCards = x.PocketCards == null ? null : new PocketCards(x.PocketCards)
+            }).ToList();
+            return hand;
+        }
 
         // Walks the streets in order, keeping what each player has put in, and fills each action's
         // measures as they stood just before it.

@@ -4,6 +4,18 @@ namespace ZenreVex.ParseAndProcess
 {
     public class PlayerInHand
     {
+        public PlayerInHand()
+        {
+        }
+
+        public PlayerInHand(Hand hand)
+        {
+            Hand = hand;
+        }
+
+        // The hand the player sits in, where it is known.
+        public Hand Hand;
+
         public string Nickname;
         public double InitialStacksize;
 
@@ -18,6 +30,10 @@ namespace ZenreVex.ParseAndProcess
         public bool PostedSmallBlindFirst;
         public bool PostedBigBlindFirst;
         public bool PostedStraddle;
+
+        // A blind posted by a player coming in out of turn, besides the regular blinds.
+        public bool PostedSmallBlindOutOfQueue;
+        public bool PostedBigBlindOutOfQueue;
 
         public PocketCards PocketCards { get; set; }
 

@@ -7,5 +7,9 @@ namespace ZenreVex.ParseAndProcess
     {
         public Streets Street;
         public List<ActionInHand> Actions = new List<ActionInHand>();
+
+        // The cards dealt on the street, and its last one.
+        public List<Card> StreetBoardCards;
+        public Card BoardStreetCard;
     }
 }

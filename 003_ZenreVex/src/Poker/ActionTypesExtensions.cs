@@ -9,6 +9,12 @@ namespace ZenreVex.Poker
             return IsFacingBet(type) == IsFacingBet(other);
         }
 
+        // The live capture's action kinds carry the same names.
+        public static ActionTypes ToActionTypes(this CalsaLiaLive.ActionType type)
+        {
+            return (ActionTypes)System.Enum.Parse(typeof(ActionTypes), type.ToString());
+        }
+
         private static bool IsFacingBet(ActionTypes type)
         {
             return type == ActionTypes.Fold || type == ActionTypes.Call || type == ActionTypes.Raise;

@@ -32,6 +32,27 @@ namespace ZenreVex.Poker
             return street == Streets.Preflop ? 0 : (int)street;
         }
 
+        // The street the board has reached: preflop while it is empty.
+        public Streets LastStreet => cards.Count == 0 ? Streets.Preflop : (Streets)cards.Count;
+
+        public string BoardStr => GetStreetBoardString(Streets.River);
+
+        public string GetStreetBoardString(Streets street)
+        {
+            return string.Concat(GetBoardCards(street));
+        }
+
+        // The cards dealt on the street itself: three on the flop, one on the turn or river.
+        public List<Card> GetStreetCards(Streets street)
+        {
+            return GetBoardCards(street).Skip(street == Streets.Flop ? 0 : CardsCount(street) - 1).ToList();
+        }
+
+        public Card GetBoardLastCard(Streets street)
+        {
+            return GetBoardCards(street).LastOrDefault();
+        }
+
         private List<Card> Flop => GetBoardCards(Streets.Flop);
 
         public Card FlopHighCard => RankedCard(Flop, 0);

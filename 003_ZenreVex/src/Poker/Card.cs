@@ -32,9 +32,11 @@ namespace ZenreVex.Poker
         }
 
         // "Ah", "Td": the form the constructor reads.
+        public string Abbreviation => string.Concat(RankChars[Rank - 2], SuitChars[(int)Suit]);
+
         public override string ToString()
         {
-            return string.Concat(RankChars[Rank - 2], SuitChars[(int)Suit]);
+            return Abbreviation;
         }
 
         internal static char ToSuitChar(Suits suit) => SuitChars[(int)suit];

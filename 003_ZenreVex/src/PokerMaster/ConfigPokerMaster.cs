@@ -1,3 +1,4 @@
+using System.IO;
 using System.Runtime.CompilerServices;
 using CalsaLia.PokerMasterCore.Services;
 using Common;
@@ -23,5 +24,13 @@ namespace ZenreVex.PokerMaster
 
         [ProtoMember(2, IsRequired = true)]
         public int CapturePort { get; set; } = 47701;
+
+        // Where the live hands are saved as hand-history text, and what their table names get in
+        // front in that text.
+        [ProtoMember(3)]
+        public string HhDirectory { get; set; } = Path.Combine(DirectoryHelper.DataDirectory, "HandHistories");
+
+        [ProtoMember(4)]
+        public string TableNamePrefix { get; set; } = "PM ";
     }
 }

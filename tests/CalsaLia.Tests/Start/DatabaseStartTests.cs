@@ -21,6 +21,7 @@ namespace CalsaLia.Tests.Start
     /// taken as the bundled server: its address and data folder come from PGHOST, PGPORT, PGUSER
     /// and PGDATA into ConfigDbServer.
     /// </summary>
+    [Collection("Database")]
     public class DatabaseStartTests
     {
         private readonly ConfigDbServer config = ConfigDbServer.I;

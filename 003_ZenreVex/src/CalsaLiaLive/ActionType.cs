@@ -1,0 +1,11 @@
+namespace CalsaLiaLive
+{
+    public enum ActionType
+    {
+        Fold,
+        Check,
+        Call,
+        Bet,
+        Raise
+    }
+}

@@ -1,0 +1,7 @@
+namespace CalsaLiaLive.LiveActions
+{
+    public interface ILiveActionPostProcessor
+    {
+        LiveHandActions Process(LiveHandActions liveHandActions);
+    }
+}

@@ -1,0 +1,9 @@
+using System;
+
+namespace CalsaLiaLive.LiveActions
+{
+    public interface ILiveHandsSaver
+    {
+        void SaveLiveHh(string hh, DateTime datePlayed, string tableName, string roomName);
+    }
+}

@@ -1,0 +1,8 @@
+namespace CalsaLiaLive.LiveActions
+{
+    public class ShowedCardsLive : ILiveAction
+    {
+        public int SeatNmb { get; set; }
+        public string PoketCards { get; set; }
+    }
+}

@@ -1,0 +1,10 @@
+using CalsaLiaLive.LiveActions;
+using ZenreVex.ParseAndProcess;
+
+namespace ZenreVex.Live
+{
+    public interface ILiveHandActionsConverter
+    {
+        Hand Convert(LiveHandActions liveHandActions);
+    }
+}

@@ -11,5 +11,10 @@ namespace ZenreVex.Common
         {
             return Workflow.Get<Repository<T>>().ListObjects.FirstOrDefault(x => x.Id == id);
         }
+
+        public static bool IsValidEntityId<T>(int id) where T : MultiEntity
+        {
+            return id != 0 && id.GetEntity<T>() != null;
+        }
     }
 }

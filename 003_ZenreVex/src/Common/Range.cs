@@ -23,6 +23,8 @@ namespace ZenreVex.Common
             Right = right;
         }
 
+        public static Range ZeroToInfInstance => new Range(0, double.PositiveInfinity);
+
         public bool IsZeroToInf => Left == 0 && double.IsPositiveInfinity(Right);
 
         public bool IsFrom2To10 => Left == 2 && Right == 10;
@@ -37,7 +39,8 @@ namespace ZenreVex.Common
             return Left - eps <= value && value <= Right + eps;
         }
 
-        public bool Contains(Range other)
+        // Every value of other lies in this range.
+        public bool Overlaps(Range other)
         {
             return Left <= other.Left && other.Right <= Right;
         }

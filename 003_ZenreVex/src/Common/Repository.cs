@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using Common;
 using ZenreVex.Model;
 
 namespace ZenreVex.Common
@@ -30,5 +31,26 @@ namespace ZenreVex.Common
         }
 
         public List<T> ListObjects { get; } = new List<T>();
+
+        public void AddObject(T entity)
+        {
+            if (!ListObjects.Contains(entity))
+                ListObjects.Add(entity);
+        }
+
+        // A pack entity is written encrypted, as the pack brought it, so that the start's removal
+        // of entities of packs not purchased finds it too.
+        public void SaveObject(T entity)
+        {
+            var dir = PathsProvider.GetAbsoluteDir<T>();
+            if (entity.IsLocked)
+            {
+                LockedObjectHelper.SaveLockedEntity(entity, dir);
+                return;
+            }
+
+            DirectoryHelper.CreateIfNotExists(dir);
+            new SaveLoadObjectProto().SaveObject(Path.Combine(dir, SavingByNameIdService.GetFileName(entity.Name, entity.Id, PathsProvider.GetExtension<T>())), entity);
+        }
     }
 }

@@ -91,6 +91,42 @@ namespace ZenreVex.FilterEditor
 
         private bool _isCall;
 
+        // The parameters GetModel is writing: those of the model it was given.
+        private Dictionary<ActionParameters, double> _pars;
+
+        // The keys this editor edits; GetModel leaves the step's other keys as they are.
+        private static readonly ActionParameters[] OwnedPars =
+        {
+            ActionParameters.IsFirstNonFoldActionOnStreet, ActionParameters.IsLastNonFoldActionOnStreet, ActionParameters.IsFirstPlayersActionOnStreet,
+            ActionParameters.IsLastPlayersActionOnStreet, ActionParameters.IsFirstRaiseOnStreet, ActionParameters.IsInPositionToEveryone,
+            ActionParameters.IsOutOfPositionToEveryone, ActionParameters.IsInPositionPostflopToAllVpiped, ActionParameters.IsOutOfPositionPostflopToAllVpiped,
+            ActionParameters.PostedStraddle, ActionParameters.NotPostedStraddle, ActionParameters.IsLimp, ActionParameters.IsNotLimp,
+            ActionParameters.AmountInBBLeft, ActionParameters.AmountInBBRight, ActionParameters.AmountInMLeft, ActionParameters.AmountInMRight,
+            ActionParameters.AmountToPotLeft, ActionParameters.AmountToPotRight, ActionParameters.BetSizeToEffStackLeft, ActionParameters.BetSizeToEffStackRight,
+            ActionParameters.AmountToInitialPotLeft, ActionParameters.AmountToInitialPotRight, ActionParameters.AmountToPrevActionLeft, ActionParameters.AmountToPrevActionRight,
+            ActionParameters.PotBeforeActionLeft, ActionParameters.PotBeforeActionRight,
+            ActionParameters.StacksizeInBBLeft, ActionParameters.StacksizeInBBRight, ActionParameters.StacksizeInMLeft, ActionParameters.StacksizeInMRight,
+            ActionParameters.StacksizeToInitPotLeft, ActionParameters.StacksizeToInitPotRight,
+            ActionParameters.EffStacksizeInBBLeft, ActionParameters.EffStacksizeInBBRight, ActionParameters.EffStacksizeInMLeft, ActionParameters.EffStacksizeInMRight,
+            ActionParameters.EffStacksizeAmongVpipedInBBLeft, ActionParameters.EffStacksizeAmongVpipedInBBRight,
+            ActionParameters.EffStacksizeAmongVpipedInMLeft, ActionParameters.EffStacksizeAmongVpipedInMRight,
+            ActionParameters.EffStacksizeToPotLeft, ActionParameters.EffStacksizeToPotRight, ActionParameters.EffStacksizeToPrevActionLeft,
+            ActionParameters.EffStacksizeToPrevActionRight, ActionParameters.EffStacksizeToInitPotLeft, ActionParameters.EffStacksizeToInitPotRight,
+            ActionParameters.PlayersLeftInHandLeft, ActionParameters.PlayersLeftInHandRight, ActionParameters.OnlyAllin, ActionParameters.ExcludeAllin,
+            ActionParameters.IsFish, ActionParameters.IsReg, ActionParameters.IsFishOrAtLeast2RegsLeft, ActionParameters.IsHeroByNickname,
+            ActionParameters.IsNotHeroByNickname, ActionParameters.IsHeroLeftInHand
+        };
+
+        public ActionInFilterViewModel(ActionInFilter model, object parent = null) : base(model, true, parent)
+        {
+            // A flag, like a range, changes whether the step is still default.
+            PropertyChanged += (sender, e) =>
+            {
+                if (e.PropertyName != nameof(IsDefault))
+                    UpdateIsDefault();
+            };
+        }
+
         public override void SetModel(ActionInFilter model)
         {
             // Loading sets dozens of properties and creates range view models that already carry
@@ -237,9 +273,11 @@ namespace ZenreVex.FilterEditor
             model.StatRanges = StatRanges.GetModel();
             model.IsStatRangesAppliedToLeftVillains = IsStatRangesAppliedToLeftVillains;
             model.PlayerId = PlayerId;
-            // Parameters are rebuilt from scratch on every call. A flag that has been turned off
-            // therefore disappears instead of lingering from an earlier state.
-            model.Pars.Clear();
+            // The editor's parameters are rebuilt from scratch on every call. A flag that has been
+            // turned off therefore disappears instead of lingering from an earlier state.
+            _pars = model.Pars;
+            foreach (ActionParameters par in OwnedPars)
+                _pars.Remove(par);
 
             SetParamFromBool(IsFirstNonFoldActionOnStreet, ActionParameters.IsFirstNonFoldActionOnStreet);
             SetParamFromBool(IsLastNonFoldActionOnStreet, ActionParameters.IsLastNonFoldActionOnStreet);
@@ -270,6 +308,7 @@ namespace ZenreVex.FilterEditor
             SetParamFromRangeVm(BetSizeToEffStackRange, ActionParameters.BetSizeToEffStackLeft, ActionParameters.BetSizeToEffStackRight);
             SetParamFromRangeVm(BetSizeToInitialPotOnStreetRange, ActionParameters.AmountToInitialPotLeft, ActionParameters.AmountToInitialPotRight);
             SetParamFromRangeVm(BetSizeToPrevVillActionRange, ActionParameters.AmountToPrevActionLeft, ActionParameters.AmountToPrevActionRight);
+            SetParamFromRangeVm(PotBeforeActionRange, ActionParameters.PotBeforeActionLeft, ActionParameters.PotBeforeActionRight);
 
             if (IsStacksizeInBB)
                 SetParamFromRangeVm(StacksizeRange, ActionParameters.StacksizeInBBLeft, ActionParameters.StacksizeInBBRight);
@@ -313,9 +352,9 @@ namespace ZenreVex.FilterEditor
             // A tolerance comparison is used instead of exact equality, so small floating-point
             // drift from editing does not turn a default edge into a stored parameter.
             if (!vm.Left.IsAlmostEqual(vm.DefaultValue.Left, 1e-06))
-                Model.Pars.Add(leftPar, vm.Left);
+                _pars.Add(leftPar, vm.Left);
             if (!vm.Right.IsAlmostEqual(vm.DefaultValue.Right, 1e-06))
-                Model.Pars.Add(rightPar, vm.Right);
+                _pars.Add(rightPar, vm.Right);
         }
 
         /// <summary>
@@ -325,7 +364,7 @@ namespace ZenreVex.FilterEditor
         private void SetParamFromBool(bool val, ActionParameters par)
         {
             if (val)
-                Model.Pars.Add(par, 1);
+                _pars.Add(par, 1);
         }
 
         public FilterActionTypes FilterActionType
@@ -507,7 +546,7 @@ namespace ZenreVex.FilterEditor
             set
             {
                 _isEffStacksizeInBB = value;
-                RaisePropertyChanged("IsEffStackOnFirstActionInBB");
+                RaisePropertyChanged(() => IsEffStacksizeInBB);
             }
         }
 
@@ -517,7 +556,7 @@ namespace ZenreVex.FilterEditor
             set
             {
                 _isEffStacksizeInM = value;
-                RaisePropertyChanged("IsInitialEffStacksizeInM");
+                RaisePropertyChanged(() => IsEffStacksizeInM);
             }
         }
 
@@ -527,7 +566,7 @@ namespace ZenreVex.FilterEditor
             set
             {
                 _effStacksizeRange = value;
-                RaisePropertyChanged("EffStackOnFirstActionRange");
+                RaisePropertyChanged(() => EffStacksizeRange);
             }
         }
 
@@ -537,7 +576,7 @@ namespace ZenreVex.FilterEditor
             set
             {
                 _isEffStacksizeAmongVpipedInBB = value;
-                RaisePropertyChanged("IsEffStackOnFirstActionAmongVpipedInBB");
+                RaisePropertyChanged(() => IsEffStacksizeAmongVpipedInBB);
             }
         }
 
@@ -547,7 +586,7 @@ namespace ZenreVex.FilterEditor
             set
             {
                 _isEffStacksizeAmongVpipedInM = value;
-                RaisePropertyChanged("IsEffStackOnFirstActionAmongVpipedInM");
+                RaisePropertyChanged(() => IsEffStacksizeAmongVpipedInM);
             }
         }
 

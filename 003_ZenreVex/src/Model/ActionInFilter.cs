@@ -90,6 +90,10 @@ namespace ZenreVex.Model
 			}
 		}
 
+		private ActionInFilter() : this(ActionTypes.Fold, false)
+		{
+		}
+
 		public static ActionInFilterBuilder Build()
 		{
 			return new ActionInFilterBuilder();
@@ -178,7 +182,7 @@ namespace ZenreVex.Model
 			// skipped above as invalid.
 			if (StatRanges.Count > 0 && IsStatRangesAppliedToLeftVillains)
 			{
-				yield return new Run("*" + PopupHudEditor.StatRangesAppliedToLeftVillains).WithFontOptions(i.FootnoteFont);
+				yield return new Run("*" + Properties.PopupHudEditor.StatRangesAppliedToLeftVillains).WithFontOptions(i.FootnoteFont);
 			}
 		}
 

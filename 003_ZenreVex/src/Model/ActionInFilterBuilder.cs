@@ -13,7 +13,7 @@ namespace ZenreVex.Model
     /// </summary>
     public class ActionInFilterBuilder
     {
-        private readonly ActionInFilter _actionInFilter;
+        private readonly ActionInFilter _actionInFilter = new ActionInFilter(ActionTypes.Fold, false);
 
         /// <summary>
         /// Villain and Player overwrite the same flag, so whichever is read last in a chain wins.

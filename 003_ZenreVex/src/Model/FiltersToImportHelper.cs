@@ -32,7 +32,7 @@ namespace ZenreVex.Model
                     // across every popup profile.
                     StatPage statPage =
                         Workflow.Get<Repository<PopupProfile>>()
-                                .ListObjects.SelectMany(x => x.Popup?.StatPages)
+                                .ListObjects.SelectMany(x => x.Popup?.StatPages ?? Enumerable.Empty<StatPage>())
                                 .FirstOrDefault(x => x.Id == assignedPopupId);
 
                     // Skipping an already imported page stops a cycle of pages referring to each

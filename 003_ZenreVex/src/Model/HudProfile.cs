@@ -8,5 +8,7 @@ namespace ZenreVex.Model
     [ProtoContract]
     public class HudProfile : MultiEntity
     {
+        [ProtoMember(1)]
+        public Popup Popup;
     }
 }

@@ -21,8 +21,7 @@ namespace ZenreVex.Model
         {
             DirectoryHelper.CreateIfNotExists(dir);
 
-            string filePath = string.Format(
-                "{0}\\{1}",
+            string filePath = Path.Combine(
                 dir,
                 SavingByNameIdService.GetFileName(entity.Name, entity.Id, PathsProvider.GetExtensionLocked<T>()));
 

@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Windows;
 using ProtoBuf.Meta;
 using ZenreVex.Common;
 
@@ -11,7 +12,8 @@ namespace ZenreVex.Model
         private static bool isProtoMetadataLoaded;
 
         /// <summary>
-        /// Tells protobuf-net which subtypes a stored MultiEntity may be. Runs before anything is
+        /// Tells protobuf-net which subtypes a stored MultiEntity may be, and how a Rect is
+        /// stored (the kinds of cell content are named on ProtoObject). Runs before anything is
         /// serialised; later calls do nothing.
         /// </summary>
         public static void LoadProtoMetadata()
@@ -20,9 +22,26 @@ namespace ZenreVex.Model
             {
                 if (isProtoMetadataLoaded)
                     return;
-                var multiEntity = RuntimeTypeModel.Default[typeof(MultiEntity)];
+                var model = RuntimeTypeModel.Default;
+                var multiEntity = model[typeof(MultiEntity)];
                 multiEntity.AddSubType(100, typeof(HudProfile));
                 multiEntity.AddSubType(101, typeof(PopupProfile));
+                multiEntity.AddSubType(102, typeof(Filter));
+                multiEntity.AddSubType(103, typeof(ExpressionStat));
+
+                // ActionInFilter by its fields alone: protobuf-net reading the whole class would load
+                // the WPF types of its description methods, which the tests under Mono lack.
+                model.Add(typeof(ActionInFilter), false)
+                     .Add(1, nameof(ActionInFilter.Type))
+                     .Add(2, nameof(ActionInFilter.Pars))
+                     .Add(3, nameof(ActionInFilter.IsPlayersAction))
+                     .Add(5, nameof(ActionInFilter.StatRanges))
+                     .Add(6, nameof(ActionInFilter.IsStatRangesAppliedToLeftVillains))
+                     .Add(7, nameof(ActionInFilter.PlayerId))
+                     .Add(8, nameof(ActionInFilter.PositionsUpdated))
+                     .AddField(4, nameof(ActionInFilter.PositionsDeprecated)).IsRequired = true;
+
+                model.Add(typeof(Rect), false).SetSurrogate(typeof(RectSurrogate));
                 isProtoMetadataLoaded = true;
             }
         }

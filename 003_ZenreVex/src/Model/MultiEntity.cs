@@ -20,5 +20,22 @@ namespace ZenreVex.Model
         /// </summary>
         [ProtoMember(3)]
         public bool ShouldBeRemovedIfNotPurchased;
+
+        // Made by the program's own factory rather than by the user.
+        [ProtoMember(4)]
+        public bool IsBase;
+
+        // Set by LockConfig on the entities of a pack.
+        [ProtoMember(5)]
+        public string PackId;
+
+        [ProtoMember(6)]
+        public string PackName;
+
+        [ProtoMember(7)]
+        public bool IsHiddenInEditor;
+
+        // A pack entity: saved encrypted, and shown only to buyers of its pack.
+        public bool IsLocked => !string.IsNullOrEmpty(PackId);
     }
 }

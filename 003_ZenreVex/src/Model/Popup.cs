@@ -1,3 +1,6 @@
+using System.Collections.Generic;
+using System.Linq;
+using Common;
 using ProtoBuf;
 
 namespace ZenreVex.Model
@@ -16,6 +19,20 @@ namespace ZenreVex.Model
 
         [ProtoMember(3)]
         public bool IsSmallerTabsSize;
+
+        [ProtoMember(4)]
+        public List<StatPage> StatPages = new List<StatPage>();
+
+        public Popup Clone()
+        {
+            return this.CloneByProto();
+        }
+
+        // The filters whose stats the popup shows, with those of the popups its cells open.
+        public IEnumerable<int> GetFiltersToImport(HashSet<int> importedFiltersIds)
+        {
+            return StatPages.SelectMany(x => x.StatPageItems).SelectMany(x => x.GetFiltersToImport(importedFiltersIds));
+        }
     }
 
     public enum PopupTabsPlacement

@@ -8,5 +8,16 @@ namespace ZenreVex.Model
     [ProtoContract]
     public class PopupProfile : MultiEntity
     {
+        [ProtoMember(1)]
+        public Popup Popup;
+
+        public PopupProfile()
+        {
+        }
+
+        public PopupProfile(Popup popup)
+        {
+            Popup = popup;
+        }
     }
 }

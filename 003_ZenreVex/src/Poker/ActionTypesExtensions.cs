@@ -9,6 +9,12 @@ namespace ZenreVex.Poker
             return IsFacingBet(type) == IsFacingBet(other);
         }
 
+        // "Folds", "Checks", "Calls", "Bets", "Raises".
+        public static string ToLongAbbrWithS(this ActionTypes type)
+        {
+            return type + "s";
+        }
+
         private static bool IsFacingBet(ActionTypes type)
         {
             return type == ActionTypes.Fold || type == ActionTypes.Call || type == ActionTypes.Raise;

@@ -70,13 +70,13 @@ namespace ZenreVex.Poker
             if (other.HasStraddlePoster && !HasStraddlePoster)
                 return false;
             
-            if (!other.PlayersInHandRange.IsFrom2To10 && !other.PlayersInHandRange.Contains(this.PlayersInHandRange))
+            if (!other.PlayersInHandRange.IsFrom2To10 && !other.PlayersInHandRange.Overlaps(this.PlayersInHandRange))
                 return false;
 
-            if (!other.TableSizeRange.IsFrom2To10 && !other.TableSizeRange.Contains(this.TableSizeRange))
+            if (!other.TableSizeRange.IsFrom2To10 && !other.TableSizeRange.Overlaps(this.TableSizeRange))
                 return false;
 
-            if (!other.BBAmountRange.IsZeroToInf && !other.BBAmountRange.Contains(this.BBAmountRange))
+            if (!other.BBAmountRange.IsZeroToInf && !other.BBAmountRange.Overlaps(this.BBAmountRange))
                 return false;
 
             // A no-limit-only filter still counts as a subtype of a no-limit-or-pot-limit one.

@@ -1,0 +1,7 @@
+namespace ZenreVex.Common
+{
+    public interface ICloneable<T>
+    {
+        T Clone();
+    }
+}

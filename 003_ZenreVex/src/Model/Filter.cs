@@ -1,0 +1,60 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using ProtoBuf;
+using ZenreVex.Poker;
+
+namespace ZenreVex.Model
+{
+    // A stat's condition on a hand: options of the hand as a whole and, per street, the steps of
+    // the action in the order they happen.
+    [ProtoContract]
+    public class Filter : MultiEntity
+    {
+        [ProtoMember(1)]
+        public Dictionary<HandOptionParameters, double> HandOptions = new Dictionary<HandOptionParameters, double>();
+
+        [ProtoMember(2)]
+        public List<ActionInFilter> PreflopActions = new List<ActionInFilter>();
+
+        [ProtoMember(3)]
+        public List<ActionInFilter> FlopActions = new List<ActionInFilter>();
+
+        [ProtoMember(4)]
+        public List<ActionInFilter> TurnActions = new List<ActionInFilter>();
+
+        [ProtoMember(5)]
+        public List<ActionInFilter> RiverActions = new List<ActionInFilter>();
+
+        public List<ActionInFilter> GetActions(Streets street)
+        {
+            switch (street)
+            {
+                case Streets.Preflop:
+                    return PreflopActions;
+                case Streets.Flop:
+                    return FlopActions;
+                case Streets.Turn:
+                    return TurnActions;
+                default:
+                    return RiverActions;
+            }
+        }
+
+        public IEnumerable<ActionInFilter> GetAllActions(Streets street)
+        {
+            return GetActions(street);
+        }
+
+        public IEnumerable<ActionInFilter> GetAllPlayerActions(Streets street)
+        {
+            return GetActions(street).Where(x => x.IsPlayersAction);
+        }
+
+        // The steps at the start of the street that match, up to the first one that does not.
+        public IEnumerable<ActionInFilter> GetFirstActions(Func<ActionInFilter, bool> predicate, Streets street)
+        {
+            return GetActions(street).TakeWhile(predicate);
+        }
+    }
+}

@@ -1,0 +1,8 @@
+namespace ZenreVex.Model
+{
+    // Content that shows the stat of one filter.
+    public interface IFilterContainer
+    {
+        int FilterId { get; set; }
+    }
+}

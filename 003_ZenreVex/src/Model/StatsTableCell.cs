@@ -1,0 +1,22 @@
+using ProtoBuf;
+
+namespace ZenreVex.Model
+{
+    [ProtoContract]
+    public class StatsTableCell
+    {
+        [ProtoMember(1)]
+        public int Column;
+
+        [ProtoMember(2)]
+        public int Row;
+
+        [ProtoMember(3)]
+        public ProtoObject Content;
+
+        [ProtoMember(4)]
+        public DisplayOptions DisplayOptions;
+
+        public TextCellContent TextContent => Content as TextCellContent;
+    }
+}

@@ -22,7 +22,7 @@ namespace ZenreVex.Model
         // "AmountInBBLeft" gives "Amount in BB left".
         public static string GetDescription(ActionParameters par)
         {
-            string[] words = Regex.Split(par.ToString(), "(?<=[a-z])(?=[A-Z0-9])|(?<=[A-Z])(?=[A-Z][a-z])");
+            string[] words = Regex.Split(par.ToString(), "(?<=[a-z])(?=[A-Z0-9])|(?<=[0-9])(?=[A-Z])|(?<=[A-Z])(?=[A-Z][a-z])");
             for (int i = 1; i < words.Length; i++)
             {
                 if (words[i].Length > 1 && char.IsLower(words[i][1]))

@@ -6,7 +6,7 @@ namespace ZenreVex.Model
     [ProtoContract]
     public class DisplayOptions
     {
-        // The element is left out of the layout checks (e.g. the preflop chart detection).
+        // The element is never shown.
         [ProtoMember(1)]
         public bool IsIgnored;
     }

@@ -4,7 +4,7 @@ using ProtoBuf;
 
 namespace ZenreVex.Model
 {
-    // A grid of cells; only cells that hold something are stored.
+    // A grid of cells.
     [ProtoContract]
     public class StatsTable : ProtoObject
     {

@@ -1,8 +1,10 @@
 using System.IO;
+using System.Linq;
 using Common;
 using Xunit;
 using ZenreVex.Common;
 using ZenreVex.Model;
+using ZenreVex.Poker;
 
 namespace CalsaLia.Tests.Model
 {
@@ -42,6 +44,32 @@ namespace CalsaLia.Tests.Model
                 DirectoryHelper.DeleteIfExists(DirectoryHelper.DataDirectory);
                 DirectoryHelper.DataDirectory = dataDirectory;
             }
+        }
+
+        [Fact]
+        public void AFilterKeepsItsHandOptionsAndStepsThroughProtobuf()
+        {
+            ModelModule.LoadProtoMetadata();
+            var filter = new Filter { Id = 21, Name = "Squeeze", PackId = "7" };
+            filter.HandOptions.Add(HandOptionParameters.MaxBbAmount, 2);
+            filter.PreflopActions.Add(ActionInFilter.Build().Villain.Raise.With(ActionParameters.AmountInBBLeft, 2.5).Build());
+            filter.PreflopActions.Add(new ActionInFilter(ActionTypes.Call, false) { Positions = Positions.BTN | Positions.CO, PlayerId = 3 });
+            filter.PreflopActions[1].StatRanges.Add(new FilterStatRange { FilterId = 9, Range = new Range(10, 30) });
+            filter.RiverActions.Add(new ActionInFilter(ActionTypes.Fold, true));
+
+            var read = filter.CloneByProto();
+
+            Assert.Equal(21, read.Id);
+            Assert.True(read.IsLocked);
+            Assert.Equal(2, read.HandOptions[HandOptionParameters.BBHiddenRight]);
+            Assert.Equal(2.5, read.PreflopActions[0].Pars[ActionParameters.AmountInBBLeft]);
+            Assert.True(read.PreflopActions[0].IsVillainsAction && read.PreflopActions[0].IsRaise);
+            Assert.Null(read.PreflopActions[0].PositionsUpdated);
+            Assert.Equal(Positions.BTN | Positions.CO, read.PreflopActions[1].Positions);
+            Assert.Equal(3, read.PreflopActions[1].PlayerId);
+            Assert.Equal(new Range(10, 30), read.PreflopActions[1].StatRanges.Single().Range);
+            Assert.True(read.RiverActions.Single().IsPlayersAction);
+            Assert.Empty(read.FlopActions);
         }
     }
 }

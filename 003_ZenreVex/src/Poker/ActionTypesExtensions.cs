@@ -15,6 +15,12 @@ namespace ZenreVex.Poker
             return (ActionTypes)System.Enum.Parse(typeof(ActionTypes), type.ToString());
         }
 
+        // "Folds", "Checks", "Calls", "Bets", "Raises".
+        public static string ToLongAbbrWithS(this ActionTypes type)
+        {
+            return type + "s";
+        }
+
         private static bool IsFacingBet(ActionTypes type)
         {
             return type == ActionTypes.Fold || type == ActionTypes.Call || type == ActionTypes.Raise;

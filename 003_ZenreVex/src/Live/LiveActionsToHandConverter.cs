@@ -47,6 +47,7 @@ namespace ZenreVex.Live
                         StreetBoardCards = dealLive.StreetCards.ReadCards()
                     };
                     hand.StreetDatas.Add(streetData);
+                    hand.Board = dealLive.Board;
                 }
                 else if (liveAction is ActionLive)
                 {
@@ -75,6 +76,7 @@ namespace ZenreVex.Live
                     // unchanged.
                     foreach (SummaryPlayerInfoLive playerInfoLive in ((SummaryLive) liveAction).SummaryPlayerInfos)
                     {
+                        hand.GetPlayer(playerInfoLive.SeatNmb).AmountCollected = playerInfoLive.PotWon ?? 0;
                         if (playerInfoLive.ShownCards != null)
                         {
                             PlayerInHand player = hand.GetPlayer(playerInfoLive.SeatNmb);

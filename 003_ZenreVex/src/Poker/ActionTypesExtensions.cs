@@ -19,6 +19,18 @@ namespace ZenreVex.Poker
             return Enum.GetValues(typeof(ActionTypes)).Cast<ActionTypes>().Where(x => x != type && x.IsAnalogueTo(type)).ToList();
         }
 
+        // The live capture's action kinds carry the same names.
+        public static ActionTypes ToActionTypes(this CalsaLiaLive.ActionType type)
+        {
+            return (ActionTypes)System.Enum.Parse(typeof(ActionTypes), type.ToString());
+        }
+
+        // "Folds", "Checks", "Calls", "Bets", "Raises".
+        public static string ToLongAbbrWithS(this ActionTypes type)
+        {
+            return type + "s";
+        }
+
         private static bool IsFacingBet(ActionTypes type)
         {
             return type == ActionTypes.Fold || type == ActionTypes.Call || type == ActionTypes.Raise;

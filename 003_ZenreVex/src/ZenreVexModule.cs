@@ -3,6 +3,8 @@ using System.Windows;
 using Common;
 using ZenreVex.Database;
 using ZenreVex.Import;
+using ZenreVex.Import.Helpers;
+using ZenreVex.Model;
 
 namespace ZenreVex
 {
@@ -19,6 +21,8 @@ namespace ZenreVex
             Workflow.RegisterInstance(new ImportStateProvider());
             Workflow.RegisterInstance(new AutoImportHelper());
             Workflow.RegisterInstance(new HandsOnTableProvider());
+            Workflow.RegisterInstance<IActionHitsStatRanges>(new ActionHitsRanges());
+            Workflow.RegisterInstance(new TournamentSummaryBuildHelper(Workflow.Get<PsdCache>(), Workflow.Get<TournamentInfoRepository>()));
         }
 
         /// <summary>

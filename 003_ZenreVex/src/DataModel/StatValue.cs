@@ -11,4 +11,19 @@ namespace ZenreVex.DataModel
         public double? Value { get; set; }
         public string ValueString { get; set; }
     }
+
+    /// <summary>
+    /// The statistic of one filter, by the filter's short id.
+    /// </summary>
+    public class FilterStatData
+    {
+        public ushort FilterShortId;
+        public StatData StatData;
+
+        public FilterStatData(ushort filterShortId, StatData statData)
+        {
+            FilterShortId = filterShortId;
+            StatData = statData;
+        }
+    }
 }

@@ -91,7 +91,7 @@ namespace ZenreVex.DataView
                 }
                 else
                 {
-                    psd = psdCache.GetItem(player);
+                    psd = psdCache.GetPsd(player);
                 }
             }
             var notes = playerNotesProvider.GetNotes(player);

@@ -1,10 +1,15 @@
 using System.Collections.Generic;
+using System.Linq;
 using Common;
 using Npgsql;
 using NpgsqlTypes;
 using ZenreVex.Common;
 using ZenreVex.Database;
+using ZenreVex.DataModel;
+using ZenreVex.Model;
+using ZenreVex.Model.Interfaces;
 using ZenreVex.ParseAndProcess;
+using ZenreVex.Poker;
 
 namespace ZenreVex.Import
 {
@@ -44,10 +49,61 @@ namespace ZenreVex.Import
             }
             LogSessions.AutoImport.LogMessage("Hands imported: " + stored.Count);
             foreach (var hand in stored)
+            {
+                UpdateStatistics(hand);
                 Workflow.EventAggregator.GetEvent<HandAutoImported>().Publish(hand);
+            }
             if (stored.Count > 0)
                 Workflow.Get<PsdCache>().OnHandsAutoImported();
             return stored.Count;
+        }
+
+        // Adds the hand to the statistics of each of its players in every game type, for the
+        // filters the game type's HUD and popup profiles show and the built-in stats their cells
+        // need, and saves them.
+        private static void UpdateStatistics(Hand hand)
+        {
+            hand.Process(Workflow.Get<IRegHelper>() ?? new RegHelper_EveryoneFish());
+            var psdCache = Workflow.Get<PsdCache>();
+            var players = hand.Players.Where(x => !x.IsSittingOut).ToList(x => psdCache.GetPsd(x.Nickname.ToNicknameRoom(hand.Room)));
+            foreach (var gameType in ConfigGameTypes.I.GameTypes)
+            {
+                var checker = new HandFilterChecker(hand, gameType);
+                var filters = GetFiltersToImport(gameType);
+                foreach (var psd in players)
+                {
+                    var data = psd.GetOrCreateGameTypeData(gameType.Id);
+                    data.HandsCount++;
+                    foreach (var filter in filters)
+                    {
+                        var check = checker.Check(hand.FindPlayer(psd.Player.Nickname), filter);
+                        if (check.HitCaseOpp.Opp)
+                            data.GetOrCreateStatData(filter.Id).Update(check);
+                    }
+                }
+            }
+            players.ForEach(Workflow.Get<PlayersRepository>().Save);
+        }
+
+        // The built-in stats are kept under negative ids: -1 for the first of RequiredStats.
+        private static List<Filter> GetFiltersToImport(GameTypeOption gameType)
+        {
+            var ids = new HashSet<int>();
+            var hudPopup = gameType.HudProfileId.GetEntity<HudProfile>()?.Popup;
+            var filterIds = (hudPopup?.GetFiltersToImport(ids) ?? Enumerable.Empty<int>())
+                .Concat(FiltersToImportHelper.GetFiltersToImportFromAssignedPopup(gameType.PopupProfileId, ids)).ToList();
+            var filters = filterIds.Select(x => x.GetEntity<Filter>()).NotNull().ToList();
+
+            var contents = new[] { hudPopup, gameType.PopupProfileId.GetEntity<PopupProfile>()?.Popup }.NotNull()
+                .SelectMany(x => x.StatPages).SelectMany(x => x.StatPageItems)
+                .SelectMany(x => x.Content is StatsTable table ? table.Cells.Select(cell => cell.Content) : new[] { x.Content });
+            foreach (var stat in contents.OfType<IHasRequiredStatsToImport>().SelectMany(x => x.GetRequiredStatsToImport()).Distinct())
+            {
+                var filter = RequiredStatsBuilder.Build(stat).Build();
+                filter.Id = -1 - (int)stat;
+                filters.Add(filter);
+            }
+            return filters;
         }
     }
 }

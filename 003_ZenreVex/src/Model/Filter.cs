@@ -26,6 +26,20 @@ namespace ZenreVex.Model
         [ProtoMember(5)]
         public List<ActionInFilter> RiverActions = new List<ActionInFilter>();
 
+        // The preflop chart also shows the hands where the player took another action at the
+        // filter's decision.
+        [ProtoMember(6)]
+        public bool BuildSecondDiagram;
+
+        // The groups of the postflop diagram: the bit numbers of the hand values a hand makes on
+        // the street of the decision; none for a preflop filter.
+        public List<int> GetPostflopGroupsIds()
+        {
+            if (FlopActions.Count + TurnActions.Count + RiverActions.Count == 0)
+                return new List<int>();
+            return Enum.GetValues(typeof(HandValues)).Cast<int>().Where(x => x != 0).Select(x => Convert.ToString(x, 2).Length - 1).ToList();
+        }
+
         public List<ActionInFilter> GetActions(Streets street)
         {
             switch (street)

@@ -10,5 +10,7 @@ namespace ZenreVex.Properties
         private static ResourceManager ResourceManager => resourceManager ?? (resourceManager = new ResourceManager("ZenreVex.Properties.Poker", typeof(Poker).Assembly));
 
         public static string Position => ResourceManager.GetString("Position");
+
+        public static string UnknownBuyin => ResourceManager.GetString("UnknownBuyin");
     }
 }

@@ -16,16 +16,11 @@ namespace ZenreVex.Poker.Entities
 
     public class PreflopRangeCellHoldem
     {
-        private const string Ranks = "AKQJT98765432";
-
         public int CellNmb;
 
         public override string ToString()
         {
-            int row = CellNmb / 13, column = CellNmb % 13;
-            if (row == column)
-                return $"{Ranks[row]}{Ranks[row]}";
-            return row < column ? $"{Ranks[row]}{Ranks[column]}s" : $"{Ranks[column]}{Ranks[row]}o";
+            return DataView.PreflopDiagramHelper.GetCellName(CellNmb / 13, CellNmb % 13);
         }
     }
 }

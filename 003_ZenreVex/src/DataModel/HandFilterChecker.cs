@@ -238,6 +238,7 @@ namespace ZenreVex.DataModel
                    && Is(o.IsHeroOnStraddle, hero?.PostedStraddle == true)
                    && In(o.ChipsumRange, seated.Sum(x => x.InitialStacksize) / _hand.BBAmount)
                    && In(o.PlayersInHandRange, seated.Count)
+                   && Is(o.IsSomebodyPostedBlindsOutOfQueue, seated.Any(x => x.PostedSmallBlindOutOfQueue || x.PostedBigBlindOutOfQueue))
                    && Is(o.IsZoom, _hand.IsZoom)
                    && In(o.AnteRange, _hand.Ante)
                    && Is(o.IsFishOnBB, seat(Positions.BB)) && Is(o.IsFishOnSB, seat(Positions.SB))

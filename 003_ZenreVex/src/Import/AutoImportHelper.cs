@@ -51,7 +51,9 @@ namespace ZenreVex.Import
             foreach (var hand in stored)
             {
                 UpdateStatistics(hand);
-                Workflow.EventAggregator.GetEvent<HandAutoImported>().Publish(hand);
+                // The HUD follows the hands the import of the clients' hand history files stores.
+                if (AutoImportWorker.IsStarted)
+                    Workflow.EventAggregator.GetEvent<HandAutoImported>().Publish(hand);
             }
             if (stored.Count > 0)
                 Workflow.Get<PsdCache>().OnHandsAutoImported();

@@ -24,8 +24,6 @@ namespace ZenreVex.Live
         {
             // The auto-import service is registered before the hub is created and started.
             RegisterInstance(new LiveAutoImportService());
-            // Live hands are imported automatically from now on, and the HUD redraws their tables.
-            ZenreVex.Import.AutoImportWorker.IsStarted = true;
 
             // The capture driver is checked, and installed if needed, before the hub starts
             // capturing.

@@ -1,12 +1,25 @@
 using System;
 using System.Collections.Generic;
+using System.Threading.Tasks;
+using CalsaLia.Tests.Start;
+using ClientServerCommon;
+using Common;
+using LicenseServer;
+using ZenreVex.Common;
 using ZenreVex.DataModel;
+using ZenreVex.Import.Helpers;
+using ZenreVex.ParseAndProcess.Entities;
+using ZenreVex.Poker;
 using Xunit;
 
 namespace CalsaLia.Tests.DataModel
 {
-    public class TournamentResultsTests
+    public class TournamentResultsTests : IClassFixture<LicenseStartTests.StandIn>
     {
+        private readonly Server server;
+
+        public TournamentResultsTests(LicenseStartTests.StandIn standIn) => server = standIn.Server;
+
         [Fact]
         public void RoiAndNetWon_AndARollbackUndoesTheTournamentWithItsBounty()
         {
@@ -51,6 +64,50 @@ namespace CalsaLia.Tests.DataModel
             Assert.Equal(TimeSpan.FromDays(1), vector.Period);
             Assert.Equal((250, 12.0, 10.0, 2.0, TimeSpan.FromHours(3)), (reached.HandsCount, reached.AmountWon, reached.AmountWonAtSD, reached.AmountWonWithoutSD, reached.TimePlayed));
             Assert.Equal(350, first.Add(second).HandsCount);
+        }
+    
+        [Fact]
+        public void TournamentTypes_ReadTheirLabel_AndSortByGameThenStakes()
+        {
+            var stt = TournamentType.FromTournamentInfo(new TournamentInfo { BuyIn = 11, Rake = 1, TableSize = 6, IsMtt = false });
+            var cheaper = TournamentType.FromTournamentInfo(new TournamentInfo { BuyIn = 5.5, Rake = 0.5, TableSize = 6 });
+            var omaha = TournamentType.FromTournamentInfo(new TournamentInfo { BuyIn = 1, Rake = 0, TableSize = 2, IsOmaha = true });
+            var types = new List<TournamentType> { omaha, stt, cheaper };
+
+            types.Sort();
+
+            Assert.Equal("$10+$1 STT, 6max", stt.ToString());
+            Assert.Equal("$1 STT Omaha, HU", omaha.ToString());
+            Assert.Equal(new[] { cheaper, stt, omaha }, types);
+        }
+
+        [Fact]
+        public async Task TournamentSummary_IsDroppedByTheLicenceGate_UnderTheRefusingAnswers()
+        {
+            var sender = Workflow.Get<EncryptedMessageSender>();
+            Workflow.RegisterInstance(sender);
+            sender.Port = server.Port;
+            await sender.RequestKeyUntilConnectedAsync(null);
+            LicenseProvider.LicenseInfoAnswer = await sender.RequestUntilConnectedAsync(new LicenseInfoRequest(), null);
+            LicenseProvider.TrialInfoAnswer = await sender.RequestUntilConnectedAsync(new TrialInfoRequest(), null);
+            var psds = new RequestedPsds();
+            var summary = new TournamentSummaryParseData { BuyIn = 1100, BuyInWithRake = 11, PlayerDatas = { new PlayerTournamentSummaryParseData { Nickname = "Hero", IsHero = true, Prize = 30 } } };
+
+            // No repository is given: a summary past the gate would fail on it.
+            new TournamentSummaryBuildHelper(psds, null).BuildTournamentSummary(summary);
+
+            Assert.Equal(0, psds.Requests);
+        }
+
+        private class RequestedPsds : ZenreVex.Database.IPsdForTournamentSummaryProvider
+        {
+            public int Requests;
+
+            public PlayerStatisticsData GetPsd(string nickname, Rooms room, long tournamentId)
+            {
+                Requests++;
+                return new PlayerStatisticsData();
+            }
         }
     }
 }

@@ -14,6 +14,13 @@ namespace ZenreVex.Common
             return Path.Combine(DirectoryHelper.DataDirectory, typeof(T).Name + "s");
         }
 
+        // The type's folder under the data folder, as the tail of GetAbsoluteDir: a pack folder
+        // plus it mirrors the data folder.
+        public static string GetRelativeDir<T>()
+        {
+            return Path.DirectorySeparatorChar + typeof(T).Name + "s";
+        }
+
         public static string GetExtension<T>()
         {
             return "." + typeof(T).Name.ToLowerInvariant();

@@ -26,6 +26,10 @@ namespace ZenreVex.Model
         [ProtoMember(5)]
         public List<ActionInFilter> RiverActions = new List<ActionInFilter>();
 
+        // Set by LockConfig on pack filters whose description is not to be shown.
+        [ProtoMember(6)]
+        public bool IsAutoDescriptionHidden;
+
         public List<ActionInFilter> GetActions(Streets street)
         {
             switch (street)

@@ -28,6 +28,17 @@ namespace ZenreVex.Model
             return this.CloneByProto();
         }
 
+        public List<StatPageItem> GetAllStatPageItems()
+        {
+            return StatPages.SelectMany(x => x.StatPageItems).ToList();
+        }
+
+        // The cells of all the stats tables on the popup's pages.
+        public List<StatsTableCell> GetAllCells()
+        {
+            return GetAllStatPageItems().Select(x => x.Content).OfType<StatsTable>().SelectMany(x => x.Cells).ToList();
+        }
+
         // The filters whose stats the popup shows, with those of the popups its cells open.
         public IEnumerable<int> GetFiltersToImport(HashSet<int> importedFiltersIds)
         {

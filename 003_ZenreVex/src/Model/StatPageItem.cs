@@ -14,6 +14,10 @@ namespace ZenreVex.Model
         [ProtoMember(2)]
         public ProtoObject Content;
 
+        // Set by LockConfig: the editor does not show the item's display options.
+        [ProtoMember(3)]
+        public bool IsDisplayOptionsHidden;
+
         public IEnumerable<int> GetFiltersToImport(HashSet<int> importedFiltersIds)
         {
             return GetFiltersToImport(Content, importedFiltersIds);

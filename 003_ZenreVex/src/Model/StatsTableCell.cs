@@ -17,6 +17,10 @@ namespace ZenreVex.Model
         [ProtoMember(4)]
         public DisplayOptions DisplayOptions;
 
+        // Set by LockConfig: the editor does not show the cell's display options.
+        [ProtoMember(5)]
+        public bool IsDisplayOptionsHidden;
+
         public TextCellContent TextContent => Content as TextCellContent;
     }
 }

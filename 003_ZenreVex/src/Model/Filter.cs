@@ -26,9 +26,13 @@ namespace ZenreVex.Model
         [ProtoMember(5)]
         public List<ActionInFilter> RiverActions = new List<ActionInFilter>();
 
+        // Set by LockConfig on pack filters whose description is not to be shown.
+        [ProtoMember(6)]
+        public bool IsAutoDescriptionHidden;
+
         // The preflop chart also shows the hands where the player took another action at the
         // filter's decision.
-        [ProtoMember(6)]
+        [ProtoMember(7)]
         public bool BuildSecondDiagram;
 
         // The groups of the postflop diagram: the bit numbers of the hand values a hand makes on

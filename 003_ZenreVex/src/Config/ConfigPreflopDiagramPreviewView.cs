@@ -25,7 +25,7 @@ namespace ZenreVex.Config
 		/// </summary>
 		public static BrushCache PreflopDiagramBrushCache;
 		private List<PreflopDiagramCellRenderData> Cells;
-		public static readonly DependencyProperty IsDoubleDiagramProperty = DependencyProperty.Register("IsDoubleDiagram", typeof(bool), typeof(ConfigPreflopDiagramPreviewView), new PropertyMetadata(true));
+		public static readonly DependencyProperty IsDoubleDiagramProperty = DependencyProperty.Register("IsDoubleDiagram", typeof(bool), typeof(ConfigPreflopDiagramPreviewView), new PropertyMetadata(true, OnDiagramModeChanged));
 		public static readonly DependencyProperty IsRaiseDiagramProperty = DependencyProperty.Register("IsRaiseDiagram", typeof(bool), typeof(ConfigPreflopDiagramPreviewView), new PropertyMetadata(true));
 		/// <summary>
 		/// Indexed [row][column] over the 13x13 grid; each value is how many entries fall in that
@@ -35,6 +35,27 @@ namespace ZenreVex.Config
 		private int[][] RaiseCount;
 
 		private ConfigPreflopDiagramViewModel Model => DataContext.Cast<ConfigPreflopDiagramViewModel>();
+
+		// Sample hands: the stronger the hand (the nearer the top left corner), the more it is
+		// played and raised, so every colour range has cells to show.
+		public ConfigPreflopDiagramPreviewView()
+		{
+			Size = new PreflopDiagramSize(0, 325);
+			Cells = new List<PreflopDiagramCellRenderData>();
+			AllCount = new int[13][];
+			RaiseCount = new int[13][];
+			for (int i = 0; i < 13; i++)
+			{
+				AllCount[i] = new int[13];
+				RaiseCount[i] = new int[13];
+				for (int j = 0; j < 13; j++)
+				{
+					int weight = PreflopDiagramHelper.GetCellWeight(PreflopDiagramHelper.GetCellNmb(i, j));
+					AllCount[i][j] = Math.Max(0, 15 - i - j) * weight / 6;
+					RaiseCount[i][j] = Math.Max(0, 9 - i - j) * weight / 4;
+				}
+			}
+		}
 
 		public bool IsDoubleDiagram
 		{
@@ -113,15 +134,13 @@ namespace ZenreVex.Config
 					int num6 = RaiseCount[i][j];
 					if (num5 > 0)
 					{
-						// Cell index here is column-major (13 * j + i), while cell ids passed on
-						// below are row-major (k * 13 + l); the two agree only for the weight
-						// lookup as written.
-						num4 += (double)num5 / (double)PreflopDiagramHelper.GetCellWeight((13 * j) + i);
+						// Cell index is row-major (13 * i + j), as the cell ids passed on below.
+						num4 += (double)num5 / (double)PreflopDiagramHelper.GetCellWeight((13 * i) + j);
 						num2++;
 					}
 					if (num6 > 0)
 					{
-						num3 += (double)num6 / (double)PreflopDiagramHelper.GetCellWeight((13 * j) + i);
+						num3 += (double)num6 / (double)PreflopDiagramHelper.GetCellWeight((13 * i) + j);
 						num++;
 					}
 				}
@@ -168,6 +187,16 @@ namespace ZenreVex.Config
 		static ConfigPreflopDiagramPreviewView()
 		{
 			PreflopDiagramBrushCache = new BrushCache();
+		}
+
+		// The mode may arrive after the model's change that set it, so the chart is drawn again.
+		private static void OnDiagramModeChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
+		{
+			var view = (ConfigPreflopDiagramPreviewView)d;
+			if (view.DataContext is ConfigPreflopDiagramViewModel)
+			{
+				view.Update();
+			}
 		}
 
 		private void OnModelPropertyChanged(object sender, PropertyChangedEventArgs e)

@@ -9,6 +9,7 @@ using System.Windows.Controls.Primitives;
 using System.Windows.Data;
 using Common;
 using ZenreVex.Common;
+using ZenreVex.Model;
 
 namespace ZenreVex.Config
 {
@@ -41,6 +42,21 @@ namespace ZenreVex.Config
             notes.Preview = new ContentControl { Content = notes, ContentTemplate = (DataTemplate)FindResource("NotesPreviewTemplate") };
             AddPage("Notes", new ConfigNotesView(), notes, notes.Save);
 
+            var preflopDiagram = new ConfigPreflopDiagramViewModel();
+            AddPage("Preflop charts", new ConfigPreflopDiagramView(), preflopDiagram, preflopDiagram.Save);
+
+            // A game type is chosen by its name; its editor is built for it.
+            var gameTypes = new ConfigGameTypesViewModel();
+            var gameTypeChoice = new ComboBox { MinWidth = 200, HorizontalAlignment = HorizontalAlignment.Left };
+            gameTypeChoice.ItemsSource = gameTypes.GameTypes.Select(x => ((GameTypeOption)x.Parent).Name).ToList();
+            var gameTypeEditor = new ContentControl { Margin = new Thickness(0, 8, 0, 0) };
+            gameTypeChoice.SelectionChanged += (s, e) => gameTypeEditor.Content = CreateAutoView(gameTypes.GameTypes[gameTypeChoice.SelectedIndex]);
+            gameTypeChoice.SelectedIndex = gameTypes.GameTypes.Count > 0 ? 0 : -1;
+            var gameTypesView = new StackPanel();
+            gameTypesView.Children.Add(gameTypeChoice);
+            gameTypesView.Children.Add(gameTypeEditor);
+            AddPage("Game types", gameTypesView, gameTypes, gameTypes.Save);
+
             var maintainance = new ConfigMaintainanceViewModel { FiltersMaintainance = new FiltersMaintainaceViewModel() };
             AddPage("Maintenance", CreateAutoView(maintainance), maintainance, null);
         }
@@ -53,11 +69,11 @@ namespace ZenreVex.Config
                 _saves.Add(save);
         }
 
-        // The [AutoView] page: a check box for each bool property, a text box for each number and
-        // a colour picker for each colour.
+        // The [AutoView] page: a check box for each bool property, a text box for each number, two
+        // for each range, and a colour picker for each colour.
         private static FrameworkElement CreateAutoView(object viewModel)
         {
-            var panel = new StackPanel();
+            var panel = new StackPanel { DataContext = viewModel };
             foreach (var property in viewModel.GetType().GetProperties(BindingFlags.Public | BindingFlags.Instance | BindingFlags.DeclaredOnly))
             {
                 var binding = new Binding(property.Name);
@@ -74,6 +90,14 @@ namespace ZenreVex.Config
                 {
                     editor = new TextBox { Width = 80 };
                     editor.SetBinding(TextBox.TextProperty, binding);
+                }
+                else if (property.PropertyType == typeof(RangeViewModel))
+                {
+                    var range = new StackPanel { Orientation = Orientation.Horizontal };
+                    range.Children.Add(new TextBox { Width = 60 }.Do(x => x.SetBinding(TextBox.TextProperty, new Binding(property.Name + ".Left"))));
+                    range.Children.Add(new TextBlock { Text = " – ", VerticalAlignment = VerticalAlignment.Center });
+                    range.Children.Add(new TextBox { Width = 60 }.Do(x => x.SetBinding(TextBox.TextProperty, new Binding(property.Name + ".Right"))));
+                    editor = range;
                 }
                 else if (property.PropertyType == typeof(ColorPickerViewModel))
                 {

@@ -1,5 +1,4 @@
 using ZenreVex.Common;
-using ZenreVex.Presentation.Views.Windows.PreflopReportReviewWindow;
 using System.Collections;
 using System.Collections.Generic;
 using System.Globalization;
@@ -7,7 +6,6 @@ using System.Windows;
 using ZenreVex.Config;
 using ZenreVex.Model;
 using ZenreVex.Poker;
-using ZenreVex.Poker.Converters;
 using System.Windows.Media;
 using Color = System.Windows.Media.Color;
 
@@ -44,6 +42,38 @@ namespace ZenreVex.DataView
         public int Column;
         public int Row;
         public PreflopDiagramSize Size;
+
+        // A cell's colour is the range that holds its hands per combination in percent of the
+        // chart's average (raiseAverage, callAverage); a single chart shows its own action only.
+        public PreflopDiagramCellRenderData(byte cellNmb, List<int> callHands, List<int> raiseHands, double raiseAverage, double callAverage,
+            bool isRaiseDiagram, NicknameRoom? player, bool isDoubleDiagram, PreflopDiagramSize size, ConfigPreflopDiagram config)
+        {
+            Row = cellNmb / 13;
+            Column = cellNmb % 13;
+            CallHands = callHands;
+            RaiseHands = raiseHands;
+            Player = player ?? default(NicknameRoom);
+            Size = size;
+            CellEdge = size.Edge / 13;
+            if (!isDoubleDiagram)
+                isRaiseFilter = isRaiseDiagram;
+
+            IsRaiseOnlyCell = raiseHands.Count > 0 && callHands.Count == 0;
+            IsCallOnlyCell = callHands.Count > 0 && raiseHands.Count == 0;
+            IsDoubleCell = isDoubleDiagram && raiseHands.Count > 0 && callHands.Count > 0;
+
+            double weight = PreflopDiagramHelper.GetCellWeight(cellNmb);
+            if (raiseHands.Count > 0)
+                RaiseColor = ColorRangesHelper.GetColor(config.RaiseColorRanges, raiseHands.Count / weight / raiseAverage * 100);
+            if (callHands.Count > 0)
+                CallColor = ColorRangesHelper.GetColor(config.CallColorRanges, callHands.Count / weight / callAverage * 100);
+            RaiseHandsCountString = HandsCountToString(raiseHands.Count, IsDoubleCell);
+            CallHandsCountString = HandsCountToString(callHands.Count, IsDoubleCell);
+            RaiseHandsCountBrush = WhiteBrushName;
+            CallHandsCountBrush = WhiteBrushName;
+            RaiseHandsCountFontSize = CellEdge * (IsDoubleCell ? 0.3 : 0.4);
+            CallHandsCountFontSize = RaiseHandsCountFontSize;
+        }
         public int BaseFilterHandsCount
         {
             get

@@ -1,4 +1,6 @@
 using ProtoBuf;
+using ZenreVex.Common;
+using ZenreVex.Poker;
 
 namespace ZenreVex.Model
 {
@@ -19,6 +21,15 @@ namespace ZenreVex.Model
 
         [ProtoMember(4)]
         public int PopupProfileId;
+
+        // The hands of the game type; by default any hand.
+        [ProtoMember(5)]
+        public GameType GameType = new GameType
+        {
+            PlayersInHandRange = new Range(2, 10),
+            TableSizeRange = new Range(2, 10),
+            BBAmountRange = new Range(0, double.PositiveInfinity)
+        };
 
         public override bool Equals(object obj) => obj is GameTypeOption other && other.Id == Id;
 

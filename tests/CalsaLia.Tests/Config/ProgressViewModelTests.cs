@@ -29,14 +29,18 @@ namespace CalsaLia.Tests.Config
             provider.Start();
             Assert.True(progress.IsWorking);
 
-            // Runs the dispatcher until the first update has been read.
+            // Runs the dispatcher until the first update has been read, or 5 s have gone.
             var frame = new DispatcherFrame();
+            var timeout = new DispatcherTimer { Interval = TimeSpan.FromSeconds(5) };
+            timeout.Tick += (s, e) => frame.Continue = false;
+            timeout.Start();
             progress.PropertyChanged += (s, e) =>
             {
                 if (e.PropertyName == nameof(ProgressViewModel.ElapsedTimeString))
                     frame.Continue = false;
             };
             Dispatcher.PushFrame(frame);
+            timeout.Stop();
 
             Assert.Equal("01:02:03", progress.ElapsedTimeString);
             Assert.Equal("Loading players", progress.CurrentOperationDesctription);

@@ -341,6 +341,11 @@ namespace CalsaLia
             new ZenreVex.Config.ConfigWindow { Owner = this }.ShowDialog();
         }
 
+        private void OnEditorClick(object sender, RoutedEventArgs e)
+        {
+            new ZenreVex.PopupHudEditor.EditorWindow { Owner = this }.Show();
+        }
+
         private void OnCloseButtonClick()
         {
             MessageBoxResult res = Workflow.Get<IMessageDialogService>().ShowYesNoCancelDialog(

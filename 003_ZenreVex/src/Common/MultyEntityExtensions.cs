@@ -1,3 +1,5 @@
+using System;
+using System.Collections.Generic;
 using System.Linq;
 using Common;
 using ZenreVex.Model;
@@ -15,6 +17,22 @@ namespace ZenreVex.Common
         public static bool IsValidEntityId<T>(int id) where T : MultiEntity
         {
             return id != 0 && id.GetEntity<T>() != null;
+        }
+
+        // The saved entities with these ids; ids of entities that are gone are left out.
+        public static IEnumerable<T> GetEntities<T>(this IEnumerable<int> ids) where T : MultiEntity
+        {
+            return ids.Select(x => x.GetEntity<T>()).Where(x => x != null);
+        }
+
+        public static T GetEntityOrThrow<T>(int id) where T : MultiEntity
+        {
+            return id.GetEntity<T>() ?? throw new InvalidOperationException(typeof(T).Name + " " + id + " not found");
+        }
+
+        public static Filter GetFilter(this int id)
+        {
+            return id.GetEntity<Filter>();
         }
     }
 }

@@ -25,6 +25,8 @@ namespace ZenreVex.Common
 
         public static Range ZeroToInfInstance => new Range(0, double.PositiveInfinity);
 
+        public static Range ZeroToInf => new Range(0, double.PositiveInfinity);
+
         public bool IsZeroToInf => Left == 0 && double.IsPositiveInfinity(Right);
 
         public bool IsFrom2To10 => Left == 2 && Right == 10;

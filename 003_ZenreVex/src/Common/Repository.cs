@@ -38,6 +38,21 @@ namespace ZenreVex.Common
                 ListObjects.Add(entity);
         }
 
+        // Takes the entity out of the list and deletes its files, plain and locked.
+        public void DeleteObject(T entity)
+        {
+            ListObjects.Remove(entity);
+            var dir = PathsProvider.GetAbsoluteDir<T>();
+            if (!Directory.Exists(dir))
+                return;
+
+            foreach (var file in LockedObjectHelper.GetMultiEntityFiles<T>(dir, SearchOption.AllDirectories))
+            {
+                if (Path.GetFileNameWithoutExtension(file).EndsWith("_" + entity.Id))
+                    File.Delete(file);
+            }
+        }
+
         // A pack entity is written encrypted, as the pack brought it, so that the start's removal
         // of entities of packs not purchased finds it too.
         public void SaveObject(T entity)

@@ -10,6 +10,7 @@ namespace ZenreVex.Model
     [ProtoInclude(101, typeof(StatCellContent))]
     [ProtoInclude(102, typeof(StatsTable))]
     [ProtoInclude(103, typeof(HandsCounterCellContent))]
+    [ProtoInclude(104, typeof(BadgeCellContent))]
     public abstract class ProtoObject
     {
     }

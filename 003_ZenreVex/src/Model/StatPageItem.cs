@@ -18,6 +18,18 @@ namespace ZenreVex.Model
         [ProtoMember(3)]
         public bool IsDisplayOptionsHidden;
 
+        // Null when the item is always shown.
+        [ProtoMember(4)]
+        public DisplayOptions DisplayOptions;
+
+        [ProtoMember(5)]
+        public BorderOptions Border;
+
+        public DisplayOptions GetOrCreateDisplayOptions()
+        {
+            return DisplayOptions ?? (DisplayOptions = new DisplayOptions());
+        }
+
         public IEnumerable<int> GetFiltersToImport(HashSet<int> importedFiltersIds)
         {
             return GetFiltersToImport(Content, importedFiltersIds);

@@ -18,11 +18,21 @@ namespace ZenreVex.Model
             CustomValue = value;
         }
 
-        public T Value => CustomValue;
+        // A shared style; when set, it gives the value instead of CustomValue.
+        [ProtoMember(2)]
+        public Template<T> Template;
+
+        public T Value => Template != null ? Template.Value : CustomValue;
 
         public void SetCustomValue(T value)
         {
             CustomValue = value;
+            Template = null;
+        }
+
+        public bool IsValid()
+        {
+            return Value != null;
         }
     }
 }

@@ -30,6 +30,10 @@ namespace ZenreVex.PopupHudEditor
 
         public static List<Poker.Rooms> _allRoomsList;
 
+        public DisplayOptionsViewModel(Model.DisplayOptions model) : base(model)
+        {
+        }
+
         /// <summary>
         /// Built lazily on first use and shared by every instance. It is the room set assumed when
         /// a model has no including list.
@@ -79,7 +83,7 @@ namespace ZenreVex.PopupHudEditor
             // default range supplies the fallback.
             this.PlayersInHandRange = new RangeViewModel(
                     model.InitialPlayersRange,
-                    Model.DisplayOptions.Default.InitialPlayersRange)
+                    ZenreVex.Model.DisplayOptions.Default.InitialPlayersRange)
             {
                 IsRightInfinityPossible = false
             };
@@ -181,7 +185,7 @@ namespace ZenreVex.PopupHudEditor
             // 2..10.
             this.PlayersLeftInHandRange = new RangeViewModel(
                     model.PlayersLeftRange,
-                    Model.DisplayOptions.Default.PlayersLeftRange)
+                    ZenreVex.Model.DisplayOptions.Default.PlayersLeftRange)
             {
                 IsRightInfinityPossible = false
             };
@@ -209,7 +213,7 @@ namespace ZenreVex.PopupHudEditor
 
             // Cleared before ModelUpdated so that listeners see a finished, non-loading state.
             this.IsSettingModel = false;
-            this.ModelUpdated();
+            this.ModelUpdated?.Invoke();
 
             // Subscriptions are made only after ModelUpdated. Each SetModel call builds new child
             // editors, so handlers attached to the previous ones no longer feed Changed.
@@ -1207,7 +1211,7 @@ namespace ZenreVex.PopupHudEditor
         /// </summary>
         private void TryUpdateIsActsOnPreflopDoesntMatter()
         {
-            if (IsActsOnPreflopDoesntMatter != !IsActsOnPreflopAfterHero && !IsActsOnPreflopBeforeHero)
+            if (IsActsOnPreflopDoesntMatter != (!IsActsOnPreflopAfterHero && !IsActsOnPreflopBeforeHero))
                 IsActsOnPreflopDoesntMatter = !IsActsOnPreflopDoesntMatter;
         }
 
@@ -1217,7 +1221,7 @@ namespace ZenreVex.PopupHudEditor
         /// </summary>
         private void TryUpdateIsPositionPostlopDoesntMatter()
         {
-            if (IsPositionPostlopDoesntMatter != !IsInPositionToHeroOnPostflop && !IsOutOfPositionToHeroOnPostflop)
+            if (IsPositionPostlopDoesntMatter != (!IsInPositionToHeroOnPostflop && !IsOutOfPositionToHeroOnPostflop))
                 IsPositionPostlopDoesntMatter = !IsPositionPostlopDoesntMatter;
         }
 

@@ -329,6 +329,7 @@ namespace ZenreVex.PopupHudEditor
             {
                 Bounds.Width = double.NaN;
                 Bounds.Height = double.NaN;
+                IsBoundsNan = false;
             }
 
             UndoRedoManager.EndTransaction(undoDragTransaction);
@@ -452,12 +453,17 @@ namespace ZenreVex.PopupHudEditor
             Bounds.Height += delta.Height;
 
             // Corner drags skip the minimum checks in OnDragDelta and rely on this clamp. For
-            // example, a width of 30 after the delta with MinWidth 40 becomes 40.
+            // example, a width of 30 after the delta with MinWidth 40 becomes 40, and undo gives
+            // back the width before the shift.
             Bounds.Width = Math.Max(Bounds.Width, MinWidth).RoundDeviation();
             Bounds.Height = Math.Max(Bounds.Height, MinHeight).RoundDeviation();
 
             Bounds.X = Bounds.X.RoundDeviation();
             Bounds.Y = Bounds.Y.RoundDeviation();
+
+            // The undo step reverts the size change made, which the clamp may have cut short.
+            if (!double.IsNaN(curWidth) && !double.IsNaN(curheight))
+                delta = new DeltaSize(delta.X, delta.Y, Bounds.Width - curWidth, Bounds.Height - curheight);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -579,7 +585,7 @@ namespace ZenreVex.PopupHudEditor
             }
             else
             {
-                createdContentViewModel = EditorFactory.GetViewModel(Content.GetModelBase().CloneByProto(), null, UndoRedoManager);
+                createdContentViewModel = EditorFactory.GetViewModel(Content.GetModelBase().CloneByProto(), UndoRedoManager);
             }
 
             // The item's own settings are written into a new model and cloned, so the clone shares

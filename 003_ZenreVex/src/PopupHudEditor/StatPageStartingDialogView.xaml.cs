@@ -17,6 +17,12 @@ namespace ZenreVex.PopupHudEditor
 
         private CreateTableCommandParameter _createTableCommandParameter;
 
+        public StatPageStartingDialogView()
+        {
+            InitializeComponent();
+            CreateTableCommandParameter = new CreateTableCommandParameter();
+        }
+
         public CreateTableCommandParameter CreateTableCommandParameter
         {
             get
@@ -106,7 +112,7 @@ namespace ZenreVex.PopupHudEditor
             // written directly: 1 if still open, 0 if it closed meanwhile.
             result.Completed += (s, args) => element.Opacity = Popup.IsOpen ? 1.0 : 0.0;
             result.BeginTime = TimeSpan.FromMilliseconds(delay);
-            doubleAnimation.EasingFunction = new ExponentialEase
+            result.EasingFunction = new ExponentialEase
             {
                 EasingMode = EasingMode.EaseOut
             };

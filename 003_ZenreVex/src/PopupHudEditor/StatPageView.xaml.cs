@@ -1,6 +1,3 @@
-using HudElements;
-using Misc;
-using PopupHud;
 using System.Windows;
 using System.Windows.Controls;
 
@@ -11,5 +8,9 @@ namespace ZenreVex.PopupHudEditor
 	/// </summary>
 	public partial class StatPageView : UserControl
 	{
+		public StatPageView()
+		{
+			InitializeComponent();
+		}
 	}
 }

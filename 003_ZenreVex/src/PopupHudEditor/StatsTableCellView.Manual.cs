@@ -1,9 +1,7 @@
 using Common;
-using CalsaLia.Resources.Languages;
 using ZenreVex.Common;
 using ZenreVex.DataView;
 using ZenreVex.Model;
-using ZenreVex.Stat;
 using System;
 using System.ComponentModel;
 using System.Windows;

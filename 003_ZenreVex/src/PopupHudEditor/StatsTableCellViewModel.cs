@@ -786,6 +786,24 @@ namespace ZenreVex.PopupHudEditor
             UndoRedoManager.Push(new UndoRedoOperation<StatsTableCellViewModel>(x => x.SetModelUndoable(buf)), this, "StatsTableCell.SetModelUndoable");
             SetModel(model);
         }
+        public bool IsPostflopDiagramCellType => Content is PostflopDiagramCellContentViewModel;
+
+        public void Reset()
+        {
+            IsDisplayOptionsMarkerShown = false;
+        }
+
+        // Marks the cell as one a dragged diagram would cover.
+        public void NoDiagramInsertAvailable()
+        {
+            IsHighLighted = true;
+        }
+
+        public void NoDragOver()
+        {
+            IsHighLighted = false;
+        }
+
         public bool IsWide()
         {
             return (ColumnSpan > 1 || RowSpan > 1);

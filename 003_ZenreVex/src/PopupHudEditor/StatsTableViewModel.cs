@@ -99,7 +99,7 @@ namespace ZenreVex.PopupHudEditor
 
 		public double GetColumnActualWidth(int column)
 		{
-			int minColumnSpan = int.MinValue;
+			int minColumnSpan = int.MaxValue;
 			double width = 0;
 
 			// Even hidden cells are taken into account
@@ -137,7 +137,7 @@ namespace ZenreVex.PopupHudEditor
 
 		public double GetRowActualHeight(int row)
 		{
-			int minRowSpan = int.MinValue;
+			int minRowSpan = int.MaxValue;
 			double height = 0;
 
 			// Even hidden cells are taken into account.
@@ -197,7 +197,7 @@ namespace ZenreVex.PopupHudEditor
 		public void SetDefaultActualSize()
 		{
 			ActualWidth = ActualHeight = 0;
-			Cells.ForEach(c => c.SetDefaultActualSize());
+			Cells.ForEach(c => c.SetActualSizeToDefault());
 		}
 
 		public Rect GetColumnBounds(int column)
@@ -394,7 +394,7 @@ namespace ZenreVex.PopupHudEditor
 		{
 			foreach (var cell in SelectedCells)
 			{
-				cell.AlignmentDialog.Alignment = alignmentDialog.Alignment;
+				cell.AlignmentDialog.Align(alignmentDialog.VerticalAlignment, alignmentDialog.HorizontalAlignment);
 			}
 		}
 
@@ -410,7 +410,7 @@ namespace ZenreVex.PopupHudEditor
 			cells.ForEach(c => c.NoDiagramInsertAvailable());
 			// Cells highlighted on the previous drag-over that are not under the new area are
 			// reset, then gxl remembers the current set for the next call.
-			gxl.Where(c => !cells.Contains(c)).ForEach(c => c.NoDiagramInsertAvailable());
+			gxl.Where(c => !cells.Contains(c)).ForEach(c => c.NoDragOver());
 
 			gxl = cells;
 

@@ -12,6 +12,16 @@ namespace ZenreVex.PopupHudEditor
     {
         private readonly UndoRedoManager undo;
 
+        // undo and Model are set before SetModel, which reads both.
+        public TextCellContentViewModel(TextCellContent content, UndoRedoManager undo, object parent, bool setModel)
+        {
+            this.undo = undo;
+            Model = content;
+            Parent = parent;
+            if (setModel)
+                SetModel(content);
+        }
+
         public override void SetModel(TextCellContent model)
         {
             // While this flag is set, the Text setter pushes no undo step, so loading a model is

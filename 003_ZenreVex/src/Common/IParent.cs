@@ -1,0 +1,9 @@
+using System.Collections.Generic;
+
+namespace ZenreVex.Common
+{
+    public interface IParent
+    {
+        IEnumerable<object> GetChildren();
+    }
+}

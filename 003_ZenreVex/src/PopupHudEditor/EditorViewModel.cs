@@ -198,7 +198,7 @@ namespace ZenreVex.PopupHudEditor
         private void ApplyStyle()
         {
             using (new UndoTransaction(UndoRedoManager, "ApplyStyle"))
-                SelectedCell.ParentTable.SelectedCells.ForEach(x => x.ApplyStyle(_copiedStyle));
+                SelectedCell.ParentTable.SelectedCells.ForEach(x => x.ApplyStyle(_copiedStyle.Copy()));
         }
 
         // A copy of the selected item next to it, with copies of its filters.
@@ -222,6 +222,18 @@ namespace ZenreVex.PopupHudEditor
             public HorizontalAlignment HorizontalAlignment { get; set; }
 
             public Templatable<CellBackground> Background { get; set; }
+
+            // Each cell gets its own copy, so the cells share no values.
+            public CellStyle Copy()
+            {
+                return new CellStyle
+                {
+                    FontOptions = FontOptions?.CloneByProto(),
+                    VerticalAlignment = VerticalAlignment,
+                    HorizontalAlignment = HorizontalAlignment,
+                    Background = Background.CloneByProto()
+                };
+            }
         }
     }
 }

@@ -152,11 +152,6 @@ namespace ZenreVex.PopupHudEditor
             model.FilterId = FilterId;
             return model;
         }
-
-        public override string ToString()
-        {
-            return Model.ToString();
-        }
     }
 
     // Content the editor shows and keeps as it is (the built-in stats).

@@ -19,8 +19,9 @@ namespace ZenreVex.PopupHudEditor
 
         public StatPageStartingDialogView()
         {
-            InitializeComponent();
+            // Set first: the add buttons' binding reads it once, when the view is built.
             CreateTableCommandParameter = new CreateTableCommandParameter();
+            InitializeComponent();
         }
 
         public CreateTableCommandParameter CreateTableCommandParameter

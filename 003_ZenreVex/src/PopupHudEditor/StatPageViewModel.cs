@@ -107,7 +107,7 @@ namespace ZenreVex.PopupHudEditor
             {
                 foreach (var copied in (List<StatPageItemViewModel>)Buffer.Data)
                 {
-                    var model = copied.GetModel(new StatPageItem()).CloneByProto();
+                    var model = copied.GetModel().CloneByProto();
                     model.Bounds = model.Bounds.Shift(10, 10);
                     AddItem(new StatPageItemViewModel(model, EditorFactory.GetViewModel(model.Content, _undo), _undo, this));
                 }

@@ -8,7 +8,7 @@ namespace ZenreVex.Common.ViewModels
     // A list of filters the user adds to from the saved ones and removes from.
     public class FiltersListViewModel : ListViewModel<Filter, MultiEntityViewModel<Filter>>
     {
-        public FiltersListViewModel(List<Filter> filters) : base(filters)
+        public FiltersListViewModel(List<Filter> filters) : base(filters, null, x => new MultiEntityViewModel<Filter>(x))
         {
             RemoveCommand = new RelayCommand<MultiEntityViewModel<Filter>>(x => Items.Remove(x));
         }

@@ -7,7 +7,7 @@ using ZenreVex.Poker;
 namespace ZenreVex.PopupHudEditor
 {
     // What the mass clone dialog asked for: a copy of an item for the players of Position.
-    public class MassCloneDialogResult : ObservableObject
+    public class MassCloneDialogResult
     {
         // The copy is shown only to the players of Position.
         public bool ApplyDisplayConditions { get; set; }

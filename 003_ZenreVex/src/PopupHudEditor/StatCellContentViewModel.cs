@@ -12,13 +12,10 @@ namespace ZenreVex.PopupHudEditor
     // A cell showing the value of the saved entity EntityId.
     public class StatCellContentViewModel<T> : ViewModelBase<StatCellContent<T>>, IMultiEntityContainer<T> where T : MultiEntity
     {
-        protected readonly UndoRedoManager UndoRedoManager;
         private int _entityId;
 
-        public StatCellContentViewModel(StatCellContent<T> content, UndoRedoManager undo, object parent) : base(content, false, parent)
+        public StatCellContentViewModel(StatCellContent<T> content, UndoRedoManager undo, object parent) : base(content, true, parent)
         {
-            UndoRedoManager = undo;
-            SetModel(content);
         }
 
         public int EntityId

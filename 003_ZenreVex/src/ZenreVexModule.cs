@@ -5,6 +5,7 @@ using ZenreVex.Database;
 using ZenreVex.Import;
 using ZenreVex.Import.Helpers;
 using ZenreVex.Model;
+using ZenreVex.RangeResearch;
 
 namespace ZenreVex
 {
@@ -23,6 +24,7 @@ namespace ZenreVex
             Workflow.RegisterInstance(new HandsOnTableProvider());
             Workflow.RegisterInstance<IActionHitsStatRanges>(new ActionHitsRanges());
             Workflow.RegisterInstance(new TournamentSummaryBuildHelper(Workflow.Get<PsdCache>(), Workflow.Get<TournamentInfoRepository>()));
+            new RangeResearchModule().Init();
         }
 
         /// <summary>

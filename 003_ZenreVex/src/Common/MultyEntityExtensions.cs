@@ -14,6 +14,15 @@ namespace ZenreVex.Common
             return Workflow.Get<Repository<T>>().ListObjects.FirstOrDefault(x => x.Id == id);
         }
 
+        // Puts the entity into its repository and writes its file; returns the entity.
+        public static T SaveEntity<T>(this T entity) where T : MultiEntity
+        {
+            var repository = Workflow.Get<Repository<T>>();
+            repository.AddObject(entity);
+            repository.SaveObject(entity);
+            return entity;
+        }
+
         public static bool IsValidEntityId<T>(int id) where T : MultiEntity
         {
             return id != 0 && id.GetEntity<T>() != null;

@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using Common;
 using ProtoBuf;
+using ProtoBuf.Meta;
 using ZenreVex.Poker;
 
 namespace ZenreVex.DataModel
@@ -25,6 +26,16 @@ namespace ZenreVex.DataModel
 
         // Changed by an automatic import and not saved since.
         public bool IsChangedByAutoImport { get; set; }
+
+        // Reads only the statistics by game type, which is all that range research merges.
+        public static readonly TypeModel RangeReseachTypeModel = CreateRangeResearchTypeModel();
+
+        private static TypeModel CreateRangeResearchTypeModel()
+        {
+            var model = RuntimeTypeModel.Create();
+            model.Add(typeof(PlayerStatisticsData), false).Add(1, nameof(GameTypesData));
+            return model;
+        }
 
         public GameTypeStatData GetGameTypeDataFull(int gameTypeId)
         {
@@ -59,6 +70,13 @@ namespace ZenreVex.DataModel
         public StatData GetStatData(int filterId)
         {
             return FiltersData.GetValue(filterId);
+        }
+
+        public void AddData(GameTypeStatData other)
+        {
+            HandsCount += other.HandsCount;
+            foreach (var filter in other.FiltersData)
+                GetOrCreateStatData(filter.Key).AddData(filter.Value);
         }
 
         public StatData GetOrCreateStatData(int filterId)

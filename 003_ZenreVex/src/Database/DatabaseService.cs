@@ -69,6 +69,11 @@ namespace ZenreVex.Database
             }
         }
 
+        public static int GetBuiltHandsCount()
+        {
+            return "SELECT count(*) FROM handhistory".ExecuteInt();
+        }
+
         private static int GetSchemaVersion(NpgsqlConnection connection)
         {
             using (var exists = new NpgsqlCommand("SELECT to_regclass('database_info') IS NOT NULL", connection))

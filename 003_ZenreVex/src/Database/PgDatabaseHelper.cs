@@ -1,4 +1,5 @@
 using Npgsql;
+using ProtoBuf;
 
 namespace ZenreVex.Database
 {
@@ -62,6 +63,35 @@ namespace ZenreVex.Database
             {
                 return (string)command.ExecuteScalar();
             }
+        }
+
+        // The value's protobuf in a new large object of the program's database; its OID.
+        public static uint SerializeLargeObect<T>(T value)
+        {
+            using (var connection = ConnectionProvider.OpenConnection())
+            using (var transaction = connection.BeginTransaction())
+            {
+                var manager = new NpgsqlLargeObjectManager(connection);
+                var oid = manager.Create();
+                using (var stream = manager.OpenReadWrite(oid))
+                    Serializer.Serialize(stream, value);
+                transaction.Commit();
+                return oid;
+            }
+        }
+
+        public static T DeserializeLargeObject<T>(uint oid)
+        {
+            using (var connection = ConnectionProvider.OpenConnection())
+            using (connection.BeginTransaction())
+            using (var stream = new NpgsqlLargeObjectManager(connection).OpenRead(oid))
+                return Serializer.Deserialize<T>(stream);
+        }
+
+        public static void DeleteLargeObject(uint oid)
+        {
+            using (var connection = ConnectionProvider.OpenConnection())
+                new NpgsqlLargeObjectManager(connection).Unlink(oid);
         }
 
         private static void ExecuteOnServer(ServerConnection server, string sql)

@@ -1,4 +1,6 @@
+using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Runtime.CompilerServices;
 using Common;
 using ProtoBuf;
@@ -20,5 +22,16 @@ namespace ZenreVex.Model
         public List<GameTypeOption> PreviousGameTypesInHud = new List<GameTypeOption>();
 
         public bool RequiresProfilesDialog;
+
+        // Null when there is no game type with this id.
+        public GameTypeOption FindGameType(int id)
+        {
+            return GameTypes.FirstOrDefault(x => x.Id == id);
+        }
+
+        public GameTypeOption GetGameTypeOrThrow(int id)
+        {
+            return FindGameType(id) ?? throw new InvalidOperationException("Game type " + id + " not found");
+        }
     }
 }

@@ -7,7 +7,6 @@ using ZenreVex.Database;
 using ZenreVex.DataModel;
 using ZenreVex.Model;
 using ZenreVex.Poker;
-using HandEvaluator;
 using Npgsql;
 
 namespace ZenreVex.RangeResearch

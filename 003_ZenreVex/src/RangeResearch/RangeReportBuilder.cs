@@ -19,6 +19,11 @@ namespace ZenreVex.RangeResearch
         private readonly IRangeReportBuildObserver _observer;
         private RangeReportResultData _result;
 
+        public RangeReportBuilder(IRangeReportBuildObserver observer)
+        {
+            _observer = observer;
+        }
+
         /// <summary>
         /// Runs the synchronous build on a task so the caller is not blocked.
         /// </summary>

@@ -1,0 +1,162 @@
+using System;
+using System.Linq;
+using System.Threading;
+using CalsaLia.Tests.Live;
+using CalsaLia.Tests.Start;
+using Common;
+using Xunit;
+using ZenreVex;
+using ZenreVex.Common;
+using ZenreVex.Database;
+using ZenreVex.DataModel;
+using ZenreVex.Live;
+using ZenreVex.Model;
+using ZenreVex.ParseAndProcess;
+using ZenreVex.Poker;
+using ZenreVex.RangeResearch;
+
+namespace CalsaLia.Tests.RangeResearch
+{
+    /// <summary>
+    /// Range research reports over hands imported as the live hub imports them, in the PostgreSQL
+    /// server of .ci/run. Two hands of LiveHands.ThreeSeatHand: Villain1 folds, Hero raises
+    /// first in and Villain2 calls.
+    /// </summary>
+    [Collection("Database")]
+    public class RangeResearchTests : IDisposable
+    {
+        private const int GameTypeId = 9203;
+        private static readonly NicknameRoom Villain2 = "Villain2".ToNicknameRoom(Rooms.PokerMaster);
+
+        // The game type's HUD shows one stat: calling the first raise.
+        private readonly Filter callFirstRaise = new Filter { Id = 9201, PreflopActions = { new ActionInFilter(ActionTypes.Raise, false).SetPar(ActionParameters.IsFirstNonFoldActionOnStreet), new ActionInFilter(ActionTypes.Call, true) } };
+        private readonly GameTypeOption gameType = new GameTypeOption { Id = GameTypeId, HudProfileId = 9202 };
+        private readonly IRangeResearchDbService service;
+
+        public RangeResearchTests()
+        {
+            new DatabaseStartTests();
+            var config = ConfigDbServer.I;
+            PgDatabaseHelper.DropDatabase(config.ServerConnection, config.DatabaseName);
+            PgDatabaseHelper.CreateDatabase(config.ServerConnection, config.DatabaseName);
+            ConnectionProvider.IConnectionProvider = config;
+            DatabaseService.UpdateDatabase();
+            ModelModule.LoadProtoMetadata();
+            new ZenreVexModule().Initialize();
+            service = Workflow.Get<IRangeResearchDbService>();
+
+            var filters = new Repository<Filter>();
+            filters.AddObject(callFirstRaise);
+            Workflow.RegisterInstance(filters);
+            var huds = new Repository<HudProfile>();
+            huds.AddObject(new HudProfile { Id = 9202, Popup = new Popup { StatPages = { new StatPage { StatPageItems = { new StatPageItem { Content = new StatCellContent<Filter>(callFirstRaise) } } } } } });
+            Workflow.RegisterInstance(huds);
+            ConfigGameTypes.I.GameTypes.Add(gameType);
+
+            var hub = new PokerMasterLiveActionsHub(new LiveActionsToHandConverter(), new WPNLiveHhConverter("PM "), null, new LiveActionPostProcessor(), LogSessions.Live);
+            hub.HandleLiveHandActions(LiveHands.ThreeSeatHand(4001), IntPtr.Zero);
+            hub.HandleLiveHandActions(LiveHands.ThreeSeatHand(4002), IntPtr.Zero);
+        }
+
+        public void Dispose()
+        {
+            ConfigGameTypes.I.GameTypes.Remove(gameType);
+        }
+
+        [Fact]
+        public void Report_FindsThePlayersOfItsStatRange_MergesTheirStatistics_AndLoadsBackFromTheDatabase()
+        {
+            var report = new RangeReport { Id = 9210, Name = "Callers", GameTypeOptionId = GameTypeId };
+            report.BaseStatsRange.StatRanges.Add(new FilterStatRange { FilterId = callFirstRaise.Id, Range = new Range(50, 100) });
+
+            var observer = new RangeReportBuildObserver(Workflow.Get<PlayersRepository>().PlayersCount);
+            var data = new RangeReportBuilder(observer).BuildReport(report, CancellationToken.None);
+            Save(report, data, observer);
+
+            Assert.Equal(new[] { Villain2 }, data.FoundPlayers);
+            Assert.Equal((3, 1, 1), (observer.PlayersProcessedWhileFinding, observer.FoundPlayers, observer.LoadedPlayers));
+            var header = service.GetReportHeader(report.Id);
+            Assert.Equal((report.Id, "Callers", callFirstRaise.Id, 1, 3), (header.Report.Id, header.Report.Name, header.Report.BaseStatsRange.StatRanges.Single().FilterId, header.PlayersFound, header.PlayersProcessed));
+            var stored = service.GetReportData(report.Id, GameTypeId, null);
+            Assert.Equal(new[] { Villain2 }, stored.FoundPlayers);
+            Assert.Equal((2, 2, 2), (stored.Data.GetStatData(callFirstRaise.Id).Cases, stored.Data.GetStatData(callFirstRaise.Id).Opportunities, stored.Data.HandsCount));
+        }
+
+        [Fact]
+        public void CustomFilterReport_CalculatesItsStatOverTheStoredHands()
+        {
+            // Raising first in is no stat of the game type: the build checks the stored hands.
+            var raiseFirstIn = new Filter { Id = 9204, PreflopActions = { new ActionInFilter(ActionTypes.Raise, true).SetPar(ActionParameters.IsFirstNonFoldActionOnStreet) } };
+            var report = new RangeReport { Id = 9211, GameTypeOptionId = GameTypeId, CustomFilter = raiseFirstIn };
+
+            var observer = new RangeReportBuildObserver(3);
+            var data = new RangeReportBuilder(observer).BuildReport(report, CancellationToken.None);
+
+            Assert.Equal(3, data.PlayersFound);
+            Assert.Equal((2, 4, 6, 2), (data.Data.GetStatData(raiseFirstIn.Id).Cases, data.Data.GetStatData(raiseFirstIn.Id).Opportunities, data.Data.HandsCount, observer.HandsProcessed));
+
+            // Nobody is a regular: the hands are read, but no player's counts.
+            report.IsReg = true;
+            data = new RangeReportBuilder(new RangeReportBuildObserver(3)).BuildReport(report, CancellationToken.None);
+            Save(report, data, new RangeReportBuildObserver(3));
+
+            Assert.Empty(data.FoundPlayers);
+            Assert.Empty(data.Data.FiltersData);
+            Assert.Equal(0, service.GetReportHeader(report.Id).PlayersFound);
+            Assert.True(service.HasData(report.Id));
+        }
+
+        [Fact]
+        public void StoredHandText_ReadsBackIntoTheSameHand()
+        {
+            var live = new LiveActionPostProcessor().Process(LiveHands.ThreeSeatHand(4003));
+            var text = new WPNLiveHhConverter("PM ").Convert(live).ToString();
+
+            var read = new LiveActionsToHandConverter().Convert(new WPNLiveHhReader().Read(text));
+
+            Assert.Equal(Describe(new LiveActionsToHandConverter().Convert(live)), Describe(read));
+        }
+
+        [Fact]
+        public void LargeReport_IsStoredInLargeObjects_WhichItsDeletionRemoves()
+        {
+            var objectsBefore = "SELECT count(*) FROM pg_largeobject_metadata".ExecuteInt();
+            var data = new GameTypeStatData { HandsCount = RangeResearchDbServiceOnlyPlayers.MaxHandsToStoreAsBytea };
+            foreach (var filterId in new[] { 1, 2, 3 })
+                data.GetOrCreateStatData(filterId).Opportunities = filterId;
+            var result = new RangeReportResult
+            {
+                Data = new RangeReportResultData { Data = data, FoundPlayers = { Villain2 } },
+                Header = new RangeReportResultHeader(new RangeReport { Id = 9212 }, 1, 3, 1, 0, DateTime.Now)
+            };
+
+            service.SaveReport(result);
+            var stored = service.GetReportData(9212, GameTypeId, null);
+
+            Assert.Equal(3, service.GetReportHeader(9212).LargeObjectIds.Count);
+            Assert.Equal(objectsBefore + 3, "SELECT count(*) FROM pg_largeobject_metadata".ExecuteInt());
+            Assert.Equal((data.HandsCount, 3, Villain2), (stored.Data.HandsCount, stored.Data.GetStatData(3).Opportunities, stored.FoundPlayers.Single()));
+
+            service.DeleteReport(9212);
+
+            Assert.False(service.HasData(9212));
+            Assert.Equal(objectsBefore, "SELECT count(*) FROM pg_largeobject_metadata".ExecuteInt());
+        }
+
+        // As the report's editor saves a build.
+        private void Save(RangeReport report, RangeReportResultData data, RangeReportBuildObserver observer)
+        {
+            service.SaveReport(new RangeReportResult
+            {
+                Data = data,
+                Header = new RangeReportResultHeader(report, data.PlayersFound, observer.PlayersProcessedWhileFinding, observer.LoadedPlayers, observer.HandsProcessed, DateTime.Now)
+            });
+        }
+
+        private static string Describe(Hand hand)
+        {
+            return string.Join("; ", hand.Players.Select(x => $"{x.SeatNmb} {x.Nickname} {x.InitialStacksize} {x.IsHero} {x.IsDealer} {x.PocketCards?.AbbreviationAhJs} {x.AmountCollected}"))
+                   + " " + hand.Board + " " + string.Join("; ", hand.GetAllActions().Select(x => $"{x.Street} {x.Nickname} {x.Type} {x.Amount}"));
+        }
+    }
+}

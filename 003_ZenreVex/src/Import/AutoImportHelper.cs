@@ -60,15 +60,15 @@ namespace ZenreVex.Import
             return stored.Count;
         }
 
-        // Adds the hand to the statistics of each of its players in every game type, for the
-        // filters the game type's HUD and popup profiles show and the built-in stats their cells
-        // need, and saves them.
+        // Adds the hand to the statistics of each of its players in every game type of its game,
+        // for the filters the game type's HUD and popup profiles show and the built-in stats their
+        // cells need, and saves them.
         private static void UpdateStatistics(Hand hand)
         {
             hand.Process(Workflow.Get<IRegHelper>() ?? new RegHelper_EveryoneFish());
             var psdCache = Workflow.Get<PsdCache>();
             var players = hand.Players.Where(x => !x.IsSittingOut).ToList(x => psdCache.GetPsd(x.Nickname.ToNicknameRoom(hand.Room)));
-            foreach (var gameType in ConfigGameTypes.I.GameTypes)
+            foreach (var gameType in ConfigGameTypes.I.GameTypes.Where(x => x.GameType.Hits(hand)))
             {
                 var checker = new HandFilterChecker(hand, gameType);
                 var filters = GetFiltersToImport(gameType);
@@ -97,8 +97,7 @@ namespace ZenreVex.Import
             var filters = filterIds.Select(x => x.GetEntity<Filter>()).NotNull().ToList();
 
             var contents = new[] { hudPopup, gameType.PopupProfileId.GetEntity<PopupProfile>()?.Popup }.NotNull()
-                .SelectMany(x => x.StatPages).SelectMany(x => x.StatPageItems)
-                .SelectMany(x => x.Content is StatsTable table ? table.Cells.Select(cell => cell.Content) : new[] { x.Content });
+                .SelectMany(x => x.GetAllStatPageItems().Select(item => item.Content).Concat(x.GetAllCells().Select(cell => cell.Content)));
             foreach (var stat in contents.OfType<IHasRequiredStatsToImport>().SelectMany(x => x.GetRequiredStatsToImport()).Distinct())
             {
                 var filter = RequiredStatsBuilder.Build(stat).Build();

@@ -14,6 +14,8 @@ using Xunit;
 
 namespace CalsaLia.Tests.DataModel
 {
+    // The licence tests share the program's one message sender and licence answers.
+    [Collection("Licence")]
     public class TournamentResultsTests : IClassFixture<LicenseStartTests.StandIn>
     {
         private readonly Server server;

@@ -15,6 +15,7 @@ namespace CalsaLia.Tests.Start
     /// needs WPF). The sender finds the server through its own settings; only the stand-in's
     /// port, free at start, is given to it.
     /// </summary>
+    [Collection("Licence")]
     public class LicenseStartTests : IClassFixture<LicenseStartTests.StandIn>
     {
         public class StandIn : IDisposable

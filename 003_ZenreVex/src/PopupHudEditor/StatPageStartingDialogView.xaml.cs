@@ -17,6 +17,13 @@ namespace ZenreVex.PopupHudEditor
 
         private CreateTableCommandParameter _createTableCommandParameter;
 
+        public StatPageStartingDialogView()
+        {
+            // Set first: the add buttons' binding reads it once, when the view is built.
+            CreateTableCommandParameter = new CreateTableCommandParameter();
+            InitializeComponent();
+        }
+
         public CreateTableCommandParameter CreateTableCommandParameter
         {
             get
@@ -106,7 +113,7 @@ namespace ZenreVex.PopupHudEditor
             // written directly: 1 if still open, 0 if it closed meanwhile.
             result.Completed += (s, args) => element.Opacity = Popup.IsOpen ? 1.0 : 0.0;
             result.BeginTime = TimeSpan.FromMilliseconds(delay);
-            doubleAnimation.EasingFunction = new ExponentialEase
+            result.EasingFunction = new ExponentialEase
             {
                 EasingMode = EasingMode.EaseOut
             };

@@ -68,6 +68,7 @@ namespace ZenreVex
 			}
 			
 			UpdateFirstRunner.Run(new Update3_1_17());
+			UpdateFirstRunner.Run(new UpdateFirstGameType());
 			
 			observer.OnStatusChanged("Connecting to database...");
 

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Linq;
 using Common;
 using ProtoBuf;
 using ZenreVex.Poker;
@@ -23,12 +24,37 @@ namespace ZenreVex.DataModel
         [ProtoMember(3)]
         public WinningsSummary WinnningsSummary = new WinningsSummary();
 
+        // The hero's statistics in his hands with this player, per game type.
+        [ProtoMember(4)]
+        public Dictionary<int, GameTypeStatData> HerosGameTypesData = new Dictionary<int, GameTypeStatData>();
+
         // Changed by an automatic import and not saved since.
         public bool IsChangedByAutoImport { get; set; }
 
         public GameTypeStatData GetGameTypeDataFull(int gameTypeId)
         {
             return GameTypesData.GetValue(gameTypeId);
+        }
+
+        public GameTypeStatData GetHerosGameTypeDataFull(int gameTypeId)
+        {
+            return HerosGameTypesData.GetValue(gameTypeId);
+        }
+
+        public int GetHandsCount(int gameTypeId)
+        {
+            return GetGameTypeDataFull(gameTypeId)?.HandsCount ?? 0;
+        }
+
+        public int GetHerosHandsCount(int gameTypeId)
+        {
+            return GetHerosGameTypeDataFull(gameTypeId)?.HandsCount ?? 0;
+        }
+
+        // The game type with the most of the player's hands; 0 when he has none.
+        public int GetMajorGameTypeId()
+        {
+            return GameTypesData.OrderByDescending(x => x.Value.HandsCount).Select(x => x.Key).FirstOrDefault();
         }
 
         public StatData GetStatDataFull(int filterId, int gameTypeId)
@@ -38,8 +64,18 @@ namespace ZenreVex.DataModel
 
         public GameTypeStatData GetOrCreateGameTypeData(int gameTypeId)
         {
-            if (!GameTypesData.TryGetValue(gameTypeId, out var data))
-                GameTypesData.Add(gameTypeId, data = new GameTypeStatData());
+            return GetOrCreate(GameTypesData, gameTypeId);
+        }
+
+        public GameTypeStatData GetOrCreateHerosGameTypeData(int gameTypeId)
+        {
+            return GetOrCreate(HerosGameTypesData, gameTypeId);
+        }
+
+        private static GameTypeStatData GetOrCreate(Dictionary<int, GameTypeStatData> datas, int gameTypeId)
+        {
+            if (!datas.TryGetValue(gameTypeId, out var data))
+                datas.Add(gameTypeId, data = new GameTypeStatData());
             return data;
         }
     }
@@ -59,6 +95,11 @@ namespace ZenreVex.DataModel
         public StatData GetStatData(int filterId)
         {
             return FiltersData.GetValue(filterId);
+        }
+
+        public double GetOpportunities(int filterId)
+        {
+            return GetStatData(filterId)?.Opportunities ?? 0;
         }
 
         public StatData GetOrCreateStatData(int filterId)

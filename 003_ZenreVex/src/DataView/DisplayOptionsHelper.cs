@@ -134,9 +134,8 @@ namespace ZenreVex.DataView
 			{
 				return false;
 			}
-			// Reached only when hero posted the straddle, so this returns false there; with no
-			// straddle poster it falls through to true.
-			if (displayOptions.HeroPostedStraddle && hand.PlayerOnStraddle != null)
+			// With no straddle poster the hero did not post one either.
+			if (displayOptions.HeroNotPostedStraddle && hand.PlayerOnStraddle != null)
 			{
 				return !hand.PlayerOnStraddle.IsHero;
 			}

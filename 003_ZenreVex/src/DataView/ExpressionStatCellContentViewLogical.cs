@@ -22,6 +22,15 @@ namespace ZenreVex.DataView
         private readonly StatisticsViewContext _viewContext;
         private double? _originalStatValue;
         private ExpressionStat _expressionStat;
+
+        public ExpressionStatCellContentViewLogical(StatCellContent<ExpressionStat> statCellContent, StatisticsViewData viewData, StatisticsViewContext viewContext)
+        {
+            _statCellContent = statCellContent;
+            _viewData = viewData;
+            _viewContext = viewContext;
+            HorizontalAlignment = statCellContent.HorizontalAlignment;
+            VerticalAlignment = statCellContent.VerticalAlignment;
+        }
         
         public void OnColoraDependancyFilterDataChanged()
         {

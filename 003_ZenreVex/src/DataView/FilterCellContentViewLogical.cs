@@ -3,7 +3,6 @@ using ZenreVex.Common;
 using ZenreVex.Config;
 using ZenreVex.DataModel;
 using ZenreVex.DataView;
-using ZenreVex.DataView.LogicalTree.Helpers;
 using ZenreVex.Model;
 using System;
 using System.Globalization;
@@ -65,12 +64,28 @@ namespace ZenreVex.DataView
 
 		private bool _isDataRestricted;
 
+		// The note marker goes into the table grid's cell (markerColumn, markerRow) with its spans.
+		public FilterCellContentViewLogical(Filter filter, int markerColumn, int markerRow, int markerColumnSpan, int markerRowSpan)
+		{
+			_filter = filter;
+			_markerParam1 = markerColumn;
+			_markerParam2 = markerRow;
+			_markerParam3 = markerColumnSpan;
+			_markerParam4 = markerRowSpan;
+		}
+
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public void Update(StatCellContent statCellContent, StatisticsViewData data, StatisticsViewContext context)
 		{
 			_statCellContent = statCellContent;
 			_data = data;
 			_context = context;
+			// A cell updated again starts from full opacity and without the vs-hero forms of its last data.
+			Opacity = 1;
+			_vsHeroOpacity = 1;
+			ShowOpportunities = false;
+			ShowVsHeroStatValue = false;
+			SubstituteByVsHero = false;
 			Font = (_statCellContent.FontOptions ?? FontOptions.Default).Clone();
 			VsHeroFont = Font.Clone();
 			VsHeroFont.IsUnderlined = true;
@@ -249,7 +264,7 @@ namespace ZenreVex.DataView
 				return;
 			}
 
-			StatsTableCellPopupHelper.AssignPopupOnClick(element, _statCellContent.AssignedPopupId, _data, _context.Clone((StatisticsViewContext x) => x.IsHud = false, (StatisticsViewContext x) => x.IsAssignedPopup = true));
+			StatsTableCellPopupHelper.AssignPopupOnClick(element, _statCellContent.AssignedPopupId, _data, _context.Clone((StatisticsViewContext x) => x.IsAssignedPopup = true));
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]

@@ -10,8 +10,8 @@ using System.Windows.Controls;
 /// </summary>
 public class GridLogical : FrameworkElementLogical
 {
-    public List<ColumnDefinitionLogical> Columns;
-    public List<RowDefinitionLogical> Rows;
+    public List<ColumnDefinitionLogical> Columns = new List<ColumnDefinitionLogical>();
+    public List<RowDefinitionLogical> Rows = new List<RowDefinitionLogical>();
 
     /// <summary>
     /// Appends count columns that all share the same minimum width; zero or a negative count adds

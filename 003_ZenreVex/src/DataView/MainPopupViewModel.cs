@@ -133,11 +133,10 @@ namespace ZenreVex.DataView
 		private void SwitchToHerosStatisticsModeHandler()
 		{
 			// For rooms other than PokerMaster the hero name comes from room config, falling back
-			// to the heroname list; this branch reads CurrentHand.Room, so it needs a current
-			// hand.
+			// to the heroname list.
 			if (Data.Player.Room != Rooms.PokerMaster || (Data.CurrentHand != null && Data.CurrentHand.Room != Rooms.PokerMaster))
 			{
-				Context.HeroPlayer = (ConfigRooms.I.GetHeroname(Data.CurrentHand.Room) ?? ConfigHeronames.I.GetSingleHeroname(Data.CurrentHand.Room)).ToNicknameRoom(Data.CurrentHand.Room);
+				Context.HeroPlayer = (ConfigRooms.I.GetHeroname(Data.Player.Room) ?? ConfigHeronames.I.GetSingleHeroname(Data.Player.Room)).ToNicknameRoom(Data.Player.Room);
 			}
 			else if (Data.CurrentHand?.Heroname != null)
 			{
@@ -148,7 +147,7 @@ namespace ZenreVex.DataView
 			// and a warning is logged.
 			if (!Context.HeroPlayer.Equals(default(NicknameRoom)))
 			{
-				StatisticsPopupService.ReopenMainPopup(this, Data.GameTypeOption, Context.PopupProfile.Id, heroStatsMode: true);
+				StatisticsPopupService.ReopenMainPopup(this, Data.GameTypeOption, Context.PopupProfile.Id, isHerosStatisticsMode: true);
 			}
 			else
 			{

@@ -8,7 +8,7 @@ using ZenreVex.Model;
 
 namespace ZenreVex.DataView
 {
-	public class ManualPopupHelper
+	public static class ManualPopupHelper
 	{
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public static Window OpenMainPopup(StatisticsViewData data, StatisticsViewContext context, PopupProfile popupProfile, 
@@ -47,7 +47,7 @@ namespace ZenreVex.DataView
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		public static FrameworkElement InitializePopup(FrameworkElement parentView, FrameworkElementLogical parentViewLogical,
+		public static FrameworkElement InitializePopup(this FrameworkElement parentView, FrameworkElementLogical parentViewLogical,
 			FrameworkElementLogical popupViewLogical, int firstSelectedTabIndex = 0)
 		{
 			FrameworkElement popupView = popupViewLogical.AddRootViewToParent(parentView, parentViewLogical);

@@ -24,7 +24,7 @@ namespace ZenreVex.DataView
 			return (FrameworkElementLogical)obj.GetValue(LogicalViewProperty);
 		}
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		public static void SetLogicalView(DependencyObject obj, FrameworkElementLogical value)
+		public static void SetLogicalView(this DependencyObject obj, FrameworkElementLogical value)
 		{
 			obj.SetValue(LogicalViewProperty, value);
 		}

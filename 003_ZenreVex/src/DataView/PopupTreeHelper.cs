@@ -110,7 +110,8 @@ namespace ZenreVex.DataView
         {
             try
             {
-                UIElement el = (UIElement)sender;
+                // A content element (FrameworkContentElement) opens popups too.
+                DependencyObject el = (DependencyObject)sender;
 
                 if (GetChildPopupWindow(el)?.IsVisible == true)
                 {

@@ -16,6 +16,18 @@ namespace ZenreVex.DataView
 		private readonly Lazy<Style> ManualPopupStyle = new Lazy<Style>(() => (Style)Application.Current.FindResource("ManualPopupStyle"));
 		private readonly Lazy<Style> MainPopupTabItemSmallerTabsStyle = new Lazy<Style>(() => (Style)Application.Current.FindResource("MainPopupTabItemSmallerTabsStyle"));
 
+		// A tab per stat page of the popup.
+		public PopupViewLogical(Popup popup, StatisticsViewData data, StatisticsViewContext context)
+		{
+			_popup = popup;
+			for (int i = 0; i < popup.StatPages.Count; i++)
+			{
+				var tab = new TabItemLogical { Header = "Page " + (i + 1) };
+				tab.Children.Add(new StatPageViewLogical(popup.StatPages[i], data, context));
+				Children.Add(tab);
+			}
+		}
+
 		public Popup Popup
 		{
 			get => _popup;

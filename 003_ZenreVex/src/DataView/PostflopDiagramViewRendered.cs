@@ -6,7 +6,6 @@ using System.Windows.Controls;
 using System.Windows.Media;
 using ZenreVex.Common;
 using ZenreVex.Poker;
-using ZenreVex.Poker.Converters;
 using Common;
 
 namespace ZenreVex.DataView
@@ -15,6 +14,12 @@ namespace ZenreVex.DataView
     {
         private readonly PostflopDiagramViewLogical PostflopDiagramView;
         private readonly BrushCache brushCache = new BrushCache();
+
+        public PostflopDiagramViewRendered(PostflopDiagramViewLogical postflopDiagramView)
+        {
+            PostflopDiagramView = postflopDiagramView;
+        }
+
         [System.Diagnostics.CodeAnalysis.SuppressMessage("Microsoft.Performance", "CA1822:MarkMembersAsStatic")]
         protected override void OnRender(DrawingContext dc)
         {

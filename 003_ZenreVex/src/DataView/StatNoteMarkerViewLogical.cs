@@ -27,6 +27,9 @@ public class StatNoteMarkerViewLogical : FrameworkElementLogical
 
     public int FilterId;
 
+    // Kept here: the event holds its handlers weakly, and the marked text holds this logical.
+    private Action<NotesOnStatSavedArgs> _onNotesOnStatSaved;
+
     /// <summary>
     /// Built 5x5 and not hit-testable, so clicks pass through to the stat cell underneath.
     /// </summary>
@@ -43,7 +46,7 @@ public class StatNoteMarkerViewLogical : FrameworkElementLogical
             
         // The marker stays hidden or shown until a save event for this exact player and FilterId
         // arrives; events for other players or filters are ignored.
-        EventAggregator.GetEvent<NotesOnStatSaved>().Subscribe(x =>
+        _onNotesOnStatSaved = x =>
         {
             // Visibility is recomputed from the full saved note list, so deleting the last note of
             // this filter collapses the marker again.
@@ -51,7 +54,8 @@ public class StatNoteMarkerViewLogical : FrameworkElementLogical
                 rect.Visibility = x.PlayerNotes.Notes.Any(IsNoteOfFilter) ? 
                     Visibility.Visible : 
                     Visibility.Collapsed;
-        });
+        };
+        EventAggregator.GetEvent<NotesOnStatSaved>().Subscribe(_onNotesOnStatSaved);
 
         return rect;
     }

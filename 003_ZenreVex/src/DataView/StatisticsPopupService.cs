@@ -53,7 +53,7 @@ namespace ZenreVex.DataView
             popupWindow.Close();
 
             var newPopup = ShowMainPopup(mainPopupViewModel.Nickname, mainPopupViewModel.Data.Player.Room, gameType,
-                context);
+                context, mainPopupViewModel.Data.CurrentHand);
             // A location of (0,0) is treated as unset and the new window keeps its default
             // placement.
             if (newPopup is not null && !location.Equals(new Point()))
@@ -76,6 +76,39 @@ namespace ZenreVex.DataView
                 return null;
             }
 
+            var data = GetMainPopupData(nickname, room, gameType, context, currentHand, psd);
+            if (data == null)
+                return null;
+            var player = data.Player;
+
+            // An existing main pop-up for the same player is brought forward unless
+            // closeOtherPopupOnPlayer is set; any other main pop-up met before it is closed unless
+            // pinned.
+            foreach (Window window in Application.Current.Windows)
+            {
+                if (PopupHelper.GetIsMainPopup(window))
+                {
+                    var windowPlayer = PopupHelper.GetPlayer(window);
+                    if (windowPlayer.Equals(player) && !closeOtherPopupOnPlayer)
+                    {
+                        window.Activate();
+                        return window;
+                    }
+
+                    PinableWindowHelper.CloseIfNotPinned(window);
+                }
+            }
+
+            return ManualPopupHelper.OpenMainPopup(data, context, context.PopupProfile, 0);
+        }
+
+        /// <summary>
+        /// The statistics, game type and popup profile the main popup shows for the player; null
+        /// when no profile is available. Sets the context's flags and event hubs.
+        /// </summary>
+        public static StatisticsViewData GetMainPopupData(string nickname, Rooms room, GameTypeOption gameType,
+            StatisticsViewContext context, Hand currentHand = null, PlayerStatisticsData psd = null)
+        {
             var player = nickname.ToNicknameRoom(room);
             // Without given data, table-stats mode uses the table's data, or an empty record for
             // the player, and other modes read the cache.
@@ -132,27 +165,9 @@ namespace ZenreVex.DataView
             context.BadgeDeactivatedEventAggregator = context.BadgeDeactivatedEventAggregator ?? new PlayerBadgeDeactivatedEventAggregator();
             context.ExpressionEventAggregator = context.ExpressionEventAggregator ?? new ExpressionStatChangedEventAggregator();
 
-            // An existing main pop-up for the same player is brought forward unless
-            // closeOtherPopupOnPlayer is set; any other main pop-up met before it is closed unless
-            // pinned.
-            foreach (Window window in Application.Current.Windows)
-            {
-                if (PopupHelper.GetIsMainPopup(window))
-                {
-                    var windowPlayer = PopupHelper.GetPlayer(window);
-                    if (windowPlayer.Equals(player) && !closeOtherPopupOnPlayer)
-                    {
-                        window.Activate();
-                        return window;
-                    }
-
-                    PinableWindowHelper.CloseIfNotPinned(window);
-                }
-            }
-
             // Hands count and stat data come from the hero's figures in hero mode, else from the
             // player's.
-            return ManualPopupHelper.OpenMainPopup(new StatisticsViewData
+            return new StatisticsViewData
             {
                 CurrentHand = currentHand,
                 GameTypeOption = resultGametype,
@@ -161,7 +176,7 @@ namespace ZenreVex.DataView
                 GameTypeStatData = context.IsHerosStatisticsMode ? psd.GetHerosGameTypeDataFull(resultGametype.Id) : psd.GetGameTypeDataFull(resultGametype.Id),
                 PlayerNotes = notes,
                 FilterIdsWithNotes = notes.GetFilterIdsWithNotes()
-            }, context, context.PopupProfile, 0);
+            };
         }
     }
 }

@@ -99,9 +99,9 @@ public static class StatsTableCellPopupHelper
         StatisticsViewData data, StatisticsViewContext context)
     {
         // The click handler captures these locals, so each subscribed cell keeps the data and
-        // context it was given.
+        // context it was given. The popup itself is not the HUD.
         var data1 = data;
-        var context1 = context;
+        var context1 = context.Clone(x => x.IsHud = false);
             
         el.MouseLeftButtonDown += (s, e) =>
         {

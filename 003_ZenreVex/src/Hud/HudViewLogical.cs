@@ -3,16 +3,24 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
+using Common;
+using ZenreVex.Database;
+using ZenreVex.DataModel;
 using ZenreVex.DataView;
 using ZenreVex.Entities;
 using ZenreVex.Hud.Controls;
+using ZenreVex.Hud.Controls.StatPageItems;
 using ZenreVex.Hud.Entities;
 using ZenreVex.Hud.Helpers;
+using ZenreVex.Model;
+using ZenreVex.ParseAndProcess;
+using ZenreVex.Poker;
 
 namespace ZenreVex.Hud
 {
-    // Logical tree of one table's HUD: the menu, the showdown board and one showdown view per
-    // seat, placed over the table's prescaled client area and shifted by the offsets the user
+    // Logical tree of one table's HUD: the menu, the showdown board, and per seat the HUD
+    // profile's stat page items with the statistics of the player sitting there and a showdown
+    // view, placed over the table's prescaled client area and shifted by the offsets the user
     // dragged them by. A showdown view joins the tree once it has cards to show.
     public class HudViewLogical : FrameworkElementLogical
     {
@@ -34,7 +42,12 @@ namespace ZenreVex.Hud
         {
             _hudData = hudData;
             _hudTableArea = hudTableArea;
-            var context = new StatisticsViewContext { IsHud = true, TableHudManager = tableHudManager };
+            var context = new StatisticsViewContext
+            {
+                IsHud = true,
+                TableHudManager = tableHudManager,
+                HeroPlayer = hudData.Hand.HeroPlayer?.Nickname.ToNicknameRoom(hudData.Hand.Room) ?? default(NicknameRoom)
+            };
             var hand = hudData.Hand;
             int hudProfileId = hudData.GameTypeOption.HudProfileId;
 
@@ -68,20 +81,56 @@ namespace ZenreVex.Hud
             // Some rooms number seats beyond the table size, so every seated player gets a view.
             int seatsCount = Math.Max(hand.TableSize, hand.Players.Select(x => x.SeatNmb).DefaultIfEmpty(0).Max());
             int offset = (hudData.PlayerOnPrefferedSeat?.SeatNmb ?? 1) - 1;
+            var items = hudData.HudProfile?.Popup?.GetAllStatPageItems() ?? new List<StatPageItem>();
             for (int seatNmb = 1; seatNmb <= seatsCount; seatNmb++)
             {
                 int relativeSeatNmb = SeatNmbHelper.Offset(seatNmb, seatsCount, offset);
                 double angle = Math.PI / 2 + 2 * Math.PI * (relativeSeatNmb - 1) / seatsCount;
+                var seatPlace = new Point(
+                    SeatsCentre.X + SeatsRadius.Width * Math.Cos(angle),
+                    SeatsCentre.Y + SeatsRadius.Height * Math.Sin(angle));
                 var seatParams = GetDeltaParams(relativeSeatNmb, "ShowdownSeat");
                 var seatView = new ShowdownHudSeatViewLogical(context, seatParams, seatNmb);
-                Place(seatView, seatParams, new Point(
-                    SeatsCentre.X + SeatsRadius.Width * Math.Cos(angle),
-                    SeatsCentre.Y + SeatsRadius.Height * Math.Sin(angle)));
+                Place(seatView, seatParams, seatPlace);
                 _seatViews.Add(seatView);
+
+                var player = hand.Players.FirstOrDefault(x => x.SeatNmb == seatNmb && !x.IsSittingOut);
+                if (player == null)
+                    continue;
+                var data = GetViewData(player, hudData);
+                for (int i = 0; i < items.Count; i++)
+                {
+                    if (!StatPageViewLogical.IsShown(items[i].DisplayOptions, data))
+                        continue;
+                    var itemParams = GetDeltaParams(relativeSeatNmb, "StatPageItem" + i);
+                    var panel = new StatPageItemViewLogical(items[i], data, context, itemParams);
+                    Place(panel, itemParams, seatPlace, items[i].Bounds.TopLeft);
+                    Children.Add(panel);
+                }
             }
 
             if (hudData.ShowdownHudInfo != null)
                 HandleShowdownHudInfoChanged(hudData.ShowdownHudInfo);
+        }
+
+        // The player's statistics in the HUD's game type, read from the database on the first
+        // request and kept up to date by the auto-import.
+        private static StatisticsViewData GetViewData(PlayerInHand player, HudData hudData)
+        {
+            var nicknameRoom = player.Nickname.ToNicknameRoom(hudData.Hand.Room);
+            var psd = Workflow.Get<PsdCache>().GetPsd(nicknameRoom);
+            var notes = Workflow.Get<PlayerNotesProvider>().GetNotes(nicknameRoom);
+            int gameTypeId = hudData.GameTypeOption.Id;
+            return new StatisticsViewData
+            {
+                Psd = psd,
+                CurrentHand = hudData.Hand,
+                GameTypeOption = hudData.GameTypeOption,
+                HandsCount = psd.GetHandsCount(gameTypeId),
+                GameTypeStatData = psd.GetGameTypeDataFull(gameTypeId),
+                PlayerNotes = notes,
+                FilterIdsWithNotes = notes.GetFilterIdsWithNotes()
+            };
         }
 
         public override FrameworkElement GetRootView()
@@ -128,13 +177,14 @@ namespace ZenreVex.Hud
                 RequiresUpdate = true;
         }
 
-        private void Place(FrameworkElementLogical view, HudDeltaParams deltaParams, Point place)
+        // A stat page item keeps its place on the page (shift, in pixels) from its seat's place.
+        private void Place(FrameworkElementLogical view, HudDeltaParams deltaParams, Point place, Point shift = default(Point))
         {
             var size = _hudTableArea.PrescaledClientAreaSize;
             var delta = ConfigHudDeltas.I.GetDelta(deltaParams);
             view.HorizontalAlignment = HorizontalAlignment.Left;
             view.VerticalAlignment = VerticalAlignment.Top;
-            view.Margin = new Thickness((place.X + delta.X) * size.Width, (place.Y + delta.Y) * size.Height, 0, 0);
+            view.Margin = new Thickness((place.X + delta.X) * size.Width + shift.X, (place.Y + delta.Y) * size.Height + shift.Y, 0, 0);
         }
 
         private void AddOnce(FrameworkElementLogical child)

@@ -68,10 +68,12 @@ namespace ZenreVex.Import
             hand.Process(Workflow.Get<IRegHelper>() ?? new RegHelper_EveryoneFish());
             var psdCache = Workflow.Get<PsdCache>();
             var players = hand.Players.Where(x => !x.IsSittingOut).ToList(x => psdCache.GetPsd(x.Nickname.ToNicknameRoom(hand.Room)));
+            var hero = hand.HeroPlayer;
             foreach (var gameType in ConfigGameTypes.I.GameTypes)
             {
                 var checker = new HandFilterChecker(hand, gameType);
                 var filters = GetFiltersToImport(gameType);
+                var heroChecks = hero == null ? new List<CheckFilterData>() : filters.ToList(x => checker.Check(hero, x));
                 foreach (var psd in players)
                 {
                     var data = psd.GetOrCreateGameTypeData(gameType.Id);
@@ -82,6 +84,14 @@ namespace ZenreVex.Import
                         if (check.HitCaseOpp.Opp)
                             data.GetOrCreateStatData(filter.Id).Update(check);
                     }
+
+                    // Each opponent keeps the hero's statistics in the hands they played together.
+                    if (hero == null || psd.Player.Nickname == hero.Nickname)
+                        continue;
+                    var herosData = psd.GetOrCreateHerosGameTypeData(gameType.Id);
+                    herosData.HandsCount++;
+                    foreach (var check in heroChecks.Where(x => x.HitCaseOpp.Opp))
+                        herosData.GetOrCreateStatData(check.Filter.Id).Update(check);
                 }
             }
             players.ForEach(Workflow.Get<PlayersRepository>().Save);

@@ -1,6 +1,8 @@
 using System.Collections.Generic;
+using System.Linq;
 using System.Runtime.CompilerServices;
 using Common;
+using Newtonsoft.Json;
 using ProtoBuf;
 
 namespace ZenreVex.Model
@@ -19,6 +21,18 @@ namespace ZenreVex.Model
         [ProtoMember(2)]
         public List<GameTypeOption> PreviousGameTypesInHud = new List<GameTypeOption>();
 
+        // The game types last chosen in a main popup, the latest first.
+        [ProtoMember(3)]
+        public List<GameTypeOption> PreviousGameTypesInPopup = new List<GameTypeOption>();
+
         public bool RequiresProfilesDialog;
+
+        [JsonIgnore]
+        public GameTypeOption FirstGameType => GameTypes.FirstOrDefault();
+
+        public GameTypeOption FindGameType(int id)
+        {
+            return GameTypes.FirstOrDefault(x => x.Id == id);
+        }
     }
 }

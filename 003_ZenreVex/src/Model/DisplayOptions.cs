@@ -182,6 +182,9 @@ namespace ZenreVex.Model
         [ProtoMember(56)]
         public List<Rooms> ExcludingRooms;
 
+        [ProtoMember(57)]
+        public bool IsPacific;
+
         public const Positions AllPositions = Positions.Straddle | Positions.UTG | Positions.UTG1 | Positions.UTG2 | Positions.MP | Positions.MP1
                                               | Positions.MP2 | Positions.CO | Positions.BTN | Positions.SB | Positions.BB;
 
@@ -191,6 +194,13 @@ namespace ZenreVex.Model
         public bool IsDefault()
         {
             return Equals(Default);
+        }
+
+        // No condition needs an action of the hand, so the options can be decided when it starts.
+        public bool CanHitOnHandStart()
+        {
+            return ExcludingFilters.Count == 0 && !IsPlayerDid3bet && !IsPlayerDidCall3bet && !IsPlayerDidCallOpenRaise && !IsPlayerDidOpenRaise
+                   && !IsHuOnFlop && ShowOnPreflop && EffStackOnFirstActionAmongVpipedRange.IsZeroToInf;
         }
 
         // The same conditions: every stored member has the same value.

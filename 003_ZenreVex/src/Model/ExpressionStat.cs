@@ -1,4 +1,9 @@
+using System.Collections.Generic;
+using System.Linq;
+using Common;
 using ProtoBuf;
+using ZenreVex.Common;
+using ZenreVex.DataModel;
 
 namespace ZenreVex.Model
 {
@@ -8,5 +13,22 @@ namespace ZenreVex.Model
     {
         [ProtoMember(1)]
         public string Expression;
+
+        public bool DependsOnBoard()
+        {
+            return GetFilters().Any(x => x.DependsOnBoard());
+        }
+
+        public bool DependsOnHoleCardsPs()
+        {
+            return GetFilters().Any(x => x.DependsOnHoleCardsPs());
+        }
+
+        // The saved filters the formula names.
+        public IEnumerable<Filter> GetFilters()
+        {
+            var filters = Workflow.Get<Repository<Filter>>().ListObjects;
+            return ExpressionHelper.GetStatNames(Expression).Select(name => filters.FirstOrDefault(x => x.Name == name)).NotNull();
+        }
     }
 }

@@ -44,6 +44,23 @@ namespace ZenreVex.Model
             return Enum.GetValues(typeof(HandValues)).Cast<int>().Where(x => x != 0).Select(x => Convert.ToString(x, 2).Length - 1).ToList();
         }
 
+        // The stat is taken on a board: the filter has steps after the flop.
+        public bool DependsOnBoard()
+        {
+            return FlopActions.Count + TurnActions.Count + RiverActions.Count > 0;
+        }
+
+        // The stat's hands are grouped by the values their hole cards make with the board.
+        public bool DependsOnHoleCardsPs()
+        {
+            return GetPostflopGroupsIds().Count > 0;
+        }
+
+        public bool IsPreflopFilter()
+        {
+            return !DependsOnBoard();
+        }
+
         public List<ActionInFilter> GetActions(Streets street)
         {
             switch (street)

@@ -1,3 +1,4 @@
+using Newtonsoft.Json;
 using ProtoBuf;
 using ZenreVex.Common;
 using ZenreVex.Poker;
@@ -30,6 +31,9 @@ namespace ZenreVex.Model
             TableSizeRange = new Range(2, 10),
             BBAmountRange = new Range(0, double.PositiveInfinity)
         };
+
+        [JsonIgnore]
+        public PopupProfile PopupProfile => PopupProfileId.GetEntity<PopupProfile>();
 
         public override bool Equals(object obj) => obj is GameTypeOption other && other.Id == Id;
 

@@ -23,6 +23,15 @@ namespace ZenreVex.Model
         [ProtoMember(4)]
         public List<StatPage> StatPages = new List<StatPage>();
 
+        public Popup()
+        {
+        }
+
+        public Popup(IEnumerable<StatPage> statPages)
+        {
+            StatPages = statPages.ToList();
+        }
+
         public Popup Clone()
         {
             return this.CloneByProto();

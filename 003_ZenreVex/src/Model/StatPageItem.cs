@@ -1,6 +1,8 @@
 using System.Collections.Generic;
+using System.Linq;
 using System.Windows;
 using ProtoBuf;
+using ZenreVex.Common;
 
 namespace ZenreVex.Model
 {
@@ -53,6 +55,14 @@ namespace ZenreVex.Model
             int filterId = (content as StatCellContent<Filter>)?.EntityId ?? (content as IFilterContainer)?.FilterId ?? 0;
             if (filterId != 0 && importedFiltersIds.Add(filterId))
                 yield return filterId;
+
+            // An expression stat's value comes from the filters its formula names.
+            var expression = (content as StatCellContent<ExpressionStat>)?.EntityId.GetEntity<ExpressionStat>();
+            foreach (var filter in expression?.GetFilters() ?? Enumerable.Empty<Filter>())
+            {
+                if (importedFiltersIds.Add(filter.Id))
+                    yield return filter.Id;
+            }
 
             // A popup already visited is not entered again, so popups that open each other end.
             int popupId = (content as TextCellContent)?.AssignedPopupId ?? (content as StatCellContent)?.AssignedPopupId ?? 0;

@@ -112,6 +112,18 @@ namespace ZenreVex.ParseAndProcess
 
         public bool HasStraddle => Players.Any(player => player.PostedStraddle);
 
+        public PlayerInHand PlayerOnStraddle => Players.FirstOrDefault(player => player.PostedStraddle);
+
+        public int ActivePlayersCount => Players.Count(player => !player.IsSittingOut);
+
+        public int PlayersLeftCount => Players.Count(player => !player.IsSittingOut && !player.IsFolded);
+
+        // The chips on the table in big blinds.
+        public double Chipsum => Players.Where(player => !player.IsSittingOut).Sum(player => player.InitialStacksize) / BBAmount;
+
+        // Set by Process: the players who will have chips in the next hand.
+        public int EstimatedActivePlayersCountInNextHand;
+
         // The chips of one orbit of blinds and antes: the unit of the "in M" measures. Players
         // sitting out pay no ante.
         public double M => SBAmount + BBAmount + Ante * Players.Count(player => !player.IsSittingOut);
@@ -164,6 +176,7 @@ namespace ZenreVex.ParseAndProcess
         // measures as they stood just before it.
         public void Process(IRegHelper regHelper)
         {
+            SetInitialStacks();
             var invested = new Dictionary<PlayerInHand, double>();
             var onStreet = new Dictionary<PlayerInHand, double>();
             // A player sitting out takes no part: posts nothing and is nobody's opponent.
@@ -266,6 +279,47 @@ namespace ZenreVex.ParseAndProcess
             }
 
             SetResults(folded, invested);
+            SetNextHandEstimates();
+        }
+
+        private void SetInitialStacks()
+        {
+            var active = Players.Where(x => !x.IsSittingOut).ToList();
+            var first = FirstPlayerToAct;
+            foreach (var player in active)
+            {
+                var others = active.Where(x => x != player).ToList();
+                double eff = Math.Min(player.InitialStacksize, others.Select(x => x.InitialStacksize).DefaultIfEmpty(0).Max());
+                double effAmongNext = Math.Min(player.InitialStacksize, others.Where(x => x.Position.IsInPositionPreflop(player.Position, HasStraddle))
+                    .Select(x => x.InitialStacksize).DefaultIfEmpty(0).Max());
+                player.InitialStacksizeInBB = player.InitialStacksize / BBAmount;
+                player.InitialStacksizeInM = player.InitialStacksize / M;
+                player.EffInitialStacksizeInBB = eff / BBAmount;
+                player.EffInitialStacksizeInM = eff / M;
+                player.EffStackAmongNextPlayersInBB = effAmongNext / BBAmount;
+                player.EffStackAmongNextPlayersInM = effAmongNext / M;
+                player.IsFirstToActInHand = player == first;
+            }
+        }
+
+        // Positions count from the big blind (bit 0) to the first to act; the straddler sits where
+        // the first to act would. The next hand's big blind is this hand's small blind, and this
+        // hand's big blind acts first.
+        private void SetNextHandEstimates()
+        {
+            var active = Players.Where(x => !x.IsSittingOut).ToList();
+            foreach (var player in active)
+                player.EstimatedInitialStackInNextHand = player.InitialStacksize + player.AmountWonInHand;
+            var next = active.Where(x => x.EstimatedInitialStackInNextHand > 0).ToList();
+            EstimatedActivePlayersCountInNextHand = next.Count;
+            foreach (var player in active)
+            {
+                player.EstimatedEffInitialStackInNextHand = Math.Min(player.EstimatedInitialStackInNextHand,
+                    next.Where(x => x != player).Select(x => x.EstimatedInitialStackInNextHand).DefaultIfEmpty(0).Max());
+                int index = player.Position == Positions.Straddle ? active.Count - 1 : player.Position.GetPositionIndex();
+                player.EstimatedPositionInNextHand = player.Position == Positions.None ? Positions.None
+                    : (Positions)(1 << ((index - 1 + active.Count) % active.Count));
+            }
         }
 
         // The pot and each player's result. A bet nobody matched goes back to its player. When the

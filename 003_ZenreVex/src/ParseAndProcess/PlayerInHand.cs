@@ -53,5 +53,22 @@ namespace ZenreVex.ParseAndProcess
         public bool WentToSd;
         public bool DidVpip;
         public double AmountWonInHand;
+
+        // Set by Hand.Process: the stacks at the start of the hand in big blinds and in M, the
+        // effective ones against the deepest opponent and against the deepest of those who act
+        // after the player preflop.
+        public double InitialStacksizeInBB;
+        public double InitialStacksizeInM;
+        public double EffInitialStacksizeInBB;
+        public double EffInitialStacksizeInM;
+        public double EffStackAmongNextPlayersInBB;
+        public double EffStackAmongNextPlayersInM;
+        public bool IsFirstToActInHand;
+
+        // Set by Hand.Process: the player's seat and stacks in the next hand, the button moved on by
+        // one seat.
+        public Positions EstimatedPositionInNextHand;
+        public double EstimatedInitialStackInNextHand;
+        public double EstimatedEffInitialStackInNextHand;
     }
 }

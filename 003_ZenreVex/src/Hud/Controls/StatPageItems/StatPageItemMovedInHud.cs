@@ -1,6 +1,14 @@
+using System.Collections.Generic;
+using System.Linq;
 using System.Windows;
+using System.Windows.Controls;
+using System.Windows.Input;
+using Common;
 using Microsoft.Practices.Prism.Events;
+using ZenreVex.Config;
 using ZenreVex.DataView;
+using ZenreVex.Hud.Helpers;
+using ZenreVex.Model;
 
 namespace ZenreVex.Hud.Controls.StatPageItems
 {
@@ -15,9 +23,106 @@ namespace ZenreVex.Hud.Controls.StatPageItems
         public Point Delta { get; set; }
     }
 
-    // A stat-page panel of the HUD; its views come with the HUD profile's stat pages.
-    public abstract class StatPageItemViewLogical : FrameworkElementLogical
+    // An item of a stat page showing one player's statistics: in a popup, or in the HUD as a
+    // panel of the player's seat (with HudDeltaParams), which the user drags and clicks for the
+    // player's main popup.
+    public class StatPageItemViewLogical : FrameworkElementLogical
     {
+        private readonly StatPageItem _item;
+        private readonly StatisticsViewData _data;
+        private readonly StatisticsViewContext _context;
+
+        public StatPageItemViewLogical(StatPageItem item, StatisticsViewData data, StatisticsViewContext context, HudDeltaParams hudDeltaParams)
+        {
+            _item = item;
+            _data = data;
+            _context = context;
+            HudDeltaParams = hudDeltaParams;
+            var content = StatsTableViewLogical.CreateContentLogical(item.Content, data, context, null);
+            if (content != null)
+                Children.Add(content);
+            if (hudDeltaParams != null)
+                Workflow.EventAggregator.GetEvent<StatPageItemMovedInHud>().Subscribe(OnStatPageItemMoved);
+        }
+
         public HudDeltaParams HudDeltaParams { get; set; }
+
+        public override FrameworkElement GetRootView()
+        {
+            var border = new Border
+            {
+                // Nearly transparent rather than null, so the whole panel takes the mouse.
+                Background = "#01000000".ToBrush(),
+                BorderBrush = _item.Border?.BorderBrush?.ToBrush(),
+                BorderThickness = new Thickness(_item.Border?.BorderBrush == null ? 0 : _item.Border.EdgeValue),
+                Width = _item.Bounds.Width > 0 ? _item.Bounds.Width : double.NaN,
+                Height = _item.Bounds.Height > 0 ? _item.Bounds.Height : double.NaN
+            };
+            if (HudDeltaParams != null)
+            {
+                HudMovingHelper.BindToMovingEvents(border, OnRootViewMoved);
+                OpenMainPopupOnClick(border);
+            }
+            return border;
+        }
+
+        public override FrameworkElement UpdateRootView(FrameworkElement rootView)
+        {
+            return rootView;
+        }
+
+        public override void AddChild(FrameworkElement rootView, FrameworkElement child)
+        {
+            ((Border)rootView).Child = child;
+            (ManualTreeHelper.GetLogicalView(child) as IAssignPopupHelper)?.AssignPopup(child);
+        }
+
+        public override void RemoveChild(FrameworkElement rootView, FrameworkElement child)
+        {
+            ((Border)rootView).Child = null;
+        }
+
+        public override IEnumerable<FrameworkElement> GetChildrenViews(FrameworkElement rootView)
+        {
+            return ((Border)rootView).Child is FrameworkElement child ? new[] { child } : Enumerable.Empty<FrameworkElement>();
+        }
+
+        // A click that did not drag the panel, and that no cell took for its own popup, opens the
+        // player's main popup unless the HUD's popups are off.
+        private void OpenMainPopupOnClick(Border border)
+        {
+            Thickness? pressedAt = null;
+            border.AddHandler(UIElement.MouseLeftButtonDownEvent, (MouseButtonEventHandler)((s, e) => pressedAt = e.Handled ? (Thickness?)null : border.Margin), true);
+            border.MouseLeftButtonUp += (s, e) =>
+            {
+                var wasPressedAt = pressedAt;
+                pressedAt = null;
+                if (wasPressedAt != border.Margin || ConfigHudGeneral.I.DisablePopups)
+                    return;
+                StatisticsPopupService.ShowMainPopup(_data.Nickname, _data.Player.Room, _data.GameTypeOption, _context.Clone(x => x.IsHud = false), _data.CurrentHand);
+            };
+        }
+
+        private void OnRootViewMoved(object sender, MovingHelper.MovedEventArgs e)
+        {
+            var rootView = (FrameworkElement)sender;
+            var area = _context.TableHudManager?.GetTablePrescaleClientArea();
+            if (!area.HasValue || !(rootView.Parent is Grid))
+                return;
+            var delta = HudMovingHelper.GetDeltaRelativeSize(area.Value, e.Delta);
+            if (HudMovingHelper.IsOutParentGrid(rootView))
+                delta = delta.Shift(HudMovingHelper.ShiftToVisibleArea(rootView, area.Value));
+            Workflow.EventAggregator.GetEvent<StatPageItemMovedInHud>().Publish(new StatPageItemMovedInHudEventArgs { StatPageItemViewLogical = this, Delta = delta });
+        }
+
+        // The same panel on the other tables of this room, size and profile moves along.
+        private void OnStatPageItemMoved(StatPageItemMovedInHudEventArgs args)
+        {
+            if (RootView == null || args.StatPageItemViewLogical == this || !args.StatPageItemViewLogical.HudDeltaParams.Equals(HudDeltaParams))
+                return;
+            var area = _context.TableHudManager?.GetTablePrescaleClientArea();
+            if (area.HasValue)
+                HudMovingHelper.ShiftByRelativeDelta(RootView, area.Value, args.Delta);
+        }
     }
 }

@@ -1,0 +1,10 @@
+namespace ZenreVex.DataView
+{
+    public partial class MainPopupHeaderView
+    {
+        public MainPopupHeaderView()
+        {
+            InitializeComponent();
+        }
+    }
+}

@@ -25,6 +25,10 @@ namespace ZenreVex.Common
 
         public static Range ZeroToInfInstance => new Range(0, double.PositiveInfinity);
 
+        public static Range ZeroToInf => new Range(0, double.PositiveInfinity);
+
+        public static Range ZeroTo100 => new Range(0, 100);
+
         public bool IsZeroToInf => Left == 0 && double.IsPositiveInfinity(Right);
 
         public bool IsFrom2To10 => Left == 2 && Right == 10;
@@ -53,6 +57,12 @@ namespace ZenreVex.Common
         public Range Divide(double divider)
         {
             return new Range(Left / divider, Right / divider);
+        }
+
+        // "5-20", "5+" with an open end; bounds rounded to two decimals.
+        public string ToStringRounded()
+        {
+            return double.IsPositiveInfinity(Right) ? $"{Math.Round(Left, 2)}+" : $"{Math.Round(Left, 2)}-{Math.Round(Right, 2)}";
         }
 
         public Range Clone()

@@ -84,14 +84,14 @@ namespace ZenreVex.DataView
 			// by seat position.
 			if (displayOptions.IsInPositionToHeroPreflop)
 			{
-				if (hero == null || !StraddleHelper.ActsLastPreflop(hand.HasStraddle, player, hero))
+				if (hero == null || !player.Position.IsInPositionPreflop(hero.Position, hand.HasStraddle))
 				{
 					return false;
 				}
 			}
 			if (displayOptions.IsOutOfPositionToHeroPreflop)
 			{
-				if (hero == null || !StraddleHelper.ActsLastPreflop(hand.HasStraddle, hero, player))
+				if (hero == null || !hero.Position.IsInPositionPreflop(player.Position, hand.HasStraddle))
 				{
 					return false;
 				}

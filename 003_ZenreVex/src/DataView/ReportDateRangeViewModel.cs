@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
+using System.Linq;
 using System.Windows.Input;
 using Common;
 
@@ -67,6 +68,16 @@ namespace ZenreVex.DataView
         }
 
         #endregion
+
+        // The range is the one last applied; editing a count or a date selects its mode.
+        public ReportDateRangeViewModel(ReportDateRange model)
+        {
+            AvailableHours = Enumerable.Range(1, 24).ToList();
+            AvailableDays = Enumerable.Range(1, 31).ToList();
+            LastAppliedDateRange = model;
+            SetModel(model);
+            PropertyChanged += ViewModel_PropertyChanged;
+        }
 
         #region Public API
 

@@ -34,6 +34,32 @@ namespace ZenreVex.DataView
 
 		#endregion
 
+		// The state restores the recent files and the filter in use: the active file, or else the
+		// custom filter.
+		public ReportFilterStateViewModel(IReportFiltersStateChangedObserver stateChangedObserver, ReportFiltersStateInfo state)
+		{
+			this.stateChangedObserver = stateChangedObserver;
+			FilterCells = new ObservableCollection<ReportFilterCellViewModel>();
+			RemoveFilterCellCommand = new RelayCommand<ReportFilterCellViewModel>(RemoveFilterCell);
+			ReportFilter = new ReportFilterViewModel(new ReportFilter(), true);
+			FileDialog = new ReportFilterFileDialogViewModel(this);
+			FileDialog.FiltersLoaded += OnFiltersLoaded;
+			FileDialog.FilterSavedAs += OnFilterSavedAs;
+			FileDialog.FileFilterChanged += OnFileFilterChanged;
+			LastFiltersDialog = new ReportLastFiltersDialogViewModel(state.LastFiltersFiles);
+			LastFiltersDialog.FileFilterSelected += OnFileFilterSelected;
+
+			var activeFile = LastFiltersDialog.LastFilters.FirstOrDefault(x => x.Model.FileName == state.ActiveFilterFile)?.Model;
+			if (activeFile != null)
+			{
+				ApplyFileFilter(activeFile);
+			}
+			else if (state.CustomFilter != null)
+			{
+				ApplyCustomFilter(state.CustomFilter);
+			}
+		}
+
 		public bool IsCustomFilterSelected => ActiveFileFilter == null;
 
 		#region Properties
@@ -430,7 +456,7 @@ namespace ZenreVex.DataView
 
 			if (!handFilter.InitialStacksize.Overlaps(defHandFilter.InitialStacksize))
 			{
-				yield return new ReportFilterCellViewModel($"{PopupHudEditor.InitialStacksize}: {handFilter.InitialStacksize.ToStringRounded()}", x => x.ReportHandDataFilter.InitialStacksize = defHandFilter.InitialStacksize);
+				yield return new ReportFilterCellViewModel($"{Properties.PopupHudEditor.InitialStacksize}: {handFilter.InitialStacksize.ToStringRounded()}", x => x.ReportHandDataFilter.InitialStacksize = defHandFilter.InitialStacksize);
 			}
 
 			if (handFilter.DistanceToFish != null)

@@ -1,6 +1,5 @@
 using ZenreVex.DataModel;
 using ZenreVex.Poker;
-using ZenreVex.Statistics;
 using ZenreVex.Common;
 
 namespace ZenreVex.DataView
@@ -35,6 +34,7 @@ namespace ZenreVex.DataView
             bool isTourney = data.IsTourney;
             return new ReportGameType()
             {
+                IsHoldem = !data.IsOmaha,
                 IsNoLimit = (!data.IsLimit && !data.IsPotLimit),
                 IsLimit = data.IsLimit,
                 IsPotLimit = data.IsPotLimit,

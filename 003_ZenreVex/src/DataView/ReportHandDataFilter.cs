@@ -106,6 +106,18 @@ namespace ZenreVex.DataView
 
         public static ReportHandDataFilter Default = new ReportHandDataFilter();
 
+        // Every range starts open, so a new filter sets no condition.
+        public ReportHandDataFilter()
+        {
+            FishCount = Range.ZeroToInf;
+            BbAmount = Range.ZeroToInf;
+            PlayersInHand = Range.ZeroToInf;
+            TableSize = Range.ZeroToInf;
+            InitialStacksize = Range.ZeroToInf;
+            MaxFishVpip = Range.ZeroToInf;
+            CurrentSessionLengthMinutes = Range.ZeroToInf;
+        }
+
         [SuppressMessage("StyleCop.CSharp.ReadabilityRules", "SA1123:DoNotPlaceRegionsWithinElements", Justification = "Reviewed. Suppression is OK here.")]
         #region Public Methods and Operators
 
@@ -120,11 +132,13 @@ namespace ZenreVex.DataView
                 (IsNoLimit && (data.IsLimit || data.IsPotLimit)) ||
                 (IsHoldem && data.IsOmaha) ||
                 (IsOmaha && !data.IsOmaha) ||
+                (WonHand && !data.WonHand) ||
+                (SomeonePostedBlindsOutOfQueue && !data.SomeonePostedBlindsOutOfQueue) ||
                 !PlayersInHand.Contains(data.InitialPlayersCount, 0) ||
                 !ActionFilter.Hits(data) ||
-                (PlayerPositions != Positions.Undefined &&
+                (PlayerPositions != Positions.None &&
                  !PlayerPositions.Intersect(data.Position)) ||
-                (PositionsOfFirstRaiser != Positions.Undefined &&
+                (PositionsOfFirstRaiser != Positions.None &&
                  (data.PositionOfFirstRaiser == null ||
                   !PositionsOfFirstRaiser.Intersect(data.PositionOfFirstRaiser.Value))) ||
                 (IsInPositionFlop && !data.IsInPositionFlop) ||
@@ -227,8 +241,8 @@ namespace ZenreVex.DataView
 
             if (CurrentSessionLengthMinutes.Overlaps(valid.CurrentSessionLengthMinutes) &&
                 Room == null &&
-                PositionsOfFirstRaiser == Positions.Undefined &&
-                PlayerPositions == Positions.Undefined &&
+                PositionsOfFirstRaiser == Positions.None &&
+                PlayerPositions == Positions.None &&
                 ActionFilter.HitsAllHands() &&
                 FishCount.Overlaps(valid.FishCount) &&
                 BbAmount.Overlaps(valid.BbAmount) &&
@@ -240,6 +254,7 @@ namespace ZenreVex.DataView
                 IsLimit == false && IsZoom == false && IsRegularTable == false && IsPotLimit == false &&
                 IsNoLimit == false && IsHoldem == false && IsOmaha == false &&
                 IsInPositionFlop == false && IsOutOfPositionFlop == false && DistanceToFish == null &&
+                WonHand == false && SomeonePostedBlindsOutOfQueue == false &&
                 MaxFishVpip.Overlaps(valid.MaxFishVpip) &&
                 (PreflopRange == null || PreflopRange.IsEmpty) &&
                 DatePlayedHourLeft == 0 && DatePlayedHourRight == 0)
@@ -275,6 +290,7 @@ namespace ZenreVex.DataView
                 DistanceToFish == other.DistanceToFish &&
                 MaxFishVpip.Equals(other.MaxFishVpip) &&
                 IsNoLimit == other.IsNoLimit && IsHoldem == other.IsHoldem && IsOmaha == other.IsOmaha &&
+                WonHand == other.WonHand && SomeonePostedBlindsOutOfQueue == other.SomeonePostedBlindsOutOfQueue &&
                 CurrentSessionLengthMinutes.Equals(other.CurrentSessionLengthMinutes) &&
                 Equals(PreflopRange, other.PreflopRange) &&
                 ActionFilter.Equals(other.ActionFilter) &&
@@ -303,7 +319,7 @@ namespace ZenreVex.DataView
             int fishCount,
             bool hasStraddle)
         {
-            if (fishPositions == Positions.Undefined)
+            if (fishPositions == Positions.None)
             {
                 return false;
             }

@@ -30,6 +30,15 @@ namespace ZenreVex.DataView
         [ProtoMember(6)]
         public Range TotalPlayers;
 
+        // Every range starts open (table sizes 2 to 10), so a new filter sets no condition.
+        public TournamentInfoFilter()
+        {
+            BuyIn = Range.ZeroToInf;
+            InitialStacksizeInBb = Range.ZeroToInf;
+            TableSize = new Range(2, 10);
+            TotalPlayers = Range.ZeroToInf;
+        }
+
         #region Public Methods and Operators
 
         /// <summary>

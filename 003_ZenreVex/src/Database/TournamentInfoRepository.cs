@@ -30,7 +30,8 @@ namespace ZenreVex.Database
                 Rake = summary.Rake,
                 Currency = summary.Currency,
                 IsMtt = summary.IsMtt,
-                TableSize = summary.TableSize
+                TableSize = summary.TableSize,
+                TotalPlayers = summary.PlayerDatas.Count
             };
             "INSERT INTO tournaments (tournament_id, room_id, info) VALUES (@id, @room, @info) ON CONFLICT (tournament_id) DO UPDATE SET room_id = EXCLUDED.room_id, info = EXCLUDED.info"
                 .ExecuteNonQuery(new NpgsqlParameter("id", summary.TournamentId), new NpgsqlParameter("room", (int)summary.Room),

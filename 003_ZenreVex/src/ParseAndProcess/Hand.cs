@@ -85,7 +85,7 @@ namespace ZenreVex.ParseAndProcess
         // A table where players have no lasting nicknames.
         public bool IsAnonimousTable;
 
-        public HandTournamentInfo TournamentInfo;
+        public TournamentInfo TournamentInfo;
 
         // The hand history text, where the hand was read from one.
         public string HHString;

@@ -8,5 +8,21 @@ namespace ZenreVex.Poker
         {
             return room == Rooms.PokerStars ? "PokerStarsTableFrameClass" : null;
         }
+
+        // The room's name as players know it.
+        public static string FullName(this Rooms room)
+        {
+            switch (room)
+            {
+                case Rooms.Pacific:
+                    return "888poker";
+                case Rooms.IPoker:
+                    return "iPoker";
+                case Rooms.WinningPokerNetwork:
+                    return "Winning Poker Network";
+                default:
+                    return room.ToString();
+            }
+        }
     }
 }

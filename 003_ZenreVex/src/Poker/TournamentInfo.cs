@@ -44,5 +44,12 @@ namespace ZenreVex.Poker
 
         [ProtoMember(12)]
         public string UniqueTournamentName;
+
+        // The players who entered, and the starting stack in big blinds (null while unknown).
+        [ProtoMember(13)]
+        public int TotalPlayers;
+
+        [ProtoMember(14)]
+        public double? InitialStacksizeInBb;
     }
 }

@@ -92,7 +92,7 @@ namespace ZenreVex.Poker
             };
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        public static double GetPrizePercentage(Rooms room, HandTournamentInfo info, int place)
+        public static double GetPrizePercentage(Rooms room, TournamentInfo info, int place)
         {
             // Heads-up tables are winner-take-all whatever the room, so this check comes before
             // the double-or-nothing and table lookups.

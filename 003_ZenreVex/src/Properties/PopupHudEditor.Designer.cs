@@ -10,5 +10,7 @@ namespace ZenreVex.Properties
         private static ResourceManager ResourceManager => resourceManager ?? (resourceManager = new ResourceManager("ZenreVex.Properties.PopupHudEditor", typeof(PopupHudEditor).Assembly));
 
         public static string StatRangesAppliedToLeftVillains => ResourceManager.GetString("StatRangesAppliedToLeftVillains");
+
+        public static string InitialStacksize => ResourceManager.GetString("InitialStacksize");
     }
 }

@@ -73,7 +73,7 @@ namespace CalsaLia.Tests.Poker
         [InlineData(Rooms.IPoker, 9, true, 5, 0)]
         public void GetPrizePercentage_PaysByRoomTableAndPlace(Rooms room, int tableSize, bool doubleOrNothing, int place, double expected)
         {
-            var info = new HandTournamentInfo { TableSize = tableSize, IsDoubleOrNothing = doubleOrNothing };
+            var info = new TournamentInfo { TableSize = tableSize, IsDoubleOrNothing = doubleOrNothing };
 
             Assert.Equal(expected, TournamentStructureProvider.GetPrizePercentage(room, info, place), 6);
         }

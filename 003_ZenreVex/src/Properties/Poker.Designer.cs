@@ -68,5 +68,6 @@ namespace ZenreVex.Properties
         public static string TotalPlayerInTrny => ResourceManager.GetString("TotalPlayerInTrny");
 
         public static string HasBounty => ResourceManager.GetString("HasBounty");
+        public static string UnknownBuyin => ResourceManager.GetString("UnknownBuyin");
     }
 }

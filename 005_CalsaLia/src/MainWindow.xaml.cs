@@ -341,6 +341,11 @@ namespace CalsaLia
             new ZenreVex.Config.ConfigWindow { Owner = this }.ShowDialog();
         }
 
+        private void OnSessionsClick(object sender, RoutedEventArgs e)
+        {
+            new ZenreVex.DataView.SessionsWindow { Owner = this }.Show();
+        }
+
         private void OnCloseButtonClick()
         {
             MessageBoxResult res = Workflow.Get<IMessageDialogService>().ShowYesNoCancelDialog(

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Linq;
 using Common;
 using ProtoBuf;
 using ZenreVex.Poker;
@@ -23,8 +24,32 @@ namespace ZenreVex.DataModel
         [ProtoMember(3)]
         public WinningsSummary WinnningsSummary = new WinningsSummary();
 
+        // The reports' rows of the player's hands as hero, in the order they were imported.
+        [ProtoMember(10)]
+        public List<ReportHandData> ReportHands = new List<ReportHandData>();
+
+        // The hands he was dealt in, and those where he put money in preflop by choice.
+        [ProtoMember(11)]
+        public int HandsPlayed;
+
+        [ProtoMember(12)]
+        public int VpipHandsCount;
+
         // Changed by an automatic import and not saved since.
         public bool IsChangedByAutoImport { get; set; }
+
+        // In percent; null before his first hand.
+        public double? Vpip => HandsPlayed == 0 ? (double?)null : 100.0 * VpipHandsCount / HandsPlayed;
+
+        public bool HasCashDatas()
+        {
+            return ReportHands.Any(x => !x.IsTourney);
+        }
+
+        public bool HasTourneyDatas()
+        {
+            return ReportHands.Any(x => x.IsTourney) || TournamentSummaries.Summaries.Count > 0;
+        }
 
         public GameTypeStatData GetGameTypeDataFull(int gameTypeId)
         {

@@ -31,6 +31,9 @@ namespace ZenreVex.DataModel
         [ProtoMember(6)]
         public int EntriesCount;
 
+        // The entries after the first.
+        public int RebuysCount => Math.Max(EntriesCount - 1, 0);
+
         // Null while the tournament's buy-in is unknown.
         public double? TotalMoneyInvested(TournamentInfo info)
         {

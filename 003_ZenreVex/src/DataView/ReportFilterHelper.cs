@@ -1,6 +1,7 @@
 using System;
 using System.Diagnostics.CodeAnalysis;
 using System.Windows;
+using Common;
 using ZenreVex.Database;
 using ZenreVex.DataModel;
 
@@ -24,6 +25,18 @@ namespace ZenreVex.DataView
         private TournamentInfoRepository tournamentInfoRepository;
         private TimeSpan _sessionLength;
         private DateTime _prevDate;
+
+        // A rebuys range or tournament filter that sets no condition is not checked.
+        public ReportFilterHelper(ReportFilter reportFilter, PlayerStatisticsData playerStatisticsData, bool processTournamentInfo, bool hasSingleSessionFilter)
+        {
+            _reportFilter = reportFilter;
+            _playerStatisticsData = playerStatisticsData;
+            _processTournamentInfo = processTournamentInfo;
+            _hasSingleSessionFilter = hasSingleSessionFilter;
+            _skipRebuysFilter = reportFilter.IsRebuysRangeDefault;
+            _skipTournamentInfoFilter = reportFilter.TournamentInfoFilter.HitsAllHands();
+            tournamentInfoRepository = Workflow.Get<TournamentInfoRepository>();
+        }
 
         public ReportFilter ReportFilter
         {

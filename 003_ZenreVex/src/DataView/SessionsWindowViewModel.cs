@@ -26,6 +26,25 @@ namespace ZenreVex.DataView
 
         private bool _isLoading;
         private bool _isTourneysMode;
+
+        // Opens with the settings of the last time: the period, the list, and the player or alias.
+        public SessionsWindowViewModel()
+        {
+            var config = ConfigSessions.I;
+            DateRange = new ReportDateRangeViewModel(config.DateRange);
+            DateRange.DateRangeChanged += OnDateRangeChanged;
+            CashSessions = new CashSessionsViewModel { ReportDateRange = config.DateRange };
+            TournamentSessions = new TournamentSessionsViewModel { ReportDateRange = config.DateRange };
+            PlayerDialog = new PlayerDialogViewModel(this, _playersRepository);
+            NavigationMenu = new NavigationMenuViewModel(this);
+            _isTourneysMode = config.IsTourniesSessionsSelected;
+
+            var alias = config.LastSelectedAliasId.GetEntity<PlayerAlias>();
+            if (config.LastSelectedPlayer != null)
+                LoadCacheAsync(config.LastSelectedPlayer.Value);
+            else if (alias != null)
+                LoadCacheAsync(alias);
+        }
         #region Public properties
 
         public ReportDateRangeViewModel DateRange

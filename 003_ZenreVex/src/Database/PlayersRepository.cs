@@ -1,7 +1,9 @@
+using System.Collections.Generic;
 using Common;
 using Npgsql;
 using NpgsqlTypes;
 using ZenreVex.DataModel;
+using ZenreVex.Poker;
 
 namespace ZenreVex.Database
 {
@@ -11,6 +13,14 @@ namespace ZenreVex.Database
     public class PlayersRepository
     {
         public int PlayersCount => "SELECT count(*) FROM players".ExecuteInt();
+
+        // The first 200 players whose nickname contains the text, by nickname.
+        public List<NicknameRoom> FindPlayers(string nicknamePart)
+        {
+            return "SELECT room_id, nickname FROM players WHERE strpos(lower(nickname), lower(@part)) > 0 ORDER BY nickname LIMIT 200"
+                .ExecuteQuery(dr => new NicknameRoom { Room = (Rooms)dr.GetInt32(0), Nickname = dr.GetString(1) },
+                    new NpgsqlParameter("part", NpgsqlDbType.Text) { Value = nicknamePart ?? string.Empty });
+        }
 
         public void Save(PlayerStatisticsData psd)
         {

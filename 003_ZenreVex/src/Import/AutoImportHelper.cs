@@ -82,6 +82,22 @@ namespace ZenreVex.Import
                     }
                 }
             }
+            foreach (var psd in players)
+            {
+                psd.HandsPlayed++;
+                if (hand.FindPlayer(psd.Player.Nickname).DidVpip)
+                    psd.VpipHandsCount++;
+            }
+
+            // The hero's row of the reports; every opponent counts as a fish (RegHelper_EveryoneFish).
+            var hero = hand.HeroPlayer;
+            if (hero != null && !hero.IsSittingOut)
+            {
+                var row = ReportHandData.FromHand(hand, hero, x => psdCache.GetPsd(x.Nickname.ToNicknameRoom(hand.Room)).Vpip);
+                var reportHands = psdCache.GetPsd(hero.Nickname.ToNicknameRoom(hand.Room)).ReportHands;
+                lock (reportHands)
+                    reportHands.Add(row);
+            }
             players.ForEach(Workflow.Get<PlayersRepository>().Save);
         }
 

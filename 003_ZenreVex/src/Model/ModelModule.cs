@@ -28,6 +28,7 @@ namespace ZenreVex.Model
                 multiEntity.AddSubType(101, typeof(PopupProfile));
                 multiEntity.AddSubType(102, typeof(Filter));
                 multiEntity.AddSubType(103, typeof(ExpressionStat));
+                multiEntity.AddSubType(104, typeof(PlayerAlias));
 
                 // ActionInFilter by its fields alone: protobuf-net reading the whole class would load
                 // the WPF types of its description methods, which the tests under Mono lack.

@@ -7,11 +7,9 @@ using ZenreVex.Poker;
 
 namespace ZenreVex.DataModel
 {
-    /// <summary>
-    /// One hand of a player as the reports read it, built by the import from the processed hand
-    /// and kept with the player's statistics. Amounts of the blinds and the stack are in cents
-    /// (chips in tournaments); AmountWon is money (chips in tournaments).
-    /// </summary>
+    // One hand of the hero as the reports read it, built by the import from the processed hand
+    // and kept with his statistics. The big blind and the stack are in cents and AmountWon in
+    // money (all in chips in tournaments).
     [ProtoContract]
     public class ReportHandData
     {

@@ -3,10 +3,8 @@ using ProtoBuf;
 
 namespace ZenreVex.DataView
 {
-    /// <summary>
-    /// The period a report covers: all time, a preset, the last hours or days, or specific dates
-    /// (DateStarts to DateEnds, whole days).
-    /// </summary>
+    // The period a report covers: all time, a preset, the last hours or days, or specific dates
+    // (DateStarts to DateEnds, whole days).
     [ProtoContract]
     public class ReportDateRange : IEquatable<ReportDateRange>
     {

@@ -6,10 +6,8 @@ using ZenreVex.Poker;
 
 namespace ZenreVex.DataView
 {
-    /// <summary>
-    /// The whole report filter: the hand conditions, the tournament conditions and the rebuys of
-    /// the player in the hand's tournament. A new filter sets no condition.
-    /// </summary>
+    // The whole report filter: the hand conditions, the tournament conditions and the rebuys of
+    // the player in the hand's tournament. A new filter sets no condition.
     [ProtoContract]
     public class ReportFilter : IEquatable<ReportFilter>
     {
@@ -36,10 +34,8 @@ namespace ZenreVex.DataView
         }
     }
 
-    /// <summary>
-    /// The player made the given action on the given street; without an action it sets no
-    /// condition.
-    /// </summary>
+    // The player made the given action on the given street; without an action it sets no
+    // condition.
     [ProtoContract]
     public class ReportHandDataActionFilter : IEquatable<ReportHandDataActionFilter>
     {

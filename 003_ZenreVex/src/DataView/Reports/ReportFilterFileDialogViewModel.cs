@@ -51,9 +51,9 @@ namespace ZenreVex.DataView.Reports
             foreach (var fileName in fileNames)
             {
                 var file = ReportFilterFileInfo.Load(fileName);
-                var active = _provider.ActiveFileFilter;
                 if (file == null)
                     continue;
+                var active = _provider.ActiveFileFilter;
                 if (active != null && active.FileName == fileName)
                 {
                     active.Filter = file.Filter;

@@ -29,6 +29,17 @@ namespace ZenreVex.DataModel
         [ProtoMember(4)]
         public Dictionary<int, GameTypeStatData> HerosGameTypesData = new Dictionary<int, GameTypeStatData>();
 
+        // The reports' rows of the player's hands as hero, in the order they were imported.
+        [ProtoMember(10)]
+        public List<ReportHandData> ReportHands = new List<ReportHandData>();
+
+        // The hands he was dealt in, and those where he put money in preflop by choice.
+        [ProtoMember(11)]
+        public int HandsPlayed;
+
+        [ProtoMember(12)]
+        public int VpipHandsCount;
+
         // Changed by an automatic import and not saved since.
         public bool IsChangedByAutoImport { get; set; }
 
@@ -40,6 +51,19 @@ namespace ZenreVex.DataModel
             var model = RuntimeTypeModel.Create();
             model.Add(typeof(PlayerStatisticsData), false).Add(1, nameof(GameTypesData));
             return model;
+        }
+
+        // In percent; null before his first hand.
+        public double? Vpip => HandsPlayed == 0 ? (double?)null : 100.0 * VpipHandsCount / HandsPlayed;
+
+        public bool HasCashDatas()
+        {
+            return ReportHands.Any(x => !x.IsTourney);
+        }
+
+        public bool HasTourneyDatas()
+        {
+            return ReportHands.Any(x => x.IsTourney) || TournamentSummaries.Summaries.Count > 0;
         }
 
         public GameTypeStatData GetGameTypeDataFull(int gameTypeId)

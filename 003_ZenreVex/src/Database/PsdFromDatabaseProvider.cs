@@ -27,6 +27,8 @@ namespace ZenreVex.Database
                 .FirstOrDefault();
             if (psd != null)
                 psd.Player = player;
+            if (psd != null && IgnoreReportData)
+                psd.ReportHands.Clear();
             return psd;
         }
 

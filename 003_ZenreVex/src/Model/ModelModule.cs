@@ -28,8 +28,9 @@ namespace ZenreVex.Model
                 multiEntity.AddSubType(101, typeof(PopupProfile));
                 multiEntity.AddSubType(102, typeof(Filter));
                 multiEntity.AddSubType(103, typeof(ExpressionStat));
-                multiEntity.AddSubType(110, typeof(RangeResearch.RangeReport));
                 multiEntity.AddSubType(104, typeof(Badge));
+                multiEntity.AddSubType(105, typeof(PlayerAlias));
+                multiEntity.AddSubType(106, typeof(RangeResearch.RangeReport));
 
                 // ActionInFilter by its fields alone: protobuf-net reading the whole class would load
                 // the WPF types of its description methods, which the tests under Mono lack.

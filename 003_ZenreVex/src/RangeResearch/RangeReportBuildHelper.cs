@@ -24,6 +24,7 @@ namespace ZenreVex.RangeResearch
         public static IEnumerable<NicknameRoom> FindPlayers(RangeReport report, CancellationToken cancellationToken, IRangeReportBuildObserver observer)
         {
             var gameType = ConfigGameTypes.I.GetGameTypeOrThrow(report.GameTypeOptionId);
+            var alias = report.AliasId == 0 ? null : report.AliasId.GetEntity<PlayerAlias>();
             var marker = ConfigColorMarkers.I.ColorMarkers.FirstOrDefault(x => x.Id == report.ColorMarkerId);
             var provider = new PsdFromDatabaseProvider { IgnoreReportData = true, PsdProtoModel = PlayerStatisticsData.RangeReseachTypeModel };
             var players = "SELECT room_id, nickname FROM players WHERE @room IS NULL OR room_id = @room ORDER BY room_id, nickname"
@@ -37,6 +38,7 @@ namespace ZenreVex.RangeResearch
 
                 // Every player counts as a fish (RegHelper_EveryoneFish), so none is a regular.
                 var isFound = !report.IsReg
+                              && (alias == null || alias.Players.Contains(player))
                               && (report.ColorMarkerId == Guid.Empty || marker?.Players.Contains(player) == true)
                               && HitsStats(report, player, provider.GetPsd(player), gameType);
                 observer?.OnPlayerChecked(isFound);
@@ -68,6 +70,10 @@ namespace ZenreVex.RangeResearch
                 foreach (var row in rows.TakeWhile(x => !cancellationToken.IsCancellationRequested))
                 {
                     var hand = converter.Convert(reader.Read(row.Text));
+                    observer?.OnHandProcessed();
+                    // As the import, only the hands of the game type's games.
+                    if (!gameType.GameType.Hits(hand))
+                        continue;
                     var checker = new HandFilterChecker(hand, gameType);
                     foreach (var player in hand.Players.Where(x => !x.IsSittingOut && (hitsAllPlayers || players.Contains(x.Nickname.ToNicknameRoom(hand.Room)))))
                     {
@@ -79,20 +85,20 @@ namespace ZenreVex.RangeResearch
                                 data.GetOrCreateStatData(filter.Id).Update(check);
                         }
                     }
-                    observer?.OnHandProcessed();
                 }
             }
             return data;
         }
 
         // The player's hands in the game type and the values of his stats lie in the report's
-        // ranges.
+        // ranges, and its expression over his stats holds.
         private static bool HitsStats(RangeReport report, NicknameRoom player, PlayerStatisticsData psd, GameTypeOption gameType)
         {
             var gameTypeData = psd?.GetGameTypeDataFull(gameType.Id);
             return report.BaseStatsRange.HandsRange.Contains(gameTypeData?.HandsCount ?? 0)
                    && (report.BaseStatsRange.StatRanges.Count == 0
-                       || psd != null && Workflow.Get<IActionHitsStatRanges>().Hits(player.Nickname, report.BaseStatsRange.StatRanges, player.Room, gameType, psd));
+                       || psd != null && Workflow.Get<IActionHitsStatRanges>().Hits(player.Nickname, report.BaseStatsRange.StatRanges, player.Room, gameType, psd))
+                   && (string.IsNullOrWhiteSpace(report.Expression) || ExpressionHelper.TryEvaluate(report.Expression, gameTypeData) is double value && value != 0);
         }
     }
 }

@@ -12,16 +12,17 @@ namespace ZenreVex.Import
     {
         /// <summary>
         /// Stores the hands that are not in the database yet (a hand is known by its room and
-        /// game number) and returns how many were stored.
+        /// game number), adds them to their players' statistics, lets the HUD redraw their tables
+        /// and returns how many were stored.
         /// </summary>
         public int ImportNewHands(IEnumerable<HandLightParseResult> hands)
         {
-            int imported = 0;
+            var stored = new List<Hand>();
             using (var connection = ConnectionProvider.OpenConnection())
             using (var transaction = connection.BeginTransaction())
             using (var command = new NpgsqlCommand(
                 "INSERT INTO handhistory (room_id, game_number, date_played, hh) VALUES (@room, @gameNumber, @datePlayed, @hh) " +
-                "ON CONFLICT (room_id, game_number) DO NOTHING", connection, transaction))
+                "ON CONFLICT (room_id, game_number) DO NOTHING RETURNING hh_id", connection, transaction))
             {
                 var room = command.Parameters.Add("room", NpgsqlDbType.Integer);
                 var gameNumber = command.Parameters.Add("gameNumber", NpgsqlDbType.Bigint);
@@ -33,14 +34,20 @@ namespace ZenreVex.Import
                     gameNumber.Value = parsed.Hand.GameNumber;
                     datePlayed.Value = parsed.Hand.DatePlayed;
                     hh.Value = parsed.HandHistory;
-                    imported += command.ExecuteNonQuery();
+                    // A hand already stored returns no row.
+                    if (!(command.ExecuteScalar() is int id))
+                        continue;
+                    parsed.Hand.IdInDatabase = id;
+                    stored.Add(parsed.Hand);
                 }
                 transaction.Commit();
             }
-            LogSessions.AutoImport.LogMessage("Hands imported: " + imported);
-            if (imported > 0)
+            LogSessions.AutoImport.LogMessage("Hands imported: " + stored.Count);
+            foreach (var hand in stored)
+                Workflow.EventAggregator.GetEvent<HandAutoImported>().Publish(hand);
+            if (stored.Count > 0)
                 Workflow.Get<PsdCache>().OnHandsAutoImported();
-            return imported;
+            return stored.Count;
         }
     }
 }

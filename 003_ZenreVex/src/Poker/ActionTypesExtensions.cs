@@ -1,3 +1,7 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+
 namespace ZenreVex.Poker
 {
     public static class ActionTypesExtensions
@@ -13,6 +17,12 @@ namespace ZenreVex.Poker
         public static string ToLongAbbrWithS(this ActionTypes type)
         {
             return type + "s";
+        }
+
+        // The other actions open at the same decision, e.g. fold and raise for a call.
+        public static List<ActionTypes> GetAnalogActionTypes(this ActionTypes type)
+        {
+            return Enum.GetValues(typeof(ActionTypes)).Cast<ActionTypes>().Where(x => x != type && x.IsAnalogueTo(type)).ToList();
         }
 
         private static bool IsFacingBet(ActionTypes type)

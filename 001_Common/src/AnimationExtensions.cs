@@ -15,13 +15,10 @@ namespace Common
                 FillBehavior = fillBehavior,
                 BeginTime = TimeSpan.FromMilliseconds(delayMs)
             };
-            animation.Completed += (s, e) =>
-            {
-                // A stopped animation leaves the base value, so the target value is kept as local.
-                if (fillBehavior == FillBehavior.Stop)
-                    el.Opacity = to;
-                onCompleted?.Invoke();
-            };
+            // With FillBehavior.Stop the opacity returns to its base value when the animation
+            // ends; callers that want the target kept set it in onCompleted.
+            if (onCompleted != null)
+                animation.Completed += (s, e) => onCompleted();
             el.BeginAnimation(UIElement.OpacityProperty, animation);
         }
 

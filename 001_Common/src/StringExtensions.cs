@@ -61,6 +61,12 @@ namespace Common
             return s == null || s.Length <= maxLength ? s : s.Substring(0, maxLength) + "...";
         }
 
+        // A caption to show: some text besides blanks.
+        public static bool HasCaption(this string s)
+        {
+            return !string.IsNullOrWhiteSpace(s);
+        }
+
         public static string ToTitleCase(this string s)
         {
             return CultureInfo.InvariantCulture.TextInfo.ToTitleCase(s);

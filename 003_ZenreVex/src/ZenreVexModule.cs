@@ -3,6 +3,7 @@ using System.Windows;
 using Common;
 using ZenreVex.Database;
 using ZenreVex.Import;
+using ZenreVex.Replayer;
 
 namespace ZenreVex
 {
@@ -19,6 +20,7 @@ namespace ZenreVex
             Workflow.RegisterInstance(new ImportStateProvider());
             Workflow.RegisterInstance(new AutoImportHelper());
             Workflow.RegisterInstance(new HandsOnTableProvider());
+            Workflow.RegisterInstance<IShowHandHistoryService>(new ShowHandHistoryService());
         }
 
         /// <summary>

@@ -39,6 +39,18 @@ namespace ZenreVex.Common
 
 		public static readonly DependencyProperty ValueProperty;
 
+		public FontOptions()
+		{
+		}
+
+		public FontOptions(string foreground, double fontSize, bool isBold, bool isUnderlined)
+		{
+			Foreground = foreground;
+			FontSize = fontSize;
+			IsBold = isBold;
+			IsUnderlined = isUnderlined;
+		}
+
 		static FontOptions()
 		{
 			ValueProperty = DependencyProperty.RegisterAttached("Value", typeof(FontOptionsViewModel), typeof(FontOptions),

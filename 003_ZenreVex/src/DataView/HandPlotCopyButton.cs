@@ -11,6 +11,13 @@ namespace ZenreVex.DataView
 	{
 		private readonly HandPlotInfo _handPlotInfo;
 
+		public HandPlotCopyButton(HandPlotInfo handPlotInfo)
+		{
+			_handPlotInfo = handPlotInfo;
+			Content = Properties.Common.Copy;
+			Click += (s, e) => OnClick();
+		}
+
 		public override void OnApplyTemplate()
 		{
 			base.OnApplyTemplate();

@@ -21,6 +21,13 @@ namespace ZenreVex.DataView
 		private readonly HandPlotOptions _options;
 		private readonly IHandPlotViewStateObserver _stateObserver;
 
+		public HandPlotHeaderView(HandPlotInfo handPlotInfo, HandPlotOptions options, IHandPlotViewStateObserver stateObserver)
+		{
+			_handPlotInfo = handPlotInfo;
+			_options = options;
+			_stateObserver = stateObserver;
+		}
+
 		public void Populate()
 		{
 			this.AddRowsAutoHeight(2);

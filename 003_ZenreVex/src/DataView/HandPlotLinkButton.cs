@@ -18,6 +18,7 @@ namespace ZenreVex.DataView
 		public HandPlotLinkButton([NotNull] HandPlotInfo hand)
 		{
 			this.hand = hand;
+			IsPosting = false;
 			Click += (s, e) =>
 			{
 				// Ignores clicks while a post is in flight or when there is no hand history to

@@ -6,6 +6,7 @@ using System.Windows.Input;
 using Common;
 using ZenreVex.Annotations;
 using ZenreVex.Common;
+using ZenreVex.Poker;
 using Grid = System.Windows.Controls.Grid;
 using StackPanel = System.Windows.Controls.StackPanel;
 using TextBlock = System.Windows.Controls.TextBlock;
@@ -18,6 +19,13 @@ namespace ZenreVex.DataView
 		private readonly HandPlotInfo           hand;
 		private readonly HandPlotOptions        options;
 		private readonly IHandPlotViewStateObserver viewStateObserver;
+
+		public HandPlotShowdownView(HandPlotInfo hand, HandPlotOptions options, IHandPlotViewStateObserver viewStateObserver)
+		{
+			this.hand = hand;
+			this.options = options;
+			this.viewStateObserver = viewStateObserver;
+		}
 
 		public void Populate()
 		{
@@ -82,7 +90,12 @@ namespace ZenreVex.DataView
 			}
 
 			var isHighlitedPlayer = options.HighlightedPlayer==player.Nickname;
-			TextBlock nicknameTextBlock = captionContainer.AddChild(new TextBlock {Text = player.Nickname})
+			// With hidden names the player is shown as the header and the streets show him.
+			PlayerHandPlotInfo playerInfo = hand.GetPlayer(player.Nickname);
+			string nickname = options.HideNicknames
+				? (playerInfo.IsHero ? "Hero".HandPlotViewLoc() : playerInfo.Position.ToPosAbbr(hand.GameType.TableSize))
+				: player.Nickname;
+			TextBlock nicknameTextBlock = captionContainer.AddChild(new TextBlock {Text = nickname})
 			                                              .WithFontOptions(isHighlitedPlayer
 			                                                               ? HandPlotView.HighlitedNicknameFont
 			                                                               : HandPlotView.SecondaryTextFont);

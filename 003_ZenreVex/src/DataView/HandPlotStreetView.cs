@@ -22,6 +22,14 @@ namespace ZenreVex.DataView
 		private readonly HandPlotInfo _handPlotInfo;
 		private readonly IHandPlotViewStateObserver _stateObserver;
 
+		public HandPlotStreetView(StreetHandPlotInfo streetHandPlotInfo, HandPlotOptions options, HandPlotInfo handPlotInfo, IHandPlotViewStateObserver stateObserver)
+		{
+			_streetHandPlotInfo = streetHandPlotInfo;
+			_options = options;
+			_handPlotInfo = handPlotInfo;
+			_stateObserver = stateObserver;
+		}
+
 		public void Populate()
 		{
 			this.Children.Add(new Separator { Background = "#424242".ToBrush(), Height = 1 });
@@ -45,7 +53,7 @@ namespace ZenreVex.DataView
 			container.AddTextBlock($"{_streetHandPlotInfo.PlayersCount} {"player".HandPlotViewLoc()}{_streetHandPlotInfo.PlayersCount.GetNumericSuffix(NumericStringKeys.Players, ConfigLanguage.I.Language)}, {pot}", HandPlotView.CaptionFont, 0, 1, 1, 1);
 
 			// Preflop has no board, so the user's cards and a logo take that cell instead.
-			if (_streetHandPlotInfo.Street == Street.Preflop)
+			if (_streetHandPlotInfo.Street == Streets.Preflop)
 			{
 				DockPanel cardsPanel = new DockPanel();
 				container.Add(cardsPanel.WithMargin(32, 0, 0, 0), 1, 0, 0, 1, 2);

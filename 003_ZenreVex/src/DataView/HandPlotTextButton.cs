@@ -15,7 +15,7 @@ namespace ZenreVex.DataView
 		public HandPlotTextButton([NotNull] HandPlotInfo hand)
 		{
 			this.hand = hand;
-			var caption = Settings.Common.Text;
+			var caption = Properties.Common.Text;
 			// The default content is kept when the setting has no caption.
 			if(caption.HasCaption())
 			{

@@ -121,11 +121,12 @@ namespace ZenreVex.DataView
 	    [MethodImpl(MethodImplOptions.NoInlining)]
         public void SwitchToCollapsedView()
         {
-            // Same reset as setViewModel, but this always rebuilds the collapsed layout, whatever
-            // Options.IsExpandedView says.
+            // Same reset as setViewModel. The layout is kept in the options, so the rebuild after
+            // a new highlight keeps it.
             this.Children.Clear();
             this.RowDefinitions.Clear();
             this.ColumnDefinitions.Clear();
+            Options.IsExpandedView = false;
             this.PopuplateCollapsedView();
         }
 
@@ -135,13 +136,14 @@ namespace ZenreVex.DataView
             this.RowDefinitions.Clear();
             this.ColumnDefinitions.Clear();
             this.Children.Clear();
+            Options.IsExpandedView = true;
             this.PopuplateExpandedView();
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public static FrameworkElement CreateCardsView(string cards)
         {
-            return HandPlotView.CreateCardsView(cards.GetCards());
+            return HandPlotView.CreateCardsView(cards.ReadCards());
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]

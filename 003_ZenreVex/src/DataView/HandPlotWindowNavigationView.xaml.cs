@@ -13,5 +13,21 @@ namespace ZenreVex.DataView
             // Loads the control's markup from HandPlotWindowNavigationView.xaml.
             InitializeComponent();
         }
+
+        private void OnCloseClick(object sender, RoutedEventArgs e)
+        {
+            Window.GetWindow(this)?.Close();
+        }
+
+        // The window's hand plot tells every action on its own, or collapses runs of folds.
+        private void OnExpandedChecked(object sender, RoutedEventArgs e)
+        {
+            (Window.GetWindow(this)?.Content as HandPlotView)?.SwitchToExpandedView();
+        }
+
+        private void OnExpandedUnchecked(object sender, RoutedEventArgs e)
+        {
+            (Window.GetWindow(this)?.Content as HandPlotView)?.SwitchToCollapsedView();
+        }
     }
 }

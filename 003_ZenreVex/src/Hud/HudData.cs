@@ -29,7 +29,8 @@ namespace ZenreVex.Hud
 
         public List<string> PlayersInTableStatsMode { get; set; }
 
-        public IntPtr TableHwnd => Hand.TableHwnd;
+        // The window the HUD lies over; the replayer shows hands of other tables.
+        public IntPtr TableHwnd => TableHudManager?.TableHwnd ?? Hand.TableHwnd;
 
         public ReplayerViewModel ReplayerViewModel { get; set; }
 

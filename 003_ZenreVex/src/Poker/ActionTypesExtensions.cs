@@ -13,6 +13,12 @@ namespace ZenreVex.Poker
             return IsFacingBet(type) == IsFacingBet(other);
         }
 
+        // "Fold", "Check", "Call", "Bet", "Raise".
+        public static string ToLongAbbr(this ActionTypes type)
+        {
+            return type.ToString();
+        }
+
         // "Folds", "Checks", "Calls", "Bets", "Raises".
         public static string ToLongAbbrWithS(this ActionTypes type)
         {

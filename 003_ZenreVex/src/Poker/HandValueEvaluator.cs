@@ -24,7 +24,8 @@ namespace ZenreVex.Poker
             return mask;
         }
 
-        private static PokerHands GetPokerHand(List<Card> cards)
+        // The best five-card rank the cards make.
+        public static PokerHands GetPokerHand(List<Card> cards)
         {
             var counts = cards.GroupBy(card => card.Rank).Select(group => group.Count()).OrderByDescending(count => count).ToList();
             var flushCards = cards.GroupBy(card => card.Suit).FirstOrDefault(group => group.Count() >= 5);

@@ -8,5 +8,25 @@ namespace ZenreVex.Poker
         {
             return room == Rooms.PokerStars ? "PokerStarsTableFrameClass" : null;
         }
+
+        // The room's name for its fast-fold tables.
+        public static string GetZoomName(this Rooms room)
+        {
+            switch (room)
+            {
+                case Rooms.PokerStars:
+                    return "Zoom";
+                case Rooms.PartyPoker:
+                    return "Fastforward";
+                case Rooms.Pacific:
+                    return "Snap";
+                case Rooms.IPoker:
+                    return "Speed";
+                case Rooms.Winamax:
+                    return "Go Fast";
+                default:
+                    return "Fast fold";
+            }
+        }
     }
 }

@@ -19,6 +19,12 @@ namespace ZenreVex.Poker
             return type.ToString();
         }
 
+        // The live capture's action kinds carry the same names.
+        public static ActionTypes ToActionTypes(this CalsaLiaLive.ActionType type)
+        {
+            return (ActionTypes)System.Enum.Parse(typeof(ActionTypes), type.ToString());
+        }
+
         // "Folds", "Checks", "Calls", "Bets", "Raises".
         public static string ToLongAbbrWithS(this ActionTypes type)
         {

@@ -4,6 +4,8 @@ using Common;
 using ZenreVex.Database;
 using ZenreVex.Import;
 using ZenreVex.Replayer;
+using ZenreVex.Import.Helpers;
+using ZenreVex.Model;
 
 namespace ZenreVex
 {
@@ -21,6 +23,8 @@ namespace ZenreVex
             Workflow.RegisterInstance(new AutoImportHelper());
             Workflow.RegisterInstance(new HandsOnTableProvider());
             Workflow.RegisterInstance<IShowHandHistoryService>(new ShowHandHistoryService());
+            Workflow.RegisterInstance<IActionHitsStatRanges>(new ActionHitsRanges());
+            Workflow.RegisterInstance(new TournamentSummaryBuildHelper(Workflow.Get<PsdCache>(), Workflow.Get<TournamentInfoRepository>()));
         }
 
         /// <summary>

@@ -1,8 +1,11 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using Common;
 using ZenreVex.Common;
 using ZenreVex.Config;
+using ZenreVex.Database;
+using ZenreVex.Model;
 using ZenreVex.ParseAndProcess;
 using ZenreVex.Poker;
 
@@ -60,7 +63,9 @@ namespace ZenreVex.DataView
                     IsHero = x.IsHero,
                     PocketCards = x.PocketCards?.AbbreviationAhJs,
                     Stacksize = x.InitialStacksize,
-                    StacksizeInBb = x.InitialStacksize / hand.BBAmount
+                    StacksizeInBb = x.InitialStacksize / hand.BBAmount,
+                    Vpip = GetStatValue(x, hand.Room, "VPIP"),
+                    Pfr = GetStatValue(x, hand.Room, "PFR")
                 }).ToList()
             };
 
@@ -148,6 +153,18 @@ namespace ZenreVex.DataView
             };
 
             return info;
+        }
+
+        // The player's statistic of the filter so named (as expression stats name it, "[VPIP]") in
+        // the game type the HUD shows; 0 while there is none.
+        private static double GetStatValue(PlayerInHand player, Rooms room, string filterName)
+        {
+            var gameType = ConfigGameTypes.I.PreviousGameTypesInHud.FirstOrDefault() ?? ConfigGameTypes.I.GameTypes.FirstOrDefault();
+            var filter = Workflow.Get<Repository<Filter>>().ListObjects.FirstOrDefault(x => x.Name == filterName);
+            if (gameType == null || filter == null)
+                return 0;
+
+            return Workflow.Get<PsdCache>().GetPsd(player.Nickname.ToNicknameRoom(room)).GetStatDataFull(filter.Id, gameType.Id)?.StatValueDouble() ?? 0;
         }
 
         // A fold after a fold joins it: two folds in a row become "2 folds".

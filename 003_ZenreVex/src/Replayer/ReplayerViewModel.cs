@@ -220,9 +220,10 @@ namespace ZenreVex.Replayer
         private void AddCollect(int boardCardsCount, int nextToAct)
         {
             var state = _states.Last().Clone();
-            for (int i = 0; i < state.Bets.Length; i++)
+            var bets = (double[])state.Bets.Clone();
+            for (int i = 0; i < bets.Length; i++)
             {
-                double matched = Math.Min(state.Bets[i], state.Bets.Where((x, j) => j != i).DefaultIfEmpty(0).Max());
+                double matched = Math.Min(bets[i], bets.Where((x, j) => j != i).DefaultIfEmpty(0).Max());
                 state.Stacks[i] += state.Bets[i] - matched;
                 state.Pot += matched;
                 state.Bets[i] = 0;

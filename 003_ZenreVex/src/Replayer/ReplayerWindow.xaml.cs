@@ -19,16 +19,30 @@ namespace ZenreVex.Replayer
             InitializeComponent();
             ViewModel = new ReplayerViewModel(hands, hand);
             DataContext = ViewModel;
+            ShowSeats();
             ViewModel.PropertyChanged += (s, e) =>
             {
-                if (e.PropertyName == nameof(ReplayerViewModel.CurrentHand))
-                    ShowHud();
+                if (e.PropertyName != nameof(ReplayerViewModel.CurrentHand))
+                    return;
+                ShowSeats();
+                ShowHud();
             };
             SourceInitialized += (s, e) => ShowHud();
             Closed += (s, e) => _tableHudManager?.Dispose();
         }
 
         public ReplayerViewModel ViewModel { get; }
+
+        // The seat views of the old hand let their seats go (a null DataContext) before the new
+        // hand's seats get theirs.
+        private void ShowSeats()
+        {
+            foreach (FrameworkElement seatView in SeatsGrid.Children)
+                seatView.DataContext = null;
+            SeatsGrid.Children.Clear();
+            foreach (var seat in ViewModel.CurrentHand?.Seats ?? new List<ReplayerSeatViewModel>())
+                SeatsGrid.Children.Add(new ReplayerSeatView { DataContext = seat });
+        }
 
         // The HUD is built off the UI thread, as for the tables; hands of the replayer are not
         // held to the licence's stakes.

@@ -1,5 +1,6 @@
 using System.Net;
 using System.Text;
+using System.Threading.Tasks;
 using HandShareServer;
 using Xunit;
 using ZenreVex.Common;
@@ -11,7 +12,7 @@ namespace CalsaLia.Tests.HandViews
     public class HandShareTests
     {
         [Fact]
-        public void APostedHandIsServedBackAtTheAddressTheServiceAnswers()
+        public async Task APostedHandIsServedBackAtTheAddressTheServiceAnswers()
         {
             const string handHistory = "Hand #1: Hold'em No Limit (€0.50/€1.00)\nhero: raises €2 to €3";
             int port = ConfigHandShare.I.Port;
@@ -22,7 +23,7 @@ namespace CalsaLia.Tests.HandViews
                     server.Start();
                     ConfigHandShare.I.Port = server.Port;
 
-                    var url = HandPostService.Post(handHistory).Result;
+                    var url = await HandPostService.Post(handHistory);
 
                     Assert.StartsWith($"http://127.0.0.1:{server.Port}/hands/", url);
                     using (var client = new WebClient { Encoding = Encoding.UTF8 })
@@ -30,7 +31,7 @@ namespace CalsaLia.Tests.HandViews
                 }
 
                 // Without the service the link button gets no address.
-                Assert.Null(HandPostService.Post(handHistory).Result);
+                Assert.Null(await HandPostService.Post(handHistory));
             }
             finally
             {

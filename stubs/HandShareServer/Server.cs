@@ -55,6 +55,8 @@ namespace HandShareServer
 
         private void Serve(TcpClient client)
         {
+            // A client that stops sending is given up after a while.
+            client.ReceiveTimeout = 10000;
             using (client)
             using (var stream = client.GetStream())
             {
@@ -70,8 +72,11 @@ namespace HandShareServer
                         if (headers.TryGetValue("expect", out var expect) && expect.Equals("100-continue", StringComparison.OrdinalIgnoreCase))
                             Write(stream, "HTTP/1.1 100 Continue\r\n\r\n");
                         var body = new byte[headers.TryGetValue("content-length", out var length) ? int.Parse(length) : 0];
-                        for (int read = 0; read < body.Length;)
-                            read += stream.Read(body, read, body.Length - read);
+                        for (int read = 0, count; read < body.Length; read += count)
+                        {
+                            if ((count = stream.Read(body, read, body.Length - read)) == 0)
+                                throw new IOException("The request ended before its body did");
+                        }
 
                         int id;
                         lock (hands)

@@ -157,7 +157,23 @@ namespace ZenreVex.ParseAndProcess
                 PostedStraddle = x.PostedStraddle,
                 PocketCards = x.PocketCards == null ? null : new PocketCards(x.PocketCards)
             }).ToList();
+            hand.SetPositions();
             return hand;
+        }
+
+        // Counting back from the big blind in seat order, each seat takes the next position bit
+        // (BB, SB, BTN, CO, ...); the straddler is Straddle.
+        private void SetPositions()
+        {
+            var seats = Players.OrderBy(x => x.SeatNmb).ToList();
+            var bb = seats.FindIndex(x => x.PostedBigBlindFirst);
+            if (bb < 0)
+                return;
+            for (var distance = 0; distance < seats.Count; distance++)
+            {
+                var player = seats[(bb - distance + seats.Count) % seats.Count];
+                player.Position = player.PostedStraddle ? Positions.Straddle : (Positions)(1 << distance);
+            }
         }
 
         // Walks the streets in order, keeping what each player has put in, and fills each action's

@@ -22,6 +22,7 @@ namespace CalsaLia.Tests.Live
             Assert.Equal("AhKd7c2s9h", hand.Board);
             Assert.Equal("Ah Kd 7c", string.Join(" ", hand.StreetDatas[1].StreetBoardCards));
             Assert.Equal(new[] { "Villain1", "Hero", "Villain2" }, hand.StreetDatas[0].Actions.Select(x => x.Nickname));
+            Assert.Equal("BTN SB BB", string.Join(" ", hand.Players.Select(x => x.Position)));
             Assert.Equal("AsJd", hand.GetPlayer(3).PocketCards.AbbreviationAhJs);
             Assert.Equal("AcKc", hand.HeroPlayer.PocketCards.AbbreviationAhJs);
             // Villain2 calls 4 more preflop, and only the 10 left of the 20 on the river.

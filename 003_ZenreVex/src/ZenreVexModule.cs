@@ -3,6 +3,7 @@ using System.Windows;
 using Common;
 using ZenreVex.Database;
 using ZenreVex.Import;
+using ZenreVex.Replayer;
 using ZenreVex.Import.Helpers;
 using ZenreVex.Model;
 using ZenreVex.RangeResearch;
@@ -22,6 +23,7 @@ namespace ZenreVex
             Workflow.RegisterInstance(new ImportStateProvider());
             Workflow.RegisterInstance(new AutoImportHelper());
             Workflow.RegisterInstance(new HandsOnTableProvider());
+            Workflow.RegisterInstance<IShowHandHistoryService>(new ShowHandHistoryService());
             Workflow.RegisterInstance<IActionHitsStatRanges>(new ActionHitsRanges());
             Workflow.RegisterInstance(new TournamentSummaryBuildHelper(Workflow.Get<PsdCache>(), Workflow.Get<TournamentInfoRepository>()));
             new RangeResearchModule().Init();

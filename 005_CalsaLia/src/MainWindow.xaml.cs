@@ -351,6 +351,11 @@ namespace CalsaLia
             new ZenreVex.DataView.SessionsWindow { Owner = this }.Show();
         }
 
+        private void OnRangeResearchClick(object sender, RoutedEventArgs e)
+        {
+            new ZenreVex.RangeResearch.RangeResearchWindow { Owner = this }.Show();
+        }
+
         private void OnCloseButtonClick()
         {
             MessageBoxResult res = Workflow.Get<IMessageDialogService>().ShowYesNoCancelDialog(

@@ -8,6 +8,7 @@ using System.Threading.Tasks;
 using System.Windows;
 using System.Windows.Input;
 using Common;
+using Common.CompositeEvents;
 using ZenreVex.Common;
 using ZenreVex.Common.Controls.CustomControls;
 using ZenreVex.Config;
@@ -24,7 +25,8 @@ namespace ZenreVex.RangeResearch
     /// </summary>
     public class RangeReportViewModel: MultiEntityViewModel<RangeReport>, IReportLoadingObserver
     {
-        private readonly IRangeResearchDbService _rangeResearchDbService;
+        // Set before the base constructor calls SetModel, which reads the stored header.
+        private readonly IRangeResearchDbService _rangeResearchDbService = Workflow.Get<IRangeResearchDbService>();
         
         private CancellationTokenSource _buildReportCancellationTokenSource;
         public List<Rooms> AvailableRooms { get; set; }
@@ -54,6 +56,26 @@ namespace ZenreVex.RangeResearch
         private CustomPopupDialogViewModel _customPopupDialog;
         private bool _isCustomPopupDialogAvailable;
         private bool _isCustomFilterDialogAvailable;
+
+        public RangeReportViewModel(RangeReport model) : base(model)
+        {
+            AvailableRooms = new List<Rooms> { 0 }.Concat(Enum.GetValues(typeof(Rooms)).Cast<Rooms>()).ToList();
+            AvailableGameTypes = ConfigGameTypes.I.GameTypes;
+            LoadColorMarkersSelectionList();
+            LoadProfilesSelectionList();
+            LoadAliasesSelectionList();
+            // A stored result is shown as built; its data is read when it is first shown.
+            HasReportResult = _rangeResearchDbService.HasData(model.Id);
+            if (HasReportResult)
+                Result = new RangeReportResultViewModel(new RangeReportResult { Header = _rangeResearchDbService.GetReportHeader(model.Id) });
+
+            PropertyChanged += RangeReportViewModel_PropertyChanged;
+            BaseStatsRange.RangeChanged += BaseStatsRange_RangeChanged;
+            Expression.PropertyChanged += Expression_PropertyChanged;
+            Workflow.EventAggregator.GetEvent<SingletonChanged<ConfigColorMarkers>>().Subscribe(OnColorMarkersChanged);
+            Workflow.EventAggregator.GetEvent<SingletonChanged<ConfigGameTypes>>().Subscribe(OnConfigGameTypesChanged);
+            Workflow.EventAggregator.GetEvent<MultiEntityCloned<PopupProfile>>().Subscribe(x => OnPopupProfileCreated(x.Clone));
+        }
 
         public List<PopupProfile> AvailableProfiles
         {

@@ -20,20 +20,16 @@ namespace CalsaLia.Tests.RangeResearch
     /// <summary>
     /// Range research reports over hands imported as the live hub imports them, in the PostgreSQL
     /// server of .ci/run. Two hands of LiveHands.ThreeSeatHand: Villain1 folds, Hero raises
-    /// first in and Villain2 calls.
+    /// first in and Villain2 calls. The game type's HUD shows one stat: calling the first raise.
     /// </summary>
-    [Collection("Database")]
-    public class RangeResearchTests : IDisposable
+    internal class ImportedHands : IDisposable
     {
-        private const int GameTypeId = 9203;
-        private static readonly NicknameRoom Villain2 = "Villain2".ToNicknameRoom(Rooms.PokerMaster);
-
-        // The game type's HUD shows one stat: calling the first raise.
-        private readonly Filter callFirstRaise = new Filter { Id = 9201, PreflopActions = { new ActionInFilter(ActionTypes.Raise, false).SetPar(ActionParameters.IsFirstNonFoldActionOnStreet), new ActionInFilter(ActionTypes.Call, true) } };
+        public const int GameTypeId = 9203;
+        public static readonly NicknameRoom Villain2 = "Villain2".ToNicknameRoom(Rooms.PokerMaster);
+        public readonly Filter CallFirstRaise = new Filter { Id = 9201, PreflopActions = { new ActionInFilter(ActionTypes.Raise, false).SetPar(ActionParameters.IsFirstNonFoldActionOnStreet), new ActionInFilter(ActionTypes.Call, true) } };
         private readonly GameTypeOption gameType = new GameTypeOption { Id = GameTypeId, HudProfileId = 9202 };
-        private readonly IRangeResearchDbService service;
 
-        public RangeResearchTests()
+        public ImportedHands()
         {
             new DatabaseStartTests();
             var config = ConfigDbServer.I;
@@ -43,13 +39,12 @@ namespace CalsaLia.Tests.RangeResearch
             DatabaseService.UpdateDatabase();
             ModelModule.LoadProtoMetadata();
             new ZenreVexModule().Initialize();
-            service = Workflow.Get<IRangeResearchDbService>();
 
             var filters = new Repository<Filter>();
-            filters.AddObject(callFirstRaise);
+            filters.AddObject(CallFirstRaise);
             Workflow.RegisterInstance(filters);
             var huds = new Repository<HudProfile>();
-            huds.AddObject(new HudProfile { Id = 9202, Popup = new Popup { StatPages = { new StatPage { StatPageItems = { new StatPageItem { Content = new StatCellContent<Filter>(callFirstRaise) } } } } } });
+            huds.AddObject(new HudProfile { Id = 9202, Popup = new Popup { StatPages = { new StatPage { StatPageItems = { new StatPageItem { Content = new StatCellContent<Filter>(CallFirstRaise) } } } } } });
             Workflow.RegisterInstance(huds);
             ConfigGameTypes.I.GameTypes.Add(gameType);
 
@@ -58,9 +53,44 @@ namespace CalsaLia.Tests.RangeResearch
             hub.HandleLiveHandActions(LiveHands.ThreeSeatHand(4002), IntPtr.Zero);
         }
 
+        public IRangeResearchDbService Service => Workflow.Get<IRangeResearchDbService>();
+
         public void Dispose()
         {
             ConfigGameTypes.I.GameTypes.Remove(gameType);
+        }
+
+        // Builds the report and saves its result as the report's editor does.
+        public RangeReportResultData BuildAndSave(RangeReport report, RangeReportBuildObserver observer)
+        {
+            var data = new RangeReportBuilder(observer).BuildReport(report, CancellationToken.None);
+            Service.SaveReport(new RangeReportResult
+            {
+                Data = data,
+                Header = new RangeReportResultHeader(report, data.PlayersFound, observer.PlayersProcessedWhileFinding, observer.LoadedPlayers, observer.HandsProcessed, DateTime.Now)
+            });
+            return data;
+        }
+    }
+
+    [Collection("Database")]
+    public class RangeResearchTests : IDisposable
+    {
+        private const int GameTypeId = ImportedHands.GameTypeId;
+        private static readonly NicknameRoom Villain2 = ImportedHands.Villain2;
+        private readonly ImportedHands hands = new ImportedHands();
+        private readonly Filter callFirstRaise;
+        private readonly IRangeResearchDbService service;
+
+        public RangeResearchTests()
+        {
+            callFirstRaise = hands.CallFirstRaise;
+            service = hands.Service;
+        }
+
+        public void Dispose()
+        {
+            hands.Dispose();
         }
 
         [Fact]
@@ -70,8 +100,7 @@ namespace CalsaLia.Tests.RangeResearch
             report.BaseStatsRange.StatRanges.Add(new FilterStatRange { FilterId = callFirstRaise.Id, Range = new Range(50, 100) });
 
             var observer = new RangeReportBuildObserver(Workflow.Get<PlayersRepository>().PlayersCount);
-            var data = new RangeReportBuilder(observer).BuildReport(report, CancellationToken.None);
-            Save(report, data, observer);
+            var data = hands.BuildAndSave(report, observer);
 
             Assert.Equal(new[] { Villain2 }, data.FoundPlayers);
             Assert.Equal((3, 1, 1), (observer.PlayersProcessedWhileFinding, observer.FoundPlayers, observer.LoadedPlayers));
@@ -97,8 +126,7 @@ namespace CalsaLia.Tests.RangeResearch
 
             // Nobody is a regular: the hands are read, but no player's counts.
             report.IsReg = true;
-            data = new RangeReportBuilder(new RangeReportBuildObserver(3)).BuildReport(report, CancellationToken.None);
-            Save(report, data, new RangeReportBuildObserver(3));
+            data = hands.BuildAndSave(report, new RangeReportBuildObserver(3));
 
             Assert.Empty(data.FoundPlayers);
             Assert.Empty(data.Data.FiltersData);
@@ -141,16 +169,6 @@ namespace CalsaLia.Tests.RangeResearch
 
             Assert.False(service.HasData(9212));
             Assert.Equal(objectsBefore, "SELECT count(*) FROM pg_largeobject_metadata".ExecuteInt());
-        }
-
-        // As the report's editor saves a build.
-        private void Save(RangeReport report, RangeReportResultData data, RangeReportBuildObserver observer)
-        {
-            service.SaveReport(new RangeReportResult
-            {
-                Data = data,
-                Header = new RangeReportResultHeader(report, data.PlayersFound, observer.PlayersProcessedWhileFinding, observer.LoadedPlayers, observer.HandsProcessed, DateTime.Now)
-            });
         }
 
         private static string Describe(Hand hand)

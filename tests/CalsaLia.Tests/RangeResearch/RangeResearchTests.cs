@@ -24,10 +24,10 @@ namespace CalsaLia.Tests.RangeResearch
     /// </summary>
     internal class ImportedHands : IDisposable
     {
-        public const int GameTypeId = 9203;
+        public const int GameTypeId = 9603;
         public static readonly NicknameRoom Villain2 = "Villain2".ToNicknameRoom(Rooms.PokerMaster);
-        public readonly Filter CallFirstRaise = new Filter { Id = 9201, PreflopActions = { new ActionInFilter(ActionTypes.Raise, false).SetPar(ActionParameters.IsFirstNonFoldActionOnStreet), new ActionInFilter(ActionTypes.Call, true) } };
-        private readonly GameTypeOption gameType = new GameTypeOption { Id = GameTypeId, HudProfileId = 9202 };
+        public readonly Filter CallFirstRaise = new Filter { Id = 9601, PreflopActions = { new ActionInFilter(ActionTypes.Raise, false).SetPar(ActionParameters.IsFirstNonFoldActionOnStreet), new ActionInFilter(ActionTypes.Call, true) } };
+        private readonly GameTypeOption gameType = new GameTypeOption { Id = GameTypeId, HudProfileId = 9602 };
 
         public ImportedHands()
         {
@@ -40,12 +40,8 @@ namespace CalsaLia.Tests.RangeResearch
             ModelModule.LoadProtoMetadata();
             new ZenreVexModule().Initialize();
 
-            var filters = new Repository<Filter>();
-            filters.AddObject(CallFirstRaise);
-            Workflow.RegisterInstance(filters);
-            var huds = new Repository<HudProfile>();
-            huds.AddObject(new HudProfile { Id = 9202, Popup = new Popup { StatPages = { new StatPage { StatPageItems = { new StatPageItem { Content = new StatCellContent<Filter>(CallFirstRaise) } } } } } });
-            Workflow.RegisterInstance(huds);
+            Workflow.Get<Repository<Filter>>().AddObject(CallFirstRaise);
+            Workflow.Get<Repository<HudProfile>>().AddObject(new HudProfile { Id = 9602, Popup = new Popup { StatPages = { new StatPage { StatPageItems = { new StatPageItem { Content = new StatCellContent<Filter>(CallFirstRaise) } } } } } });
             ConfigGameTypes.I.GameTypes.Add(gameType);
 
             var hub = new PokerMasterLiveActionsHub(new LiveActionsToHandConverter(), new WPNLiveHhConverter("PM "), null, new LiveActionPostProcessor(), LogSessions.Live);
@@ -96,7 +92,7 @@ namespace CalsaLia.Tests.RangeResearch
         [Fact]
         public void Report_FindsThePlayersOfItsStatRange_MergesTheirStatistics_AndLoadsBackFromTheDatabase()
         {
-            var report = new RangeReport { Id = 9210, Name = "Callers", GameTypeOptionId = GameTypeId };
+            var report = new RangeReport { Id = 9610, Name = "Callers", GameTypeOptionId = GameTypeId };
             report.BaseStatsRange.StatRanges.Add(new FilterStatRange { FilterId = callFirstRaise.Id, Range = new Range(50, 100) });
 
             var observer = new RangeReportBuildObserver(Workflow.Get<PlayersRepository>().PlayersCount);
@@ -115,8 +111,8 @@ namespace CalsaLia.Tests.RangeResearch
         public void CustomFilterReport_CalculatesItsStatOverTheStoredHands()
         {
             // Raising first in is no stat of the game type: the build checks the stored hands.
-            var raiseFirstIn = new Filter { Id = 9204, PreflopActions = { new ActionInFilter(ActionTypes.Raise, true).SetPar(ActionParameters.IsFirstNonFoldActionOnStreet) } };
-            var report = new RangeReport { Id = 9211, GameTypeOptionId = GameTypeId, CustomFilter = raiseFirstIn };
+            var raiseFirstIn = new Filter { Id = 9604, PreflopActions = { new ActionInFilter(ActionTypes.Raise, true).SetPar(ActionParameters.IsFirstNonFoldActionOnStreet) } };
+            var report = new RangeReport { Id = 9611, GameTypeOptionId = GameTypeId, CustomFilter = raiseFirstIn };
 
             var observer = new RangeReportBuildObserver(3);
             var data = new RangeReportBuilder(observer).BuildReport(report, CancellationToken.None);
@@ -155,19 +151,19 @@ namespace CalsaLia.Tests.RangeResearch
             var result = new RangeReportResult
             {
                 Data = new RangeReportResultData { Data = data, FoundPlayers = { Villain2 } },
-                Header = new RangeReportResultHeader(new RangeReport { Id = 9212 }, 1, 3, 1, 0, DateTime.Now)
+                Header = new RangeReportResultHeader(new RangeReport { Id = 9612 }, 1, 3, 1, 0, DateTime.Now)
             };
 
             service.SaveReport(result);
-            var stored = service.GetReportData(9212, GameTypeId, null);
+            var stored = service.GetReportData(9612, GameTypeId, null);
 
-            Assert.Equal(3, service.GetReportHeader(9212).LargeObjectIds.Count);
+            Assert.Equal(3, service.GetReportHeader(9612).LargeObjectIds.Count);
             Assert.Equal(objectsBefore + 3, "SELECT count(*) FROM pg_largeobject_metadata".ExecuteInt());
             Assert.Equal((data.HandsCount, 3, Villain2), (stored.Data.HandsCount, stored.Data.GetStatData(3).Opportunities, stored.FoundPlayers.Single()));
 
-            service.DeleteReport(9212);
+            service.DeleteReport(9612);
 
-            Assert.False(service.HasData(9212));
+            Assert.False(service.HasData(9612));
             Assert.Equal(objectsBefore, "SELECT count(*) FROM pg_largeobject_metadata".ExecuteInt());
         }
 

@@ -26,7 +26,7 @@ namespace CalsaLia.Tests.RangeResearch
     {
         public const int GameTypeId = 9603;
         public static readonly NicknameRoom Villain2 = "Villain2".ToNicknameRoom(Rooms.PokerMaster);
-        public readonly Filter CallFirstRaise = new Filter { Id = 9601, PreflopActions = { new ActionInFilter(ActionTypes.Raise, false).SetPar(ActionParameters.IsFirstNonFoldActionOnStreet), new ActionInFilter(ActionTypes.Call, true) } };
+        public readonly Filter CallFirstRaise = new Filter { Id = 9601, Name = "Call first raise", PreflopActions = { new ActionInFilter(ActionTypes.Raise, false).SetPar(ActionParameters.IsFirstNonFoldActionOnStreet), new ActionInFilter(ActionTypes.Call, true) } };
         private readonly GameTypeOption gameType = new GameTypeOption { Id = GameTypeId, HudProfileId = 9602 };
 
         public ImportedHands()
@@ -105,6 +105,18 @@ namespace CalsaLia.Tests.RangeResearch
             var stored = service.GetReportData(report.Id, GameTypeId, null);
             Assert.Equal(new[] { Villain2 }, stored.FoundPlayers);
             Assert.Equal((2, 2, 2), (stored.Data.GetStatData(callFirstRaise.Id).Cases, stored.Data.GetStatData(callFirstRaise.Id).Opportunities, stored.Data.HandsCount));
+        }
+
+        [Fact]
+        public void Report_FindsPlayersByItsExpressionAndAlias()
+        {
+            var alias = new PlayerAlias { Id = 9605, Players = { "Hero".ToNicknameRoom(Rooms.PokerMaster), "Villain1".ToNicknameRoom(Rooms.PokerMaster) } };
+            Workflow.Get<Repository<PlayerAlias>>().AddObject(alias);
+            var byExpression = new RangeReport { GameTypeOptionId = GameTypeId, Expression = "[Call first raise] > 50" };
+            var byAlias = new RangeReport { GameTypeOptionId = GameTypeId, AliasId = alias.Id };
+
+            Assert.Equal(new[] { Villain2 }, new RangeReportBuilder(null).BuildReport(byExpression, CancellationToken.None).FoundPlayers);
+            Assert.Equal(alias.Players, new RangeReportBuilder(null).BuildReport(byAlias, CancellationToken.None).FoundPlayers);
         }
 
         [Fact]

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using System.Windows;
 using Common;
@@ -17,19 +18,30 @@ namespace ZenreVex.Common
     {
         private const string Background = "#C0202020";
 
+        // The entities are saved once all are made.
+        private readonly List<Action> _saves = new List<Action>();
+
         public override void Execute()
         {
             if (ConfigGameTypes.I.GameTypes.Count > 0)
                 return;
 
-            var folds = SaveFilter("Fold preflop", StatBuilder.Create().PlayerFolds.Build());
-            folds.PreflopActions[0].SetPar(ActionParameters.IsFirstPlayersActionOnStreet);
-            var pfr = SaveFilter("PFR", StatBuilder.Create().PlayerRaises.Build());
-            var vpip = Save(new ExpressionStat { Name = "VPIP", Expression = "100 - [" + folds.Name + "]" });
-            var steals = Enum.GetValues(typeof(RequiredStats)).Cast<RequiredStats>()
-                .Select(x => SaveFilter(GetName(x), RequiredStatsBuilder.Build(x).Build())).ToList();
+            AddGameType();
+            _saves.ForEach(x => x());
+            ConfigGameTypes.I.Save();
+        }
 
-            var hud = Save(new HudProfile { Name = "Default HUD", Popup = CreatePopup(CreateTable(
+        // Adds the stats, the profiles and the game type to the repositories and the settings.
+        public GameTypeOption AddGameType()
+        {
+            var folds = AddFilter("Fold preflop", StatBuilder.Create().PlayerFolds.Build());
+            folds.PreflopActions[0].SetPar(ActionParameters.IsFirstPlayersActionOnStreet);
+            var pfr = AddFilter("PFR", StatBuilder.Create().PlayerRaises.Build());
+            var vpip = Add(new ExpressionStat { Name = "VPIP", Expression = "100 - [" + folds.Name + "]" });
+            var steals = Enum.GetValues(typeof(RequiredStats)).Cast<RequiredStats>()
+                .Select(x => AddFilter(GetName(x), RequiredStatsBuilder.Build(x).Build())).ToList();
+
+            var hud = Add(new HudProfile { Name = "Default HUD", Popup = CreatePopup(CreateTable(
                 Cell(0, 0, new HandsCounterCellContent()),
                 Cell(1, 0, new StatCellContent<ExpressionStat>(vpip)),
                 Cell(2, 0, new StatCellContent<Filter>(pfr)))) });
@@ -42,10 +54,11 @@ namespace ZenreVex.Common
                 table.Cells.Add(Cell(0, 3 + i, new TextCellContent(steals[i].Name)));
                 table.Cells.Add(Cell(1, 3 + i, new StatCellContent<Filter>(steals[i])));
             }
-            var popup = Save(new PopupProfile(CreatePopup(table)) { Name = "Default popup" });
+            var popup = Add(new PopupProfile(CreatePopup(table)) { Name = "Default popup" });
 
-            ConfigGameTypes.I.GameTypes.Add(new GameTypeOption { Id = IdHelper.GenerateUniqueId(), Name = "All games", HudProfileId = hud.Id, PopupProfileId = popup.Id });
-            ConfigGameTypes.I.Save();
+            var gameType = new GameTypeOption { Id = IdHelper.GenerateUniqueId(), Name = "All games", HudProfileId = hud.Id, PopupProfileId = popup.Id };
+            ConfigGameTypes.I.GameTypes.Add(gameType);
+            return gameType;
         }
 
         // "FoldToStealBBvsBTN" gives "Fold to steal BB vs BTN".
@@ -55,18 +68,18 @@ namespace ZenreVex.Common
             return name.Substring(0, name.IndexOf("ToSteal", StringComparison.Ordinal)) + " to steal " + (name.Contains("BBvs") ? "BB" : "SB") + " vs BTN";
         }
 
-        private static Filter SaveFilter(string name, Filter filter)
+        private Filter AddFilter(string name, Filter filter)
         {
             filter.Name = name;
-            return Save(filter);
+            return Add(filter);
         }
 
-        private static T Save<T>(T entity) where T : MultiEntity
+        private T Add<T>(T entity) where T : MultiEntity
         {
             entity.Id = IdHelper.GenerateUniqueId();
             var repository = Workflow.Get<Repository<T>>();
             repository.AddObject(entity);
-            repository.SaveObject(entity);
+            _saves.Add(() => repository.SaveObject(entity));
             return entity;
         }
 

@@ -18,13 +18,25 @@ namespace ZenreVex.Model
 
         /// <summary>
         /// IsRequired makes protobuf write the alignment even at its default value, so it survives
-        /// a round trip.
+        /// a round trip. Kept as numbers, as in StatsTableCell.
         /// </summary>
         [ProtoMember(3, IsRequired = true)]
-        public HorizontalAlignment HorizontalAlignment { get; set; }
+        private int horizontalAlignment;
 
         [ProtoMember(4, IsRequired = true)]
-        public VerticalAlignment VerticalAlignment { get; set; }
+        private int verticalAlignment;
+
+        public HorizontalAlignment HorizontalAlignment
+        {
+            get { return (HorizontalAlignment)horizontalAlignment; }
+            set { horizontalAlignment = (int)value; }
+        }
+
+        public VerticalAlignment VerticalAlignment
+        {
+            get { return (VerticalAlignment)verticalAlignment; }
+            set { verticalAlignment = (int)value; }
+        }
 
         public override string ToString()
         {

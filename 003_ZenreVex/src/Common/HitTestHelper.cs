@@ -6,12 +6,13 @@ namespace ZenreVex.Common
 {
     public static class HitTestHelper
     {
-        // The element of the program's windows under the cursor, topmost windows first; null when
-        // the cursor is over none of them.
+        // The element of the program's windows under the cursor, topmost windows first and of those
+        // the latest opened (a popup above the HUD it opened from); null when the cursor is over
+        // none of them.
         public static UIElement GetElementUnderMouse()
         {
             var screenPoint = MouseHelper.GetMousePositionOnScreen();
-            foreach (var window in Application.Current.Windows.OfType<Window>().Where(x => x.IsVisible).OrderByDescending(x => x.Topmost))
+            foreach (var window in Application.Current.Windows.OfType<Window>().Reverse().Where(x => x.IsVisible).OrderByDescending(x => x.Topmost))
             {
                 if (PresentationSource.FromVisual(window) == null)
                     continue;

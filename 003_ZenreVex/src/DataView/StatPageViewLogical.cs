@@ -4,7 +4,6 @@ using System.Windows.Controls;
 using ZenreVex.Common;
 using ZenreVex.Hud.Controls.StatPageItems;
 using ZenreVex.Model;
-using ZenreVex.ParseAndProcess;
 
 namespace ZenreVex.DataView
 {

@@ -1,5 +1,4 @@
 using System;
-using Common;
 using ZenreVex.Common;
 using ZenreVex.DataModel;
 using ZenreVex.Hud;

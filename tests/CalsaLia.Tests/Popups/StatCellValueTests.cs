@@ -19,7 +19,9 @@ namespace CalsaLia.Tests.Popups
             var hud = new StatisticsViewContext { IsHud = true };
             var popup = new StatisticsViewContext();
             var zeroInHud = ConfigHudDataView.I.AddLeadingZeroToSingleDigitStats;
+            var zeroInPopups = ConfigPopupDataView.I.AddLeadingZeroToSingleDigitStats;
             ConfigHudDataView.I.AddLeadingZeroToSingleDigitStats = true;
+            ConfigPopupDataView.I.AddLeadingZeroToSingleDigitStats = false;
             try
             {
                 Assert.Equal(37.5, new StatData { Cases = 3, Opportunities = 8 }.StatValue.Value);
@@ -33,6 +35,7 @@ namespace CalsaLia.Tests.Popups
             finally
             {
                 ConfigHudDataView.I.AddLeadingZeroToSingleDigitStats = zeroInHud;
+                ConfigPopupDataView.I.AddLeadingZeroToSingleDigitStats = zeroInPopups;
             }
 
             // No pack is purchased, and without a licence the stats taken after the flop are

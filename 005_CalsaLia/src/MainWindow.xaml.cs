@@ -346,6 +346,11 @@ namespace CalsaLia
             new ZenreVex.PopupHudEditor.EditorWindow { Owner = this }.Show();
         }
 
+        private void OnSessionsClick(object sender, RoutedEventArgs e)
+        {
+            new ZenreVex.DataView.SessionsWindow { Owner = this }.Show();
+        }
+
         private void OnCloseButtonClick()
         {
             MessageBoxResult res = Workflow.Get<IMessageDialogService>().ShowYesNoCancelDialog(

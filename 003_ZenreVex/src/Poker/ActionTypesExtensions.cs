@@ -13,10 +13,10 @@ namespace ZenreVex.Poker
             return IsFacingBet(type) == IsFacingBet(other);
         }
 
-        // The other actions open at the same decision, e.g. fold and raise for a call.
-        public static List<ActionTypes> GetAnalogActionTypes(this ActionTypes type)
+        // "Fold", "Check", "Call", "Bet", "Raise".
+        public static string ToLongAbbr(this ActionTypes type)
         {
-            return Enum.GetValues(typeof(ActionTypes)).Cast<ActionTypes>().Where(x => x != type && x.IsAnalogueTo(type)).ToList();
+            return type.ToString();
         }
 
         // The live capture's action kinds carry the same names.
@@ -29,6 +29,12 @@ namespace ZenreVex.Poker
         public static string ToLongAbbrWithS(this ActionTypes type)
         {
             return type + "s";
+        }
+
+        // The other actions open at the same decision, e.g. fold and raise for a call.
+        public static List<ActionTypes> GetAnalogActionTypes(this ActionTypes type)
+        {
+            return Enum.GetValues(typeof(ActionTypes)).Cast<ActionTypes>().Where(x => x != type && x.IsAnalogueTo(type)).ToList();
         }
 
         private static bool IsFacingBet(ActionTypes type)

@@ -30,13 +30,6 @@ namespace ZenreVex.Common
             return textBlock;
         }
 
-        // A value from a small sample is drawn fainter.
-        public static Run WithForegroundOpacity(this Run run, double opacity)
-        {
-            run.Foreground = (run.Foreground as SolidColorBrush)?.Color.ToString().ToBrush(opacity) ?? run.Foreground;
-            return run;
-        }
-
         public static TextBlock AddTextBlock(this Grid grid, string text, FontOptions font, int column = 0, int row = 0, int columnSpan = 1, int rowSpan = 1)
         {
             var textBlock = new TextBlock { Text = text }.WithFontOptions(font);
@@ -48,6 +41,13 @@ namespace ZenreVex.Common
         {
             var run = new Run(text).WithFontOptions(font);
             textBlock.Inlines.Add(run);
+            return run;
+        }
+
+        // A value from a small sample is drawn fainter.
+        public static Run WithForegroundOpacity(this Run run, double opacity)
+        {
+            run.Foreground = (run.Foreground as SolidColorBrush)?.Color.ToString().ToBrush(opacity) ?? run.Foreground;
             return run;
         }
 

@@ -6,7 +6,7 @@ using ZenreVex.Model;
 
 namespace ZenreVex.Common.Controls.CustomControls
 {
-    // Editor of a formula over a player's stats, e.g. "[VPIP] > 30 and [PFR] < 10": each stat is
+    // Editor of a formula over a player's stats, e.g. "[Fold preflop] < 70": each stat is
     // a saved filter named in brackets, as ExpressionHelper evaluates it.
     public class StatisticalExpressionViewModel : ViewModelBase<string>
     {

@@ -5,6 +5,7 @@ using Common;
 using ZenreVex.Common;
 using ZenreVex.Config;
 using ZenreVex.Database;
+using ZenreVex.DataModel;
 using ZenreVex.Model;
 using ZenreVex.ParseAndProcess;
 using ZenreVex.Poker;
@@ -157,14 +158,21 @@ namespace ZenreVex.DataView
 
         // The player's statistic of the filter so named (as expression stats name it, "[VPIP]") in
         // the game type the HUD shows; 0 while there is none.
-        private static double GetStatValue(PlayerInHand player, Rooms room, string filterName)
+        // The stat of that name in the HUD's game type: a filter's value, or an expression stat
+        // evaluated over the player's statistics as its HUD cell shows it.
+        private static double GetStatValue(PlayerInHand player, Rooms room, string statName)
         {
             var gameType = ConfigGameTypes.I.PreviousGameTypesInHud.FirstOrDefault() ?? ConfigGameTypes.I.GameTypes.FirstOrDefault();
-            var filter = Workflow.Get<Repository<Filter>>().ListObjects.FirstOrDefault(x => x.Name == filterName);
-            if (gameType == null || filter == null)
+            if (gameType == null)
                 return 0;
 
-            return Workflow.Get<PsdCache>().GetPsd(player.Nickname.ToNicknameRoom(room)).GetStatDataFull(filter.Id, gameType.Id)?.StatValueDouble() ?? 0;
+            var data = Workflow.Get<PsdCache>().GetPsd(player.Nickname.ToNicknameRoom(room)).GetGameTypeDataFull(gameType.Id);
+            var filter = Workflow.Get<Repository<Filter>>().ListObjects.FirstOrDefault(x => x.Name == statName);
+            if (filter != null)
+                return data?.GetStatData(filter.Id)?.StatValueDouble() ?? 0;
+
+            var expressionStat = Workflow.Get<Repository<ExpressionStat>>().ListObjects.FirstOrDefault(x => x.Name == statName);
+            return expressionStat == null ? 0 : ExpressionHelper.TryEvaluate(expressionStat.Expression, data) as double? ?? 0;
         }
 
         // A fold after a fold joins it: two folds in a row become "2 folds".

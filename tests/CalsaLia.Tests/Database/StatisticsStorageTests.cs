@@ -16,14 +16,7 @@ namespace CalsaLia.Tests.Database
     {
         public StatisticsStorageTests()
         {
-            // The database settings of the start tests.
-            new DatabaseStartTests();
-            var config = ConfigDbServer.I;
-            PgDatabaseHelper.DropDatabase(config.ServerConnection, config.DatabaseName);
-            PgDatabaseHelper.CreateDatabase(config.ServerConnection, config.DatabaseName);
-            ConnectionProvider.IConnectionProvider = config;
-            DatabaseService.UpdateDatabase();
-            new ZenreVexModule().Initialize();
+            DatabaseStartTests.UseFreshDatabase();
         }
 
         [Fact]

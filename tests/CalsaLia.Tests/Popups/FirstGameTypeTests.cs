@@ -8,6 +8,7 @@ using ZenreVex;
 using ZenreVex.Common;
 using ZenreVex.Database;
 using ZenreVex.DataModel;
+using ZenreVex.DataView;
 using ZenreVex.Live;
 using ZenreVex.Model;
 using ZenreVex.Poker;
@@ -20,14 +21,7 @@ namespace CalsaLia.Tests.Popups
         [Fact]
         public void FirstStartGameType_GivesEachPlayersHudCellsTheirValuesAfterOneImportedHand()
         {
-            // The database settings of the start tests.
-            new DatabaseStartTests();
-            var config = ConfigDbServer.I;
-            PgDatabaseHelper.DropDatabase(config.ServerConnection, config.DatabaseName);
-            PgDatabaseHelper.CreateDatabase(config.ServerConnection, config.DatabaseName);
-            ConnectionProvider.IConnectionProvider = config;
-            DatabaseService.UpdateDatabase();
-            new ZenreVexModule().Initialize();
+            DatabaseStartTests.UseFreshDatabase();
             ModelModule.LoadProtoMetadata();
 
             var dataDirectory = DirectoryHelper.DataDirectory;
@@ -51,7 +45,8 @@ namespace CalsaLia.Tests.Popups
 
                 // Villain1 folds the button, Hero raises from the small blind and Villain2 calls.
                 var liveHand = LiveHands.ThreeSeatHand(3101);
-                new LiveAutoImportService().ImportLiveHand("Hand #3101", new LiveActionsToHandConverter().Convert(liveHand), liveHand);
+                var hand = new LiveActionsToHandConverter().Convert(liveHand);
+                new LiveAutoImportService().ImportLiveHand("Hand #3101", hand, liveHand);
 
                 // Hands, VPIP (an expression stat over the folds at the first decision) and PFR.
                 object[] GetValues(string nickname)
@@ -64,6 +59,8 @@ namespace CalsaLia.Tests.Popups
                 Assert.Equal(new object[] { 1, 100d, "99" }, GetValues("Hero"));
                 Assert.Equal(new object[] { 1, 0d, "0" }, GetValues("Villain1"));
                 Assert.Equal(new object[] { 1, 100d, "0" }, GetValues("Villain2"));
+                // The hand plot shows the same VPIP and PFR.
+                Assert.Equal((100d, 100d), HandPlotInfo.FromHand(hand).Players.Where(x => x.IsHero).Select(x => (x.Vpip, x.Pfr)).Single());
             }
             finally
             {

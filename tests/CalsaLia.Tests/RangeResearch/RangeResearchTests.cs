@@ -31,14 +31,8 @@ namespace CalsaLia.Tests.RangeResearch
 
         public ImportedHands()
         {
-            new DatabaseStartTests();
-            var config = ConfigDbServer.I;
-            PgDatabaseHelper.DropDatabase(config.ServerConnection, config.DatabaseName);
-            PgDatabaseHelper.CreateDatabase(config.ServerConnection, config.DatabaseName);
-            ConnectionProvider.IConnectionProvider = config;
-            DatabaseService.UpdateDatabase();
             ModelModule.LoadProtoMetadata();
-            new ZenreVexModule().Initialize();
+            DatabaseStartTests.UseFreshDatabase();
 
             Workflow.Get<Repository<Filter>>().AddObject(CallFirstRaise);
             Workflow.Get<Repository<HudProfile>>().AddObject(new HudProfile { Id = 9602, Popup = new Popup { StatPages = { new StatPage { StatPageItems = { new StatPageItem { Content = new StatCellContent<Filter>(CallFirstRaise) } } } } } });

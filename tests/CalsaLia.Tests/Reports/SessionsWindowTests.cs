@@ -18,14 +18,7 @@ namespace CalsaLia.Tests.Reports
     {
         public SessionsWindowTests()
         {
-            // The database settings of the start tests.
-            new DatabaseStartTests();
-            var config = ConfigDbServer.I;
-            PgDatabaseHelper.DropDatabase(config.ServerConnection, config.DatabaseName);
-            PgDatabaseHelper.CreateDatabase(config.ServerConnection, config.DatabaseName);
-            ConnectionProvider.IConnectionProvider = config;
-            DatabaseService.UpdateDatabase();
-            new ZenreVexModule().Initialize();
+            DatabaseStartTests.UseFreshDatabase();
 
             var sessions = ConfigSessions.I;
             sessions.LastSelectedPlayer = null;

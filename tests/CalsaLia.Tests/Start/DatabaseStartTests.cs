@@ -37,6 +37,17 @@ namespace CalsaLia.Tests.Start
             config.DatabaseName = "calsalia_start_test";
         }
 
+        // A fresh database of the program's schema, with the modules' services registered.
+        public static void UseFreshDatabase()
+        {
+            var config = new DatabaseStartTests().config;
+            PgDatabaseHelper.DropDatabase(config.ServerConnection, config.DatabaseName);
+            PgDatabaseHelper.CreateDatabase(config.ServerConnection, config.DatabaseName);
+            ConnectionProvider.IConnectionProvider = config;
+            DatabaseService.UpdateDatabase();
+            new ZenreVexModule().Initialize();
+        }
+
         private static string Environment(string name)
         {
             return System.Environment.GetEnvironmentVariable(name)

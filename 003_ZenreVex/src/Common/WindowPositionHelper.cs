@@ -1,5 +1,4 @@
 using System;
-using System.Runtime.InteropServices;
 using System.Windows;
 
 namespace ZenreVex.Common
@@ -10,27 +9,16 @@ namespace ZenreVex.Common
         // moved back inside the working area where it would stick out.
         public static void SetToOpenNearMouseToFitMonitor(Window window, int dx, int dy)
         {
-            GetCursorPos(out var cursor);
+            var cursor = MouseHelper.GetMousePositionOnScreen();
             window.WindowStartupLocation = WindowStartupLocation.Manual;
             window.Loaded += (s, e) =>
             {
                 var source = PresentationSource.FromVisual(window);
-                var mouse = source?.CompositionTarget?.TransformFromDevice.Transform(new Point(cursor.X, cursor.Y))
-                            ?? new Point(cursor.X, cursor.Y);
+                var mouse = source?.CompositionTarget?.TransformFromDevice.Transform(cursor) ?? cursor;
                 var area = SystemParameters.WorkArea;
                 window.Left = Math.Max(area.Left, Math.Min(mouse.X + dx, area.Right - window.ActualWidth));
                 window.Top = Math.Max(area.Top, Math.Min(mouse.Y + dy, area.Bottom - window.ActualHeight));
             };
         }
-
-        [StructLayout(LayoutKind.Sequential)]
-        private struct CursorPoint
-        {
-            public int X;
-            public int Y;
-        }
-
-        [DllImport("user32.dll")]
-        private static extern bool GetCursorPos(out CursorPoint point);
     }
 }

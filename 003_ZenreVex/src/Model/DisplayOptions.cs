@@ -160,10 +160,10 @@ namespace ZenreVex.Model
         public bool HandHasNotStraddle;
 
         [ProtoMember(50, IsRequired = true)]
-        public Positions Position = AllPositions;
+        public Positions Position = PositionExtensions.AllPositions;
 
         [ProtoMember(51, IsRequired = true)]
-        public Positions HerosPosition = AllPositions;
+        public Positions HerosPosition = PositionExtensions.AllPositions;
 
         [ProtoMember(52)]
         public List<int> FiltersToHit = new List<int>();
@@ -175,7 +175,6 @@ namespace ZenreVex.Model
         public int OpportuniesFilterId;
 
         // Null when the rooms set no condition.
-
         [ProtoMember(55)]
         public List<Rooms> IncludingRooms;
 
@@ -184,9 +183,6 @@ namespace ZenreVex.Model
 
         [ProtoMember(57)]
         public bool IsPacific;
-
-        public const Positions AllPositions = Positions.Straddle | Positions.UTG | Positions.UTG1 | Positions.UTG2 | Positions.MP | Positions.MP1
-                                              | Positions.MP2 | Positions.CO | Positions.BTN | Positions.SB | Positions.BB;
 
         // The options that set no condition: the element is always shown.
         public static DisplayOptions Default => new DisplayOptions();

@@ -117,5 +117,13 @@ namespace CalsaLia.Tests.LockConfig
             var profile = ReadPack<HudProfile>();
             Assert.True(profile.IsLocked && profile.IsHiddenInEditor && !profile.ShouldBeRemovedIfNotPurchased);
         }
+
+        [Fact]
+        public void AMissingSourceFolderFails()
+        {
+            Save(new Filter { Id = 1, Name = "f" });
+
+            Assert.Throws<DirectoryNotFoundException>(() => Lock(new LockConfigOptions { PackId = "7", PackName = "Pro" }));
+        }
     }
 }

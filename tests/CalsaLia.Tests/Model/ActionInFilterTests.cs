@@ -32,6 +32,19 @@ namespace CalsaLia.Tests.Model
         }
 
         [Fact]
+        public void TheBuilderMakesTheStepItDescribes()
+        {
+            var action = ActionInFilter.Build().Player.Call.With(ActionParameters.OnlyAllin, 1).PlayerId(2).Build();
+
+            Assert.Equal(ActionTypes.Call, action.Type);
+            Assert.True(action.IsPlayersAction);
+            Assert.Equal(new Dictionary<ActionParameters, double> { { ActionParameters.OnlyAllin, 1 } }, action.Pars);
+            Assert.Equal(2, action.PlayerId);
+            Assert.False(action.IsDefault());
+            Assert.True(ActionInFilter.Build().Villain.Fold.Build().IsDefault());
+        }
+
+        [Fact]
         public void ParameterViewsReadRangesAndFlags()
         {
             var step = new ActionParametersHelper(new Dictionary<ActionParameters, double>

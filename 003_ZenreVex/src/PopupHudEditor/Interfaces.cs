@@ -1,4 +1,3 @@
-using System;
 using System.Collections.Generic;
 using System.Windows;
 using Common;
@@ -24,24 +23,12 @@ namespace ZenreVex.PopupHudEditor
         void OnDragCompleted();
     }
 
-    // A view model moved or resized by thumbs; the view calls OnDragDelta of the class itself
-    // (its alignment parameters are WPF types, which the tests under Mono cannot load).
     public interface IDragObserverViewModel
     {
-        void OnDragStarted(double actualWidth, double actualHeight);
-
-        void OnDragCompleted();
     }
 
     public interface IFocusable<T>
     {
-        bool IsFocused { get; set; }
-
-        bool HasKeyboardFocus { get; set; }
-
-        event Action<T> GotFocus;
-
-        event Action<T> LostFocus;
     }
 
     public interface IHasAlignment
@@ -53,7 +40,6 @@ namespace ZenreVex.PopupHudEditor
 
     public interface IHasDisplayOptionsViewModel
     {
-        DisplayOptionsViewModel DisplayOptions { get; }
     }
 
     // Content whose text has a font: its style can be copied to other cells.
@@ -66,10 +52,8 @@ namespace ZenreVex.PopupHudEditor
         TemplatableViewModel<FontOptions, FontOptionsViewModel> FontOptions { get; }
     }
 
-    // A pack element whose display conditions its buyer may not see.
     public interface IHasIsDisplayOptionsHidden
     {
-        bool IsDisplayOptionsHidden { get; set; }
     }
 
     // A view model whose view takes the keyboard while it is selected.

@@ -1,8 +1,3 @@
-using System.Collections.Generic;
-using System.Threading;
-using ZenreVex.DataModel;
-using ZenreVex.Poker;
-
 namespace ZenreVex.RangeResearch
 {
     // Where built reports are kept; RangeResearchModule registers the one the program uses.
@@ -11,8 +6,6 @@ namespace ZenreVex.RangeResearch
         void SaveReport(RangeReportResult result);
 
         RangeReportResultData GetReportData(int reportId, int gameTypeOptionId, IReportLoadingObserver observer);
-
-        GameTypeStatData GetReportData(IEnumerable<NicknameRoom> players, IRangeReportBuildObserver observer, int gameTypeOptionId, CancellationToken cancellationToken);
 
         bool HasData(int reportId);
 
@@ -43,6 +36,5 @@ namespace ZenreVex.RangeResearch
 
     public interface IReportLoadingObserver
     {
-        void OnPlayerDataLoaded();
     }
 }

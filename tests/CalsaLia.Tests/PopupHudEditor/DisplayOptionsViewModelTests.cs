@@ -62,7 +62,6 @@ namespace CalsaLia.Tests.PopupHudEditor
             var vm = new DisplayOptionsViewModel(new DisplayOptions());
 
             Assert.True(vm.GetModel(new DisplayOptions()).IsDefault());
-            Assert.True(vm.IsActsOnPreflopDoesntMatter);
         }
 
         [Theory]

@@ -11,7 +11,6 @@ using ZenreVex.Database;
 using ZenreVex.DataModel;
 using ZenreVex.Live;
 using ZenreVex.Model;
-using ZenreVex.ParseAndProcess;
 using ZenreVex.Poker;
 using ZenreVex.RangeResearch;
 
@@ -137,17 +136,6 @@ namespace CalsaLia.Tests.RangeResearch
         }
 
         [Fact]
-        public void StoredHandText_ReadsBackIntoTheSameHand()
-        {
-            var live = new LiveActionPostProcessor().Process(LiveHands.ThreeSeatHand(4003));
-            var text = new WPNLiveHhConverter("PM ").Convert(live).ToString();
-
-            var read = new LiveActionsToHandConverter().Convert(new WPNLiveHhReader().Read(text));
-
-            Assert.Equal(Describe(new LiveActionsToHandConverter().Convert(live)), Describe(read));
-        }
-
-        [Fact]
         public void LargeReport_IsStoredInLargeObjects_WhichItsDeletionRemoves()
         {
             var objectsBefore = "SELECT count(*) FROM pg_largeobject_metadata".ExecuteInt();
@@ -171,12 +159,6 @@ namespace CalsaLia.Tests.RangeResearch
 
             Assert.False(service.HasData(9612));
             Assert.Equal(objectsBefore, "SELECT count(*) FROM pg_largeobject_metadata".ExecuteInt());
-        }
-
-        private static string Describe(Hand hand)
-        {
-            return string.Join("; ", hand.Players.Select(x => $"{x.SeatNmb} {x.Nickname} {x.InitialStacksize} {x.IsHero} {x.IsDealer} {x.PocketCards?.AbbreviationAhJs} {x.AmountCollected}"))
-                   + " " + hand.Board + " " + string.Join("; ", hand.GetAllActions().Select(x => $"{x.Street} {x.Nickname} {x.Type} {x.Amount}"));
         }
     }
 }

@@ -61,12 +61,14 @@ namespace ZenreVex.DataView
         }
     }
 
-    // The frame of an assigned popup's pages.
+    // A border around one child (an assigned popup's pages, a table cell's content...); a
+    // content that opens popups gets them once its view is in.
     public class BorderLogical : FrameworkElementLogical
     {
         public BorderLogical(FrameworkElementLogical child)
         {
-            Children.Add(child);
+            if (child != null)
+                Children.Add(child);
         }
 
         public override FrameworkElement GetRootView()
@@ -77,6 +79,7 @@ namespace ZenreVex.DataView
         public override void AddChild(FrameworkElement rootView, FrameworkElement child)
         {
             ((Border)rootView).Child = child;
+            (ManualTreeHelper.GetLogicalView(child) as IAssignPopupHelper)?.AssignPopup(child);
         }
 
         public override void RemoveChild(FrameworkElement rootView, FrameworkElement child)

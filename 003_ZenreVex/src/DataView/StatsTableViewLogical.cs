@@ -1,4 +1,3 @@
-using System.Collections.Generic;
 using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
@@ -77,16 +76,14 @@ namespace ZenreVex.DataView
 
     // A table cell: its background, border and padding around its content, at its place in the
     // table's grid.
-    public class StatsTableCellViewLogical : FrameworkElementLogical
+    public class StatsTableCellViewLogical : BorderLogical
     {
         private readonly StatsTableCell _cell;
 
         public StatsTableCellViewLogical(StatsTableCell cell, StatisticsViewData data, StatisticsViewContext context)
+            : base(StatsTableViewLogical.CreateContentLogical(cell.Content, data, context, cell))
         {
             _cell = cell;
-            var content = StatsTableViewLogical.CreateContentLogical(cell.Content, data, context, cell);
-            if (content != null)
-                Children.Add(content);
         }
 
         public override FrameworkElement GetRootView()
@@ -108,23 +105,6 @@ namespace ZenreVex.DataView
         public override FrameworkElement UpdateRootView(FrameworkElement rootView)
         {
             return rootView;
-        }
-
-        // A content that opens popups gets them once its view is in the cell.
-        public override void AddChild(FrameworkElement rootView, FrameworkElement child)
-        {
-            ((Border)rootView).Child = child;
-            (ManualTreeHelper.GetLogicalView(child) as IAssignPopupHelper)?.AssignPopup(child);
-        }
-
-        public override void RemoveChild(FrameworkElement rootView, FrameworkElement child)
-        {
-            ((Border)rootView).Child = null;
-        }
-
-        public override IEnumerable<FrameworkElement> GetChildrenViews(FrameworkElement rootView)
-        {
-            return ((Border)rootView).Child is FrameworkElement child ? new[] { child } : Enumerable.Empty<FrameworkElement>();
         }
     }
 

@@ -1,5 +1,3 @@
-using System.Collections.Generic;
-using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
@@ -26,21 +24,19 @@ namespace ZenreVex.Hud.Controls.StatPageItems
     // An item of a stat page showing one player's statistics: in a popup, or in the HUD as a
     // panel of the player's seat (with HudDeltaParams), which the user drags and clicks for the
     // player's main popup.
-    public class StatPageItemViewLogical : FrameworkElementLogical
+    public class StatPageItemViewLogical : BorderLogical
     {
         private readonly StatPageItem _item;
         private readonly StatisticsViewData _data;
         private readonly StatisticsViewContext _context;
 
         public StatPageItemViewLogical(StatPageItem item, StatisticsViewData data, StatisticsViewContext context, HudDeltaParams hudDeltaParams)
+            : base(StatsTableViewLogical.CreateContentLogical(item.Content, data, context, null))
         {
             _item = item;
             _data = data;
             _context = context;
             HudDeltaParams = hudDeltaParams;
-            var content = StatsTableViewLogical.CreateContentLogical(item.Content, data, context, null);
-            if (content != null)
-                Children.Add(content);
             if (hudDeltaParams != null)
                 Workflow.EventAggregator.GetEvent<StatPageItemMovedInHud>().Subscribe(OnStatPageItemMoved);
         }
@@ -69,22 +65,6 @@ namespace ZenreVex.Hud.Controls.StatPageItems
         public override FrameworkElement UpdateRootView(FrameworkElement rootView)
         {
             return rootView;
-        }
-
-        public override void AddChild(FrameworkElement rootView, FrameworkElement child)
-        {
-            ((Border)rootView).Child = child;
-            (ManualTreeHelper.GetLogicalView(child) as IAssignPopupHelper)?.AssignPopup(child);
-        }
-
-        public override void RemoveChild(FrameworkElement rootView, FrameworkElement child)
-        {
-            ((Border)rootView).Child = null;
-        }
-
-        public override IEnumerable<FrameworkElement> GetChildrenViews(FrameworkElement rootView)
-        {
-            return ((Border)rootView).Child is FrameworkElement child ? new[] { child } : Enumerable.Empty<FrameworkElement>();
         }
 
         // A click that did not drag the panel, and that no cell took for its own popup, opens the

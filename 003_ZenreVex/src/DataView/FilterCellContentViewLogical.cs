@@ -80,12 +80,6 @@ namespace ZenreVex.DataView
 			_statCellContent = statCellContent;
 			_data = data;
 			_context = context;
-			// A cell updated again starts from full opacity and without the vs-hero forms of its last data.
-			Opacity = 1;
-			_vsHeroOpacity = 1;
-			ShowOpportunities = false;
-			ShowVsHeroStatValue = false;
-			SubstituteByVsHero = false;
 			Font = (_statCellContent.FontOptions ?? FontOptions.Default).Clone();
 			VsHeroFont = Font.Clone();
 			VsHeroFont.IsUnderlined = true;

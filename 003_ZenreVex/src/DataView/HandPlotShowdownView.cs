@@ -6,7 +6,6 @@ using System.Windows.Input;
 using Common;
 using ZenreVex.Annotations;
 using ZenreVex.Common;
-using ZenreVex.Poker;
 using Grid = System.Windows.Controls.Grid;
 using StackPanel = System.Windows.Controls.StackPanel;
 using TextBlock = System.Windows.Controls.TextBlock;
@@ -90,12 +89,7 @@ namespace ZenreVex.DataView
 			}
 
 			var isHighlitedPlayer = options.HighlightedPlayer==player.Nickname;
-			// With hidden names the player is shown as the header and the streets show him.
-			PlayerHandPlotInfo playerInfo = hand.GetPlayer(player.Nickname);
-			string nickname = options.HideNicknames
-				? (playerInfo.IsHero ? "Hero".HandPlotViewLoc() : playerInfo.Position.ToPosAbbr(hand.GameType.TableSize))
-				: player.Nickname;
-			TextBlock nicknameTextBlock = captionContainer.AddChild(new TextBlock {Text = nickname})
+			TextBlock nicknameTextBlock = captionContainer.AddChild(new TextBlock {Text = player.Nickname})
 			                                              .WithFontOptions(isHighlitedPlayer
 			                                                               ? HandPlotView.HighlitedNicknameFont
 			                                                               : HandPlotView.SecondaryTextFont);

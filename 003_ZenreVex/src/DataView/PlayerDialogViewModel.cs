@@ -76,14 +76,13 @@ namespace ZenreVex.DataView
 
         public ICommand CreateAliasCommand { get; }
 
-        public PlayerAlias CreateAlias(IEnumerable<NicknameRoom> players)
+        public void CreateAlias(IEnumerable<NicknameRoom> players)
         {
             var alias = new PlayerAlias { Id = IdHelper.GenerateUniqueId(), Name = AliasName, Players = players.ToList() };
             var repository = Workflow.Get<Repository<PlayerAlias>>();
             repository.AddObject(alias);
             repository.SaveObject(alias);
             Aliases = repository.ListObjects.ToList();
-            return alias;
         }
     }
 

@@ -156,7 +156,6 @@ namespace ZenreVex.DataView
     {
         public SessionRow(List<ReportHandData> hands)
         {
-            Hands = hands;
             Start = hands.First().Date;
             End = hands.Last().Date;
             HandsCount = hands.Count;
@@ -164,8 +163,6 @@ namespace ZenreVex.DataView
             GameTypes = WinningsReportRow.GetRows(hands, new ResultsReportPolicy().GetGroup);
             Positions = WinningsReportRow.GetRows(hands, x => x.Position);
         }
-
-        public List<ReportHandData> Hands { get; }
 
         public DateTime Start { get; }
 

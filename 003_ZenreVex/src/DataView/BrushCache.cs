@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Windows.Media;
+using Common;
 
 namespace ZenreVex.DataView
 {
@@ -20,8 +21,7 @@ namespace ZenreVex.DataView
             {
                 try
                 {
-                    brush = (Brush)new BrushConverter().ConvertFromString(color);
-                    brush.Freeze();
+                    brush = color.ToBrush();
                 }
                 catch (FormatException)
                 {

@@ -9,7 +9,6 @@ namespace ZenreVex.DataView
     // a 22 by 28 card with a 13 point sign.
     public class CardView : Border
     {
-        private const string RankChars = "23456789TJQKA";
         private static readonly string[] SuitSigns = { "\u2660", "\u2665", "\u2666", "\u2663" };
         private static readonly Brush[] SuitBrushes = { Brushes.Black, Brushes.Red, Brushes.Blue, Brushes.Green };
 
@@ -21,7 +20,7 @@ namespace ZenreVex.DataView
             CornerRadius = new CornerRadius(3);
             Child = _sign = new TextBlock
             {
-                Text = RankChars[card.Rank - 2] + SuitSigns[(int)card.Suit],
+                Text = card.Abbreviation[0] + SuitSigns[(int)card.Suit],
                 Foreground = SuitBrushes[(int)card.Suit],
                 FontWeight = FontWeights.Bold,
                 HorizontalAlignment = HorizontalAlignment.Center,

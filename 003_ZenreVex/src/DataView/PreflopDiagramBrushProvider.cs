@@ -34,7 +34,6 @@ namespace ZenreVex.DataView
         {
             var lines = new GeometryGroup();
             var labels = new GeometryGroup();
-            var typeface = new Typeface("Arial");
             for (var i = 0; i < 13; i++)
             {
                 lines.Children.Add(new LineGeometry(new Point(i * CellEdge, 0), new Point(i * CellEdge, 13 * CellEdge)));
@@ -42,7 +41,7 @@ namespace ZenreVex.DataView
                 for (var j = 0; j < 13; j++)
                 {
                     var name = new FormattedText(PreflopDiagramHelper.GetCellName(i, j), CultureInfo.InvariantCulture,
-                        FlowDirection.LeftToRight, typeface, 6, Brushes.Gray);
+                        FlowDirection.LeftToRight, FontProvider.ArialTypeface, 6, Brushes.Gray);
                     labels.Children.Add(name.BuildGeometry(new Point(j * CellEdge + 1, i * CellEdge + 1)));
                 }
             }

@@ -9,7 +9,6 @@ namespace ZenreVex.DataView
     // double cell shows raises in its upper half and calls in its lower half.
     public class PreflopDiagramDataRendered : FrameworkElement
     {
-        private static readonly Typeface CountTypeface = new Typeface("Arial");
         private readonly List<PreflopDiagramCellRenderData> _cells;
         private readonly double _cellEdge;
         private readonly BrushCache _brushCache;
@@ -52,7 +51,7 @@ namespace ZenreVex.DataView
             if (handsCount == 0)
                 return;
             dc.DrawRectangle(_brushCache.GetBrush(color), null, rect);
-            var text = new FormattedText(countText, CultureInfo.InvariantCulture, FlowDirection.LeftToRight, CountTypeface, fontSize, _brushCache.GetBrush(countBrush));
+            var text = new FormattedText(countText, CultureInfo.InvariantCulture, FlowDirection.LeftToRight, FontProvider.ArialTypeface, fontSize, _brushCache.GetBrush(countBrush));
             dc.DrawText(text, new Point(rect.Right - text.Width - 1, rect.Bottom - text.Height));
         }
     }

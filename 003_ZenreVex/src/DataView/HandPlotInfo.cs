@@ -156,10 +156,9 @@ namespace ZenreVex.DataView
             return info;
         }
 
-        // The player's statistic of the filter so named (as expression stats name it, "[VPIP]") in
-        // the game type the HUD shows; 0 while there is none.
-        // The stat of that name in the HUD's game type: a filter's value, or an expression stat
-        // evaluated over the player's statistics as its HUD cell shows it.
+        // The stat of that name in the game type the HUD shows: a filter's value, or an expression
+        // stat evaluated over the player's statistics as its HUD cell shows it; 0 while there is
+        // none.
         private static double GetStatValue(PlayerInHand player, Rooms room, string statName)
         {
             var gameType = ConfigGameTypes.I.PreviousGameTypesInHud.FirstOrDefault() ?? ConfigGameTypes.I.GameTypes.FirstOrDefault();

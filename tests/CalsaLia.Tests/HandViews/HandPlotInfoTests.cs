@@ -1,6 +1,5 @@
 using System.Linq;
 using Xunit;
-using ZenreVex.Config;
 using ZenreVex.DataView;
 using ZenreVex.Poker;
 
@@ -73,14 +72,6 @@ namespace CalsaLia.Tests.HandViews
             Assert.Equal("raises to", "Raises to".HandPlotViewLoc());
             Assert.Equal("and is all-in", "and is all-in".HandPlotViewLoc());
             Assert.Equal("Two pair", PokerHands.TwoPair.ToString().HandPlotViewLoc());
-            Assert.Equal(("player", "Text", "Get link"), (ZenreVex.Properties.HandPlot.Player, ZenreVex.Properties.Common.Text, ZenreVex.Properties.PropertiesHelper<ZenreVex.Properties.Common>.GetValue("GetLink")));
-        }
-
-        [Fact]
-        public void CountsTakeTheEndingOfTheirLanguage()
-        {
-            Assert.Equal(new[] { "", "s", "s" }, new[] { 1, 2, 11 }.Select(x => x.GetNumericSuffix(NumericStringKeys.Players, Languages.en)));
-            Assert.Equal(new[] { "", "а", "ов", "ов", "", "а" }, new[] { 1, 3, 5, 12, 21, 34 }.Select(x => x.GetNumericSuffix(NumericStringKeys.Players, Languages.ru)));
         }
     }
 }

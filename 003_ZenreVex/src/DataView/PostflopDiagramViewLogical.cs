@@ -34,7 +34,6 @@ namespace ZenreVex.DataView
                     RelativeStartPointX = (double)i / groupIds.Count,
                     RelativeWidth = 1d / groupIds.Count,
                     RelativeHeight = maxCount == 0 ? 0 : (double)count / maxCount,
-                    FilterGroupId = groupIds[i],
                     FilterGroup = new FilterGroup(groupIds[i]),
                     HandsCount = count,
                     ShowHandsCount = count > 0,
@@ -42,7 +41,6 @@ namespace ZenreVex.DataView
                     HandsCountForeground = ConfigPostflopDiagram.I.HandsCountForeground,
                     Background = colors[i * colors.Length / groupIds.Count],
                     IsVertical = true,
-                    IndicatorsHasEqualSizes = true,
                     Percents = handsCount == 0 ? 0 : count * 100 / handsCount
                 });
             }

@@ -5,6 +5,8 @@ using ZenreVex.Poker;
 
 namespace CalsaLia.Tests.HandViews
 {
+    // The hand plot reads the players' VPIP and PFR in the HUD's game type (shared settings).
+    [Collection("DataDirectory")]
     public class HandPlotInfoTests
     {
         private static (string, ActionTypes, double, bool) Single(IActionHandPlotInfo action)

@@ -12,6 +12,7 @@ using ZenreVex.Poker;
 
 namespace CalsaLia.Tests.Hud
 {
+    [Collection("DataDirectory")]
     public class HudMenuTests
     {
         private class Observer : ISwitchProfileDialogObserver
@@ -78,6 +79,7 @@ namespace CalsaLia.Tests.Hud
 
             Assert.Equal("NL", gameTypes.Single(x => x.IsCurrent).Name);
             Assert.Equal(new[] { "profile NL 9103", "gametype PLO 5" }, observer.Calls);
+            ConfigGameTypes.I.GameTypes.RemoveAll(x => x == current || x == other);
         }
     }
 }

@@ -15,7 +15,7 @@ namespace ZenreVex.DataModel
     /// street, match the hand's actions in order (other actions between them are skipped). The
     /// last player step is the one the stat counts: the player had the opportunity when the steps
     /// before it matched and he then acted at the same kind of decision in the same situation; it
-    /// is a case when his action matched the step, and the steps after it matched too.
+    /// is a case when that action matched the step, and the steps after it matched too.
     /// </summary>
     public class HandFilterChecker
     {
@@ -65,15 +65,13 @@ namespace ZenreVex.DataModel
                 if (i == hitedStep)
                 {
                     data.HitCaseOpp.Hit = true;
-                    int opp = FindAction(next, street, k => StepHits(step, pars, k, player, villains, false));
-                    int done = FindAction(next, street, k => StepHits(step, pars, k, player, villains, true));
-                    hited = done >= 0 ? done : opp;
+                    hited = FindAction(next, street, k => StepHits(step, pars, k, player, villains, false));
                     if (hited < 0)
                         return Finish(data, player, -1);
                     data.HitCaseOpp.Opp = true;
-                    if (done < 0)
+                    if (!StepHits(step, pars, hited, player, villains, true))
                         return Finish(data, player, hited);
-                    next = done + 1;
+                    next = hited + 1;
                     continue;
                 }
                 int found = FindAction(next, street, k => StepHits(step, pars, k, player, villains, true));
@@ -168,7 +166,7 @@ namespace ZenreVex.DataModel
             var call = a.AmountToCall > 0 ? new Range(a.AmountToCall, a.AmountToCall) : new Range();
             var raise = a.PossibleRaiseAmountRange ?? new Range();
             var bet = a.PossibleBetAmountRange ?? new Range();
-            bool inPosition(PlayerInHand x, PlayerInHand y) => x.Position.IsInPosition(y.Position, others.Count + 1, _hand.HasStraddle);
+            bool inPosition(PlayerInHand x, PlayerInHand y) => x.Position.IsInPosition(y.Position, _hand.ActivePlayersCount, _hand.HasStraddle);
 
             return Is(p.IsFirstNonFoldActionOnStreet, a.PreviousNonFoldAction == null)
                    && Is(p.IsLastNonFoldActionOnStreet, after.All(x => x.Type == ActionTypes.Fold))
@@ -236,8 +234,8 @@ namespace ZenreVex.DataModel
                    && Is(o.HeroOnBB, hero?.Position == Positions.BB) && Is(o.HeroOnSB, hero?.Position == Positions.SB)
                    && Is(o.HeroOnSbOrBB, hero?.Position == Positions.SB || hero?.Position == Positions.BB)
                    && Is(o.IsHeroOnStraddle, hero?.PostedStraddle == true)
-                   && In(o.ChipsumRange, seated.Sum(x => x.InitialStacksize) / _hand.BBAmount)
-                   && In(o.PlayersInHandRange, seated.Count)
+                   && In(o.ChipsumRange, _hand.Chipsum)
+                   && In(o.PlayersInHandRange, _hand.ActivePlayersCount)
                    && Is(o.IsSomebodyPostedBlindsOutOfQueue, seated.Any(x => x.PostedSmallBlindOutOfQueue || x.PostedBigBlindOutOfQueue))
                    && Is(o.IsZoom, _hand.IsZoom)
                    && In(o.AnteRange, _hand.Ante)

@@ -1,4 +1,6 @@
 using CalsaLia.Tests.Live;
+using CalsaLiaLive;
+using CalsaLiaLive.LiveActions;
 using Xunit;
 using ZenreVex.DataModel;
 using ZenreVex.Live;
@@ -36,6 +38,27 @@ namespace CalsaLia.Tests.DataModel
             Assert.Equal((1, 1, 1, 0, -20f, -10f), (calls.Cases, calls.Opportunities, calls.WentToSdCases, calls.WonHandCases, calls.AmountWon, calls.ActionProfit));
             Assert.Equal((0, 1), (threeBets.Cases, threeBets.Opportunities));
             Assert.False(bigRaise.Hit || bigRaise.Opp);
+        }
+
+        [Fact]
+        public void TheCase_IsTheAnswerAtTheDecision_AndPositionIsTheTables()
+        {
+            // Villain1 raises first, Hero 3-bets, Villain2 folds, Villain1 4-bets and Hero folds.
+            var live = LiveHands.ThreeSeatHand(2);
+            live.Actions.Clear();
+            live.Actions.AddRange(new ILiveAction[] { LiveHands.Act(1, ActionType.Raise, 6), LiveHands.Act(2, ActionType.Raise, 18), LiveHands.Act(3, ActionType.Fold), LiveHands.Act(1, ActionType.Raise, 50), LiveHands.Act(2, ActionType.Fold) });
+            var fourBet = new LiveActionsToHandConverter().Convert(live);
+            var checker = new HandFilterChecker(fourBet, new GameTypeOption { Id = 1 });
+            var threeBet = checker.Check(fourBet.FindPlayer("Hero"), VsFirstRaise(ActionTypes.Raise)).HitCaseOpp;
+            var fold = checker.Check(fourBet.FindPlayer("Hero"), VsFirstRaise(ActionTypes.Fold)).HitCaseOpp;
+
+            // On the flop of the three-handed hand the big blind has position on the small blind.
+            var hand = new LiveActionsToHandConverter().Convert(LiveHands.ThreeSeatHand(1));
+            var outOfPosition = new Filter { FlopActions = { new ActionInFilter(ActionTypes.Bet, true).SetPar(ActionParameters.IsOutOfPositionToEveryone) } };
+            var bet = new HandFilterChecker(hand, new GameTypeOption { Id = 1 }).Check(hand.FindPlayer("Hero"), outOfPosition).HitCaseOpp;
+
+            Assert.Equal((true, true, true, false), (threeBet.Opp, threeBet.Case, fold.Opp, fold.Case));
+            Assert.True(bet.Case);
         }
 
         [Fact]

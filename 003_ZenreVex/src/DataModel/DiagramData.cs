@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using ProtoBuf;
+using ZenreVex.DataView;
 using ZenreVex.Poker;
 
 namespace ZenreVex.DataModel
@@ -41,11 +42,9 @@ namespace ZenreVex.DataModel
             // A hand is kept once per bet sizing unless duplicates are asked for.
             if (!allowDuplicates && Hands.Any(x => x.HandId == handIdInDb && x.BetSizingId == betSizingId))
                 return;
-            int high = 14 - cards.ListCards.Max(x => x.Rank), low = 14 - cards.ListCards.Min(x => x.Rank);
-            bool suited = cards.ListCards[0].Suit == cards.ListCards[1].Suit;
             var hand = new PreflopCellHandData
             {
-                CellNmb = suited ? high * 13 + low : low * 13 + high,
+                CellNmb = GetCellNmb(cards),
                 HandId = handIdInDb, IsVsHero = isVsHero, DateHash = dateHash, IsRaise = isRaise,
                 BetSizingId = betSizingId, ActionProfit = actionProfit, FacedRaiseOrBet = facedRaiseOrBet
             };
@@ -53,6 +52,15 @@ namespace ZenreVex.DataModel
                 Hands.Insert(0, hand);
             else
                 Hands.Add(hand);
+        }
+
+        // The hold'em chart's cell of the two cards: suited above the diagonal, offsuit below.
+        public static int GetCellNmb(PocketCards cards)
+        {
+            var first = cards.ListCards[0];
+            var second = cards.ListCards[1];
+            int high = 14 - Math.Max(first.Rank, second.Rank), low = 14 - Math.Min(first.Rank, second.Rank);
+            return first.Suit == second.Suit ? PreflopDiagramHelper.GetCellNmb(high, low) : PreflopDiagramHelper.GetCellNmb(low, high);
         }
 
         public void IncrementRaiseStat(bool hit, bool opp)

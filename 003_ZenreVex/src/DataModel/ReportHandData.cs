@@ -1,7 +1,6 @@
 using System;
 using System.Linq;
 using ProtoBuf;
-using ZenreVex.DataView;
 using ZenreVex.ParseAndProcess;
 using ZenreVex.Poker;
 
@@ -51,15 +50,6 @@ namespace ZenreVex.DataModel
             return 1 << (((int)street - (int)Streets.Preflop) * 5 + (int)type);
         }
 
-        // The hold'em chart's cell of the two cards: suited above the diagonal, offsuit below.
-        private static int GetCellNmb(PocketCards cards)
-        {
-            var first = cards.ListCards[0];
-            var second = cards.ListCards[1];
-            int high = 14 - Math.Max(first.Rank, second.Rank), low = 14 - Math.Min(first.Rank, second.Rank);
-            return first.Suit == second.Suit ? PreflopDiagramHelper.GetCellNmb(high, low) : PreflopDiagramHelper.GetCellNmb(low, high);
-        }
-
         // The row of the given player; fish are the opponents the fish test names, with their
         // VPIP in percent.
         public static ReportHandData FromHand(Hand hand, PlayerInHand player, Func<PlayerInHand, double?> fishVpip)
@@ -70,7 +60,7 @@ namespace ZenreVex.DataModel
             var firstRaise = actions.FirstOrDefault(x => x.Street == Streets.Preflop && x.Type == ActionTypes.Raise);
             var flopPlayers = actions.Where(x => x.Street == Streets.Flop).Select(x => hand.FindPlayer(x.Nickname)).Distinct().ToList();
             bool sawFlop = flopPlayers.Contains(player) && flopPlayers.Count > 1;
-            bool isInPositionFlop = sawFlop && flopPlayers.All(x => x == player || !x.Position.IsInPosition(player.Position, flopPlayers.Count, hand.HasStraddle));
+            bool isInPositionFlop = sawFlop && flopPlayers.All(x => x == player || !x.Position.IsInPosition(player.Position, dealtIn.Count, hand.HasStraddle));
             return new ReportHandData
             {
                 Date = hand.DatePlayed,
@@ -99,7 +89,7 @@ namespace ZenreVex.DataModel
                 WentToSd = player.WentToSd,
                 WonHand = player.IsWinner,
                 SomeonePostedBlindsOutOfQueue = hand.Players.Any(x => x.PostedSmallBlindOutOfQueue || x.PostedBigBlindOutOfQueue),
-                HoleCardsCellNmb = hand.IsOmaha || player.PocketCards == null ? (int?)null : GetCellNmb(player.PocketCards),
+                HoleCardsCellNmb = hand.IsOmaha || player.PocketCards == null ? (int?)null : PreflopDiagramDataMemoryLight.GetCellNmb(player.PocketCards),
                 HeroActions = actions.Where(x => x.Nickname == player.Nickname).Aggregate(0, (bits, x) => bits | ActionBit(x.Street, x.Type)),
                 AmountWon = player.AmountWonInHand
             };

@@ -10,13 +10,11 @@ using ZenreVex.Poker;
 
 namespace ZenreVex.DataModel
 {
-    /// <summary>
-    /// Checks the players of a processed hand against filters. The filter's steps, street by
-    /// street, match the hand's actions in order (other actions between them are skipped). The
-    /// last player step is the one the stat counts: the player had the opportunity when the steps
-    /// before it matched and he then acted at the same kind of decision in the same situation; it
-    /// is a case when that action matched the step, and the steps after it matched too.
-    /// </summary>
+    // Checks the players of a processed hand against filters. The filter's steps, street by
+    // street, match the hand's actions in order (other actions between them are skipped). The
+    // last player step is the one the stat counts: the player had the opportunity when the steps
+    // before it matched and he then acted at the same kind of decision in the same situation; it
+    // is a case when that action matched the step, and the steps after it matched too.
     public class HandFilterChecker
     {
         private const double Eps = 0.001;

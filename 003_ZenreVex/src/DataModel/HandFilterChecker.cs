@@ -48,7 +48,7 @@ namespace ZenreVex.DataModel
             var steps = new[] { Streets.Preflop, Streets.Flop, Streets.Turn, Streets.River }
                 .SelectMany(street => filter.GetActions(street).Select(step => (street, step))).ToList();
             int hitedStep = steps.FindLastIndex(x => x.step.IsPlayersAction);
-            data.IsPreflopFilter = steps.All(x => x.street == Streets.Preflop);
+            data.IsPreflopFilter = filter.IsPreflopFilter();
             if (hitedStep >= 0)
                 data.LastHerosActionTypeInFilter = steps[hitedStep].step.Type;
             if (player.IsSittingOut || !HandOptionsHit(new HandOptionsParametersOverlayHelper(filter.HandOptions).Build(), player))

@@ -15,7 +15,7 @@ namespace ZenreVex.Model
         public int Id;
 
         [ProtoMember(2)]
-        public string Name;
+        public string Name { get; set; }
 
         [ProtoMember(3)]
         public int HudProfileId;

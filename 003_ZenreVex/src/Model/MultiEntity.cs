@@ -10,10 +10,10 @@ namespace ZenreVex.Model
     public abstract class MultiEntity
     {
         [ProtoMember(1)]
-        public int Id;
+        public int Id { get; set; }
 
         [ProtoMember(2)]
-        public string Name;
+        public string Name { get; set; }
 
         /// <summary>
         /// Set by LockConfig on pack entities that only buyers of the pack may keep.

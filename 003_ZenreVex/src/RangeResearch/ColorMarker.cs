@@ -16,7 +16,7 @@ namespace ZenreVex.RangeResearch
 
         // As "#RRGGBB"; null for "no marker".
         [ProtoMember(2)]
-        public string Color;
+        public string Color { get; set; }
 
         [ProtoMember(3)]
         public List<NicknameRoom> Players = new List<NicknameRoom>();

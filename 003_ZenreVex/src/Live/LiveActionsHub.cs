@@ -91,6 +91,7 @@ namespace ZenreVex.Live
                 return;
             }
             string text = stringBuilder.ToString();
+            hand.HHString = text;
             log?.LogString(string.Format("HH #{0}", liveHandActions.GameNumber), text);
             // The file is saved before the import, so a failed import still leaves the saved text.
             liveHandsSaver?.SaveLiveHh(text, hand.DatePlayed, hand.TableName, hand.Room.ToString());

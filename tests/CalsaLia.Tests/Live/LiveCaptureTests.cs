@@ -7,14 +7,18 @@ using System.Net.Sockets;
 using System.Text;
 using System.Threading.Tasks;
 using CalsaLia.Tests.Start;
+using CalsaLiaLive.HandHistoryConverter;
+using CalsaLiaLive.LiveActions;
 using Common;
 using Npgsql;
 using Xunit;
 using ZenreVex;
 using ZenreVex.Common;
 using ZenreVex.Database;
+using ZenreVex.DataView;
 using ZenreVex.Hud;
 using ZenreVex.Live;
+using ZenreVex.ParseAndProcess;
 using ZenreVex.PokerMaster;
 using ZenreVex.Poker;
 
@@ -76,6 +80,36 @@ namespace CalsaLia.Tests.Live
 
             Assert.False(File.Exists($"{directory}\\PokerMaster\\2024\\5\\6\\Table A.txt"));
             Assert.Null(StoredHand(2002));
+        }
+
+        [Fact]
+        public void EndedHand_CarriesItsSavedText_ToTheHandPlot()
+        {
+            var directory = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString());
+            var hub = new HandKeepingHub(new LiveActionsToHandConverter(), new WPNLiveHhConverter("PM "), new LiveHhSaver { Directory = directory },
+                new LiveActionPostProcessor(), LogSessions.Live);
+
+            hub.HandleLiveHandActions(LiveHands.ThreeSeatHand(2003), IntPtr.Zero);
+
+            var saved = File.ReadAllText($"{directory}\\PokerMaster\\2024\\5\\6\\Table A.txt");
+            Assert.Equal(saved, HandPlotInfo.FromHand(hub.Hand).HandHistory);
+        }
+
+        // The hub as the live module makes it, keeping the hand it hands on.
+        private class HandKeepingHub : PokerMasterLiveActionsHub
+        {
+            public Hand Hand;
+
+            public HandKeepingHub(ILiveHandActionsConverter liveActionsConverter, ILiveActionHhConverter hhConverter, ILiveHandsSaver liveHandsSaver, ILiveActionPostProcessor postProcessor, SessionAdvanced log)
+                : base(liveActionsConverter, hhConverter, liveHandsSaver, postProcessor, log)
+            {
+            }
+
+            public override void AutoImportHh(LiveHandActions liveHandActions, Hand hand)
+            {
+                Hand = hand;
+                base.AutoImportHh(liveHandActions, hand);
+            }
         }
 
         private static string StoredHand(long gameNumber)

@@ -10,14 +10,6 @@ namespace Common
     {
         private readonly IExpanderStateConfig config;
 
-        public ExpanderStateSaver(Expander expander, IExpanderStateConfig config)
-        {
-            this.config = config;
-            expander.IsExpanded = config.IsExpanded;
-            expander.Expanded += Expanded;
-            expander.Collapsed += Collapsed;
-        }
-
         private void Expanded(object a, RoutedEventArgs b)
         {
             config.IsExpanded = true;

@@ -3,7 +3,6 @@ using System.Collections.Concurrent;
 using System.Diagnostics;
 using System.Net;
 using System.Net.Sockets;
-using System.Security.Cryptography;
 using System.Threading.Tasks;
 using ClientServerCommon;
 using LicenseServer;
@@ -37,32 +36,6 @@ namespace CalsaLia.Tests.ClientServerCommon
             public void OnConnectionLost() => Events.Enqueue("lost");
 
             public void OnReconnected() => Events.Enqueue("reconnected");
-        }
-
-        [Fact]
-        public async Task StandInAnswersVersionAndRefusesLicenceAndTrial()
-        {
-            var sender = new EncryptedMessageSender { Host = "127.0.0.1", Port = server.Port };
-            var observer = new Observer();
-
-            await sender.RequestKeyUntilConnectedAsync(observer);
-            var version = await sender.RequestUntilConnectedAsync(new VersionInfoRequest { CurrentClientVersion = "3.1.17" }, observer);
-            var licence = await sender.RequestUntilConnectedAsync(new LicenseInfoRequest(), observer);
-            var trial = await sender.RequestUntilConnectedAsync(new TrialInfoRequest(), observer);
-            var pokerMaster = await sender.RequestUntilConnectedAsync(new PokerMasterLicenseRequest(), observer);
-
-            Assert.Empty(observer.Events);
-            Assert.False(version.IsUnsupported);
-            Assert.False(version.IsRequired);
-            Assert.Equal("3.1.17", version.CurrentVersion);
-            Assert.False(licence.SubscriptionInfo(sender.Decryptor).IsActive);
-            Assert.False(trial.TrialInfo(sender.Decryptor).IsActive);
-            Assert.Null(pokerMaster.PokerMasterSubscriptionInfo(sender.Decryptor));
-            Assert.False(pokerMaster.TrialInfo(sender.Decryptor).IsActive);
-
-            // Licence data changed on the client no longer matches the server's signature.
-            licence.SignedSubscriptionInfo.Data = MessageWire.Serialize(new SubscriptionInfo { IsActive = true });
-            Assert.Throws<CryptographicException>(() => licence.SubscriptionInfo(sender.Decryptor));
         }
 
         [Fact]

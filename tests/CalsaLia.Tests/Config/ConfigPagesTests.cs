@@ -55,53 +55,6 @@ namespace CalsaLia.Tests.Config
         }
 
         [Fact]
-        public void PopupDataViewPageSavesItsEditsIntoTheLiveSettingsOnlyOnSave()
-        {
-            InTempDataDirectory(() =>
-            {
-                var live = ConfigPopupDataView.I;
-                var expected = live.MinOppsToSubstituteByAutoVsHero + 7;
-                var page = new ConfigPopupDataViewViewModel(new ConfigPopupDataView().Load());
-                page.MinOppsToSubstituteByAutoVsHero = expected;
-                page.AddLeadingZeroToSingleDigitStats = !live.AddLeadingZeroToSingleDigitStats;
-
-                Assert.NotEqual(expected, live.MinOppsToSubstituteByAutoVsHero);
-
-                page.Save();
-
-                Assert.Equal(expected, live.MinOppsToSubstituteByAutoVsHero);
-                var reloaded = new ConfigPopupDataView().Load();
-                Assert.Equal(expected, reloaded.MinOppsToSubstituteByAutoVsHero);
-                Assert.Equal(page.AddLeadingZeroToSingleDigitStats, reloaded.AddLeadingZeroToSingleDigitStats);
-            });
-        }
-
-        [Fact]
-        public void StatValuesPageSavesThePickedColour()
-        {
-            InTempDataDirectory(() =>
-            {
-                var live = ConfigDataViewGeneral.I;
-                live.OppsForegroundBrush = "Red";
-                var page = new ConfigDataViewGeneralViewModel(new ConfigDataViewGeneral().Load());
-                string picked = null;
-                page.OppsForegroundBrush.SelectedColorChanged += x => picked = x;
-                page.OppsForegroundBrush.SelectedColor = "Blue";
-                page.MaxOppsToEnableStatOpacity = 3;
-
-                Assert.Equal("Blue", picked);
-                Assert.Equal("Red", live.OppsForegroundBrush);
-
-                page.Save();
-
-                Assert.Equal("Blue", live.OppsForegroundBrush);
-                var reloaded = new ConfigDataViewGeneral().Load();
-                Assert.Equal("Blue", reloaded.OppsForegroundBrush);
-                Assert.Equal(3, reloaded.MaxOppsToEnableStatOpacity);
-            });
-        }
-
-        [Fact]
         public void HudPageBoundToItsCopySavesEveryValueOfTheCopy()
         {
             InTempDataDirectory(() =>

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.Collections.ObjectModel;
 using System.Linq;
 using System.Threading.Tasks;
 using Xunit;
@@ -54,26 +53,6 @@ namespace CalsaLia.Tests.Config
             items.Clear();
             Assert.Equal(1, await items.LoadNextAsync(1));
             Assert.Equal(new[] { "a" }, items);
-        }
-
-        private class Times10 : IConverter<int, int>
-        {
-            public int Convert(int value) => value * 10;
-        }
-
-        [Fact]
-        public void SyncCollectionMirrorsTheSourceThroughTheConverter()
-        {
-            var source = new ObservableCollection<int> { 1, 2 };
-            var mirror = new SyncObservableCollection<int, int>(source, new Times10());
-            source.Add(3);
-            source.RemoveAt(0);
-            source.Insert(0, 5);
-
-            Assert.Equal(new[] { 50, 20, 30 }, mirror);
-
-            source.Clear();
-            Assert.Empty(mirror);
         }
     }
 }

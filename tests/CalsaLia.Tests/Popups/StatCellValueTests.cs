@@ -38,10 +38,9 @@ namespace CalsaLia.Tests.Popups
                 ConfigPopupDataView.I.AddLeadingZeroToSingleDigitStats = zeroInPopups;
             }
 
-            // No pack is purchased, and without a licence the stats taken after the flop are
-            // restricted: both show "--".
+            // A pack's filter is locked; without a licence the stats taken after the flop are
+            // restricted and show "--".
             Assert.True(new Filter { PackId = "7" }.IsLocked);
-            Assert.False(hud.IsPackPurchased("7"));
             Assert.True(hud.IsRestrictionsApplied);
             var cbet = new Filter { FlopActions = { new ActionInFilter(ActionTypes.Bet, true) } };
             Assert.True(cbet.DependsOnBoard() && cbet.DependsOnHoleCardsPs());

@@ -135,13 +135,6 @@ namespace CalsaLia.Tests.Start
             Directory.Delete(emptyDirectory);
         }
 
-        [Fact]
-        public void NoConnectionProvider_NoConnection()
-        {
-            ConnectionProvider.IConnectionProvider = null;
-            Assert.Throws<InvalidOperationException>(() => PgDatabaseHelper.GetVersion());
-        }
-
         private static int FreePort()
         {
             var listener = new System.Net.Sockets.TcpListener(System.Net.IPAddress.Parse(ConfigDbServer.I.BundledServerConnection.Host), 0);

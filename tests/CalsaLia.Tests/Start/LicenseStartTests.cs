@@ -1,4 +1,5 @@
 using System;
+using System.Security.Cryptography;
 using System.Threading.Tasks;
 using CalsaLiaLive.LiveActions;
 using ClientServerCommon;
@@ -66,6 +67,11 @@ namespace CalsaLia.Tests.Start
             Assert.False(PokerMasterLicenseProvider.IsHhSavingAllowed(cashHandWithoutHero, subscription, trial));
             Assert.False(PokerMasterLicenseProvider.IsDynamicsEnabled(subscription, trial));
             Assert.False(PokerMasterLicenseProvider.IsMiningImportAllowed(subscription, null));
+
+            // Licence data changed on the client no longer matches the server's signature.
+            var licence = await sender.RequestUntilConnectedAsync(new LicenseInfoRequest(), observer);
+            licence.SignedSubscriptionInfo.Data = MessageWire.Serialize(new SubscriptionInfo { IsActive = true });
+            Assert.Throws<CryptographicException>(() => licence.SubscriptionInfo(sender.Decryptor));
         }
 
         [Theory]

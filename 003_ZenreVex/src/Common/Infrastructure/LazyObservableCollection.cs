@@ -156,18 +156,6 @@ namespace ZenreVex.Common.Infrastructure
         private readonly ObservableCollection<TIn> _collection;
         public IConverter<TIn, TOut> Converter;
 
-        public SyncObservableCollection(ObservableCollection<TIn> collection, IConverter<TIn, TOut> converter)
-        {
-            _collection = collection;
-            Converter = converter;
-            foreach (var item in collection)
-            {
-                Add(converter.Convert(item));
-            }
-
-            _collection.CollectionChanged += _collection_CollectionChanged;
-        }
-
         [MethodImpl(MethodImplOptions.NoInlining)]
         private void _collection_CollectionChanged(object sender, System.Collections.Specialized.NotifyCollectionChangedEventArgs e)
         {

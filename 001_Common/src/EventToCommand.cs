@@ -14,11 +14,17 @@ namespace Common
                 new PropertyMetadata(null, (a, b) =>
                 {
                     var el = a as FrameworkElement;
-                    // Hooks Loaded only when Command goes from null to a value, so replacing one
-                    // command with another adds no second Loaded handler.
+                    // Hooks Loaded only when Command goes from null to a value, and at most once, so
+                    // replacing one command with another adds no second Loaded handler. An element
+                    // that has already loaded subscribes at once.
                     if (el != null && b.OldValue == null && b.NewValue != null)//подключаем, если мы задали Command
                         if (GetSubscribed(el) == false)
+                        {
+                            el.Loaded -= ElLoaded;
                             el.Loaded += ElLoaded;
+                            if (el.IsLoaded)
+                                ElLoaded(el, null);
+                        }
                 }));
 
         public static ICommand GetCommand(DependencyObject obj)
@@ -149,9 +155,9 @@ namespace Common
 
         private static void ExecuteCommand(ICommand command, object parameter)
         {
-            // CanExecute is checked first; a command cleared to null after subscription would
-            // throw here.
-            if (command.CanExecute(parameter))
+            // CanExecute is checked first; a command cleared to null after subscription does
+            // nothing.
+            if (command != null && command.CanExecute(parameter))
                 command.Execute(parameter);
         }
     }

@@ -155,13 +155,15 @@ namespace ObteTia
 
         /// <summary>
         /// The selection handler is attached on Loaded so the marker is first placed once the tab
-        /// strip has been laid out and layout slots are valid.
+        /// strip has been laid out and layout slots are valid; a later Loaded does not attach it
+        /// again.
         /// </summary>
         protected override void OnInitialized(EventArgs e)
         {
             base.OnInitialized(e);
             Loaded += (a, b) =>
             {
+                SelectionChanged -= OnSelectionChangedHandler;
                 SelectionChanged += OnSelectionChangedHandler;
                 DoAnimateSelectionMarker();
             };
@@ -226,8 +228,13 @@ namespace ObteTia
                 return;
             }
 
+            // A cleared selection switches at once and starts over, as a first selection does.
             if (SelectedIndex == -1)
+            {
+                base.OnSelectionChanged(e);
+                _prevIndex = -1;
                 return;
+            }
 
 
             ContentPresenter selectedContentHost = GetSelectedContentHost();
@@ -254,11 +261,12 @@ namespace ObteTia
         }
 
         /// <summary>
-        /// Places the marker on the selected tab's layout slot without animating.
+        /// Places the marker, when the template has one, on the selected tab's layout slot without
+        /// animating.
         /// </summary>
         private void DoAnimateSelectionMarker()
         {
-            if (SelectedItem == null)
+            if (SelectedItem == null || _selectionMarker == null)
                 return;
 
             var selectedItem = GetSelectedTabItem();

@@ -49,7 +49,7 @@ namespace ZenreVex
                 {
                     result.Backdoor = true;
                 }
-                result.AhighInFDro = heroCards.SingleOrDefault(c => c.Rank == 14) != null;
+                result.AhighInFDro = result.FlushDraw && heroCards.SingleOrDefault(c => c.Rank == 14) != null;
             }
             else
             {
@@ -100,7 +100,7 @@ namespace ZenreVex
                 foreach (var combo in boardRanks.GetCombo(3))
                 {
                     var res = GetStraightList(combo.Union(new List<int> { card }).ToList());
-                    if (res.StraightDraw) { result.StraightDraw = true; result.Gutshot = false; }
+                    if (res.StraightDraw) { result.StraightDraw = true; result.Gutshot = false; return result; }
                     if (!res.Gutshot) continue;
                     if (gutshotOut != 0 && gutshotOut != res.GutshotOut) { result.StraightDraw = true; return result; }
                     gutshotOut = res.GutshotOut;
@@ -151,9 +151,9 @@ namespace ZenreVex
             if (values.IsInARowForDistinct())
             {
                 // Four in a row that end at the ace or start at 1 can be filled from one side
-                // only. For example J-Q-K-A needs a 10 but returns 14 as the out.
+                // only. For example J-Q-K-A needs a 10, and A-2-3-4 a 5.
                 if (max == 14 || min == 1)
-                    gutShoutOut = max == 14 ? 14 : 1;
+                    gutShoutOut = max == 14 ? min - 1 : max + 1;
                 else return 2;
                 return 1;
             }

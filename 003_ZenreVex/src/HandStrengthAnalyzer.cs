@@ -38,10 +38,10 @@ namespace ZenreVex
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public bool HitsCase(HandStrengthProxy hsProxy, string nickname)
         {
-            // With no mask for the nickname, any non-empty expression counts as a hit, so only an
-            // empty filter fails here.
+            // With no mask for the nickname only an empty expression, which puts no limit on the
+            // hand, counts as a hit, as in HitCase.
             if (heroMasks.TryGetValue(nickname, out var v) == false)
-                return hsProxy.Exression != string.Empty;
+                return string.IsNullOrEmpty(hsProxy.Exression);
             return HitCase(hsProxy,heroMasks[nickname]);
         }
 

@@ -58,13 +58,13 @@ namespace ZenreVex
 			LogSessions.Enable();
 			LogSessions.OnStart();
 
-			// ShutDown is called but the method does not return here, so any code after this block
-			// must not assume the process has already stopped.
+			// Without administrator rights the application shuts down and the start goes no further.
 			if (!WindowsRolesHelper.IsAdministrator())
 			{
 				MessageBox.Show("Please, start application from Administrator. (Right click on calsalia's icon -> Run as Administrator)");
 				Telemetric.Main.TrackEvent(TeleEvents.RunNotFromAdmin);
 				ApplicationHelper.ShutDown();
+				return false;
 			}
 			
 			UpdateFirstRunner.Run(new Update3_1_17());

@@ -149,9 +149,13 @@ namespace CalsaLia
             Exception ex = e.Exception;
 
             // The background handler may already have logged the error and shown the dialog.
-            // Returning here prevents a second report and a second dialog for the same failure.
+            // Returning here prevents a second report and a second dialog for the same failure;
+            // marked handled, the exception does not end the process before that path shuts down.
             if (ApplicationHelper.IsUnhandledExceptionCatched)
+            {
+                e.Handled = true;
                 return;
+            }
 
             ApplicationHelper.IsUnhandledExceptionCatched = true;
 

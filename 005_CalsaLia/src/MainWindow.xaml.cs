@@ -289,7 +289,7 @@ namespace CalsaLia
             }
             catch (Exception ex)
             {
-                LogSessions.Hud.LogException($"in MainWindow.OnMsgReceived\u0008{msg}", ex);
+                LogSessions.Hud.LogException($"in MainWindow.OnMsgReceived\n{msg}", ex);
             }
 
             LogSessions.Hud.LeaveMethod("OnMsgReceived");

@@ -164,6 +164,9 @@ namespace ObteTia.Controls
             // toggle button.
             popup.Opened += PopUp_Opened;
             popup.Closed += PopUp_Closed;
+            // IsOpened set before the template was applied opens the popup now.
+            if (IsOpened)
+                popup.IsOpen = true;
 
             // The handlers keep the popup instance from this template application. The IsOpen
             // checks skip setting a value that is already current.

@@ -15,7 +15,9 @@ namespace ZenreVex.Common
 			// Assumes the target is a UIElement; other objects fail here.
 			var el = d as UIElement;
 
-			// Setting Enable to false leaves the current visibility and the handler in place.
+			// Setting Enable to false leaves the current visibility and removes the handler, which
+			// is attached once while Enable is true.
+			el.IsEnabledChanged -= OnIsEnabledChanged;
 			if ((bool)e.NewValue)
 			{
 				if (!el.IsEnabled)
@@ -23,15 +25,17 @@ namespace ZenreVex.Common
 				else
 					el.Visibility = Visibility.Visible;
 
-				// The handler is never removed, and each true assignment adds another one.
-				el.IsEnabledChanged += (s, args) =>
-				{
-					if (el.IsEnabled)
-						el.Visibility = Visibility.Visible;
-					else
-						el.Visibility = Visibility.Collapsed;
-				};
+				el.IsEnabledChanged += OnIsEnabledChanged;
 			}
+		}
+
+		private static void OnIsEnabledChanged(object s, DependencyPropertyChangedEventArgs args)
+		{
+			var el = (UIElement)s;
+			if (el.IsEnabled)
+				el.Visibility = Visibility.Visible;
+			else
+				el.Visibility = Visibility.Collapsed;
 		}
 	}
 }

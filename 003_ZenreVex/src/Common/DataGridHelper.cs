@@ -48,9 +48,16 @@ namespace ZenreVex.Common
 		public static readonly DependencyProperty ToSortInUIThreadProperty =
 			DependencyProperty.RegisterAttached("ToSortInUIThread", typeof(bool), typeof(DataGridHelper), new PropertyMetadata(true));
 
+		private static readonly DependencyProperty ColumnsChangedHandlerProperty =
+			DependencyProperty.RegisterAttached("ColumnsChangedHandler", typeof(NotifyCollectionChangedEventHandler), typeof(DataGridHelper), new PropertyMetadata(null));
+
 		private static void ColumnsPropertyChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
 		{
 			var dataGrid = d as DataGrid;
+			// The handler given to the old collection goes with it, so that collection no longer
+			// changes this grid's columns or keeps the grid alive.
+			if (e.OldValue is ObservableCollection<DataGridColumn> oldColumns)
+				oldColumns.CollectionChanged -= (NotifyCollectionChangedEventHandler)dataGrid.GetValue(ColumnsChangedHandlerProperty);
 			// Existing columns are always cleared first, so the grid mirrors only the new
 			// collection.
 			dataGrid.Columns.Clear();
@@ -62,9 +69,9 @@ namespace ZenreVex.Common
 					dataGrid.Columns.Add(newColumn);
 				}
 
-				// The handler captures this grid and stays on the collection, so a collection
-				// assigned again or shared keeps feeding every grid it was given to.
-				newColumns.CollectionChanged += (sender, e2) =>
+				// The handler captures this grid and stays on the collection until the grid gets
+				// another one, so a collection shared by several grids feeds each of them.
+				NotifyCollectionChangedEventHandler onColumnsChanged = (sender, e2) =>
 				{
 					if (e2.Action == NotifyCollectionChangedAction.Reset)
 					{
@@ -103,6 +110,8 @@ namespace ZenreVex.Common
 						dataGrid.Columns[e2.NewStartingIndex] = e2.NewItems[0] as DataGridColumn;
 					}
 				};
+				dataGrid.SetValue(ColumnsChangedHandlerProperty, onColumnsChanged);
+				newColumns.CollectionChanged += onColumnsChanged;
 			}
 		}
 
@@ -231,6 +240,14 @@ namespace ZenreVex.Common
 				if (dependencyPropertyDescriptor != null)
 				{
 					dependencyPropertyDescriptor.AddValueChanged(dataGrid, ItemsSourcePropertyValueChanged);
+					// The descriptor holds the grid strongly, so the listener is removed while the
+					// grid is unloaded and added again when it is loaded.
+					dataGrid.Unloaded += (s, a) => dependencyPropertyDescriptor.RemoveValueChanged(dataGrid, ItemsSourcePropertyValueChanged);
+					dataGrid.Loaded += (s, a) =>
+					{
+						dependencyPropertyDescriptor.RemoveValueChanged(dataGrid, ItemsSourcePropertyValueChanged);
+						dependencyPropertyDescriptor.AddValueChanged(dataGrid, ItemsSourcePropertyValueChanged);
+					};
 				}
 				SetSubscribedOnItemsChanged(dataGrid, true);
 			}

@@ -29,9 +29,11 @@ namespace ZenreVex.Common
 		{
 			FlowDocument myFlow = depObj as FlowDocument;
 
-			// The document is cleared first, so it always holds only the current paragraph.
+			// The document is cleared first, so it always holds only the current paragraph, or
+			// nothing when the paragraph is null.
 			myFlow.Blocks.Clear();
-			myFlow.Blocks.Add(GetParagraph(depObj));
+			if (GetParagraph(depObj) != null)
+				myFlow.Blocks.Add(GetParagraph(depObj));
 		}
 	}
 }

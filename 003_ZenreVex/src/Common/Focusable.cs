@@ -63,12 +63,16 @@ namespace ZenreVex.Common
 		{
 			var fe = (FrameworkElement)d;
 
-			fe.PreviewMouseDown += FeElementOnPreviewMouseDown;
+			// Removed first, so the handler is attached once while Enabled is true and not at all
+			// after it turns false.
+			fe.PreviewMouseDown -= FeElementOnPreviewMouseDown;
 
 			if ((bool)e.NewValue == false)
 			{
 				return;
 			}
+
+			fe.PreviewMouseDown += FeElementOnPreviewMouseDown;
 		}
 
 		private static void IsFocusedChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
@@ -85,8 +89,7 @@ namespace ZenreVex.Common
 		}
 
 		/// <summary>
-		/// Handles every mouse press on an element whose Enabled was ever set; the handler is
-		/// attached on each Enabled change, including a change to false.
+		/// Handles every mouse press on an element while its Enabled is true.
 		/// </summary>
 		private static void FeElementOnPreviewMouseDown(object sender, MouseButtonEventArgs e)
 		{
@@ -124,8 +127,8 @@ namespace ZenreVex.Common
 		}
 
 		/// <summary>
-		/// Removes the group's entry by group name, not by element, so whatever element is stored
-		/// for that group is dropped.
+		/// Removes the group's entry only when this element holds it, so clearing another element
+		/// leaves the group's holder in place.
 		/// </summary>
 		private static void RemoveFocus(FrameworkElement fe)
 		{
@@ -134,7 +137,8 @@ namespace ZenreVex.Common
 			fg = GetFocusGroup(fe);
 
 			SetIsFocused(fe, false);
-			dict.RemoveIfExists(fg);
+			if (Equals(dict.GetValue(fg), fe))
+				dict.RemoveIfExists(fg);
 		}
 	}
 }

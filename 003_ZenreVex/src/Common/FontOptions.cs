@@ -39,6 +39,9 @@ namespace ZenreVex.Common
 
 		public static readonly DependencyProperty ValueProperty;
 
+		private static readonly DependencyProperty ValueChangedHandlerProperty = DependencyProperty.RegisterAttached("ValueChangedHandler",
+			typeof(System.ComponentModel.PropertyChangedEventHandler), typeof(FontOptions), new PropertyMetadata(null));
+
 		public FontOptions()
 		{
 		}
@@ -133,28 +136,35 @@ namespace ZenreVex.Common
 		}
 
 		/// <summary>
-		/// Each new value adds PropertyChanged handlers that keep the target updated; handlers from
-		/// an earlier value stay attached to that object.
+		/// Each new value adds a PropertyChanged handler that keeps the target updated; the handler
+		/// added for the earlier value is removed from it.
 		/// </summary>
 		private static void ValuePropertyChanged(DependencyObject dependencyObject, DependencyPropertyChangedEventArgs e)
 		{
+			if (e.OldValue is FontOptionsViewModel oldFontOptions)
+				oldFontOptions.PropertyChanged -= (System.ComponentModel.PropertyChangedEventHandler)dependencyObject.GetValue(ValueChangedHandlerProperty);
+
 			var fontOptions = e.NewValue as FontOptionsViewModel;
 			if (fontOptions == null)
 				return;
 
+			System.ComponentModel.PropertyChangedEventHandler handler = null;
 			var textBlock = dependencyObject as TextBlock;
 			if (textBlock != null)
 			{
 				SetTextBlockProperties(fontOptions, textBlock);
-				fontOptions.PropertyChanged += (s, args) => SetTextBlockProperties(fontOptions, textBlock);
+				handler = (s, args) => SetTextBlockProperties(fontOptions, textBlock);
 			}
 
 			var textBox = dependencyObject as TextBox;
 			if (textBox != null)
 			{
 				TextBoxExtensions.SetFontOptions(textBox, fontOptions);
-				fontOptions.PropertyChanged += (s, args) => TextBoxExtensions.SetFontOptions(textBox, fontOptions);
+				handler = (s, args) => TextBoxExtensions.SetFontOptions(textBox, fontOptions);
 			}
+
+			dependencyObject.SetValue(ValueChangedHandlerProperty, handler);
+			fontOptions.PropertyChanged += handler;
 		}
 
 		private static void SetTextBlockProperties(FontOptionsViewModel fontOptions, TextBlock textBlock)

@@ -45,6 +45,9 @@ namespace ZenreVex.Common
 				IRequireLoad.Load();
 			}).ContinueWith((Task a) => DispatcherHelper.Invoke(delegate
 			{
+				// A failed load is logged; the content is shown with what it has.
+				if (a.Exception != null)
+					LogSessions.Main.LogException("in LoadingControl.Load", a.Exception);
 				base.Child = Content.AnimateOpacity(200);
 			}));
 		}

@@ -103,9 +103,12 @@ namespace ZenreVex.Common {
 		{
 			// Already-created table and player sessions follow the HUD switch; the per-connection
 			// sessions are not touched here.
-			tables.Values.ForEach(x => x.Active = ConfigLogging.I.EnableHudLogging);
-			tablesHudSas.Values.ForEach(x => x.Active = ConfigLogging.I.EnableHudLogging);
-			nickTableSas.Values.ForEach(x => x.Active = ConfigLogging.I.EnableHudLogging);
+			lock (lockObj)
+			{
+				tables.Values.ForEach(x => x.Active = ConfigLogging.I.EnableHudLogging);
+				tablesHudSas.Values.ForEach(x => x.Active = ConfigLogging.I.EnableHudLogging);
+				nickTableSas.Values.ForEach(x => x.Active = ConfigLogging.I.EnableHudLogging);
+			}
 
 			Main.LogString("ConfigLogging", JsonHelper.Serialize(a));
 			AutoImport.Active = ConfigLogging.I.EnableAutoImportLogging;

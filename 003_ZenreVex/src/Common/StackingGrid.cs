@@ -21,11 +21,14 @@ namespace ZenreVex.Common
 
 		protected override Size MeasureOverride( Size constraint )
 		{
-			cellChildren = new List<UIElement>[RowDefinitions.Count][];
+			// Like a Grid, no row or column definitions means one row or one column.
+			int rowsCount = Math.Max( RowDefinitions.Count, 1 );
+			int columnsCount = Math.Max( ColumnDefinitions.Count, 1 );
+			cellChildren = new List<UIElement>[rowsCount][];
 
-			for ( int i = 0; i < RowDefinitions.Count; i++ )
+			for ( int i = 0; i < rowsCount; i++ )
 			{
-				cellChildren[i] = new List<UIElement>[ColumnDefinitions.Count];
+				cellChildren[i] = new List<UIElement>[columnsCount];
 			}
 
 			// Children are measured with no limit, so each reports its natural size regardless of
@@ -41,14 +44,14 @@ namespace ZenreVex.Common
 
 				// A row or column index past the last definition is clamped into the last one
 				// rather than dropped.
-				if ( row >= RowDefinitions.Count )
+				if ( row >= rowsCount )
 				{
-					row = RowDefinitions.Count - 1;
+					row = rowsCount - 1;
 				}
 
-				if ( col >= ColumnDefinitions.Count )
+				if ( col >= columnsCount )
 				{
-					col = ColumnDefinitions.Count - 1;
+					col = columnsCount - 1;
 				}
 
 				List<UIElement> sub = cellChildren[row][col];
@@ -64,19 +67,19 @@ namespace ZenreVex.Common
 
 			var reqSize = new Size();
 
-			for ( int row = 0; row < RowDefinitions.Count; row++ )
+			for ( int row = 0; row < rowsCount; row++ )
 			{
 				Size rowSize = new Size();
 
-				for ( int col = 0; col < ColumnDefinitions.Count; col++ )
+				for ( int col = 0; col < columnsCount; col++ )
 				{
 					List<UIElement> sub = cellChildren[row][col];
 
 					if ( sub != null )
 					{
-						// Cells in a row sit side by side: the row is as wide as the sum of each
-						// cell's widest child, e.g. cells of 40 and 60 give 100.
-						rowSize.Width += sub.MaxOrDefault( x => x.DesiredSize.Width );
+						// Children in a row sit side by side, as ArrangeOverride places them: the
+						// row is as wide as the sum of their widths, e.g. 40 and 60 give 100.
+						rowSize.Width += sub.Sum( x => x.DesiredSize.Width );
 						rowSize.Height = Math.Max( rowSize.Height, sub.MaxOrDefault( x => x.DesiredSize.Height ) );
 					}
 				}
@@ -96,7 +99,7 @@ namespace ZenreVex.Common
 			double accumH = 0;
 			double maxW = 0;
 
-			for ( int row = 0; row < RowDefinitions.Count; row++ )
+			for ( int row = 0; row < cellChildren.Length; row++ )
 			{
 				// Every child of the row is placed one after another, so several children in one
 				// cell are laid out side by side too.

@@ -95,11 +95,19 @@ namespace ZenreVex.Config
         }
 
 		/// <summary>
-		/// Each DataContext change adds handlers to the new model without removing those on the old
-		/// one.
+		/// Each DataContext change moves the handlers from the old model to the new one, so the old
+		/// model neither keeps this view alive nor redraws it.
 		/// </summary>
 		private void OnDataContextChanged(object sender, DependencyPropertyChangedEventArgs e)
 		{
+			if (e.OldValue is ConfigPreflopDiagramViewModel oldModel)
+			{
+				oldModel.PropertyChanged -= OnModelPropertyChanged;
+				oldModel.CallColorRanges.Items.Union(oldModel.RaiseColorRanges.Items).ForEach(UnsubscribeColorRange);
+				oldModel.CallColorRanges.Items.CollectionChanged -= OnCallColorRangesChanged;
+				oldModel.RaiseColorRanges.Items.CollectionChanged -= OnRaiseColorRangesChanged;
+			}
+
 			Update();
 			Model.PropertyChanged += OnModelPropertyChanged;
 			// Union drops duplicates, so a range present in both lists is subscribed only once.
@@ -113,6 +121,13 @@ namespace ZenreVex.Config
 			colorRange.ColorPicker.SelectedColorChanged += OnSelectedColorChanged;
 			colorRange.Range.PropertyChanged += OnRangePropertyChanged;
 			colorRange.PropertyChanged += OnColorRangePropertyChanged;
+		}
+
+		private void UnsubscribeColorRange(ColorRangeViewModel colorRange)
+		{
+			colorRange.ColorPicker.SelectedColorChanged -= OnSelectedColorChanged;
+			colorRange.Range.PropertyChanged -= OnRangePropertyChanged;
+			colorRange.PropertyChanged -= OnColorRangePropertyChanged;
 		}
 
 		private void Update()
@@ -202,6 +217,18 @@ namespace ZenreVex.Config
 		private void OnModelPropertyChanged(object sender, PropertyChangedEventArgs e)
 		{
 			Update();
+			// A list assigned anew, as when the model is loaded again, is subscribed so that its
+			// edits are drawn.
+			if (e.PropertyName == nameof(ConfigPreflopDiagramViewModel.CallColorRanges))
+			{
+				Model.CallColorRanges.Items.ForEach(SubscribeColorRange);
+				Model.CallColorRanges.Items.CollectionChanged += OnCallColorRangesChanged;
+			}
+			else if (e.PropertyName == nameof(ConfigPreflopDiagramViewModel.RaiseColorRanges))
+			{
+				Model.RaiseColorRanges.Items.ForEach(SubscribeColorRange);
+				Model.RaiseColorRanges.Items.CollectionChanged += OnRaiseColorRangesChanged;
+			}
 		}
 
 		private void OnCallColorRangesChanged(object sender, NotifyCollectionChangedEventArgs e)

@@ -83,6 +83,10 @@ namespace ZenreVex.DataView
 			Font = (_statCellContent.FontOptions ?? FontOptions.Default).Clone();
 			VsHeroFont = Font.Clone();
 			VsHeroFont.IsUnderlined = true;
+			// A repeated update starts from full opacity, so a sample that has grown is no longer
+			// dimmed.
+			Opacity = 1;
+			_vsHeroOpacity = 1;
 			VerticalAlignment = _statCellContent.VerticalAlignment;
 			HorizontalAlignment = _statCellContent.HorizontalAlignment;
 			// Board- and hole-card-dependent filters are treated as having no data while
@@ -128,6 +132,8 @@ namespace ZenreVex.DataView
 			else
 			{
 				StatValueString = "--";
+				// Nothing but the placeholder is shown, also when an earlier update had values.
+				ShowOpportunities = ShowVsHeroStatValue = SubstituteByVsHero = false;
 				// With no data the placeholder is always dimmed, whatever the sample size.
 				Opacity = ConfigDataViewGeneral.I.StatOpacityInCaseOfSmallSample;
 			}

@@ -162,7 +162,7 @@ namespace ZenreVex.DataView
 					// Children are visited even when this element needs no update, so changes
 					// deeper in the tree are still applied.
 					foreach (var child in logicalElement.Children)
-						isUpdated |= UpdateVisualTree(child);
+						isUpdated |= UpdateVisualTree(child, cancellactionCondition);
 				}
 				return isUpdated;
 			}

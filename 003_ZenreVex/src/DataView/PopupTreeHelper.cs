@@ -309,9 +309,8 @@ namespace ZenreVex.DataView
             }
             else
             {
-                // Only elements that have had SetGuid called on them carry a tree guid, so the
-                // result depends on the hit-test element having it set directly.
-                return GetGuid(element) == popupTreeGuid;
+                // The tree guid is set on each popup window, so the element's window is checked.
+                return GetGuid((DependencyObject)element.FindParentWindow() ?? element) == popupTreeGuid;
             }
         }
 

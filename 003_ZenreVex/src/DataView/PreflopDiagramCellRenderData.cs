@@ -88,10 +88,8 @@ namespace ZenreVex.DataView
                     if (RaiseHands == null) return 0;
                     return RaiseHands.Count;
                 }
-                // If either list is null the lifted sum is null, so the result is 0 even when the
-                // other list has hands.
-                var result = RaiseHands?.Count + CallHands?.Count;
-                return result ?? 0;
+                // A null list counts as no hands.
+                return (RaiseHands?.Count ?? 0) + (CallHands?.Count ?? 0);
             }
         }
         public double CellEdge;

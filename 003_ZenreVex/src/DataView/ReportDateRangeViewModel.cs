@@ -383,17 +383,16 @@ namespace ZenreVex.DataView
         }
 
         /// <summary>
-        /// Parses without trimming, unlike the indexer, so a value padded with spaces reports no
-        /// format error but still cannot be applied.
+        /// Trims like the indexer, so a value padded with spaces can be applied.
         /// </summary>
         private bool CheckDates()
         {
             DateTime dStart, dEnd;
-            if (!DateTime.TryParseExact(DateStarts, DateFormat, null, System.Globalization.DateTimeStyles.None, out dStart))
+            if (!DateTime.TryParseExact(DateStarts?.Trim(), DateFormat, null, System.Globalization.DateTimeStyles.None, out dStart))
             {
                 return false;
             }
-            if (!DateTime.TryParseExact(DateEnds, DateFormat, null, System.Globalization.DateTimeStyles.None, out dEnd))
+            if (!DateTime.TryParseExact(DateEnds?.Trim(), DateFormat, null, System.Globalization.DateTimeStyles.None, out dEnd))
             {
                 return false;
             }

@@ -65,14 +65,14 @@ namespace ZenreVex.DataView
                 HasStraddle ? ", Straddle" : "", 
                 TableSize == 2 ? "HU" : TableSize + "max");
             // Limit games replace the first label with small and big bet built from BBAmount
-            // divided by 100 with integer division, so 400 becomes 4/8 and 150 becomes 1/2.
+            // divided by 100, so 400 becomes 4/8 and 150 becomes 1.5/3.
             if (IsLimit)
             {
                 name = string.Format(
                     "LIM {0}{1}/{2}{3}, {4}",
-                    BBAmount / 100,
+                    BBAmount / 100.0,
                     Currency.ToAbbreviation(),
-                    2 * (BBAmount / 100),
+                    2 * (BBAmount / 100.0),
                     Currency.ToAbbreviation(),
                     TableSize == 2 ? "HU" : TableSize + "max");
             }

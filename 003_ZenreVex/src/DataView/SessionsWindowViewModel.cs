@@ -136,8 +136,8 @@ namespace ZenreVex.DataView
         #endregion
 
         /// <summary>
-        /// async void so the player callbacks can start it without waiting; an exception thrown
-        /// here is not returned to those callers.
+        /// async void so the player callbacks can start it without waiting; a failed lookup is
+        /// logged and leaves the lists as they were.
         /// </summary>
         private async void LoadCacheAsync(IPlayersProvider playersProvider)
         {
@@ -145,7 +145,15 @@ namespace ZenreVex.DataView
 
             // The provider's players are copied to a list before the await, so the lookup works on
             // a fixed set.
-            var psd = await AliasHelper.GetPlayersPsdAsync(playersProvider.GetPlayers().ToList());
+            PlayerStatisticsData psd = null;
+            try
+            {
+                psd = await AliasHelper.GetPlayersPsdAsync(playersProvider.GetPlayers().ToList());
+            }
+            catch (Exception e)
+            {
+                LogSessions.Main.LogException("in SessionsWindowViewModel.LoadCacheAsync", e);
+            }
 
             IsLoading = false;
 

@@ -43,9 +43,9 @@ namespace ZenreVex.DataView
 			else
 			{
 				statValue.Value = (double)cases / (double)opps * 100.0;
-				// A near-100 result shows as "99" when configured, checked before rounding so it
-				// never reaches "100".
-				if (ConfigDataViewGeneral.I.Display99InsteadOf100 && statValue.Value.Value.IsAlmostEqual(100.0))
+				// A result that would round to 100 shows as "99" when configured, so "100" never
+				// appears.
+				if (ConfigDataViewGeneral.I.Display99InsteadOf100 && Math.Round(statValue.Value.Value).IsAlmostEqual(100.0))
 				{
 					statValue.ValueString = "99";
 				}

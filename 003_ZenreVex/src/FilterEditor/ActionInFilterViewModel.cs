@@ -169,14 +169,12 @@ namespace ZenreVex.FilterEditor
             PostedStraddle = model.Pars.ContainsKey(ActionParameters.PostedStraddle);
             // NotPostedStraddle is read only when PostedStraddle is absent, so at most one of the
             // pair loads as true even if both keys are stored.
-            if (!PostedStraddle)
-                NotPostedStraddle = model.Pars.ContainsKey(ActionParameters.NotPostedStraddle);
+            NotPostedStraddle = !PostedStraddle && model.Pars.ContainsKey(ActionParameters.NotPostedStraddle);
 
             IsLimp = model.Pars.ContainsKey(ActionParameters.IsLimp);
             // The same rule applies to the limp pair: IsNotLimp is considered only when IsLimp is
             // not set.
-            if (!IsLimp)
-                IsNotLimp = model.Pars.ContainsKey(ActionParameters.IsNotLimp);
+            IsNotLimp = !IsLimp && model.Pars.ContainsKey(ActionParameters.IsNotLimp);
 
             // Only the keys of the chosen unit are read. Any keys stored for the other unit are
             // ignored here and are not written back by GetModel.

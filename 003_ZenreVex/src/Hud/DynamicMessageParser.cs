@@ -153,10 +153,11 @@ namespace ZenreVex.Hud
                     board.TableHwnd = realTablesHandlersByGameNumber.GetValue(board.GameNumber);
 
                     string board_cards = null;
-                    // Cards may be spread across several fields and are joined; with no card
-                    // fields board_cards stays null.
+                    // Cards may be spread across several fields and are joined without their null
+                    // padding, which would fail the length check below; with no card fields
+                    // board_cards stays null.
                     for (int i = 3; i < msgFields.Length; i++)
-                        board_cards += msgFields[i].Trim();
+                        board_cards += msgFields[i].Remove("\0").Trim();
 
                     // For these two caption tools the shown cards replace whatever was received.
                     if (sideSoftware == SideSoftware.PacificCaption || sideSoftware == SideSoftware.FullTiltCaption)

@@ -114,7 +114,6 @@ namespace ZenreVex.Hud
                     //  ignore obsolete messages
                     if (msgIndex < _lastAccPacMsg_LIVE)
                     {
-                        LogSessions.Hud.LeaveMethod("OnPPDynHandRec");
                         return;
                     }
                     var tableHudManager = GetOrCreateTableMan(hand.TableHwnd, hand.Room);

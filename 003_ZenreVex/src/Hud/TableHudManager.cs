@@ -215,6 +215,10 @@ namespace ZenreVex.Hud
             else
               hudData = HudDataHelper.GetHudDataOnActionInHand(hand, HandSources.Dynamic, hand.HeroPlayer, Log, _tablesInStatsMode.ToList());
 
+            // Without HUD data nothing is shown, and the hand is tried again when it next arrives.
+            if (hudData == null)
+              return;
+
             hudData.TableHudManager = this;
 
             if (!IsHudCreated)
@@ -501,17 +505,16 @@ namespace ZenreVex.Hud
             try
             {
               _tableHudViewManger.Create(_hudView, hudData, Log);
+              IsHudCreated = true;
             }
             catch (Exception exception)
             {
               Log.LogExceptionUnique("Failed to create HDD in  _tableHudViewManager.Create", exception);
 
-              // Set to false only when creation throws, and reset to true right after the wait.
+              // A failed creation leaves the HUD not created, so the next hand tries again.
               IsHudCreated = false;
             }
           }).Wait();
-
-        IsHudCreated = true;
       }
       finally
       {
@@ -540,9 +543,9 @@ namespace ZenreVex.Hud
 
       HudTableArea hudTableArea = HudScaleHelper.GetHudTableArea(tableClientArea.Value);
 
-      // Showdown info is carried over only while the current data belongs to a live hand with the
-      // same game number, so showdown results never leak into a different hand.
-      if (CurrentHudData.ShowdownHudInfo != null && CurrentHudData.Hand.GameNumber == CurrentHudData.ShowdownHudInfo.Hand.GameNumber && CurrentHudData.Hand.IsDynamic)
+      // Showdown info is carried over only while the new data belongs to the live hand of the
+      // showdown, so showdown results never leak into a different hand.
+      if (CurrentHudData.ShowdownHudInfo != null && hudData.Hand.GameNumber == CurrentHudData.ShowdownHudInfo.Hand.GameNumber && CurrentHudData.Hand.IsDynamic)
       {
         hudData.ShowdownHudInfo = CurrentHudData.ShowdownHudInfo;
       }

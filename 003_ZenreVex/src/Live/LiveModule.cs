@@ -41,9 +41,9 @@ namespace ZenreVex.Live
             sessionService.BodyReceived += OnBodyReceived;
             RegisterInstance(sessionService);
             PokerMasterHub pokerMasterHub = new PokerMasterHub();
-            // Start runs in the background so Initialize does not wait for it. The hub is
-            // registered possibly before Start has finished.
-            Task.Run(() => { pokerMasterHub.Start(); });
+            // Start runs in the background so Initialize does not wait for it; a failed start is
+            // logged. The hub is registered possibly before Start has finished.
+            Task.Run(() => { pokerMasterHub.Start(); }).ContinueWith(t => LogSessions.Live.LogException("Failed to start the PokerMaster hub", t.Exception), TaskContinuationOptions.OnlyOnFaulted);
             RegisterInstance(pokerMasterHub);
         }
 

@@ -33,8 +33,8 @@ namespace ZenreVex.Live
         }
 
         /// <summary>
-        /// The preflop street gets no board cards, and only streets after the river get a single
-        /// last board card.
+        /// The preflop street gets no board cards, and the turn and river get their single board
+        /// card.
         /// </summary>
         public StreetData ToStreetData(string[] nicknames, Board board)
         {
@@ -43,7 +43,7 @@ namespace ZenreVex.Live
                 Street = Street,
                 Actions = Actions.ToList(x => x.ToActionInHand(nicknames, Street)),
                 StreetBoardCards = Street == Streets.Preflop ? null : board.GetStreetCards(Street),
-                BoardStreetCard = Street <= Streets.River ? null : board.GetBoardLastCard(Street)
+                BoardStreetCard = Street <= Streets.Flop ? null : board.GetBoardLastCard(Street)
             };
         }
     }

@@ -77,8 +77,8 @@ namespace ZenreVex.Model
             // InM is not compared, so presets differing only in InM count as equal.
             if (other.IdShort == IdShort
                 && other.Description == Description && other.ActionType == ActionType && other.HandStage == HandStage
-                && other.AmountRange.Equals(AmountRange) && other.ToPot == ToPot
-                && other.InBB == InBB && other.ToPrevAction == ToPrevAction && other.StacksizeToXRange.Equals(StacksizeToXRange) && other.IsAllin == IsAllin && other.NotAllin == NotAllin)
+                && Equals(other.AmountRange, AmountRange) && other.ToPot == ToPot
+                && other.InBB == InBB && other.ToPrevAction == ToPrevAction && Equals(other.StacksizeToXRange, StacksizeToXRange) && other.IsAllin == IsAllin && other.NotAllin == NotAllin)
             {
                 return true;
             }

@@ -3,8 +3,8 @@ namespace ZenreVex.Model
     public class PreflopChartsDetectionHelper
     {
         /// <summary>
-        /// A table counts as a chart when, from some text cell, the 5x5 block holds 30 or more
-        /// filled cells or over 300 characters.
+        /// A table counts as a chart when, from some text cell, the 5x5 block is filled (25 cells)
+        /// or holds over 300 characters.
         /// </summary>
         public static bool DetectPreflopChart(StatsTable statsTable)
         {
@@ -28,7 +28,7 @@ namespace ZenreVex.Model
                         stringLengthCounter += c.TextContent?.Text?.Length ?? 0;
                     }
 
-                    if (emptyCellsCounter >= 30 || stringLengthCounter > 300)
+                    if (emptyCellsCounter >= 25 || stringLengthCounter > 300)
                         return true;
                 }
             }

@@ -32,16 +32,15 @@ namespace ZenreVex.Packages
             if (x == y)
                 return 0;
      
-            // When both are positions or both are bet sizes, x is always reported greater, so the
-            // order within those groups is not consistent.
+            // Two positions or two bet sizes are ordered by name.
             if (PackageNameHelper.IsPositionParameter(x))
-                return 1;
+                return PackageNameHelper.IsPositionParameter(y) ? string.CompareOrdinal(x, y) : 1;
 
             if (PackageNameHelper.IsPositionParameter(y))
                 return -1;
 
             if(PackageNameHelper.IsBetSizingParameter(x))
-                return 1;
+                return PackageNameHelper.IsBetSizingParameter(y) ? string.CompareOrdinal(x, y) : 1;
 
             if (PackageNameHelper.IsBetSizingParameter(y))
                 return -1;

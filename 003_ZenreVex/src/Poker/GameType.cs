@@ -54,6 +54,7 @@ namespace ZenreVex.Poker
                 || IsNoLimit != other.IsNoLimit || IsPotLimit != other.IsPotLimit || IsLimit != other.IsLimit || IsZoom != other.IsZoom
                 || !BBAmountRange.Equals(other.BBAmountRange)
                 || HasStraddlePoster != other.HasStraddlePoster
+                || IsNoLimitOrPotLimit != other.IsNoLimitOrPotLimit
                 )
                 return false;
 

@@ -127,6 +127,8 @@ namespace ZenreVex.PopupHudEditor
 
             clone.Border = Border.GetModel();
 
+            clone.IsDisplayOptionsHidden = IsDisplayOptionsHidden;
+
             return clone;
         }
 

@@ -67,6 +67,7 @@ namespace ZenreVex.PopupHudEditor
             _ViewModel.PropertyChanged += ViewModel_PropertyChanged;
             _ViewModel.Background.ValueChanged += Background_ValueChanged;
             Unloaded += StatsTableCellView_Unloaded;
+            Loaded += StatsTableCellView_Loaded;
 
             DragDropController.SetIsDropTarget(this, true);
             AllowDrop = true;
@@ -155,9 +156,10 @@ namespace ZenreVex.PopupHudEditor
             }
         }
 
+        // The highlight and the selection share one border, so it stays while the cell is selected.
         private void UpdateHighLight()
         {
-            UpdateUnFocusedVisibleSelection(_ViewModel.IsHighLighted);
+            UpdateUnFocusedVisibleSelection(_ViewModel.IsHighLighted || _ViewModel.IsSelected);
         }
 
         private void UpdatePadding()
@@ -192,7 +194,7 @@ namespace ZenreVex.PopupHudEditor
 
         /// <summary>
         /// A null content removes the presenter. When new content arrives, a presenter is created
-        /// again without the view model padding, until Padding changes next.
+        /// again with the view model padding.
         /// </summary>
         private void UpdateContentPresenter(ViewModelBase newContent)
         {
@@ -200,7 +202,7 @@ namespace ZenreVex.PopupHudEditor
             {
                 if (_contentPresenter == null)
                 {
-                    _contentPresenter = new ContentPresenter();
+                    _contentPresenter = new ContentPresenter { Margin = _ViewModel.Padding };
                     Children.Add(_contentPresenter);
                 }
                 _contentPresenter.Content = newContent;
@@ -404,13 +406,21 @@ namespace ZenreVex.PopupHudEditor
             }
         }
         /// <summary>
-        /// Handlers are detached on unload so the view model does not keep this view alive. A cell
-        /// that is loaded again is not re-subscribed.
+        /// Handlers are detached on unload so the view model does not keep this view alive, and
+        /// attached again when the cell is loaded again.
         /// </summary>
         private void StatsTableCellView_Unloaded(object sender, RoutedEventArgs e)
         {
             _ViewModel.PropertyChanged -= ViewModel_PropertyChanged;
             _ViewModel.Background.ValueChanged -= Background_ValueChanged;
+        }
+
+        // Detached first, so the first Loaded after OnInitialized does not subscribe twice.
+        private void StatsTableCellView_Loaded(object sender, RoutedEventArgs e)
+        {
+            StatsTableCellView_Unloaded(sender, e);
+            _ViewModel.PropertyChanged += ViewModel_PropertyChanged;
+            _ViewModel.Background.ValueChanged += Background_ValueChanged;
         }
 
         #endregion Private Methods

@@ -411,9 +411,11 @@ namespace ZenreVex.PopupHudEditor
                 IsDisplayOptionsMarkerShown = !DisplayOptions.GetModel().IsDefault() && IsFocused;
             }
         }
+        // OnDisplayOptionsChanged has already raised DisplayOptionsChanged for this change.
         private void DisplayOptionsChangedEvent()
         {
-            DisplayOptionsChanged?.Invoke(this);
+            if (DisplayOptions.IsSettingModel)
+                return;
             IsDisplayOptionsMarkerShown = !DisplayOptions.GetModel().IsDefault() && (IsFocused || (IsSelected && ParentTable.SelectedCells.Count == 1));
         }
         private void DisplayOptions_ModelUpdated()

@@ -131,11 +131,10 @@ namespace ZenreVex.Replayer
 
             AnimateTranslate(ExtraChips, translateX, translateY, 0, 0, EasingMode.EaseOut, EasingMode.EaseIn, 1, onCompleted: () =>
             {
-                // ChipsAmount is updated before the null check on ViewModel, so the check guards
-                // only the BetAmount update.
-                ViewModel.ChipsAmount += Math.Abs(deltaChipsAmountCopy);
+                // The data context may have been cleared while the chips moved.
 				if (ViewModel != null)
 				{
+				    ViewModel.ChipsAmount += Math.Abs(deltaChipsAmountCopy);
 				    // Both deltas are applied as absolute values, so this path only ever adds to
 				    // ChipsAmount and BetAmount.
 				    ViewModel.BetAmount += Math.Abs(deltaBetAmountCopy.Rounded(2));

@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using Common;
 using ClientServerCommon;
 using Gurock.SmartInspect;
@@ -71,17 +72,16 @@ public class TournamentSummaryBuildHelper
         if (this.HasPermission(summaryData))
         {
             string heroname = ConfigHeronames.I.GetSingleHeroname(summaryData.Room);
+            // A blank nickname aborts the whole summary before anything is stored or updated.
+            if (summaryData.PlayerDatas.Any(x => string.IsNullOrWhiteSpace(x.Nickname)))
+                throw new InvalidOperationException("Nickname can't be null");
+
             // The summary is stored first; tournamentInfo comes back from this call and is used
             // below to roll back an earlier result for the same tournament.
             this.tournamentInfoRepository.ImportTournamentSummary(summaryData, out var tournamentInfo);
 
             foreach (PlayerTournamentSummaryParseData t in summaryData.PlayerDatas)
             {
-                // A blank nickname aborts the whole summary, and players already processed in this
-                // loop keep their updates.
-                if (string.IsNullOrWhiteSpace(t.Nickname))
-                    throw new InvalidOperationException("Nickname can't be null");
-
                 // In summaries with more than two players only the hero is updated. Everyone is
                 // kept when there are at most two players, for satellites, or for a PT4 import
                 // with no configured hero name.

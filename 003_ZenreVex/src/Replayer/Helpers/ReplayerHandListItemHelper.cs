@@ -30,9 +30,8 @@ namespace ZenreVex.Replayer.Helpers
             {
                 item.HeroDidVpip = hero.DidVpip;
 
-                // Winnings stay at their default unless the hero voluntarily put money in.
-                if (hero.DidVpip)
-                    item.HeroAmountWon = hero.AmountWonInHand;
+                // The result counts blinds too, so a folded big blind shows as a loss.
+                item.HeroAmountWon = hero.AmountWonInHand;
             }
 
             return item;

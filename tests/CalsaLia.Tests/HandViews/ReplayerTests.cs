@@ -23,7 +23,8 @@ namespace CalsaLia.Tests.HandViews
 
             var rows = ReplayerHandListItemHelper.Convert(new[] { raised, folded, without }, "hero").ToList();
 
-            Assert.Equal(new[] { (2.5, false, true, 1.5), (2.5, false, false, 0.0), (2.0, true, false, 0.0) },
+            // The hero folding his big blind has lost it.
+            Assert.Equal(new[] { (2.5, false, true, 1.5), (2.5, false, false, -1.0), (2.0, true, false, 0.0) },
                 rows.Select(x => (x.FinalPot, x.HasShowdown, x.HeroDidVpip, x.HeroAmountWon)));
             Assert.Same(folded, rows[1].Hand);
         }

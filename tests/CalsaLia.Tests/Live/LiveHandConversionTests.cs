@@ -21,6 +21,7 @@ namespace CalsaLia.Tests.Live
             Assert.Equal("Preflop Flop Turn River", string.Join(" ", hand.StreetDatas.Select(x => x.Street)));
             Assert.Equal("AhKd7c2s9h", hand.Board);
             Assert.Equal("Ah Kd 7c", string.Join(" ", hand.StreetDatas[1].StreetBoardCards));
+            Assert.Equal("2s", new StreetActionsLive(Streets.Turn).ToStreetData(new string[0], new Board(hand.Board)).BoardStreetCard.ToString());
             Assert.Equal(new[] { "Villain1", "Hero", "Villain2" }, hand.StreetDatas[0].Actions.Select(x => x.Nickname));
             Assert.Equal("BTN SB BB", string.Join(" ", hand.Players.Select(x => x.Position)));
             Assert.Equal("AsJd", hand.GetPlayer(3).PocketCards.AbbreviationAhJs);

@@ -71,6 +71,9 @@ namespace CalsaLia.Tests.ParseAndProcess
             Assert.False(BetSizingHelper.ActionHitOpp(sbFold, raise5To7BB, null, hand));
             Assert.True(BetSizingHelper.ActionHitOpp(strCheck, betThirdToHalfPot, null, hand));
             Assert.False(BetSizingHelper.ActionHitOpp(strCheck, raise5To7BB, null, hand));
+            // Presets without a stack range compare by their other fields.
+            Assert.True(new BetSizingOption { ActionType = ActionTypes.Raise }.WithAmountRange(5, 7).Equals(new BetSizingOption { ActionType = ActionTypes.Raise }.WithAmountRange(5, 7)));
+            Assert.False(new BetSizingOption { ActionType = ActionTypes.Raise }.Equals(raise5To7BB));
         }
 
         [Fact]

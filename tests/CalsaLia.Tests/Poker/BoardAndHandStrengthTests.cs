@@ -61,7 +61,9 @@ namespace CalsaLia.Tests.Poker
             Assert.True(analyzer.HitsCase(topPairWithFlushDraw, "hero"));
             Assert.False(analyzer.HitsCase(noFlushDraw, "hero"));
             Assert.False(analyzer.HitsCase(topPairWithFlushDraw, "villain"));
-            Assert.True(analyzer.HitsCase(noFlushDraw, "nobody"));
+            // A player not in the hand hits only a filter that puts no limit on the hand.
+            Assert.False(analyzer.HitsCase(noFlushDraw, "nobody"));
+            Assert.True(analyzer.HitsCase(Proxy(""), "nobody"));
 
             var riverTwoPair = Proxy("C", ("C", new HandStrengthCardCell { RiverHandValueMask = HandValues.TwoPair }));
             var caseOpp = analyzer.CheckHandForFilter(riverTwoPair, "hero");
@@ -92,6 +94,7 @@ namespace CalsaLia.Tests.Poker
         [InlineData("As5c", "4h3d9s", false, false, true)]
         [InlineData("AhKh", "Qh7h2c", true, false, false)]
         [InlineData("9c8d", "Jh7c2s4d5h", false, false, false)]
+        [InlineData("Ah9c", "JdQhKs", false, false, true)]
         public void DrawEvaluate_FindsFlushAndStraightDraws(string hero, string board, bool flushDraw, bool straightDraw, bool gutshot)
         {
             var result = new DrawEvaluate_Holdem(new PocketCards(hero).ListCards, new PocketCards(board).ListCards).Evaluate();

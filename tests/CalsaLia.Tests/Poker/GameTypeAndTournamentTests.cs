@@ -61,6 +61,9 @@ namespace CalsaLia.Tests.Poker
             Assert.True(sixMax.IsSubtypeOf(new GameType { IsNoLimitOrPotLimit = true, PlayersInHandRange = new Range(2, 10), TableSizeRange = new Range(2, 10), BBAmountRange = new Range(0, double.PositiveInfinity) }));
             Assert.False(sixMax.IsSubtypeOf(new GameType { IsCash = true, PlayersInHandRange = new Range(2, 10), TableSizeRange = new Range(2, 4), BBAmountRange = new Range(0, double.PositiveInfinity) }));
             Assert.True(sixMax.Equals(NlHoldemCash6Max()));
+            var sixMaxNlOrPl = NlHoldemCash6Max();
+            sixMaxNlOrPl.IsNoLimitOrPotLimit = true;
+            Assert.False(sixMax.Equals(sixMaxNlOrPl));
         }
 
         [Theory]

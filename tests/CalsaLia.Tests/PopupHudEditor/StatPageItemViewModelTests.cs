@@ -31,7 +31,8 @@ namespace CalsaLia.Tests.PopupHudEditor
             Assert.Equal(new Rect(10, 10, 50, 30), item.Bounds.GetModel());
             Assert.False(undo.CanUndo);
             undo.Redo();
-            Assert.Equal(new Rect(20, 12, 60, 35), item.GetModel().Bounds);
+            item.IsDisplayOptionsHidden = true;
+            Assert.Equal((new Rect(20, 12, 60, 35), true), (item.GetModel().Bounds, item.GetModel().IsDisplayOptionsHidden));
         }
 
         [Fact]

@@ -33,14 +33,15 @@ namespace CalsaLia.Tests.Reports
         public void Results_AreGroupedByGameType()
         {
             var date = new DateTime(2024, 3, 15);
-            var hands = new[] { Row(date), Row(date), Row(date, isOmaha: true), Row(date, 400, isLimit: true, players: 2) };
+            var hands = new[] { Row(date), Row(date), Row(date, isOmaha: true), Row(date, 400, isLimit: true, players: 2), Row(date, 150, isLimit: true, players: 2) };
 
             var rows = WinningsReportRow.GetRows(hands, new ResultsReportPolicy().GetGroup);
 
-            Assert.Equal(new[] { 2, 1, 1 }, rows.Select(x => x.HandsCount).ToArray());
+            Assert.Equal(new[] { 2, 1, 1, 1 }, rows.Select(x => x.HandsCount).ToArray());
             // Won 1 a hand at a big blind of 50 cents: 2 big blinds a hand.
             Assert.Equal(200, rows[0].BbPer100);
             Assert.Equal("LIM 4$/8$, HU", rows[2].Title.ToString());
+            Assert.Equal($"LIM {1.5}$/3$, HU", rows[3].Title.ToString());
         }
 
         [Fact]

@@ -64,9 +64,7 @@ namespace Common
                                 // third quick press gives 3 and does not fire again.
                                 if (e1.ClickCount == 2)
                                 {
-                                    var c = GetCommand(el);//выполняем команду
-                                    if (c != null)
-                                        c.Execute(GetCommandParameter(el));
+                                    GetCommand(el)?.Execute(GetCommandParameter(el));//выполняем команду
 
                                     GetDoubleClickObserver(el)?.OnDoubleClick();
 
@@ -83,9 +81,7 @@ namespace Common
                                 {
                                     GetCommand(el)?.Execute(GetCommandParameter(el));//выполняем команду
 
-                                    var observer = GetDoubleClickObserver(el);
-                                    if (observer != null)
-                                        observer.OnDoubleClick();
+                                    GetDoubleClickObserver(el)?.OnDoubleClick();
 
                                     e1.Handled = true;
                                 }

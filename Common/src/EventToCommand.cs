@@ -81,9 +81,9 @@ namespace Common
         /// <summary>
         /// Nothing subscribes this handler to Unloaded.
         /// </summary>
-        private static void ElUnloaded(object a, RoutedEventArgs b)
+        private static void ElUnloaded(object sender, RoutedEventArgs e)
         {
-            var el = a as FrameworkElement;
+            var el = sender as FrameworkElement;
 
             // Removes only the handler for the current EventType, so EventType must not change
             // between Loaded and this call.
@@ -98,7 +98,7 @@ namespace Common
                     el.MouseLeave -= MouseEvent;
                     break;
                 case EventToCommandEventTypes.LostFocus:
-                    el.PreviewLostKeyboardFocus -= Lost;
+                    el.PreviewLostKeyboardFocus -= LostKeyboardFocus;
                     break;
                 default:
                     el.Unloaded -= ElUnloaded;
@@ -107,9 +107,9 @@ namespace Common
             }
         }
 
-        private static void ElLoaded(object a, RoutedEventArgs b)
+        private static void ElLoaded(object sender, RoutedEventArgs e)
         {
-            var el = a as FrameworkElement;
+            var el = sender as FrameworkElement;
 
             // Subscribed makes later Loaded events add nothing, so the event handler is attached
             // at most once per element.
@@ -131,7 +131,7 @@ namespace Common
                     el.MouseLeave += MouseEvent;
                     break;
                 case EventToCommandEventTypes.LostFocus:
-                    el.PreviewLostKeyboardFocus += Lost;
+                    el.PreviewLostKeyboardFocus += LostKeyboardFocus;
                     break;
                 // Any other EventType value sets Subscribed but attaches nothing.
                 default:
@@ -139,17 +139,17 @@ namespace Common
             }
         }
 
-        private static void Lost(object a, KeyboardFocusChangedEventArgs b)
+        private static void LostKeyboardFocus(object sender, KeyboardFocusChangedEventArgs e)
         {
-            var el = a as UIElement;
+            var el = sender as UIElement;
             // The command and parameter are read at event time, so bindings that change after
             // loading are honoured.
             ExecuteCommand(GetCommand(el), GetCommandParameter(el));
         }
 
-        private static void MouseEvent(object a, MouseEventArgs b)
+        private static void MouseEvent(object sender, MouseEventArgs e)
         {
-            var el = a as UIElement;
+            var el = sender as UIElement;
             ExecuteCommand(GetCommand(el), GetCommandParameter(el));
         }
 

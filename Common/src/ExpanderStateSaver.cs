@@ -10,13 +10,13 @@ namespace Common
     {
         private readonly IExpanderStateConfig config;
 
-        private void Expanded(object a, RoutedEventArgs b)
+        private void Expanded(object sender, RoutedEventArgs e)
         {
             config.IsExpanded = true;
             config.Save();
         }
 
-        private void Collapsed(object a, RoutedEventArgs b)
+        private void Collapsed(object sender, RoutedEventArgs e)
         {
             config.IsExpanded = false;
             config.Save();

@@ -202,7 +202,7 @@ namespace ZenreVex.DataModel
                    && Meets(p.PossibleCallRangeToPrevActionRange, call.Divide(a.PreviousNonFoldAction?.Amount ?? 0))
                    && Meets(p.PossibleCallRangeToEffStacksizeRange, call.Divide(a.EffStacksize))
                    && Meets(p.PossibleRaiseRangeInBBRange, raise.Divide(bb)) && Meets(p.PossibleRaiseRangeInMRange, raise.Divide(m))
-                   && Meets(p.PossibleRaiseRangeToPotRange, raise.Divide(a.EffPotBeforeAction)) && Meets(p.RangePossibleRaiseRangeToInitialPot, raise.Divide(initialPot))
+                   && Meets(p.PossibleRaiseRangeToPotRange, raise.Divide(a.EffPotBeforeAction)) && Meets(p.PossibleRaiseRangeToInitialPotRange, raise.Divide(initialPot))
                    && Meets(p.PossibleRaiseRangeToPrevActionRange, raise.Divide(a.PreviousNonFoldAction?.Amount ?? 0))
                    && Meets(p.PossibleRaiseRangeToEffStacksizeRange, raise.Divide(a.EffStacksize));
         }

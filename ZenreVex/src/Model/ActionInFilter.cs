@@ -375,8 +375,8 @@ namespace ZenreVex.Model
 			if (OverlapHelper.PossibleBetAmountToInitialPotRange != null && (other.OverlapHelper.PossibleBetAmountToInitialPotRange == null ||
 				!OverlapHelper.PossibleBetAmountToInitialPotRange.Overlaps(other.OverlapHelper.PossibleBetAmountToInitialPotRange)))
 				return false;
-			if (OverlapHelper.RangePossibleRaiseRangeToInitialPot != null && (other.OverlapHelper.RangePossibleRaiseRangeToInitialPot == null ||
-				!OverlapHelper.RangePossibleRaiseRangeToInitialPot.Overlaps(other.OverlapHelper.RangePossibleRaiseRangeToInitialPot)))
+			if (OverlapHelper.PossibleRaiseRangeToInitialPotRange != null && (other.OverlapHelper.PossibleRaiseRangeToInitialPotRange == null ||
+				!OverlapHelper.PossibleRaiseRangeToInitialPotRange.Overlaps(other.OverlapHelper.PossibleRaiseRangeToInitialPotRange)))
 				return false;
 			if (OverlapHelper.PossibleCallRangeToInitialPotRange != null && (other.OverlapHelper.PossibleCallRangeToInitialPotRange == null ||
 				!OverlapHelper.PossibleCallRangeToInitialPotRange.Overlaps(other.OverlapHelper.PossibleCallRangeToInitialPotRange)))

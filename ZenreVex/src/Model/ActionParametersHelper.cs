@@ -67,7 +67,7 @@ namespace ZenreVex.Model
         public Range PossibleRaiseRangeToPotRange;
         public Range PossibleBetAmountToPotRange;
         public Range PossibleCallRangeToInitialPotRange;
-        public Range RangePossibleRaiseRangeToInitialPot;
+        public Range PossibleRaiseRangeToInitialPotRange;
         public Range PossibleBetAmountToInitialPotRange;
         public Range PossibleCallRangeToPrevActionRange;
         public Range PossibleRaiseRangeToPrevActionRange;
@@ -166,9 +166,7 @@ namespace ZenreVex.Model
             // Same one-sided rule; a missing Left gives [0, +inf) rather than null.
             this.PossibleBetAmountToPotRange = new Range(this.GetDouble(ActionParameters.PossibleBetAmountToPotLeft) ?? 0, double.PositiveInfinity);
             this.PossibleCallRangeToInitialPotRange = this.GetRange(ActionParameters.PossibleCallRangeToInitialPotLeft, ActionParameters.PossibleCallRangeToInitialPotRight);
-            // The field name differs from its neighbours, but it is filled from the
-            // PossibleRaiseRangeToInitialPot Left/Right pair like the others.
-            this.RangePossibleRaiseRangeToInitialPot = this.GetRange(ActionParameters.PossibleRaiseRangeToInitialPotLeft, ActionParameters.PossibleRaiseRangeToInitialPotRight);
+            this.PossibleRaiseRangeToInitialPotRange = this.GetRange(ActionParameters.PossibleRaiseRangeToInitialPotLeft, ActionParameters.PossibleRaiseRangeToInitialPotRight);
             this.PossibleBetAmountToInitialPotRange = new Range(this.GetDouble(ActionParameters.PossibleBetAmountToInitialPotLeft) ?? 0, double.PositiveInfinity);
             this.PossibleCallRangeToPrevActionRange = this.GetRange(ActionParameters.PossibleCallRangeToPrevActionLeft, ActionParameters.PossibleCallRangeToPrevActionRight);
             this.PossibleRaiseRangeToPrevActionRange = this.GetRange(ActionParameters.PossibleRaiseRangeToPrevActionLeft, ActionParameters.PossibleRaiseRangeToPrevActionRight);

@@ -40,7 +40,7 @@ namespace ZenreVex.Model
         /// </summary>
         public Positions? PlayersPosition;
 
-        public Positions? _playersPosition
+        public Positions? StoredPlayersPosition
         {
             [MethodImpl(MethodImplOptions.NoInlining)]
             get
@@ -93,7 +93,7 @@ namespace ZenreVex.Model
             // 0. They are never null: with no key set they become [0, +inf).
             this.BBHiddenRange = new Range(0, this.GetDouble(HandOptionParameters.BBHiddenRight) ?? double.PositiveInfinity);
             this.BuyInHiddenRange = new Range(0, this.GetDouble(HandOptionParameters.BuyInHiddenRight) ?? double.PositiveInfinity);
-            this.PlayersPosition = this._playersPosition;
+            this.PlayersPosition = this.StoredPlayersPosition;
             return this;
         }
     }

@@ -12,7 +12,7 @@ namespace ZenreVex.Model
             {
                 if (cell.Content is TextCellContent)
                 {
-                    int emptyCellsCounter = 0, stringLengthCounter = 0;
+                    int filledCellsCounter = 0, stringLengthCounter = 0;
 
                     foreach (StatsTableCell c in statsTable.GetCellsRange(cell.Column, cell.Row, 5, 5))
                     {
@@ -24,11 +24,11 @@ namespace ZenreVex.Model
                         if (c.DisplayOptions != null && c.DisplayOptions.IsIgnored)
                             break;
 
-                        emptyCellsCounter++;
+                        filledCellsCounter++;
                         stringLengthCounter += c.TextContent?.Text?.Length ?? 0;
                     }
 
-                    if (emptyCellsCounter >= 25 || stringLengthCounter > 300)
+                    if (filledCellsCounter >= 25 || stringLengthCounter > 300)
                         return true;
                 }
             }

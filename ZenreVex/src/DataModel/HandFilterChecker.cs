@@ -18,7 +18,6 @@ namespace ZenreVex.DataModel
     public class HandFilterChecker
     {
         private const double Eps = 0.001;
-        private const Positions AnyPosition = (Positions)2047;
 
         private readonly Hand _hand;
         private readonly GameTypeOption _gameType;
@@ -137,7 +136,7 @@ namespace ZenreVex.DataModel
                 return false;
             if (isCase ? action.Type != step.Type : !action.Type.IsAnalogueTo(step.Type) || (step.Type == ActionTypes.Raise && !action.IsRaisePossible))
                 return false;
-            if (step.Positions != AnyPosition && (step.Positions & actor.Position) == 0)
+            if (step.Positions != PositionExtensions.AllPositions && (step.Positions & actor.Position) == 0)
                 return false;
             if (step.PlayerId != 0 && villains.TryGetValue(step.PlayerId, out var nickname) && nickname != action.Nickname)
                 return false;

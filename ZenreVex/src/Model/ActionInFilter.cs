@@ -53,10 +53,10 @@ namespace ZenreVex.Model
 				if (PositionsUpdated.HasValue)
 					return PositionsUpdated.Value;
 
-				if (PositionsDeprecated == (Positions.UTG | Positions.UTG1 | Positions.UTG2 | Positions.MP | Positions.MP1 | Positions.MP2 | Positions.CO | Positions.BTN | Positions.SB | Positions.BB)
+				if (PositionsDeprecated == PositionExtensions.AllPositionsExceptStraddle
 				   || PositionsDeprecated == 0)
 				{
-					return Positions.Straddle | Positions.UTG | Positions.UTG1 | Positions.UTG2 | Positions.MP | Positions.MP1 | Positions.MP2 | Positions.CO | Positions.BTN | Positions.SB | Positions.BB;
+					return PositionExtensions.AllPositions;
 				}
 
 				return PositionsDeprecated;
@@ -67,7 +67,7 @@ namespace ZenreVex.Model
 				// positions", so only PositionsUpdated carries the value. Storing "all eleven
 				// seats" as null keeps IsDefault true for an unrestricted action.
 				PositionsDeprecated = 0;
-				PositionsUpdated = value != (Positions.Straddle | Positions.UTG | Positions.UTG1 | Positions.UTG2 | Positions.MP | Positions.MP1 | Positions.MP2 | Positions.CO | Positions.BTN | Positions.SB | Positions.BB) ? value : default(Positions?);
+				PositionsUpdated = value != PositionExtensions.AllPositions ? value : default(Positions?);
 			}
 		}
 
@@ -77,8 +77,7 @@ namespace ZenreVex.Model
 			// A new instance starts with all eleven seats in the deprecated field and
 			// PositionsUpdated null, so Positions reads as "any position" and IsDefault can still
 			// be true.
-			PositionsDeprecated = Positions.Straddle | Positions.UTG | Positions.UTG1 | Positions.UTG2 | Positions.MP | Positions.MP1 | Positions.MP2 | Positions.CO | Positions.BTN
-				| Positions.SB | Positions.BB;
+			PositionsDeprecated = PositionExtensions.AllPositions;
 			StatRanges = new List<FilterStatRange>();
 			Type = type;
 			IsPlayersAction = isPlayersAction;
@@ -151,8 +150,7 @@ namespace ZenreVex.Model
 			ConfigFilterDescription i = ConfigFilterDescription.I;
 			// The position line is shown only when the seats are restricted, that is, anything
 			// other than all eleven.
-			if (Positions != (Positions.Straddle | Positions.UTG | Positions.UTG1 | Positions.UTG2 | Positions.MP | Positions.MP1 | Positions.MP2 | Positions.CO | Positions.BTN
-			                  | Positions.SB | Positions.BB))
+			if (Positions != PositionExtensions.AllPositions)
 			{
 				yield return new Run(Properties.Poker.Position + ": " + Positions.ToStringRepresentation()).WithFontOptions(i.DetailsFont);
 			}

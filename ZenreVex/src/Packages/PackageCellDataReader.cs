@@ -27,7 +27,7 @@ namespace ZenreVex.Packages
             {
                 case "total":
                 case "any":
-                    pos = Positions.Straddle | Positions.UTG | Positions.UTG1 | Positions.UTG2 | Positions.MP | Positions.MP1 | Positions.MP2 | Positions.CO | Positions.BTN | Positions.SB | Positions.BB;
+                    pos = PositionExtensions.AllPositions;
                     return true;
             }
 
@@ -38,7 +38,7 @@ namespace ZenreVex.Packages
                     return true;
 
                 case "EP":
-                    pos = Positions.UTG | Positions.UTG1 | Positions.UTG2 | Positions.MP | Positions.MP1 | Positions.MP2;
+                    pos = PositionExtensions.EarlyPositions;
                     return true;
 
                 // The combined label maps to MP1 and MP2 only, not to UTG or MP.

@@ -25,7 +25,7 @@ namespace ZenreVex.Packages
 
         public static string SetPositionsVsPositions(Positions playerPositions, Positions villainPositions, string statName)
         {
-            var allPositions = Positions.Straddle | Positions.UTG | Positions.UTG1 | Positions.UTG2 | Positions.MP | Positions.MP1 | Positions.MP2 | Positions.CO | Positions.BTN | Positions.SB | Positions.BB;
+            var allPositions = PositionExtensions.AllPositions;
 
             // A name cannot say "all versus all", so this case throws instead of dropping the
             // positions.

@@ -37,9 +37,7 @@ namespace ZenreVex.Packages
                 // widened to all seats, Straddle through BB, rather than narrowed to the hero's
                 // seat.
                 filter.GetAllPlayerActions(Poker.Streets.Preflop)
-                      .ForEach(x => x.Positions = Poker.Positions.Straddle | Poker.Positions.UTG | Poker.Positions.UTG1 | Poker.Positions.UTG2
-                                                 | Poker.Positions.MP | Poker.Positions.MP1 | Poker.Positions.MP2 | Poker.Positions.CO | Poker.Positions.BTN
-                                                 | Poker.Positions.SB | Poker.Positions.BB);
+                      .ForEach(x => x.Positions = Poker.PositionExtensions.AllPositions);
             }
 
             if (VillainPositions != null)

@@ -264,7 +264,7 @@ namespace ZenreVex.DataModel
         [MethodImpl(MethodImplOptions.NoInlining)]
         public StatData Update(CheckFilterData checkData, bool insert = true, bool allowDuplicatesInDiagram = false)
         {
-            void addHandToDiagram(List<int> pws)
+            void addHandToDiagram(List<int> betSizingIds)
             {
                 void addHandToDiagramById(int id)
                 {
@@ -280,12 +280,10 @@ namespace ZenreVex.DataModel
                     }
                 }
 
-                var notCoinflipPwinRaisings = pws;
-
                 // With no bet sizing ids the hand is still added once, under id 0.
-                if (notCoinflipPwinRaisings != null && notCoinflipPwinRaisings.Any())
+                if (betSizingIds != null && betSizingIds.Any())
                 {
-                    foreach (int id in notCoinflipPwinRaisings)
+                    foreach (int id in betSizingIds)
                     {
                         addHandToDiagramById(id);
                     }
@@ -456,9 +454,9 @@ namespace ZenreVex.DataModel
             if (checkData.HitCaseOpp.Case)
             {
                 // Counted only for cases, so these three rates share Cases as their base.
-                WonHandCases += checkData.PlayerInHand.IsWinner ? (ushort)1 : (ushort)0;
-                WentToSdCases += checkData.PlayerInHand.WentToSd ? (ushort)1 : (ushort)0;
-                WonHandAtSdCases += (checkData.PlayerInHand.IsWinner && checkData.PlayerInHand.WentToSd) ? (ushort)1 : (ushort)0;
+                WonHandCases += checkData.PlayerInHand.IsWinner ? 1 : 0;
+                WentToSdCases += checkData.PlayerInHand.WentToSd ? 1 : 0;
+                WonHandAtSdCases += (checkData.PlayerInHand.IsWinner && checkData.PlayerInHand.WentToSd) ? 1 : 0;
             }
 
             // Must stay last: the average and spread update above takes Cases as the count before
@@ -497,7 +495,7 @@ namespace ZenreVex.DataModel
         [MethodImpl(MethodImplOptions.NoInlining)]
         private void IncrementPeriodicalData(DateTime datePlayed, int daysToKeep, bool hitCase, bool hitOpp)
         {
-            ushort idFormat = datePlayed.ToDateHash();
+            ushort dateHash = datePlayed.ToDateHash();
 
             //Далее если анализируется давно сыгранная рука - данные не добавляются.
             if((DateTime.Now - datePlayed).TotalDays > daysToKeep )
@@ -505,7 +503,7 @@ namespace ZenreVex.DataModel
                 return;
             }
 
-            StatDataPeriodical periodicalData = FindPerdioicalDataForId(idFormat);
+            StatDataPeriodical periodicalData = FindPerdioicalDataForId(dateHash);
             if (periodicalData == null)
             {
                 // A new period spans 2 days when daysToKeep is at most 7 and 5 days otherwise,
@@ -514,8 +512,8 @@ namespace ZenreVex.DataModel
                 {
                     Cases = (ushort)(hitCase ? 1 : 0),
                     Opps = (ushort)(hitOpp ? 1 : 0),
-                    StartDate = idFormat,
-                    EndDate = idFormat.IncrementDays((ushort)(daysToKeep <= 7? 2 : 5)),
+                    StartDate = dateHash,
+                    EndDate = dateHash.IncrementDays((ushort)(daysToKeep <= 7? 2 : 5)),
                 });
 
                 // Expired periods are only pruned when a new period is created, so the list can
@@ -588,8 +586,8 @@ namespace ZenreVex.DataModel
         [MethodImpl(MethodImplOptions.NoInlining)]
         private void IncrementVsHeroData(bool hitCase, bool hitOpp)
         {
-            VsHeroCases += (ushort)(hitCase ? 1 : 0);
-            VsHeroOpps += (ushort)(hitOpp ? 1 : 0);
+            VsHeroCases += hitCase ? 1 : 0;
+            VsHeroOpps += hitOpp ? 1 : 0;
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]

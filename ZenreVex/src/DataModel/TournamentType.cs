@@ -159,11 +159,8 @@ namespace ZenreVex.DataModel
             {
                 return TableSize.CompareTo(other.TableSize);
             }
-            var buyIn = BuyIn;
-            var otherBuyIn = other.BuyIn;
-            // The null check is kept next to the value comparison; a null buy-in sorts before any
-            // value.
-            if (buyIn != otherBuyIn || buyIn == null != (otherBuyIn == null))
+            // A null buy-in sorts before any value.
+            if (BuyIn != other.BuyIn)
             {
                 if (BuyIn == null)
                 {
@@ -171,9 +168,7 @@ namespace ZenreVex.DataModel
                 }
                 return BuyIn.Value.CompareTo(other.BuyIn);
             }
-            var rake = Rake;
-            var otherRake = other.Rake;
-            if (rake != otherRake || rake == null != (otherRake == null))
+            if (Rake != other.Rake)
             {
                 // A null rake sorts before any value.
                 if (Rake == null)
@@ -195,8 +190,7 @@ namespace ZenreVex.DataModel
             }
             // Once every compared field is equal, the hash code breaks the tie, so the order of
             // types with equal hashes is left to the last compare.
-            var hashCode = GetHashCode();
-            return hashCode.CompareTo(other.GetHashCode());
+            return GetHashCode().CompareTo(other.GetHashCode());
         }
     }
 }

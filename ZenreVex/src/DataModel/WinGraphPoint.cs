@@ -106,8 +106,7 @@ namespace ZenreVex.DataModel
             // Every field is point1 minus point2, so the earlier point must be the second operand
             // to get positive Period and gains. AverageTablesCount has no counterpart and is left
             // out.
-            WinGraphVector diffPoint;
-            diffPoint = new WinGraphVector();
+            WinGraphVector diffPoint = new WinGraphVector();
             diffPoint.Period = point1.Date - point2.Date;
             diffPoint.HandsCount = point1.HandsCount - point2.HandsCount;
             diffPoint.AmountWon = point1.AmountWon - point2.AmountWon;
@@ -171,8 +170,7 @@ namespace ZenreVex.DataModel
         public WinGraphVector ToVector()
         {
             // Date and AverageTablesCount are not carried over, and Period is left at its default.
-            WinGraphVector vector;
-            vector = new WinGraphVector();
+            WinGraphVector vector = new WinGraphVector();
             vector.AmountWon = AmountWon;
             vector.AllinEV = AllinEV;
             vector.AmountWonAtSD = AmountWonAtSD;

@@ -10,7 +10,7 @@ namespace ZenreVex.Model
         {
             // The popup is cloned so edits to the copy never touch the source; a fresh id keeps
             // both in the repository.
-            HudProfile obj = new HudProfile
+            HudProfile clone = new HudProfile
             {
                 Popup = obj2clone.Popup.Clone(),
                 Id = IdHelper.GenerateUniqueId(),
@@ -23,17 +23,17 @@ namespace ZenreVex.Model
 
             // The clone is registered in the repository even when toSave is false, so it is
             // reachable before being persisted.
-            Repository.AddObject(obj);
+            Repository.AddObject(clone);
 
             if (toSave)
-                Repository.SaveObject(obj);
+                Repository.SaveObject(clone);
 
             // Subscribers receive both source and clone, letting them copy data tied to the source
             // id onto the new id.
             Workflow.EventAggregator.GetEvent<MultiEntityCloned<HudProfile>>()
-                .Publish(new MultiEntityClonedEventArgs<HudProfile>(obj2clone, obj));
+                .Publish(new MultiEntityClonedEventArgs<HudProfile>(obj2clone, clone));
 
-            return obj;
+            return clone;
         }
 
         public HudProfileFactory(IObjectCopier objectCopier, bool toCreateBaseObject) : base(

@@ -10,7 +10,7 @@ namespace ZenreVex.Model
         {
             // Cloning the popup gives the copy its own graph; id is fresh, pack and visibility
             // flags are inherited.
-            PopupProfile obj = new PopupProfile(obj2clone.Popup.Clone())
+            PopupProfile clone = new PopupProfile(obj2clone.Popup.Clone())
             {
                 Id = IdHelper.GenerateUniqueId(),
                 Name = newName,
@@ -21,16 +21,16 @@ namespace ZenreVex.Model
             };
 
             // Added even when not saved, so the clone is usable in memory before any write.
-            Repository.AddObject(obj);
+            Repository.AddObject(clone);
 
             if (toSave)
-                Repository.SaveObject(obj);
+                Repository.SaveObject(clone);
 
             // Publishes source and clone so listeners can react to the new id.
             Workflow.EventAggregator.GetEvent<MultiEntityCloned<PopupProfile>>()
-                .Publish(new MultiEntityClonedEventArgs<PopupProfile>(obj2clone, obj));
+                .Publish(new MultiEntityClonedEventArgs<PopupProfile>(obj2clone, clone));
 
-            return obj;
+            return clone;
         }
         
         public PopupProfileFactory(IObjectCopier objectCopier, bool toCreateBaseObject) : base(

@@ -92,10 +92,7 @@ namespace ZenreVex.Model
         [MethodImpl(MethodImplOptions.NoInlining)]
         public BetSizingOptionKey GetKey()
         {
-            BetSizingOptionKey result = new BetSizingOptionKey();
-            result.ActionType = ActionType;
-            result.HandStage = HandStage;
-            return result;
+            return new BetSizingOptionKey { ActionType = ActionType, HandStage = HandStage };
         }
     }
 }

@@ -13,8 +13,7 @@ namespace ZenreVex.DataModel
 
             // Cases over opportunities as a percentage, rounded to a whole number: 3 of 8 gives
             // 37.5, rounded to 38.
-            double value = (double) statData.StatData.Cases / statData.StatData.Opportunities * 100;
-            return System.Math.Round(value);
+            return System.Math.Round((double) statData.StatData.Cases / statData.StatData.Opportunities * 100);
         }
 
 

@@ -209,10 +209,10 @@ namespace ZenreVex.FilterEditor
 
             // Effective stack size uses the same M-if-any-M-key rule. The flag is computed once so
             // that the BB and M properties are exact opposites.
-            bool effStacksThresh = model.Pars.ContainsKey(ActionParameters.EffStacksizeInMLeft) ||
+            bool isEffStacksizeInM = model.Pars.ContainsKey(ActionParameters.EffStacksizeInMLeft) ||
                 model.Pars.ContainsKey(ActionParameters.EffStacksizeInMRight);
-            IsEffStacksizeInM = effStacksThresh;
-            IsEffStacksizeInBB = !effStacksThresh;
+            IsEffStacksizeInM = isEffStacksizeInM;
+            IsEffStacksizeInBB = !isEffStacksizeInM;
             if (IsEffStacksizeInBB)
                 EffStacksizeRange = InitRangeVm(model, ActionParameters.EffStacksizeInBBLeft, ActionParameters.EffStacksizeInBBRight);
             else
@@ -224,10 +224,10 @@ namespace ZenreVex.FilterEditor
 
             // This is the same unit rule, applied to the effective stack among players who put
             // money in voluntarily.
-            bool effStacksAmoungVpimedThresh = model.Pars.ContainsKey(ActionParameters.EffStacksizeAmongVpipedInMLeft) ||
+            bool isEffStacksizeAmongVpipedInM = model.Pars.ContainsKey(ActionParameters.EffStacksizeAmongVpipedInMLeft) ||
                 model.Pars.ContainsKey(ActionParameters.EffStacksizeAmongVpipedInMRight);
-            IsEffStacksizeAmongVpipedInM = effStacksAmoungVpimedThresh;
-            IsEffStacksizeAmongVpipedInBB = !effStacksAmoungVpimedThresh;
+            IsEffStacksizeAmongVpipedInM = isEffStacksizeAmongVpipedInM;
+            IsEffStacksizeAmongVpipedInBB = !isEffStacksizeAmongVpipedInM;
             if (IsEffStacksizeAmongVpipedInBB)
                 EffStacksizeAmonthVpipedRange = InitRangeVm(model, ActionParameters.EffStacksizeAmongVpipedInBBLeft, ActionParameters.EffStacksizeAmongVpipedInBBRight);
             else

@@ -209,9 +209,9 @@ namespace ZenreVex.Packages
 
             // Sorts in descending order, the reverse of SetParameters, but ReplaceParameters sorts
             // again ascending, so the final order is the ascending one.
-            var cleared = parameters.OrderByDescending(x => x, new StatParameterPriorityComparer()).ToList();
+            var sorted = parameters.OrderByDescending(x => x, new StatParameterPriorityComparer()).ToList();
 
-            return cleared?.Count > 0 ? ReplaceParameters(statName, cleared) : statName;
+            return sorted.Count > 0 ? ReplaceParameters(statName, sorted) : statName;
         }
 
         public static string AddSpaceAfter(string str, string statName)

@@ -8,12 +8,12 @@ namespace ZenreVex.DataModel
 {
     public class Player
     {
-        public ZenreVex.Poker.Rooms Room;
+        public Rooms Room;
         public string Nickname;
 
         public BaseStats BaseStats;
 
-        public ZenreVex.Poker.NicknameRoom NicknameRoom
+        public NicknameRoom NicknameRoom
         {
             [MethodImpl(MethodImplOptions.NoInlining)]
             get { return Nickname.ToNicknameRoom(Room); }
@@ -24,11 +24,7 @@ namespace ZenreVex.DataModel
         {
             // Hashes by room and nickname through NicknameRoom, so players with equal identity
             // share a hash code.
-            ZenreVex.Poker.NicknameRoom nicknameRoom = new ZenreVex.Poker.NicknameRoom();
-            nicknameRoom.Room = Room;
-            nicknameRoom.Nickname = Nickname;
-
-            return nicknameRoom.GetHashCode();
+            return new NicknameRoom { Room = Room, Nickname = Nickname }.GetHashCode();
         }
     }
 }

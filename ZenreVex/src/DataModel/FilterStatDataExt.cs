@@ -1,10 +1,8 @@
-using System.Runtime.CompilerServices;
 
 namespace ZenreVex.DataModel
 {
     public static class FilterStatDataExt
     {
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public static double StatValue(this FilterStatData statData)
         {
             // Zero cases short-circuits to 0, so no division happens when opportunities is also 0.
@@ -17,7 +15,6 @@ namespace ZenreVex.DataModel
         }
 
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public static FilterStatData ToFsd(this StatData statData, ushort filterShortId)
         {
             return new FilterStatData(filterShortId, statData);

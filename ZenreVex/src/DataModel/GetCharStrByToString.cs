@@ -1,4 +1,3 @@
-using System.Runtime.CompilerServices;
 using ZenreVex.DataModel;
 using ZenreVex.Poker;
 using NCalc;
@@ -14,7 +13,6 @@ namespace ZenreVex.DataModel
     /// </summary>
     public class GetCharStrByToString : IGetCharacterticString
     {
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public string GetCharString(object obj)
         {
             return obj.ToString();

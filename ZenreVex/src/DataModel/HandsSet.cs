@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using System.Runtime.CompilerServices;
 using System.Text;
 using ProtoBuf;
 
@@ -20,13 +19,11 @@ namespace ZenreVex.DataModel
         [ProtoMember(5)]
         public string ProgressDescription;
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public override string ToString()
         {
             return Name;
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public string GetHandsQuery()
         {
             // Builds an IN list from the stored hand ids, e.g. ids 5, 9 give "... WHERE hh_id in

@@ -1,5 +1,4 @@
 using System;
-using System.Runtime.CompilerServices;
 
 namespace ZenreVex.DataModel
 {
@@ -9,7 +8,6 @@ namespace ZenreVex.DataModel
         public bool Case;
         public bool Opp;
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public bool Equals(HitCaseOpp other)
         {
             if (ReferenceEquals(null, other)) return false;
@@ -17,7 +15,6 @@ namespace ZenreVex.DataModel
             return Hit == other.Hit && Case == other.Case && Opp == other.Opp;
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public override bool Equals(object obj)
         {
             if (ReferenceEquals(null, obj)) return false;
@@ -29,7 +26,6 @@ namespace ZenreVex.DataModel
             return Equals((HitCaseOpp)obj);
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public override int GetHashCode()
         {
             // Multiplying by 397 before each XOR makes the flag order matter, so Hit-only and

@@ -1,4 +1,3 @@
-using System.Runtime.CompilerServices;
 using ZenreVex;
 using ZenreVex.DataModel;
 using ZenreVex.Poker;
@@ -15,11 +14,9 @@ namespace ZenreVex.DataModel
 
         public NicknameRoom NicknameRoom
         {
-            [MethodImpl(MethodImplOptions.NoInlining)]
             get { return Nickname.ToNicknameRoom(Room); }
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public override int GetHashCode()
         {
             // Hashes by room and nickname through NicknameRoom, so players with equal identity

@@ -6,7 +6,6 @@ using ZenreVex;
 using ZenreVex.Model;
 using ZenreVex.Common;
 using ZenreVex.DataView;
-using System.Runtime.CompilerServices;
 using Common;
 using ProtoBuf;
 
@@ -128,7 +127,6 @@ namespace ZenreVex.DataModel
         /// <summary>
         /// Добавляет все данные из статистик в текущие.
         /// </summary>
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public StatData AddData(StatData statData)
         {
             Opportunities += statData.Opportunities;
@@ -245,7 +243,6 @@ namespace ZenreVex.DataModel
         /// Does not add another diagram data and some real stats, only vars that need to
         /// calculate real stats now
         /// </summary>
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public StatData IncrementExpressionsVariables(StatData statData)
         {
             Cases += statData.Cases;
@@ -261,7 +258,6 @@ namespace ZenreVex.DataModel
             return this;
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public StatData Update(CheckFilterData checkData, bool insert = true, bool allowDuplicatesInDiagram = false)
         {
             void addHandToDiagram(List<int> betSizingIds)
@@ -466,7 +462,6 @@ namespace ZenreVex.DataModel
             return this;
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         private static float StandartDeviation(double desp, int n, double measurementNew, double averageOld, out float averageNew)
         {
             // Running mean after one more sample, e.g. n = 3, old average 2, new value 6 gives
@@ -479,7 +474,6 @@ namespace ZenreVex.DataModel
             return (float)Math.Sqrt((1.0 / (n + 1)) * ( n * (desp * desp + delta * delta) + Math.Pow(measurementNew - averageNew, 2.0) ));
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         private static float StandartDeviation(double d1, double averageOld1, int n1, double d2, double averageOld2, int n2, double averageNew)
         {
             // Combined population standard deviation of two groups: sum of n*(d² + mean²) for both
@@ -492,7 +486,6 @@ namespace ZenreVex.DataModel
         /// Увеличивает данные периодической статистики на одно попадание.
         /// </summary>
         /// <param name="datePlayed"></param>
-        [MethodImpl(MethodImplOptions.NoInlining)]
         private void IncrementPeriodicalData(DateTime datePlayed, int daysToKeep, bool hitCase, bool hitOpp)
         {
             ushort dateHash = datePlayed.ToDateHash();
@@ -530,7 +523,6 @@ namespace ZenreVex.DataModel
         /// <summary>
         /// Clears all periodical stat from memory that expired 
         /// </summary>
-        [MethodImpl(MethodImplOptions.NoInlining)]
         private void RemoveTooOldStatFromMemory(int daysToKeep)
         {
             var now = DateTime.Now;
@@ -545,7 +537,6 @@ namespace ZenreVex.DataModel
         /// Ищет объект периодической статистики по дате сыгранной руки
         /// </summary>
         /// <param name="datePlayedMask">дата за которую запрашивают периодическую статистику</param>
-        [MethodImpl(MethodImplOptions.NoInlining)]
         private StatDataPeriodical FindPerdioicalDataForId(int datePlayedMask)
         {
             // The first period whose date range contains the hash is used; periods are expected
@@ -556,7 +547,6 @@ namespace ZenreVex.DataModel
         /// <summary>
         /// Увеличивает данные по бордам на одно попадание.
         /// </summary>
-        [MethodImpl(MethodImplOptions.NoInlining)]
         private void IncrementBoardData(byte boardGroupId, int hitCase, int hitOpp)
         {
             var boardDataProbe = GetBoardStatDatas().GetOrCreate(x => x.BoardGroupId == boardGroupId, boardGroupId);
@@ -573,7 +563,6 @@ namespace ZenreVex.DataModel
         /// <summary>
         /// Увеличивает данные на одно попадание.
         /// </summary>
-        [MethodImpl(MethodImplOptions.NoInlining)]
         private void IncrementData(bool hitCase, bool hitOpp)
         {
             Cases += hitCase ? 1 : 0;
@@ -583,21 +572,18 @@ namespace ZenreVex.DataModel
         /// <summary>
         /// Увеличивает данные VsHero на одно попадание.
         /// </summary>
-        [MethodImpl(MethodImplOptions.NoInlining)]
         private void IncrementVsHeroData(bool hitCase, bool hitOpp)
         {
             VsHeroCases += hitCase ? 1 : 0;
             VsHeroOpps += hitOpp ? 1 : 0;
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public bool IsEmpty()
         {
             // Cases without opportunities are not checked; both must be zero.
             return (Cases == 0 && Opportunities == 0);
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public bool IsDiagramDataEmpty()
         {
             if (this.PreflopDiagramData != null && !PreflopDiagramData.IsEmpty())
@@ -606,13 +592,11 @@ namespace ZenreVex.DataModel
             return this.PostflopDiagramData == null || PostflopDiagramData.IsEmpty();
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public IEnumerable<int> GetUngroupedHands()
         {
             return new List<int>() { };
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public PreflopDiagramDataMemoryLight GetPreflopDiagramData()
         {
             // Creates the object on first use, so the result is never null; the same holds for the
@@ -622,7 +606,6 @@ namespace ZenreVex.DataModel
             return PreflopDiagramData;
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public PostflopDiagramDataMemoryLight GetPostflopDiagramData()
         {
             if (PostflopDiagramData == null)
@@ -630,7 +613,6 @@ namespace ZenreVex.DataModel
             return PostflopDiagramData;
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public double? StatValueDouble()
         {
             // Percentage of cases per opportunity, e.g. 3 of 12 gives 25; null when there are no
@@ -645,31 +627,26 @@ namespace ZenreVex.DataModel
         #region Свойства
         public StatValue StatValue
         {
-            [MethodImpl(MethodImplOptions.NoInlining)]
             get { return StatValueHelper.GetStatValue(Cases, Opportunities); }
         }
 
         public StatValue WonHandStatValue
         {
             // The win rate is taken over Cases, not over Opportunities.
-            [MethodImpl(MethodImplOptions.NoInlining)]
             get { return StatValueHelper.GetStatValue(WonHandCases, Cases); }
         }
 
         public StatValue WentToSdStatValue
         {
-            [MethodImpl(MethodImplOptions.NoInlining)]
             get { return StatValueHelper.GetStatValue(WentToSdCases, Cases); }
         }
         public StatValue WonAtSdStatValue
         {
             // Showdown wins are taken over the hands that went to showdown.
-            [MethodImpl(MethodImplOptions.NoInlining)]
             get { return StatValueHelper.GetStatValue(WonHandAtSdCases, WentToSdCases); }
         }
         public StatValue VsHeroStatValue
         {
-            [MethodImpl(MethodImplOptions.NoInlining)]
             get { return StatValueHelper.GetStatValue(VsHeroCases, VsHeroOpps); }
         }
         #endregion
@@ -678,7 +655,6 @@ namespace ZenreVex.DataModel
         /// <summary>
         /// Получает количество доступных сгенерированных случаев.
         /// </summary>
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public int AvailableHandsCount()
         {
             return 0;
@@ -687,7 +663,6 @@ namespace ZenreVex.DataModel
         /// <summary>
         /// Возвращает статистику по датам.
         /// </summary>
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public List<StatDataPeriodical> GetStatDatasByPeriod()
         {
             if (StatDatasByPreriod == null)
@@ -701,7 +676,6 @@ namespace ZenreVex.DataModel
         /// <summary>
         /// Возвращает статистику по бордам.
         /// </summary>
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public List<BoardGroupStatData> GetBoardStatDatas()
         {
             if (BoardStatDatas == null)
@@ -712,7 +686,6 @@ namespace ZenreVex.DataModel
             return BoardStatDatas;
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public NextActionStatDataSet GetNextActionStatDatas()
         {
             if (NextActionsStatDatas == null)
@@ -726,7 +699,6 @@ namespace ZenreVex.DataModel
         /// <summary>
         /// Возвращает данные информации за период.
         /// </summary>
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public StatDatePreiodicalResult GetPeriodicalStatData()
         {
             // A missing list and an empty list both give all zero fields.
@@ -751,7 +723,6 @@ namespace ZenreVex.DataModel
             return res;
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public BoardGroupStatData GetBoardGroupStatData(int boardGroupId)
         {
             if (BoardStatDatas == null)
@@ -760,7 +731,6 @@ namespace ZenreVex.DataModel
             return BoardStatDatas.FirstOrDefault(x => x.BoardGroupId == boardGroupId);
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public BetSizingDataSet GetOrCreateBetSizingDataSet()
         {
             if (BetSizingDataSet == null)
@@ -768,7 +738,6 @@ namespace ZenreVex.DataModel
             return BetSizingDataSet;
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public PostflopDiagramDataProxy GetPostlopDiagramDataProxy(Filter filter, Func<PostflopCellHandData, bool> handFilter = null, bool toSort = true, bool excludeIfFacedRaiseOrBet = false)
         {
             // Null when no postflop data exists or the filter has no postflop groups.

@@ -1,6 +1,5 @@
 namespace ZenreVex.Model
 {
-    using System.Runtime.CompilerServices;
 
     using global::Common;
 
@@ -18,11 +17,10 @@ namespace ZenreVex.Model
         /// <summary>
         /// Villain and Player overwrite the same flag, so whichever is read last in a chain wins.
         /// </summary>
-        public ActionInFilterBuilder Villain { [MethodImpl(MethodImplOptions.NoInlining)] get { this._actionInFilter.IsPlayersAction = false; return this; } }
+        public ActionInFilterBuilder Villain { get { this._actionInFilter.IsPlayersAction = false; return this; } }
 
-        public ActionInFilterBuilder Player { [MethodImpl(MethodImplOptions.NoInlining)] get { this._actionInFilter.IsPlayersAction = true; return this; } }
+        public ActionInFilterBuilder Player { get { this._actionInFilter.IsPlayersAction = true; return this; } }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public ActionInFilterBuilder With(ActionParameters par, double value)
         {
             // Repeated calls for the same parameter go through AddOrSet, so the filter holds one
@@ -35,24 +33,22 @@ namespace ZenreVex.Model
         /// Raise, Call, Fold, Bet and Check all assign the same Type, so only the last one read in
         /// a chain takes effect.
         /// </summary>
-        public ActionInFilterBuilder Raise { [MethodImpl(MethodImplOptions.NoInlining)] get { this._actionInFilter.Type = ActionTypes.Raise; return this; } }
+        public ActionInFilterBuilder Raise { get { this._actionInFilter.Type = ActionTypes.Raise; return this; } }
 
-        public ActionInFilterBuilder Call { [MethodImpl(MethodImplOptions.NoInlining)] get { this._actionInFilter.Type = ActionTypes.Call; return this; } }
+        public ActionInFilterBuilder Call { get { this._actionInFilter.Type = ActionTypes.Call; return this; } }
 
-        public ActionInFilterBuilder Fold { [MethodImpl(MethodImplOptions.NoInlining)] get { this._actionInFilter.Type = ActionTypes.Fold; return this; } }
+        public ActionInFilterBuilder Fold { get { this._actionInFilter.Type = ActionTypes.Fold; return this; } }
 
-        public ActionInFilterBuilder Bet { [MethodImpl(MethodImplOptions.NoInlining)] get { this._actionInFilter.Type = ActionTypes.Bet; return this; } }
+        public ActionInFilterBuilder Bet { get { this._actionInFilter.Type = ActionTypes.Bet; return this; } }
 
-        public ActionInFilterBuilder Check { [MethodImpl(MethodImplOptions.NoInlining)] get { this._actionInFilter.Type = ActionTypes.Check; return this; } }
+        public ActionInFilterBuilder Check { get { this._actionInFilter.Type = ActionTypes.Check; return this; } }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public ActionInFilterBuilder PlayerId(int id)
         {
             this._actionInFilter.PlayerId = id;
             return this;
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public ActionInFilter Build()
         {
             // Returns the builder's own instance, not a copy. Further chained calls on this

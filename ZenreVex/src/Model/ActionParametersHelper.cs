@@ -1,7 +1,6 @@
 namespace ZenreVex.Model
 {
     using System.Collections.Generic;
-    using System.Runtime.CompilerServices;
 
     using Common;
 
@@ -81,7 +80,6 @@ namespace ZenreVex.Model
         /// Base keeps the dictionary reference, so Build reads whatever the dictionary holds at the
         /// moment it is called.
         /// </summary>
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public ActionParametersHelper(Dictionary<ActionParameters, double> pars)
             : base(pars)
         {
@@ -91,7 +89,6 @@ namespace ZenreVex.Model
         /// Fills every field from the dictionary and returns this, so construction and Build can be
         /// chained. Calling it again re-reads the dictionary and overwrites all fields.
         /// </summary>
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public ActionParametersHelper Build()
         {
             // Each flag is true only when its stored value is within 1e-6 of 1. Any other stored

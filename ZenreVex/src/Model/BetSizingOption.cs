@@ -1,5 +1,4 @@
 using System;
-using System.Runtime.CompilerServices;
 using ProtoBuf;
 using ZenreVex.Common;
 using ZenreVex.Poker;
@@ -30,14 +29,12 @@ namespace ZenreVex.Model
         [ProtoMember(12)] public bool NotAllin;               //Запрет на открытие аллина после колла. Для совместимости со старыми конфигами делаем через отрицание переменной, у новых конфигов должно быть значение true
         [ProtoMember(13)] public bool InM;                    //Отображаем в M. Тоесть бет докидывается до принятого формата кол-ва чипов, к примеру 100M (100 000 000)
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public BetSizingOption WithAmountRange(double left, double right)
         {
             AmountRange = new Range(left, right);
             return this;
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public BetSizingOption SetInBB(bool value = true)
         {
             // BB sizing replaces pot sizing, so ToPot is cleared before InBB is set, even when
@@ -47,7 +44,6 @@ namespace ZenreVex.Model
             return this;
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public BetSizingOption SetToPrevAction(bool value = true)
         {
             // Sizing relative to the previous action also replaces pot sizing, so ToPot is
@@ -57,7 +53,6 @@ namespace ZenreVex.Model
             return this;
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public BetSizingOption WithStackToPrevAction(double from, double to)
         {
             // A stack range only applies to sizing relative to the previous action, so this turns
@@ -67,7 +62,6 @@ namespace ZenreVex.Model
             return this;
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public bool Equals(BetSizingOption other)
         {
             if (other == null)
@@ -89,7 +83,6 @@ namespace ZenreVex.Model
         /// The key holds only ActionType and HandStage, so presets that differ in size share one
         /// key.
         /// </summary>
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public BetSizingOptionKey GetKey()
         {
             return new BetSizingOptionKey { ActionType = ActionType, HandStage = HandStage };

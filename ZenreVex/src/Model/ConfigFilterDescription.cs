@@ -1,4 +1,3 @@
-using System.Runtime.CompilerServices;
 using Common;
 using ProtoBuf;
 using ZenreVex.Common;
@@ -12,7 +11,7 @@ namespace ZenreVex.Model
     {
         static ConfigFilterDescription _i;
 
-        public static ConfigFilterDescription I { [MethodImpl(MethodImplOptions.NoInlining)] get => _i ?? (_i = new ConfigFilterDescription().Load()); }
+        public static ConfigFilterDescription I { get => _i ?? (_i = new ConfigFilterDescription().Load()); }
 
         [ProtoMember(1)]
         public FontOptions PlayersActionFont = new FontOptions { FontSize = 14, Foreground = "LightGreen", IsBold = true };

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using System.Runtime.CompilerServices;
 using Common;
 using Newtonsoft.Json;
 using ProtoBuf;
@@ -13,7 +12,7 @@ namespace ZenreVex.Model
     {
         static ConfigGameTypes _i;
 
-        public static ConfigGameTypes I { [MethodImpl(MethodImplOptions.NoInlining)] get => _i ?? (_i = new ConfigGameTypes().Load()); }
+        public static ConfigGameTypes I { get => _i ?? (_i = new ConfigGameTypes().Load()); }
 
         [ProtoMember(1)]
         public List<GameTypeOption> GameTypes = new List<GameTypeOption>();

@@ -2,7 +2,6 @@ namespace ZenreVex.Model
 {
 	using System;
 	using System.Collections.Generic;
-	using System.Runtime.CompilerServices;
 
 	using Common;
 	using global::Common;
@@ -15,13 +14,11 @@ namespace ZenreVex.Model
 	{
 		protected readonly Dictionary<T, double> Pars;
 
-		[MethodImpl(MethodImplOptions.NoInlining)]
 		public EnumParametersHelper(Dictionary<T, double> pars)
 		{
 			this.Pars = pars;
 		}
 
-		[MethodImpl(MethodImplOptions.NoInlining)]
 		protected bool? GetBool(T par)
 		{
 			if (this.Pars.TryGetValue(par, out var value))
@@ -34,7 +31,6 @@ namespace ZenreVex.Model
 			return null;
 		}
 
-		[MethodImpl(MethodImplOptions.NoInlining)]
 		protected Range GetRange(T parLeft, T parRight)
 		{
 			// Null only when both keys are missing; if either bound is present the other side
@@ -47,7 +43,6 @@ namespace ZenreVex.Model
 			return new Range(this.GetDouble(parLeft) ?? 0, this.GetDouble(parRight) ?? double.PositiveInfinity);
 		}
 
-		[MethodImpl(MethodImplOptions.NoInlining)]
 		protected double? GetDouble(T par)
 		{
 			if (this.Pars.TryGetValue(par, out var value))

@@ -1,7 +1,6 @@
 namespace ZenreVex.Model
 {
     using System.Collections.Generic;
-    using System.Runtime.CompilerServices;
 
     using Common;
 
@@ -42,7 +41,6 @@ namespace ZenreVex.Model
 
         public Positions? StoredPlayersPosition
         {
-            [MethodImpl(MethodImplOptions.NoInlining)]
             get
             {
                 // The position is stored as a double and truncated through int before the enum
@@ -57,7 +55,6 @@ namespace ZenreVex.Model
             }
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public HandOptionsParametersOverlayHelper(Dictionary<HandOptionParameters, double> pars)
             : base(pars)
         {
@@ -66,7 +63,6 @@ namespace ZenreVex.Model
         /// <summary>
         /// Re-reads the dictionary on every call and returns this for chaining.
         /// </summary>
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public HandOptionsParametersOverlayHelper Build()
         {
             this.BigBlindRange = this.GetRange(HandOptionParameters.BBLeft, HandOptionParameters.BBRight);

@@ -1,7 +1,6 @@
 namespace ZenreVex.Model
 {
     using System;
-    using System.Runtime.CompilerServices;
 
     using ZenreVex.Poker;
 
@@ -11,7 +10,6 @@ namespace ZenreVex.Model
     /// </summary>
     public class RequiredStatsBuilder
     {
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public static StatBuilder Build(RequiredStats stat)
         {
             // Every case has the same shape: villain opens from the button as the first non-fold

@@ -1,10 +1,8 @@
-using System.Runtime.CompilerServices;
 
 namespace ZenreVex.DataModel
 {
     public static class FilterStatDataExt
     {
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public static double StatValue(this FilterStatData statData)
         {
             // Zero cases short-circuits to 0, so no division happens when opportunities is also 0.
@@ -13,12 +11,10 @@ namespace ZenreVex.DataModel
 
             // Cases over opportunities as a percentage, rounded to a whole number: 3 of 8 gives
             // 37.5, rounded to 38.
-            double value = (double) statData.StatData.Cases / statData.StatData.Opportunities * 100;
-            return System.Math.Round(value);
+            return System.Math.Round((double) statData.StatData.Cases / statData.StatData.Opportunities * 100);
         }
 
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public static FilterStatData ToFsd(this StatData statData, ushort filterShortId)
         {
             return new FilterStatData(filterShortId, statData);

@@ -1,4 +1,3 @@
-using System.Runtime.CompilerServices;
 using ZenreVex;
 using ZenreVex.DataModel;
 using ZenreVex.Poker;
@@ -8,27 +7,21 @@ namespace ZenreVex.DataModel
 {
     public class Player
     {
-        public ZenreVex.Poker.Rooms Room;
+        public Rooms Room;
         public string Nickname;
 
         public BaseStats BaseStats;
 
-        public ZenreVex.Poker.NicknameRoom NicknameRoom
+        public NicknameRoom NicknameRoom
         {
-            [MethodImpl(MethodImplOptions.NoInlining)]
             get { return Nickname.ToNicknameRoom(Room); }
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public override int GetHashCode()
         {
             // Hashes by room and nickname through NicknameRoom, so players with equal identity
             // share a hash code.
-            ZenreVex.Poker.NicknameRoom nicknameRoom = new ZenreVex.Poker.NicknameRoom();
-            nicknameRoom.Room = Room;
-            nicknameRoom.Nickname = Nickname;
-
-            return nicknameRoom.GetHashCode();
+            return new NicknameRoom { Room = Room, Nickname = Nickname }.GetHashCode();
         }
     }
 }

@@ -1,7 +1,6 @@
 namespace ZenreVex.Model
 {
     using System.Collections.Generic;
-    using System.Runtime.CompilerServices;
 
     using Common;
 
@@ -67,7 +66,7 @@ namespace ZenreVex.Model
         public Range PossibleRaiseRangeToPotRange;
         public Range PossibleBetAmountToPotRange;
         public Range PossibleCallRangeToInitialPotRange;
-        public Range RangePossibleRaiseRangeToInitialPot;
+        public Range PossibleRaiseRangeToInitialPotRange;
         public Range PossibleBetAmountToInitialPotRange;
         public Range PossibleCallRangeToPrevActionRange;
         public Range PossibleRaiseRangeToPrevActionRange;
@@ -81,7 +80,6 @@ namespace ZenreVex.Model
         /// Base keeps the dictionary reference, so Build reads whatever the dictionary holds at the
         /// moment it is called.
         /// </summary>
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public ActionParametersHelper(Dictionary<ActionParameters, double> pars)
             : base(pars)
         {
@@ -91,7 +89,6 @@ namespace ZenreVex.Model
         /// Fills every field from the dictionary and returns this, so construction and Build can be
         /// chained. Calling it again re-reads the dictionary and overwrites all fields.
         /// </summary>
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public ActionParametersHelper Build()
         {
             // Each flag is true only when its stored value is within 1e-6 of 1. Any other stored
@@ -166,9 +163,7 @@ namespace ZenreVex.Model
             // Same one-sided rule; a missing Left gives [0, +inf) rather than null.
             this.PossibleBetAmountToPotRange = new Range(this.GetDouble(ActionParameters.PossibleBetAmountToPotLeft) ?? 0, double.PositiveInfinity);
             this.PossibleCallRangeToInitialPotRange = this.GetRange(ActionParameters.PossibleCallRangeToInitialPotLeft, ActionParameters.PossibleCallRangeToInitialPotRight);
-            // The field name differs from its neighbours, but it is filled from the
-            // PossibleRaiseRangeToInitialPot Left/Right pair like the others.
-            this.RangePossibleRaiseRangeToInitialPot = this.GetRange(ActionParameters.PossibleRaiseRangeToInitialPotLeft, ActionParameters.PossibleRaiseRangeToInitialPotRight);
+            this.PossibleRaiseRangeToInitialPotRange = this.GetRange(ActionParameters.PossibleRaiseRangeToInitialPotLeft, ActionParameters.PossibleRaiseRangeToInitialPotRight);
             this.PossibleBetAmountToInitialPotRange = new Range(this.GetDouble(ActionParameters.PossibleBetAmountToInitialPotLeft) ?? 0, double.PositiveInfinity);
             this.PossibleCallRangeToPrevActionRange = this.GetRange(ActionParameters.PossibleCallRangeToPrevActionLeft, ActionParameters.PossibleCallRangeToPrevActionRight);
             this.PossibleRaiseRangeToPrevActionRange = this.GetRange(ActionParameters.PossibleRaiseRangeToPrevActionLeft, ActionParameters.PossibleRaiseRangeToPrevActionRight);

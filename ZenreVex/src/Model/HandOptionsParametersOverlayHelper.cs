@@ -1,7 +1,6 @@
 namespace ZenreVex.Model
 {
     using System.Collections.Generic;
-    using System.Runtime.CompilerServices;
 
     using Common;
 
@@ -40,9 +39,8 @@ namespace ZenreVex.Model
         /// </summary>
         public Positions? PlayersPosition;
 
-        public Positions? _playersPosition
+        public Positions? StoredPlayersPosition
         {
-            [MethodImpl(MethodImplOptions.NoInlining)]
             get
             {
                 // The position is stored as a double and truncated through int before the enum
@@ -57,7 +55,6 @@ namespace ZenreVex.Model
             }
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public HandOptionsParametersOverlayHelper(Dictionary<HandOptionParameters, double> pars)
             : base(pars)
         {
@@ -66,7 +63,6 @@ namespace ZenreVex.Model
         /// <summary>
         /// Re-reads the dictionary on every call and returns this for chaining.
         /// </summary>
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public HandOptionsParametersOverlayHelper Build()
         {
             this.BigBlindRange = this.GetRange(HandOptionParameters.BBLeft, HandOptionParameters.BBRight);
@@ -93,7 +89,7 @@ namespace ZenreVex.Model
             // 0. They are never null: with no key set they become [0, +inf).
             this.BBHiddenRange = new Range(0, this.GetDouble(HandOptionParameters.BBHiddenRight) ?? double.PositiveInfinity);
             this.BuyInHiddenRange = new Range(0, this.GetDouble(HandOptionParameters.BuyInHiddenRight) ?? double.PositiveInfinity);
-            this.PlayersPosition = this._playersPosition;
+            this.PlayersPosition = this.StoredPlayersPosition;
             return this;
         }
     }

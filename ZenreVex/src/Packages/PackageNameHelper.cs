@@ -25,7 +25,7 @@ namespace ZenreVex.Packages
 
         public static string SetPositionsVsPositions(Positions playerPositions, Positions villainPositions, string statName)
         {
-            var allPositions = Positions.Straddle | Positions.UTG | Positions.UTG1 | Positions.UTG2 | Positions.MP | Positions.MP1 | Positions.MP2 | Positions.CO | Positions.BTN | Positions.SB | Positions.BB;
+            var allPositions = PositionExtensions.AllPositions;
 
             // A name cannot say "all versus all", so this case throws instead of dropping the
             // positions.
@@ -209,9 +209,9 @@ namespace ZenreVex.Packages
 
             // Sorts in descending order, the reverse of SetParameters, but ReplaceParameters sorts
             // again ascending, so the final order is the ascending one.
-            var cleared = parameters.OrderByDescending(x => x, new StatParameterPriorityComparer()).ToList();
+            var sorted = parameters.OrderByDescending(x => x, new StatParameterPriorityComparer()).ToList();
 
-            return cleared?.Count > 0 ? ReplaceParameters(statName, cleared) : statName;
+            return sorted.Count > 0 ? ReplaceParameters(statName, sorted) : statName;
         }
 
         public static string AddSpaceAfter(string str, string statName)

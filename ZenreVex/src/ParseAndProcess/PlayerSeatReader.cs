@@ -8,11 +8,11 @@ namespace ZenreVex.ParseAndProcess
     {
       // Skips five characters before the seat number, then two more before the nickname, so the
       // seat line layout must match exactly.
-      int num = reader.Skip(5).ReadInt().Value;
+      int seatNmb = reader.Skip(5).ReadInt().Value;
       // Nickname ends at the last '(' so names containing parentheses survive.
       PlayerParsedData playerParsedData = new PlayerParsedData()
       {
-        SeatNmb = num,
+        SeatNmb = seatNmb,
         Nickname = reader.Skip(2).ReadUntil(reader.Stroke.LastIndexOf('(')).TrimEnd()
       };
       if (readStacksize)

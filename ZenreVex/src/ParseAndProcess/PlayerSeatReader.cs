@@ -13,7 +13,7 @@ namespace ZenreVex.ParseAndProcess
       PlayerParsedData playerParsedData = new PlayerParsedData()
       {
         SeatNmb = seatNmb,
-        Nickname = reader.Skip(2).ReadUntil(reader.Stroke.LastIndexOf('(')).TrimEnd()
+        Nickname = reader.Skip(2).ReadUntil(reader.Line.LastIndexOf('(')).TrimEnd()
       };
       if (readStacksize)
         playerParsedData.Stacksize = reader.Skip(1).ReadDouble();

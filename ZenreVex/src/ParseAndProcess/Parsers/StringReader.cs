@@ -7,11 +7,11 @@ namespace ZenreVex.ParseAndProcess.Parsers
     {
         private int position;
 
-        public string Stroke { get; }
+        public string Line { get; }
 
-        public StringReader(string stroke)
+        public StringReader(string line)
         {
-            Stroke = stroke;
+            Line = line;
         }
 
         public StringReader Skip(int count)
@@ -27,15 +27,15 @@ namespace ZenreVex.ParseAndProcess.Parsers
         }
 
         // The character at the cursor; '\0' past the end.
-        public char Current => position < Stroke.Length ? Stroke[position] : '\0';
+        public char Current => position < Line.Length ? Line[position] : '\0';
 
         // The digits at the cursor; null when there are none.
         public int? ReadInt()
         {
             int start = position;
-            while (position < Stroke.Length && char.IsDigit(Stroke[position]))
+            while (position < Line.Length && char.IsDigit(Line[position]))
                 position++;
-            return position > start ? int.Parse(Stroke.Substring(start, position - start), CultureInfo.InvariantCulture) : (int?)null;
+            return position > start ? int.Parse(Line.Substring(start, position - start), CultureInfo.InvariantCulture) : (int?)null;
         }
 
         // Like ReadInt; without moveCursor the cursor stays where it was.
@@ -51,7 +51,7 @@ namespace ZenreVex.ParseAndProcess.Parsers
         // The text from the cursor up to the absolute index, which the cursor then stands at.
         public string ReadUntil(int absoluteIndex)
         {
-            string text = Stroke.Substring(position, absoluteIndex - position);
+            string text = Line.Substring(position, absoluteIndex - position);
             position = absoluteIndex;
             return text;
         }
@@ -60,12 +60,12 @@ namespace ZenreVex.ParseAndProcess.Parsers
         // left out: "$1,250.50" gives 1250.5. Null when no number follows.
         public double? ReadDouble()
         {
-            while (position < Stroke.Length && !char.IsDigit(Stroke[position]))
+            while (position < Line.Length && !char.IsDigit(Line[position]))
                 position++;
             int start = position;
-            while (position < Stroke.Length && (char.IsDigit(Stroke[position]) || Stroke[position] == '.' || Stroke[position] == ','))
+            while (position < Line.Length && (char.IsDigit(Line[position]) || Line[position] == '.' || Line[position] == ','))
                 position++;
-            string number = Stroke.Substring(start, position - start).Replace(",", string.Empty);
+            string number = Line.Substring(start, position - start).Replace(",", string.Empty);
             return number.Length > 0 ? double.Parse(number, CultureInfo.InvariantCulture) : (double?)null;
         }
     }

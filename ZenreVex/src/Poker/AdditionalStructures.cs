@@ -301,38 +301,38 @@ namespace ZenreVex.Poker
 
             string newText = null;
 
-            // Sorted by falling value, so First is the highest seat and Last the lowest, whatever
-            // the names min and max suggest.
+            // Sorted by falling value, so the first flag is the highest seat and the last the
+            // lowest; a run goes down from runStart to runEnd.
             flags.SortBy(x => -(int)x);
 
-            var max = flags.Last();
-            var min = flags.First();
+            var last = flags.Last();
+            var runStart = flags.First();
 
-            Positions pos2 = min;
+            Positions runEnd = runStart;
 
-            foreach (var pos in flags.NotEqual(min))
+            foreach (var pos in flags.NotEqual(runStart))
             {
                 // A ratio of exactly 2 means the next seat is adjacent, so the current run is
                 // extended instead of closed.
-                if ((int)pos2 / (int)pos == 2 && pos != max)
+                if ((int)runEnd / (int)pos == 2 && pos != last)
                 {
-                    pos2 = pos;
+                    runEnd = pos;
                     continue;
                 }
 
                 // The last flag closes the text, either finishing the open run or adding itself as
                 // a single seat.
-                if (pos == max)
+                if (pos == last)
                 {
                     newText += newText != null ? "," : "";
 
-                    if ((int)pos2 / (int)pos == 2)
+                    if ((int)runEnd / (int)pos == 2)
                     {
-                        newText += FormatText(min, pos);
+                        newText += FormatText(runStart, pos);
                         continue;
                     }
 
-                    newText += FormatText(min, pos2);
+                    newText += FormatText(runStart, runEnd);
 
                     newText += "," + pos;
 
@@ -340,10 +340,10 @@ namespace ZenreVex.Poker
                 }
 
                 // A gap ends the open run; it is written out and a new run starts at pos.
-                newText = newText + (newText != null ? "," : "") + FormatText(min, pos2);
+                newText = newText + (newText != null ? "," : "") + FormatText(runStart, runEnd);
 
-                min = pos;
-                pos2 = pos;
+                runStart = pos;
+                runEnd = pos;
             }
 
             return newText;

@@ -29,8 +29,7 @@ namespace ZenreVex.RangeResearch
         /// </summary>
         public async Task<RangeReportResultData> BuildReportAsync(RangeReport report, CancellationToken cancellationToken)
         {
-            var task = Task.Factory.StartNew(() => BuildReport(report, cancellationToken));
-            return await task;
+            return await Task.Factory.StartNew(() => BuildReport(report, cancellationToken));
         }
 
         public RangeReportResultData BuildReport(RangeReport report, CancellationToken cancellationToken)

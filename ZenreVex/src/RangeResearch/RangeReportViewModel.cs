@@ -373,8 +373,8 @@ namespace ZenreVex.RangeResearch
             HasReportResult = false;
             // The player count is read once here and fixed for the whole build. Players added
             // during the build are not counted in the progress total.
-            var foundPlayers = Workflow.Get<PlayersRepository>().PlayersCount;
-            var progress = new RangeReportBuildObserver(foundPlayers);
+            var playersCount = Workflow.Get<PlayersRepository>().PlayersCount;
+            var progress = new RangeReportBuildObserver(playersCount);
             BuildProgress = new ProgressViewModel(progress);
             
             var reportsBuilder = new RangeReportBuilder(progress);

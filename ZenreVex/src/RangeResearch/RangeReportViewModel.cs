@@ -364,7 +364,6 @@ namespace ZenreVex.RangeResearch
 
         private async Task BuildReport(RangeReport report)
         {
-            RangeReportResult reportResult;
             // A new token source is created for every build. Stop cancels only the latest one, and
             // Stop can only run once a build has set this field.
             _buildReportCancellationTokenSource = new CancellationTokenSource();
@@ -384,7 +383,7 @@ namespace ZenreVex.RangeResearch
             
             var reportData = await reportsBuilder.BuildReportAsync(report, _buildReportCancellationTokenSource.Token);
 
-            reportResult = new RangeReportResult
+            var reportResult = new RangeReportResult
             {
                 Data = reportData,
                 Header = new RangeReportResultHeader(report, reportData.PlayersFound, 
@@ -396,12 +395,10 @@ namespace ZenreVex.RangeResearch
             // cannot interrupt a partly written result.
             _buildReportIsSaving = true;
             
-            var saveTask = Task.Factory.StartNew(() =>
+            await Task.Factory.StartNew(() =>
             {
                 Workflow.Get<IRangeResearchDbService>().SaveReport(reportResult);
             });
-            
-            await saveTask;
             
             _buildReportIsSaving = false;
             progress.OnSavingCompleted();
@@ -424,7 +421,7 @@ namespace ZenreVex.RangeResearch
                progress.LoadedPlayers,
                progress.PlayersProcessedWhileFinding,
                ZenreVex.Properties.RangeResearch.PlayersFound,
-               new TimeSpan(progress.ElapsedTime.Ticks).ToString(@"hh\:mm\:ss"));
+               progress.ElapsedTime.ToString(@"hh\:mm\:ss"));
 
             CommandManager.InvalidateRequerySuggested();
             Result = new RangeReportResultViewModel(reportResult);

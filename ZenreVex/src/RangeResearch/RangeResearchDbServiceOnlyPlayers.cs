@@ -38,7 +38,7 @@ namespace ZenreVex.RangeResearch
             DeleteReport(result.Header.Report.Id);
 
             LogSessions.RangeResearch.EnterMethod(nameof(SaveReport));
-            var s = System.Diagnostics.Stopwatch.StartNew();
+            var stopwatch = System.Diagnostics.Stopwatch.StartNew();
 
             // Null data, small data, or data without filters cannot or need not be split, so it
             // goes into a single bytea cell.
@@ -55,8 +55,8 @@ namespace ZenreVex.RangeResearch
                     .ExecuteNonQuery(new NpgsqlParameter("header", NpgsqlTypes.NpgsqlDbType.Bytea) { Value = result.Header.SerializeToBytes() },
                         new NpgsqlParameter("data", NpgsqlTypes.NpgsqlDbType.Bytea) { Value = result.Data.SerializeToBytes() });
 
-                s.Stop();
-                LogSessions.RangeResearch.LogMessage($"Report saved for {s.Elapsed}");
+                stopwatch.Stop();
+                LogSessions.RangeResearch.LogMessage($"Report saved for {stopwatch.Elapsed}");
             }
             else
             {
@@ -82,8 +82,8 @@ namespace ZenreVex.RangeResearch
                 $"INSERT INTO reports(report_id, header) VALUES({result.Header.Report.Id}, :header)"
                     .ExecuteNonQuery(new NpgsqlParameter("header", NpgsqlTypes.NpgsqlDbType.Bytea) { Value = headerSerialized });
 
-                s.Stop();
-                LogSessions.RangeResearch.LogMessage($"Report saved for {s.Elapsed}");
+                stopwatch.Stop();
+                LogSessions.RangeResearch.LogMessage($"Report saved for {stopwatch.Elapsed}");
             }
 
             LogSessions.RangeResearch.LeaveMethod(nameof(SaveReport));

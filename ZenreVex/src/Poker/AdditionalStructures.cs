@@ -551,7 +551,7 @@ namespace ZenreVex.Poker
 
             // The Streets values are not contiguous from zero; subtracting 2 makes flop, turn and
             // river follow preflop's 0.
-            return (int)street - 2;
+            return (int)street - (int)Streets.Preflop;
         }
     }
 }

@@ -8,12 +8,12 @@ namespace ZenreVex.ParseAndProcess
     {
       // Skips five characters before the seat number, then two more before the nickname, so the
       // seat line layout must match exactly.
-      int num = reader.Skip(5).ReadInt().Value;
+      int seatNmb = reader.Skip(5).ReadInt().Value;
       // Nickname ends at the last '(' so names containing parentheses survive.
       PlayerParsedData playerParsedData = new PlayerParsedData()
       {
-        SeatNmb = num,
-        Nickname = reader.Skip(2).ReadUntil(reader.Stroke.LastIndexOf('(')).TrimEnd()
+        SeatNmb = seatNmb,
+        Nickname = reader.Skip(2).ReadUntil(reader.Line.LastIndexOf('(')).TrimEnd()
       };
       if (readStacksize)
         playerParsedData.Stacksize = reader.Skip(1).ReadDouble();

@@ -59,7 +59,7 @@ namespace ObteTia.Controls
         /// Looks the part up on every call. It is null until a template supplying PART_Popup is
         /// applied.
         /// </summary>
-        private Popup my() { return (Popup)GetTemplateChild("PART_Popup"); }
+        private Popup GetPopup() { return (Popup)GetTemplateChild("PART_Popup"); }
         ToggleButton ToggleButton { get { return (ToggleButton)GetTemplateChild("PART_ToggleButton"); } }
 
 
@@ -137,27 +137,27 @@ namespace ObteTia.Controls
 
         public static void OnIsOpenedChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
         {
-            var MyDropdownButton = (DropdownButton)d;
+            var dropdownButton = (DropdownButton)d;
 
             // Before the template is applied there is no popup, so the new value is only stored.
-            if (MyDropdownButton == null || MyDropdownButton.my() == null || MyDropdownButton.IsHandlingPopupOpenedEvent == true)
+            if (dropdownButton == null || dropdownButton.GetPopup() == null || dropdownButton.IsHandlingPopupOpenedEvent == true)
             {
                 return;
             }
 
             // Opened or Closed raised while this is set leave IsOpened alone.
-            MyDropdownButton.IsHandlingIsOpendChangedEven = true;
+            dropdownButton.IsHandlingIsOpendChangedEven = true;
 
             /* Update popup.*/
-            MyDropdownButton.my().IsOpen = (bool)e.NewValue;
+            dropdownButton.GetPopup().IsOpen = (bool)e.NewValue;
 
-            MyDropdownButton.IsHandlingIsOpendChangedEven = false;
+            dropdownButton.IsHandlingIsOpendChangedEven = false;
         }
         public override void OnApplyTemplate()
         {
             base.OnApplyTemplate();
 
-            var popup = my();
+            var popup = GetPopup();
 
 
             // Any popup closing also updates IsOpened, not only one driven by the property or the

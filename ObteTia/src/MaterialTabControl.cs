@@ -161,11 +161,11 @@ namespace ObteTia
         protected override void OnInitialized(EventArgs e)
         {
             base.OnInitialized(e);
-            Loaded += (a, b) =>
+            Loaded += (sender, args) =>
             {
                 SelectionChanged -= OnSelectionChangedHandler;
                 SelectionChanged += OnSelectionChangedHandler;
-                DoAnimateSelectionMarker();
+                PlaceSelectionMarker();
             };
         }
 
@@ -208,13 +208,13 @@ namespace ObteTia
         /// <summary>
         /// Detaches itself so the snap happens only once per prepared container.
         /// </summary>
-        private void OnTabPrepared(object a, RoutedEventArgs b)
+        private void OnTabPrepared(object sender, RoutedEventArgs e)
         {
 
-            DoAnimateSelectionMarker();
+            PlaceSelectionMarker();
 
 
-            (a as FrameworkElement).Loaded -= OnTabPrepared;
+            (sender as FrameworkElement).Loaded -= OnTabPrepared;
         }
 
         protected override void OnSelectionChanged(SelectionChangedEventArgs e)
@@ -264,7 +264,7 @@ namespace ObteTia
         /// Places the marker, when the template has one, on the selected tab's layout slot without
         /// animating.
         /// </summary>
-        private void DoAnimateSelectionMarker()
+        private void PlaceSelectionMarker()
         {
             if (SelectedItem == null || _selectionMarker == null)
                 return;
@@ -296,7 +296,7 @@ namespace ObteTia
         /// An already loaded tab gets the marker animated at once. A newly created tab must wait
         /// for Loaded before it has a layout slot.
         /// </summary>
-        private void OnSelectionChangedHandler(object a, SelectionChangedEventArgs b)
+        private void OnSelectionChangedHandler(object sender, SelectionChangedEventArgs e)
         {
             if (_selectionMarker != null)
             {
@@ -347,7 +347,7 @@ namespace ObteTia
         {
             try
             {
-                var curBounds = bounds != default(Rect) ? bounds : LayoutInformation.GetLayoutSlot(GetSelectedTabItem()); ;
+                var curBounds = bounds != default(Rect) ? bounds : LayoutInformation.GetLayoutSlot(GetSelectedTabItem());
 
                 if (TabStripPlacement == Dock.Top || TabStripPlacement == Dock.Bottom)
                 {

@@ -33,7 +33,7 @@ namespace CalsaLia
         private static IntPtr _ipokerMagicMsgClass = new IntPtr(0x101);
 
         private const int MaxBufferSize = 0x1000;
-        private readonly byte[] _mydata = new byte[MaxBufferSize];
+        private readonly byte[] _buffer = new byte[MaxBufferSize];
 
         private IDynamicHandHelper _partyPokerDynamicHandHelper;
 
@@ -131,8 +131,8 @@ namespace CalsaLia
                         // The copy is into a fixed 0x1000-byte buffer, so a payload larger than
                         // 4096 bytes makes Marshal.Copy throw; here that is caught and logged as a
                         // warning and the message is dropped.
-                        Marshal.Copy(copyDataStruct.lpData, _mydata, 0, copyDataStruct.cbData);
-                        var msgLstStr = Encoding.Unicode.GetString(_mydata, 0, copyDataStruct.cbData);
+                        Marshal.Copy(copyDataStruct.lpData, _buffer, 0, copyDataStruct.cbData);
+                        var msgLstStr = Encoding.Unicode.GetString(_buffer, 0, copyDataStruct.cbData);
                         OnMsgReceived(msgLstStr, SideSoftware.Pokerstars);
                         handled = true;
                     }
@@ -148,8 +148,8 @@ namespace CalsaLia
                 {
                     try
                     {
-                        Marshal.Copy(copyDataStruct.lpData, _mydata, 0, copyDataStruct.cbData);
-                        var msgLstStr = Encoding.Unicode.GetString(_mydata, 0, copyDataStruct.cbData);
+                        Marshal.Copy(copyDataStruct.lpData, _buffer, 0, copyDataStruct.cbData);
+                        var msgLstStr = Encoding.Unicode.GetString(_buffer, 0, copyDataStruct.cbData);
                         OnMsgReceived(msgLstStr, SideSoftware.IPoker);
                         handled = true;
                     }
@@ -165,54 +165,54 @@ namespace CalsaLia
                     // Branches from here on have no inner try, so a failed copy or decode falls
                     // through to the outer catch, is logged the same way and returns IntPtr.Zero
                     // without setting handled.
-                    Marshal.Copy(copyDataStruct.lpData, _mydata, 0, copyDataStruct.cbData);
-                    var msgLstStr = Encoding.Unicode.GetString(_mydata, 0, copyDataStruct.cbData);
+                    Marshal.Copy(copyDataStruct.lpData, _buffer, 0, copyDataStruct.cbData);
+                    var msgLstStr = Encoding.Unicode.GetString(_buffer, 0, copyDataStruct.cbData);
                     OnMsgReceived(msgLstStr, SideSoftware.Mbbav);
                 }
                 else if (copyDataStruct.dwData == (IntPtr)0x8882)
                 {
-                    Marshal.Copy(copyDataStruct.lpData, _mydata, 0, copyDataStruct.cbData);
-                    var msgLstStr = Encoding.Unicode.GetString(_mydata, 0, copyDataStruct.cbData);
+                    Marshal.Copy(copyDataStruct.lpData, _buffer, 0, copyDataStruct.cbData);
+                    var msgLstStr = Encoding.Unicode.GetString(_buffer, 0, copyDataStruct.cbData);
                     OnMsgReceived(msgLstStr, SideSoftware.PacificPokerOh);
                 }
                 else if (copyDataStruct.dwData == (IntPtr)0xF117)
                 {
-                    Marshal.Copy(copyDataStruct.lpData, _mydata, 0, copyDataStruct.cbData);
-                    var msgLstStr = Encoding.Unicode.GetString(_mydata, 0, copyDataStruct.cbData);
+                    Marshal.Copy(copyDataStruct.lpData, _buffer, 0, copyDataStruct.cbData);
+                    var msgLstStr = Encoding.Unicode.GetString(_buffer, 0, copyDataStruct.cbData);
                     OnMsgReceived(msgLstStr, SideSoftware.BoDog);
                 }
                 else if (copyDataStruct.dwData == (IntPtr)0x66)
                 {
-                    Marshal.Copy(copyDataStruct.lpData, _mydata, 0, copyDataStruct.cbData);
+                    Marshal.Copy(copyDataStruct.lpData, _buffer, 0, copyDataStruct.cbData);
                     // GGPoker, Replay and Natural8 payloads are decoded as one byte per character,
                     // so one byte of cbData is one character.
-                    var msgLstStr = Encoding.ASCII.GetString(_mydata, 0, copyDataStruct.cbData);
+                    var msgLstStr = Encoding.ASCII.GetString(_buffer, 0, copyDataStruct.cbData);
                     OnMsgReceived(msgLstStr, SideSoftware.GGPoker);
                 }
                 else if (copyDataStruct.dwData == (IntPtr)0x102)
                 {
-                    Marshal.Copy(copyDataStruct.lpData, _mydata, 0, copyDataStruct.cbData);
-                    var msgLstStr = Encoding.Unicode.GetString(_mydata, 0, copyDataStruct.cbData);
+                    Marshal.Copy(copyDataStruct.lpData, _buffer, 0, copyDataStruct.cbData);
+                    var msgLstStr = Encoding.Unicode.GetString(_buffer, 0, copyDataStruct.cbData);
                     OnMsgReceived(msgLstStr, SideSoftware.X);
                 }
                 else if (copyDataStruct.dwData == (IntPtr)0x112)
                 {
-                    Marshal.Copy(copyDataStruct.lpData, _mydata, 0, copyDataStruct.cbData);
-                    var msgLstStr = Encoding.ASCII.GetString(_mydata, 0, copyDataStruct.cbData);
+                    Marshal.Copy(copyDataStruct.lpData, _buffer, 0, copyDataStruct.cbData);
+                    var msgLstStr = Encoding.ASCII.GetString(_buffer, 0, copyDataStruct.cbData);
                     OnMsgReceived(msgLstStr, SideSoftware.Replay);
                 }
                 else if (copyDataStruct.dwData == (IntPtr)0x113)
                 {
-                    Marshal.Copy(copyDataStruct.lpData, _mydata, 0, copyDataStruct.cbData);
-                    var msgLstStr = Encoding.ASCII.GetString(_mydata, 0, copyDataStruct.cbData);
+                    Marshal.Copy(copyDataStruct.lpData, _buffer, 0, copyDataStruct.cbData);
+                    var msgLstStr = Encoding.ASCII.GetString(_buffer, 0, copyDataStruct.cbData);
                     OnMsgReceived(msgLstStr, SideSoftware.Natural8);
                 }
                 else if (copyDataStruct.dwData == (IntPtr)0x200)
                 {
-                    Marshal.Copy(copyDataStruct.lpData, _mydata, 0, copyDataStruct.cbData);
+                    Marshal.Copy(copyDataStruct.lpData, _buffer, 0, copyDataStruct.cbData);
                     // Hm3 payloads are decoded with Windows code page 1252, one byte per
                     // character.
-                    var msgLstStr = Encoding.GetEncoding(1252).GetString(_mydata, 0, copyDataStruct.cbData);
+                    var msgLstStr = Encoding.GetEncoding(1252).GetString(_buffer, 0, copyDataStruct.cbData);
                     OnMsgReceived(msgLstStr, SideSoftware.Hm3);
                 }
             }

@@ -85,12 +85,12 @@ namespace CalsaLia
 
             // The 5 s delay comes after the load telemetry and the ApplicationLoaded event;
             // WndProc drops every WM_COPYDATA until SetInit sets _isInitialized.
-            await Task.Delay(5000).ContinueWith(new Func<Task, bool>(SetInit));
+            await Task.Delay(5000).ContinueWith(SetInit);
 
             LogSessions.Main.LogMessage("MAIN WINDOW LOADED");
         }
 
-        private bool SetInit(Task b)
+        private bool SetInit(Task task)
         {
             _isInitialized = true;
             return true;
@@ -138,7 +138,7 @@ namespace CalsaLia
                     }
                     catch (Exception ex)
                     {
-                        LogSessions.Hud.LogExceptionUnique("in MainWindow.WndProc", ex, (string)null, Level.Warning);
+                        LogSessions.Hud.LogExceptionUnique("in MainWindow.WndProc", ex, null, Level.Warning);
                     }
                     // The reply value goes back to the sending helper as the SendMessage result,
                     // and is returned even when parsing failed.
@@ -155,7 +155,7 @@ namespace CalsaLia
                     }
                     catch (Exception ex)
                     {
-                        LogSessions.Hud.LogExceptionUnique("in MainWindow.WndProc", ex, (string)null, Level.Warning);
+                        LogSessions.Hud.LogExceptionUnique("in MainWindow.WndProc", ex, null, Level.Warning);
                     }
                     // iPoker senders get 0x52 back as their reply, not the 0x51 class they sent.
                     return new IntPtr(0x52);
@@ -218,7 +218,7 @@ namespace CalsaLia
             }
             catch (Exception ex)
             {
-                LogSessions.Hud.LogExceptionUnique("in MainWindow.WndProc", ex, (string)null, Level.Warning);
+                LogSessions.Hud.LogExceptionUnique("in MainWindow.WndProc", ex, null, Level.Warning);
 
             }
             return IntPtr.Zero;
@@ -321,7 +321,7 @@ namespace CalsaLia
                         OriginalMessage = msg,
                         GameNumber = parsedPartyHand.GameNumber,
                         TableHwnd = parsedPartyHand.TableHwnd
-                    }, null, ZenreVex.Hud.SideSoftware.PartyPoker, 0, 0)
+                    }, null, SideSoftware.PartyPoker, 0, 0)
                 {
                     IndexOverall = _gameNumberInSeq
                 };
@@ -330,7 +330,7 @@ namespace CalsaLia
             }
             catch (Exception ex)
             {
-                LogSessions.Hud.LogExceptionUnique($"in MainWindow.OnPartyCaptionMsgReceived\n{msg}", ex, (string)null, Level.Warning);
+                LogSessions.Hud.LogExceptionUnique($"in MainWindow.OnPartyCaptionMsgReceived\n{msg}", ex, null, Level.Warning);
             }
 
             LogSessions.Hud.LeaveMethod("OnPartyCaptionMsgReceived");

@@ -33,7 +33,7 @@ namespace CalsaLia
         private static IntPtr _ipokerMagicMsgClass = new IntPtr(0x101);
 
         private const int MaxBufferSize = 0x1000;
-        private readonly byte[] _mydata = new byte[MaxBufferSize];
+        private readonly byte[] _buffer = new byte[MaxBufferSize];
 
         private IDynamicHandHelper _partyPokerDynamicHandHelper;
 
@@ -85,12 +85,12 @@ namespace CalsaLia
 
             // The 5 s delay comes after the load telemetry and the ApplicationLoaded event;
             // WndProc drops every WM_COPYDATA until SetInit sets _isInitialized.
-            await Task.Delay(5000).ContinueWith(new Func<Task, bool>(SetInit));
+            await Task.Delay(5000).ContinueWith(SetInit);
 
             LogSessions.Main.LogMessage("MAIN WINDOW LOADED");
         }
 
-        private bool SetInit(Task b)
+        private bool SetInit(Task task)
         {
             _isInitialized = true;
             return true;
@@ -131,14 +131,14 @@ namespace CalsaLia
                         // The copy is into a fixed 0x1000-byte buffer, so a payload larger than
                         // 4096 bytes makes Marshal.Copy throw; here that is caught and logged as a
                         // warning and the message is dropped.
-                        Marshal.Copy(copyDataStruct.lpData, _mydata, 0, copyDataStruct.cbData);
-                        var msgLstStr = Encoding.Unicode.GetString(_mydata, 0, copyDataStruct.cbData);
+                        Marshal.Copy(copyDataStruct.lpData, _buffer, 0, copyDataStruct.cbData);
+                        var msgLstStr = Encoding.Unicode.GetString(_buffer, 0, copyDataStruct.cbData);
                         OnMsgReceived(msgLstStr, SideSoftware.Pokerstars);
                         handled = true;
                     }
                     catch (Exception ex)
                     {
-                        LogSessions.Hud.LogExceptionUnique("in MainWindow.WndProc", ex, (string)null, Level.Warning);
+                        LogSessions.Hud.LogExceptionUnique("in MainWindow.WndProc", ex, null, Level.Warning);
                     }
                     // The reply value goes back to the sending helper as the SendMessage result,
                     // and is returned even when parsing failed.
@@ -148,14 +148,14 @@ namespace CalsaLia
                 {
                     try
                     {
-                        Marshal.Copy(copyDataStruct.lpData, _mydata, 0, copyDataStruct.cbData);
-                        var msgLstStr = Encoding.Unicode.GetString(_mydata, 0, copyDataStruct.cbData);
+                        Marshal.Copy(copyDataStruct.lpData, _buffer, 0, copyDataStruct.cbData);
+                        var msgLstStr = Encoding.Unicode.GetString(_buffer, 0, copyDataStruct.cbData);
                         OnMsgReceived(msgLstStr, SideSoftware.IPoker);
                         handled = true;
                     }
                     catch (Exception ex)
                     {
-                        LogSessions.Hud.LogExceptionUnique("in MainWindow.WndProc", ex, (string)null, Level.Warning);
+                        LogSessions.Hud.LogExceptionUnique("in MainWindow.WndProc", ex, null, Level.Warning);
                     }
                     // iPoker senders get 0x52 back as their reply, not the 0x51 class they sent.
                     return new IntPtr(0x52);
@@ -165,60 +165,60 @@ namespace CalsaLia
                     // Branches from here on have no inner try, so a failed copy or decode falls
                     // through to the outer catch, is logged the same way and returns IntPtr.Zero
                     // without setting handled.
-                    Marshal.Copy(copyDataStruct.lpData, _mydata, 0, copyDataStruct.cbData);
-                    var msgLstStr = Encoding.Unicode.GetString(_mydata, 0, copyDataStruct.cbData);
+                    Marshal.Copy(copyDataStruct.lpData, _buffer, 0, copyDataStruct.cbData);
+                    var msgLstStr = Encoding.Unicode.GetString(_buffer, 0, copyDataStruct.cbData);
                     OnMsgReceived(msgLstStr, SideSoftware.Mbbav);
                 }
                 else if (copyDataStruct.dwData == (IntPtr)0x8882)
                 {
-                    Marshal.Copy(copyDataStruct.lpData, _mydata, 0, copyDataStruct.cbData);
-                    var msgLstStr = Encoding.Unicode.GetString(_mydata, 0, copyDataStruct.cbData);
+                    Marshal.Copy(copyDataStruct.lpData, _buffer, 0, copyDataStruct.cbData);
+                    var msgLstStr = Encoding.Unicode.GetString(_buffer, 0, copyDataStruct.cbData);
                     OnMsgReceived(msgLstStr, SideSoftware.PacificPokerOh);
                 }
                 else if (copyDataStruct.dwData == (IntPtr)0xF117)
                 {
-                    Marshal.Copy(copyDataStruct.lpData, _mydata, 0, copyDataStruct.cbData);
-                    var msgLstStr = Encoding.Unicode.GetString(_mydata, 0, copyDataStruct.cbData);
+                    Marshal.Copy(copyDataStruct.lpData, _buffer, 0, copyDataStruct.cbData);
+                    var msgLstStr = Encoding.Unicode.GetString(_buffer, 0, copyDataStruct.cbData);
                     OnMsgReceived(msgLstStr, SideSoftware.BoDog);
                 }
                 else if (copyDataStruct.dwData == (IntPtr)0x66)
                 {
-                    Marshal.Copy(copyDataStruct.lpData, _mydata, 0, copyDataStruct.cbData);
+                    Marshal.Copy(copyDataStruct.lpData, _buffer, 0, copyDataStruct.cbData);
                     // GGPoker, Replay and Natural8 payloads are decoded as one byte per character,
                     // so one byte of cbData is one character.
-                    var msgLstStr = Encoding.ASCII.GetString(_mydata, 0, copyDataStruct.cbData);
+                    var msgLstStr = Encoding.ASCII.GetString(_buffer, 0, copyDataStruct.cbData);
                     OnMsgReceived(msgLstStr, SideSoftware.GGPoker);
                 }
                 else if (copyDataStruct.dwData == (IntPtr)0x102)
                 {
-                    Marshal.Copy(copyDataStruct.lpData, _mydata, 0, copyDataStruct.cbData);
-                    var msgLstStr = Encoding.Unicode.GetString(_mydata, 0, copyDataStruct.cbData);
+                    Marshal.Copy(copyDataStruct.lpData, _buffer, 0, copyDataStruct.cbData);
+                    var msgLstStr = Encoding.Unicode.GetString(_buffer, 0, copyDataStruct.cbData);
                     OnMsgReceived(msgLstStr, SideSoftware.X);
                 }
                 else if (copyDataStruct.dwData == (IntPtr)0x112)
                 {
-                    Marshal.Copy(copyDataStruct.lpData, _mydata, 0, copyDataStruct.cbData);
-                    var msgLstStr = Encoding.ASCII.GetString(_mydata, 0, copyDataStruct.cbData);
+                    Marshal.Copy(copyDataStruct.lpData, _buffer, 0, copyDataStruct.cbData);
+                    var msgLstStr = Encoding.ASCII.GetString(_buffer, 0, copyDataStruct.cbData);
                     OnMsgReceived(msgLstStr, SideSoftware.Replay);
                 }
                 else if (copyDataStruct.dwData == (IntPtr)0x113)
                 {
-                    Marshal.Copy(copyDataStruct.lpData, _mydata, 0, copyDataStruct.cbData);
-                    var msgLstStr = Encoding.ASCII.GetString(_mydata, 0, copyDataStruct.cbData);
+                    Marshal.Copy(copyDataStruct.lpData, _buffer, 0, copyDataStruct.cbData);
+                    var msgLstStr = Encoding.ASCII.GetString(_buffer, 0, copyDataStruct.cbData);
                     OnMsgReceived(msgLstStr, SideSoftware.Natural8);
                 }
                 else if (copyDataStruct.dwData == (IntPtr)0x200)
                 {
-                    Marshal.Copy(copyDataStruct.lpData, _mydata, 0, copyDataStruct.cbData);
+                    Marshal.Copy(copyDataStruct.lpData, _buffer, 0, copyDataStruct.cbData);
                     // Hm3 payloads are decoded with Windows code page 1252, one byte per
                     // character.
-                    var msgLstStr = Encoding.GetEncoding(1252).GetString(_mydata, 0, copyDataStruct.cbData);
+                    var msgLstStr = Encoding.GetEncoding(1252).GetString(_buffer, 0, copyDataStruct.cbData);
                     OnMsgReceived(msgLstStr, SideSoftware.Hm3);
                 }
             }
             catch (Exception ex)
             {
-                LogSessions.Hud.LogExceptionUnique("in MainWindow.WndProc", ex, (string)null, Level.Warning);
+                LogSessions.Hud.LogExceptionUnique("in MainWindow.WndProc", ex, null, Level.Warning);
 
             }
             return IntPtr.Zero;
@@ -321,7 +321,7 @@ namespace CalsaLia
                         OriginalMessage = msg,
                         GameNumber = parsedPartyHand.GameNumber,
                         TableHwnd = parsedPartyHand.TableHwnd
-                    }, null, ZenreVex.Hud.SideSoftware.PartyPoker, 0, 0)
+                    }, null, SideSoftware.PartyPoker, 0, 0)
                 {
                     IndexOverall = _gameNumberInSeq
                 };
@@ -330,7 +330,7 @@ namespace CalsaLia
             }
             catch (Exception ex)
             {
-                LogSessions.Hud.LogExceptionUnique($"in MainWindow.OnPartyCaptionMsgReceived\n{msg}", ex, (string)null, Level.Warning);
+                LogSessions.Hud.LogExceptionUnique($"in MainWindow.OnPartyCaptionMsgReceived\n{msg}", ex, null, Level.Warning);
             }
 
             LogSessions.Hud.LeaveMethod("OnPartyCaptionMsgReceived");

@@ -42,13 +42,13 @@ namespace ZenreVex.DataView
 
 		public int OpportunitiesVsHero;
 
-		private readonly int _markerParam1;
+		private readonly int _markerColumn;
 
-		private readonly int _markerParam2;
+		private readonly int _markerRow;
 
-		private readonly int _markerParam3;
+		private readonly int _markerColumnSpan;
 
-		private readonly int _markerParam4;
+		private readonly int _markerRowSpan;
 
 		private StatCellContent _statCellContent;
 
@@ -58,7 +58,7 @@ namespace ZenreVex.DataView
 
 		private StatisticsViewContext _context;
 
-		private double Opacity = 1;
+		private double _opacity = 1;
 
 		private double _vsHeroOpacity = 1;
 
@@ -68,10 +68,10 @@ namespace ZenreVex.DataView
 		public FilterCellContentViewLogical(Filter filter, int markerColumn, int markerRow, int markerColumnSpan, int markerRowSpan)
 		{
 			_filter = filter;
-			_markerParam1 = markerColumn;
-			_markerParam2 = markerRow;
-			_markerParam3 = markerColumnSpan;
-			_markerParam4 = markerRowSpan;
+			_markerColumn = markerColumn;
+			_markerRow = markerRow;
+			_markerColumnSpan = markerColumnSpan;
+			_markerRowSpan = markerRowSpan;
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
@@ -85,7 +85,7 @@ namespace ZenreVex.DataView
 			VsHeroFont.IsUnderlined = true;
 			// A repeated update starts from full opacity, so a sample that has grown is no longer
 			// dimmed.
-			Opacity = 1;
+			_opacity = 1;
 			_vsHeroOpacity = 1;
 			VerticalAlignment = _statCellContent.VerticalAlignment;
 			HorizontalAlignment = _statCellContent.HorizontalAlignment;
@@ -99,7 +99,7 @@ namespace ZenreVex.DataView
 			{
 				if (statData.Opportunities < ConfigDataViewGeneral.I.MaxOppsToEnableStatOpacity)
 				{
-					Opacity = ConfigDataViewGeneral.I.StatOpacityInCaseOfSmallSample;
+					_opacity = ConfigDataViewGeneral.I.StatOpacityInCaseOfSmallSample;
 				}
 
 				StatValue statValue = StatValueHelper.GetStatValue(statData.Cases, statData.Opportunities);
@@ -111,12 +111,12 @@ namespace ZenreVex.DataView
 					FontSize = ConfigDataViewGeneral.I.OppsFontSize,
 					Foreground = ConfigDataViewGeneral.I.OppsForegroundBrush
 				};
-				StatValue statValue2 = StatValueHelper.GetStatValue(statData.VsHeroCases, statData.VsHeroOpps);
+				StatValue vsHeroStatValue = StatValueHelper.GetStatValue(statData.VsHeroCases, statData.VsHeroOpps);
 				// Showing vs-hero in brackets and substituting it use separate minimum-opportunity
 				// settings, so a value can appear in brackets before it is large enough to replace
 				// the main one.
-				ShowVsHeroStatValue = statValue2.Value.HasValue && !_statCellContent.DoNotShowVsHeroStatInScopes && (context.IsHud ? ConfigHudDataView.I.ShowAutoVsHero : ConfigPopupDataView.I.ShowAutoVsHero) && statValue2.Opps >= (context.IsHud ? ConfigHudDataView.I.MinOppsToShowAutoVsHero : ConfigPopupDataView.I.MinOppsToShowAutoVsHero);
-				OpportunitiesVsHero = statValue2.Opps;
+				ShowVsHeroStatValue = vsHeroStatValue.Value.HasValue && !_statCellContent.DoNotShowVsHeroStatInScopes && (context.IsHud ? ConfigHudDataView.I.ShowAutoVsHero : ConfigPopupDataView.I.ShowAutoVsHero) && vsHeroStatValue.Opps >= (context.IsHud ? ConfigHudDataView.I.MinOppsToShowAutoVsHero : ConfigPopupDataView.I.MinOppsToShowAutoVsHero);
+				OpportunitiesVsHero = vsHeroStatValue.Opps;
 				if (OpportunitiesVsHero < ConfigDataViewGeneral.I.MaxOppsToEnableStatOpacity)
 				{
 					_vsHeroOpacity = ConfigDataViewGeneral.I.StatOpacityInCaseOfSmallSample;
@@ -125,9 +125,9 @@ namespace ZenreVex.DataView
 				// Substitution replaces the main value with the vs-hero value, so it is disabled
 				// in hero's own statistics mode, where a vs-hero figure would not describe an
 				// opponent.
-				SubstituteByVsHero = !_context.IsHerosStatisticsMode && statValue2.Value.HasValue && !_statCellContent.DoNotSubstituteByVsHeroStat && (context.IsHud ? ConfigHudDataView.I.ShowAutoVsHero : ConfigPopupDataView.I.ShowAutoVsHero) && statValue2.Opps >= (context.IsHud ? ConfigHudDataView.I.MinOppsToSubstituteByAutoVsHero : ConfigPopupDataView.I.MinOppsToSubstituteByAutoVsHero);
-				ShowVsHeroOpportunities = statValue2.Opps <= ConfigDataViewGeneral.I.MaxOppsToShowOpps && (!context.IsHud || ConfigHudDataView.I.ShowOpportunities);
-				StatValueStringVsHero = StatValueHelper.AddPrecedingZeroIfNeeded(statValue2.ValueString, context);
+				SubstituteByVsHero = !_context.IsHerosStatisticsMode && vsHeroStatValue.Value.HasValue && !_statCellContent.DoNotSubstituteByVsHeroStat && (context.IsHud ? ConfigHudDataView.I.ShowAutoVsHero : ConfigPopupDataView.I.ShowAutoVsHero) && vsHeroStatValue.Opps >= (context.IsHud ? ConfigHudDataView.I.MinOppsToSubstituteByAutoVsHero : ConfigPopupDataView.I.MinOppsToSubstituteByAutoVsHero);
+				ShowVsHeroOpportunities = vsHeroStatValue.Opps <= ConfigDataViewGeneral.I.MaxOppsToShowOpps && (!context.IsHud || ConfigHudDataView.I.ShowOpportunities);
+				StatValueStringVsHero = StatValueHelper.AddPrecedingZeroIfNeeded(vsHeroStatValue.ValueString, context);
 			}
 			else
 			{
@@ -135,7 +135,7 @@ namespace ZenreVex.DataView
 				// Nothing but the placeholder is shown, also when an earlier update had values.
 				ShowOpportunities = ShowVsHeroStatValue = SubstituteByVsHero = false;
 				// With no data the placeholder is always dimmed, whatever the sample size.
-				Opacity = ConfigDataViewGeneral.I.StatOpacityInCaseOfSmallSample;
+				_opacity = ConfigDataViewGeneral.I.StatOpacityInCaseOfSmallSample;
 			}
 
 			// Without colour ranges the fonts keep the colours cloned from the cell options.
@@ -162,57 +162,57 @@ namespace ZenreVex.DataView
 		{
 			// Callers must pass the TextBlock created by GetRootView; any other element type
 			// throws here.
-			TextBlock rootView2 = (TextBlock)rootView;
+			TextBlock textBlock = (TextBlock)rootView;
 			// Clearing first makes repeated updates replace the content rather than append to it.
-			rootView2.Inlines.Clear();
+			textBlock.Inlines.Clear();
 			if (!_context.IsRangeResearchReport)
 			{
-				StatNoteMarkerVisibilityController.SetStatNoteMarkerVisibilityController(rootView2, new StatNoteMarkerVisibilityController(rootView2, _data, _statCellContent.EntityId, _markerParam1, _markerParam2, _markerParam3, _markerParam4));
+				StatNoteMarkerVisibilityController.SetStatNoteMarkerVisibilityController(textBlock, new StatNoteMarkerVisibilityController(textBlock, _data, _statCellContent.EntityId, _markerColumn, _markerRow, _markerColumnSpan, _markerRowSpan));
 			}
 
 			if (SubstituteByVsHero)
 			{
 				// The leading space is part of the substituted value's text.
-				rootView2.Inlines.Add(new Run(" " + StatValueStringVsHero).WithFontOptions(VsHeroFont).WithForegroundOpacity(_vsHeroOpacity));
+				textBlock.Inlines.Add(new Run(" " + StatValueStringVsHero).WithFontOptions(VsHeroFont).WithForegroundOpacity(_vsHeroOpacity));
 				if (ShowVsHeroOpportunities)
 				{
-					rootView2.Inlines.Add(new Run(OpportunitiesVsHero.ToString(CultureInfo.InvariantCulture)).WithFontOptions(OpportunitiesFontOptions).WithForegroundOpacity(_vsHeroOpacity));
+					textBlock.Inlines.Add(new Run(OpportunitiesVsHero.ToString(CultureInfo.InvariantCulture)).WithFontOptions(OpportunitiesFontOptions).WithForegroundOpacity(_vsHeroOpacity));
 				}
 
-				return rootView2;
+				return textBlock;
 			}
 
 			// Inlines are built only when more than the bare value is shown; otherwise the plain
 			// Text path below applies opacity to the whole foreground.
 			if (ShowOpportunities || ShowVsHeroStatValue)
 			{
-				rootView2.Inlines.Add(new Run(StatValueString).WithFontOptions(Font).WithForegroundOpacity(Opacity));
+				textBlock.Inlines.Add(new Run(StatValueString).WithFontOptions(Font).WithForegroundOpacity(_opacity));
 				if (ShowOpportunities)
 				{
-					rootView2.Inlines.Add(new Run((ConfigDataViewGeneral.I.IsOpportunitiesInScopes ? "(" : "") + Opportunities.ToString(CultureInfo.InvariantCulture) + (ConfigDataViewGeneral.I.IsOpportunitiesInScopes ? ")" : "")).WithFontOptions(OpportunitiesFontOptions).WithForegroundOpacity(Opacity));
+					textBlock.Inlines.Add(new Run((ConfigDataViewGeneral.I.IsOpportunitiesInScopes ? "(" : "") + Opportunities.ToString(CultureInfo.InvariantCulture) + (ConfigDataViewGeneral.I.IsOpportunitiesInScopes ? ")" : "")).WithFontOptions(OpportunitiesFontOptions).WithForegroundOpacity(_opacity));
 				}
 
 				if (ShowVsHeroStatValue)
 				{
-					rootView2.Inlines.Add(new Run("(").WithFontOptions(Font).WithForegroundOpacity(_vsHeroOpacity));
-					rootView2.Inlines.Add(new Run(StatValueStringVsHero).WithFontOptions(VsHeroFont).WithForegroundOpacity(_vsHeroOpacity));
+					textBlock.Inlines.Add(new Run("(").WithFontOptions(Font).WithForegroundOpacity(_vsHeroOpacity));
+					textBlock.Inlines.Add(new Run(StatValueStringVsHero).WithFontOptions(VsHeroFont).WithForegroundOpacity(_vsHeroOpacity));
 					if (ShowVsHeroOpportunities)
 					{
-						rootView2.Inlines.Add(new Run((ConfigDataViewGeneral.I.IsOpportunitiesInScopes ? "(" : "") + OpportunitiesVsHero.ToString(CultureInfo.InvariantCulture) + (ConfigDataViewGeneral.I.IsOpportunitiesInScopes ? ")" : "")).WithFontOptions(OpportunitiesFontOptions).WithForegroundOpacity(_vsHeroOpacity));
+						textBlock.Inlines.Add(new Run((ConfigDataViewGeneral.I.IsOpportunitiesInScopes ? "(" : "") + OpportunitiesVsHero.ToString(CultureInfo.InvariantCulture) + (ConfigDataViewGeneral.I.IsOpportunitiesInScopes ? ")" : "")).WithFontOptions(OpportunitiesFontOptions).WithForegroundOpacity(_vsHeroOpacity));
 					}
 
-					rootView2.Inlines.Add(new Run(")").WithFontOptions(Font).WithForegroundOpacity(_vsHeroOpacity));
+					textBlock.Inlines.Add(new Run(")").WithFontOptions(Font).WithForegroundOpacity(_vsHeroOpacity));
 				}
 
-				return rootView2;
+				return textBlock;
 			}
 
 			// Setting Text replaces the inline collection, so this path and the Inlines path never
 			// mix.
-			rootView2.Text = StatValueString;
-			rootView2.WithFontOptions(Font);
-			rootView2.Foreground = (rootView2.Foreground?.ToString() ?? FontOptions.Default.Foreground).ToBrush(Opacity);
-			return rootView2;
+			textBlock.Text = StatValueString;
+			textBlock.WithFontOptions(Font);
+			textBlock.Foreground = (textBlock.Foreground?.ToString() ?? FontOptions.Default.Foreground).ToBrush(_opacity);
+			return textBlock;
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]

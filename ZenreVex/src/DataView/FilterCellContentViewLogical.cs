@@ -2,7 +2,6 @@ using Common;
 using ZenreVex.Common;
 using ZenreVex.Config;
 using ZenreVex.DataModel;
-using ZenreVex.DataView;
 using ZenreVex.Model;
 using System;
 using System.Globalization;
@@ -92,7 +91,7 @@ namespace ZenreVex.DataView
 			// Board- and hole-card-dependent filters are treated as having no data while
 			// restrictions apply, so they show "--" and get no default popup.
 			_isDataRestricted = _context.IsRestrictionsApplied && _filter != null && (_filter.DependsOnBoard() || _filter.DependsOnHoleCardsPs());
-			StatData statData = (_isDataRestricted ? null : data.GameTypeStatData?.GetStatData(statCellContent.EntityId));
+			StatData statData = _isDataRestricted ? null : data.GameTypeStatData?.GetStatData(statCellContent.EntityId);
 			// A locked filter shows its value only when its pack is bought; otherwise the cell
 			// falls through to "--" like missing data.
 			if (statData != null && _filter != null && (!_filter.IsLocked || context.IsPackPurchased(_filter.PackId)))
@@ -236,7 +235,7 @@ namespace ZenreVex.DataView
 			{
 				// The popup factory runs on each hover, so the HUD popup-disable setting is read
 				// when the popup opens, not when it is assigned.
-				new PopupTreeController(element, () => (!(_context.IsHud && ConfigHudGeneral.I.DisablePopups)) ? StatsTableCellPopupHelper.GetAssignedPopupWindow(_statCellContent.AssignedPopupId, _data, _context.Clone().Do((StatisticsViewContext x) =>
+				new PopupTreeController(element, () => (!(_context.IsHud && ConfigHudGeneral.I.DisablePopups)) ? StatsTableCellPopupHelper.GetAssignedPopupWindow(_statCellContent.AssignedPopupId, _data, _context.Clone().Do(x =>
 				{
 					x.IsHud = false;
 					x.IsAssignedPopup = true;
@@ -250,11 +249,11 @@ namespace ZenreVex.DataView
 					// description instead.
 					if (Opportunities != 0)
 					{
-						new PopupTreeController(element, () => (!(_context.IsHud && ConfigHudGeneral.I.DisablePopups)) ? StatsTableCellPopupHelper.GetFilterStatPopupWindow(_statCellContent, _data.Clone().WithStatData(_data.GameTypeStatData.GetStatData(_statCellContent.EntityId)), _context.Clone((StatisticsViewContext x) => x.IsHud = false)) : null, ConfigStatsPopupGeneral.HoverDelay(_context.IsHud));
+						new PopupTreeController(element, () => (!(_context.IsHud && ConfigHudGeneral.I.DisablePopups)) ? StatsTableCellPopupHelper.GetFilterStatPopupWindow(_statCellContent, _data.Clone().WithStatData(_data.GameTypeStatData.GetStatData(_statCellContent.EntityId)), _context.Clone(x => x.IsHud = false)) : null, ConfigStatsPopupGeneral.HoverDelay(_context.IsHud));
 					}
 					else if (_filter != null)
 					{
-						new PopupTreeController(element, () => (!(_context.IsHud && ConfigHudGeneral.I.DisablePopups)) ? WindowAttachedProperties.ToCloseOnRightClick(MovingHelper.ToMoveByRightMouse(MovingHelper.ToMoveWindowByLeftMouse(PopupWindow.Create(_filter.GetDescriptionView(true)), true), true), true, null) : null, ConfigStatsPopupGeneral.HoverDelay(_context.IsHud));
+						new PopupTreeController(element, () => (!(_context.IsHud && ConfigHudGeneral.I.DisablePopups)) ? PopupWindow.Create(_filter.GetDescriptionView(true)).ToMoveWindowByLeftMouse().ToMoveByRightMouse().ToCloseOnRightClick() : null, ConfigStatsPopupGeneral.HoverDelay(_context.IsHud));
 					}
 				}
 			}
@@ -264,7 +263,7 @@ namespace ZenreVex.DataView
 				return;
 			}
 
-			StatsTableCellPopupHelper.AssignPopupOnClick(element, _statCellContent.AssignedPopupId, _data, _context.Clone((StatisticsViewContext x) => x.IsAssignedPopup = true));
+			StatsTableCellPopupHelper.AssignPopupOnClick(element, _statCellContent.AssignedPopupId, _data, _context.Clone(x => x.IsAssignedPopup = true));
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
@@ -278,7 +277,7 @@ namespace ZenreVex.DataView
 
 			// Nothing changes when both fonts already have this colour, which avoids needless
 			// redraws.
-			if (!(color != Font.Foreground) && !(color != VsHeroFont?.Foreground))
+			if (color == Font.Foreground && color == VsHeroFont?.Foreground)
 			{
 				return;
 			}
@@ -297,7 +296,7 @@ namespace ZenreVex.DataView
 		{
 			// Existing stat data is reused; otherwise a copy of the view data is given this cell's
 			// stat.
-			Update(_statCellContent, (_data.StatData != null) ? _data : _data.Clone().WithStatData(_data.GameTypeStatData.GetStatData(_statCellContent.EntityId)), _context);
+			Update(_statCellContent, _data.StatData != null ? _data : _data.Clone().WithStatData(_data.GameTypeStatData.GetStatData(_statCellContent.EntityId)), _context);
 			RequiresUpdate = true;
 		}
 
@@ -316,7 +315,7 @@ namespace ZenreVex.DataView
 				text = StatValueStringVsHero + "h";
 			}
 
-			return text + "[" + ((_filter != null) ? _filter.Name : "null") + "]";
+			return text + "[" + (_filter != null ? _filter.Name : "null") + "]";
 		}
 	}
 }

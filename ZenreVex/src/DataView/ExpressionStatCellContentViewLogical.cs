@@ -34,10 +34,9 @@ namespace ZenreVex.DataView
         
         public void OnColoraDependancyFilterDataChanged()
         {
-            string foreground;
             // Colours by the dependency stat's value; a null colour keeps the current foreground
             // and no update is requested.
-            foreground = ColorRangesHelper.GetColor(_statCellContent.ColorRanges, _viewData.GameTypeStatData?.GetStatData(_statCellContent.ColorRangesDependancyId)?.StatValueDouble()) ?? FontOptions.Foreground;
+            string foreground = ColorRangesHelper.GetColor(_statCellContent.ColorRanges, _viewData.GameTypeStatData?.GetStatData(_statCellContent.ColorRangesDependancyId)?.StatValueDouble()) ?? FontOptions.Foreground;
             if (foreground != null && foreground != FontOptions.Foreground)
             {
                 FontOptions.Foreground = foreground;
@@ -51,7 +50,7 @@ namespace ZenreVex.DataView
             // options.
             FontOptions = (_statCellContent.FontOptions ?? Common.FontOptions.Default).Clone();
             _expressionStat = _statCellContent.EntityId.GetEntity<ExpressionStat>();
-            object statValue = (_expressionStat == null) ? null : ExpressionHelper.TryEvaluate(_expressionStat.Expression, _viewData.GameTypeStatData);
+            object statValue = _expressionStat == null ? null : ExpressionHelper.TryEvaluate(_expressionStat.Expression, _viewData.GameTypeStatData);
             // The NaN check runs before the infinity branch, so NaN always shows "--".
             if (statValue == null || double.IsNaN(Convert.ToDouble(statValue, CultureInfo.InvariantCulture))
                 || (_viewContext.IsRestrictionsApplied && _expressionStat != null && (_expressionStat.DependsOnBoard() || _expressionStat.DependsOnHoleCardsPs()))
@@ -117,10 +116,10 @@ namespace ZenreVex.DataView
         public override System.Windows.FrameworkElement GetRootView()
         {
             TextBlock textBlock = base.GetRootView().Cast<TextBlock>();
-            textBlock.ToolTip = (_expressionStat?.Name ?? string.Format("Expression stat not found ({0})", _statCellContent.EntityId));
-            textBlock.LineStackingStrategy = (System.Windows.LineStackingStrategy.BlockLineHeight);
+            textBlock.ToolTip = _expressionStat?.Name ?? string.Format("Expression stat not found ({0})", _statCellContent.EntityId);
+            textBlock.LineStackingStrategy = System.Windows.LineStackingStrategy.BlockLineHeight;
             // Line height pinned to font size so each line takes exactly one font size of height.
-            textBlock.LineHeight = (textBlock.FontSize);
+            textBlock.LineHeight = textBlock.FontSize;
             return this.SetProperties(textBlock);
         }
 

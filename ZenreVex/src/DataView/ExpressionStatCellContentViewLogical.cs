@@ -32,7 +32,7 @@ namespace ZenreVex.DataView
             VerticalAlignment = statCellContent.VerticalAlignment;
         }
         
-        public void OnColoraDependancyFilterDataChanged()
+        public void OnColorDependancyFilterDataChanged()
         {
             // Colours by the dependency stat's value; a null colour keeps the current foreground
             // and no update is requested.

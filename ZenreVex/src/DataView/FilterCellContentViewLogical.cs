@@ -267,7 +267,7 @@ namespace ZenreVex.DataView
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		public void OnColoraDependancyFilterDataChanged()
+		public void OnColorDependancyFilterDataChanged()
 		{
 			string color = ColorRangesHelper.GetColor(_statCellContent.ColorRanges, _data.GameTypeStatData?.GetStatData(_statCellContent.ColorRangesDependancyId)?.StatValueDouble());
 			if (color == null)

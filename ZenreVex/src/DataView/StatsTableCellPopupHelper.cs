@@ -49,7 +49,7 @@ public static class StatsTableCellPopupHelper
                     .WithMargin(8)
                     .PackedIntoDarkScrollViewer()
                     .WithMargin(-8),
-                filter?.GetDescriptionView()
+                filter.GetDescriptionView()
             ).ReduceHeightToFitWorkingArea().ToMoveWindowByLeftMouse().ToPinOnMoved(true).ToPinOnRightClick()
             .ToOpenMainPopupOnClickWithoutMove(data.Player, data.GameTypeOption, context, data.CurrentHand)
             .ToCloseOnLeftClick();
@@ -79,14 +79,14 @@ public static class StatsTableCellPopupHelper
         if (viewLogical == null) return null;
         var popupWindow = new PopupWindow().ToMoveWindowByLeftMouse(true)
             .ToPinOnMouseClick(true);
-        var buttonLogical = new BorderLogical(viewLogical);
-        var view = buttonLogical.GetRootView();
+        var borderLogical = new BorderLogical(viewLogical);
+        var view = borderLogical.GetRootView();
         // The border logical and its view are linked both ways before popup initialization, which
         // relies on that link.
-        view.SetLogicalView(buttonLogical);
-        buttonLogical.RootView = view;
+        view.SetLogicalView(borderLogical);
+        borderLogical.RootView = view;
         popupWindow.Content = view;
-        view.InitializePopup(buttonLogical, viewLogical);
+        view.InitializePopup(borderLogical, viewLogical);
         popupWindow.SetEnabled(true); // notes
         popupWindow.SetInstance(new SaveNotesInWindowHelper(popupWindow));
         popupWindow.SetPlayer(data.Player);
@@ -98,10 +98,9 @@ public static class StatsTableCellPopupHelper
     public static void AssignPopupOnClick(FrameworkElement el, int assignedPopupId,
         StatisticsViewData data, StatisticsViewContext context)
     {
-        // The click handler captures these locals, so each subscribed cell keeps the data and
-        // context it was given. The popup itself is not the HUD.
-        var data1 = data;
-        var context1 = context.Clone(x => x.IsHud = false);
+        // The click handler captures the data and this context, so each subscribed cell keeps
+        // what it was given. The popup itself is not the HUD.
+        var popupContext = context.Clone(x => x.IsHud = false);
             
         el.MouseLeftButtonDown += (s, e) =>
         {
@@ -112,7 +111,7 @@ public static class StatsTableCellPopupHelper
                 if (ConfigHudGeneral.I.DisablePopups) return;
             }
 
-            var window = GetAssignedPopupWindow(assignedPopupId, data1, context1);
+            var window = GetAssignedPopupWindow(assignedPopupId, data, popupContext);
             if (window != null)
             {
                 window

@@ -10,7 +10,7 @@ namespace ZenreVex.DataView
         {
             this.handPlotInfo = handPlotInfo;
             Options = options;
-            setViewModel();
+            PopulateView();
         }
 
         // The collapsed layout, then each street view in it is replaced by one that tells every

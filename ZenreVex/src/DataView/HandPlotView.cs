@@ -61,7 +61,7 @@ namespace ZenreVex.DataView
         }
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
-        private void setViewModel()
+        private void PopulateView()
         {
             // The grid must be emptied first. Otherwise the populate methods would add rows and
             // children after the old ones instead of replacing them.
@@ -121,7 +121,7 @@ namespace ZenreVex.DataView
 	    [MethodImpl(MethodImplOptions.NoInlining)]
         public void SwitchToCollapsedView()
         {
-            // Same reset as setViewModel. The layout is kept in the options, so the rebuild after
+            // Same reset as PopulateView. The layout is kept in the options, so the rebuild after
             // a new highlight keeps it.
             this.Children.Clear();
             this.RowDefinitions.Clear();
@@ -168,7 +168,7 @@ namespace ZenreVex.DataView
         {
             // A new highlight rebuilds the whole view so every section picks up the new player.
             Options.HighlightedPlayer = nickname;
-            setViewModel();
+            PopulateView();
         }
     }
 }

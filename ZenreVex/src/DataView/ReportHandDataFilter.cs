@@ -147,7 +147,7 @@ namespace ZenreVex.DataView
                 !FishCount.Contains(data.FishCount) ||
                 !BbAmount.Contains(data.BbAmountInDollarsOrChips) ||
                 !TableSize.Contains(data.TableSize) ||
-                !InitialStacksize.Contains(data.InitialStackSize / (double)data.BBAmount))
+                !InitialStacksize.Contains(data.InitialStackSize / data.BBAmount))
             {
                 return false;
             }

@@ -129,7 +129,7 @@ namespace ZenreVex.DataView
             {
                 return IsTourneysMode
                     ? (ISessionsViewModel)TournamentSessions
-                    : (ISessionsViewModel)CashSessions;
+                    : CashSessions;
             }
         }
 

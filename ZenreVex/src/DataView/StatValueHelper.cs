@@ -42,7 +42,7 @@ namespace ZenreVex.DataView
 			}
 			else
 			{
-				statValue.Value = (double)cases / (double)opps * 100.0;
+				statValue.Value = (double)cases / opps * 100.0;
 				// A result that would round to 100 shows as "99" when configured, so "100" never
 				// appears.
 				if (ConfigDataViewGeneral.I.Display99InsteadOf100 && Math.Round(statValue.Value.Value).IsAlmostEqual(100.0))

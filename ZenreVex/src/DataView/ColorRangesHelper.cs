@@ -20,7 +20,7 @@ namespace ZenreVex.DataView
 				return null;
 			}
 			// Order matters: with overlapping ranges the earliest wins; no match yields null.
-			return colorRanges.FirstOrDefault((ColorRange x) => x.Range.Contains(statValue.Value))?.Color;
+			return colorRanges.FirstOrDefault(x => x.Range.Contains(statValue.Value))?.Color;
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]

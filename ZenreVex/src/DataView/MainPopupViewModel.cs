@@ -122,7 +122,7 @@ namespace ZenreVex.DataView
 		{
 			// Adds the game type to the front of the recent list only if it is not already there,
 			// so the list holds no duplicates.
-			if (!ConfigGameTypes.I.PreviousGameTypesInPopup.Any((GameTypeOption x) => x.Equals(gameType)))
+			if (!ConfigGameTypes.I.PreviousGameTypesInPopup.Any(x => x.Equals(gameType)))
 			{
 				ConfigGameTypes.I.PreviousGameTypesInPopup.InsertAndRefresh(0, gameType);
 			}

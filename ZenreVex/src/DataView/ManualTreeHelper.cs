@@ -135,7 +135,7 @@ namespace ZenreVex.DataView
 					{
 						isUpdated = true;
 
-						var rootView = (logicalElement.UpdateRootView(logicalElement.RootView));
+						var rootView = logicalElement.UpdateRootView(logicalElement.RootView);
 						// A different view returned by UpdateRootView replaces the old one in the
 						// parent; this is supported only for elements without children.
 						if (rootView != logicalElement.RootView)

@@ -48,7 +48,7 @@ namespace ZenreVex.DataView
         [MethodImpl(MethodImplOptions.NoInlining)]
         public static object GetParentDrawnElement(DependencyObject obj)
         {
-            return (object)obj.GetValue(ParentDrawnElementProperty);
+            return obj.GetValue(ParentDrawnElementProperty);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -155,7 +155,7 @@ namespace ZenreVex.DataView
             }
             catch (Exception ex)
             {
-                Common.LogSessions.Main.LogExceptionUnique($"in PopupTreeHelper.OnMouseHovered", ex);
+                Common.LogSessions.Main.LogExceptionUnique("in PopupTreeHelper.OnMouseHovered", ex);
             }
         }
 
@@ -247,7 +247,7 @@ namespace ZenreVex.DataView
             }
 
             //if mouse is over the element whose child popup is the root element, do nothing
-            if (Equals(GetChildPopupWindow(element), rootElement) == true)
+            if (Equals(GetChildPopupWindow(element), rootElement))
             {
                 return;
             }

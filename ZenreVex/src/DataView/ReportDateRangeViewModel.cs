@@ -445,7 +445,7 @@ namespace ZenreVex.DataView
         {
             // Ranges shorter than a day also show times, so 12 hours back reads as two timestamps
             // on the same date.
-            if (((SelectedDateEnd)-(SelectedDateStart)).TotalHours < 24)
+            if ((SelectedDateEnd - SelectedDateStart).TotalHours < 24)
                 return String.Format("{0} - {1}", SelectedDateStart.ToString("dd.MM.yyyy H:mm"),  SelectedDateEnd.ToString("dd.MM.yyyy H:mm"));
             else
                 return String.Format("{0} - {1}", SelectedDateStart.ToString("dd.MM.yyyy"), SelectedDateEnd.ToString("dd.MM.yyyy"));

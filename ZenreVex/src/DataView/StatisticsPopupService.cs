@@ -44,7 +44,7 @@ namespace ZenreVex.DataView
         {
             // The context is cloned so the closed pop-up's context is left untouched.
             var context = mainPopupViewModel.Context.Clone();
-            context.PopupProfile = MultyEntityExtensions.GetEntity<PopupProfile>(profileId);
+            context.PopupProfile = profileId.GetEntity<PopupProfile>();
             context.IsHerosStatisticsMode = isHerosStatisticsMode;
 
             var popupWindow = AppWindowsHelper.FindWindow(x => PopupHelper.GetIsMainPopup(x) && PopupHelper.GetPlayer(x).Equals(mainPopupViewModel.Data.Player));

@@ -50,7 +50,7 @@ namespace ZenreVex.DataView
         {
             if (!BuyIn.Overlaps(Range.ZeroToInf) ||
                 !InitialStacksizeInBb.Overlaps(Range.ZeroToInf) ||
-                HasBounty != false ||
+                HasBounty ||
                 Room != null ||
                 !TableSize.Overlaps(new Range(2, 10)) ||
                 !TotalPlayers.Overlaps(Range.ZeroToInf))

@@ -41,7 +41,7 @@ namespace ZenreVex.DataView
 				|| !displayOptions.InitialPlayersRange.Contains(hand.ActivePlayersCount)
 				|| !displayOptions.BBRange.Contains(hand.BBAmount)
 				|| (displayOptions.Position & player.Position) <= 0
-				|| ((hero != null && !hero.IsSittingOut || displayOptions.HerosPosition != (Positions.Straddle | Positions.UTG | Positions.UTG1 | Positions.UTG2 | Positions.MP | Positions.MP1 | Positions.MP2 | Positions.CO | Positions.BTN | Positions.SB | Positions.BB)) && (hero == null || (displayOptions.HerosPosition & hero.Position) <= 0))
+				|| ((hero != null && !hero.IsSittingOut || displayOptions.HerosPosition != PositionExtensions.AllPositions) && (hero == null || (displayOptions.HerosPosition & hero.Position) <= 0))
 				|| !displayOptions.InitialStacksizeInMRange.Contains(player.InitialStacksizeInM)
 				|| !displayOptions.InitialStacksizeInBBRange.Contains(player.InitialStacksizeInBB)
 				|| !displayOptions.EffInitialStacksizeInMRange.Contains(player.EffInitialStacksizeInM)
@@ -147,7 +147,7 @@ namespace ZenreVex.DataView
 		/// stacks and player count.
 		/// </summary>
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		public static bool HitsInitialOptionsBasedOnPreviousHand(ZenreVex.ParseAndProcess.Hand hand, PlayerInHand player, PlayerInHand hero, DisplayOptions displayOptions, int handsCount, bool playerIsFish, GameTypeStatData gameTypeStatData, int contextFilterId)
+		public static bool HitsInitialOptionsBasedOnPreviousHand(Hand hand, PlayerInHand player, PlayerInHand hero, DisplayOptions displayOptions, int handsCount, bool playerIsFish, GameTypeStatData gameTypeStatData, int contextFilterId)
 		{
 			// Filtered or ignored options cannot be predicted from the previous hand.
 			if (!displayOptions.CanHitOnHandStart() || displayOptions.IsIgnored || displayOptions.FiltersToHit.Count != 0)
@@ -161,7 +161,7 @@ namespace ZenreVex.DataView
 			// Unlike the live check, a missing hero passes the hero position test only when the
 			// mask is left at all positions.
 			if ((displayOptions.Position & player.EstimatedPositionInNextHand) <= 0
-				|| ((hero != null || displayOptions.HerosPosition != (Positions.Straddle | Positions.UTG | Positions.UTG1 | Positions.UTG2 | Positions.MP | Positions.MP1 | Positions.MP2 | Positions.CO | Positions.BTN | Positions.SB | Positions.BB)) && (hero == null || (displayOptions.HerosPosition & hero.EstimatedPositionInNextHand) <= 0))
+				|| ((hero != null || displayOptions.HerosPosition != PositionExtensions.AllPositions) && (hero == null || (displayOptions.HerosPosition & hero.EstimatedPositionInNextHand) <= 0))
 				|| !displayOptions.InitialStacksizeInMRange.Contains(DoubleExtensions.RoundDeviation(player.EstimatedInitialStackInNextHand / hand.M))
 				|| !displayOptions.InitialStacksizeInBBRange.Contains(DoubleExtensions.RoundDeviation(player.EstimatedInitialStackInNextHand / hand.BBAmount))
 				|| !displayOptions.EffInitialStacksizeInBBRange.Contains(DoubleExtensions.RoundDeviation(player.EstimatedEffInitialStackInNextHand / hand.BBAmount))
@@ -180,11 +180,11 @@ namespace ZenreVex.DataView
 			{
 				return false;
 			}
-			if (displayOptions.IsInPositionToHero && (hero == null || !ZenreVex.Poker.PositionExtensions.IsInPosition(player.EstimatedPositionInNextHand, hero.EstimatedPositionInNextHand, hand.EstimatedActivePlayersCountInNextHand, hand.HasStraddle)))
+			if (displayOptions.IsInPositionToHero && (hero == null || !PositionExtensions.IsInPosition(player.EstimatedPositionInNextHand, hero.EstimatedPositionInNextHand, hand.EstimatedActivePlayersCountInNextHand, hand.HasStraddle)))
 			{
 				return false;
 			}
-			if (displayOptions.IsOutOfPositionToHero && (hero == null || ZenreVex.Poker.PositionExtensions.IsInPosition(player.EstimatedPositionInNextHand, hero.EstimatedPositionInNextHand, hand.EstimatedActivePlayersCountInNextHand, hand.HasStraddle)))
+			if (displayOptions.IsOutOfPositionToHero && (hero == null || PositionExtensions.IsInPosition(player.EstimatedPositionInNextHand, hero.EstimatedPositionInNextHand, hand.EstimatedActivePlayersCountInNextHand, hand.HasStraddle)))
 			{
 				return false;
 			}
@@ -242,12 +242,12 @@ namespace ZenreVex.DataView
 			{
 				if (options.IsIncludingFiltersOR)
 				{
-					if (!options.FiltersToHit.Any((int x) => data.HitedDisplayFiltersIds.Contains(x)))
+					if (!options.FiltersToHit.Any(x => data.HitedDisplayFiltersIds.Contains(x)))
 					{
 						return false;
 					}
 				}
-				else if (!options.FiltersToHit.All((int x) => data.HitedDisplayFiltersIds.Contains(x)))
+				else if (!options.FiltersToHit.All(x => data.HitedDisplayFiltersIds.Contains(x)))
 				{
 					return false;
 				}
@@ -257,12 +257,12 @@ namespace ZenreVex.DataView
 			{
 				if (options.IsExcludingFiltersOR)
 				{
-					if (options.ExcludingFilters.Any((int x) => data.HitedDisplayFiltersIds.Contains(x)))
+					if (options.ExcludingFilters.Any(x => data.HitedDisplayFiltersIds.Contains(x)))
 					{
 						return false;
 					}
 				}
-				else if (options.ExcludingFilters.All((int x) => data.HitedDisplayFiltersIds.Contains(x)))
+				else if (options.ExcludingFilters.All(x => data.HitedDisplayFiltersIds.Contains(x)))
 				{
 					return false;
 				}

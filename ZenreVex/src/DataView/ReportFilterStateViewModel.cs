@@ -356,21 +356,21 @@ namespace ZenreVex.DataView
 		/// <summary>
 		/// Null resets the editor to a default filter rather than leaving it empty.
 		/// </summary>
-		private void UpdateReportFilterViewModel(ReportFilter reportHandDataFilter)
+		private void UpdateReportFilterViewModel(ReportFilter reportFilter)
 		{
-			if (reportHandDataFilter == null)
+			if (reportFilter == null)
 			{
-				reportHandDataFilter = new ReportFilter();
+				reportFilter = new ReportFilter();
 			}
 
 			if (this.ReportFilter != null)
 			{
-				this.ReportFilter.Model = reportHandDataFilter;
-				this.ReportFilter.SetModel(reportHandDataFilter);
+				this.ReportFilter.Model = reportFilter;
+				this.ReportFilter.SetModel(reportFilter);
 			}
 			else
 			{
-				this.ReportFilter = new ReportFilterViewModel(reportHandDataFilter, true);
+				this.ReportFilter = new ReportFilterViewModel(reportFilter, true);
 			}
 		}
 

@@ -14,32 +14,32 @@ namespace ZenreVex.DataView
     {
         public int Compare(object x, object y)
         {
-            Positions v1 = ((WinningsReportRow)x).Title.Cast<Positions>();
+            Positions xPosition = ((WinningsReportRow)x).Title.Cast<Positions>();
 
-            Positions v2 = ((WinningsReportRow)y).Title.Cast<Positions>();
+            Positions yPosition = ((WinningsReportRow)y).Title.Cast<Positions>();
 
-            if (v2 == v1)
+            if (yPosition == xPosition)
                 return 0;
 
             // Straddle is placed first before the sort direction is applied, so it stays on top in
             // descending order as well.
-            if (v2 != v1 && v1 == Positions.Straddle)
+            if (yPosition != xPosition && xPosition == Positions.Straddle)
                 return -1;
 
-            if (v2 != v1 && v2 == Positions.Straddle)
+            if (yPosition != xPosition && yPosition == Positions.Straddle)
                 return 1;
 
             if (SortDirection == ListSortDirection.Ascending)
             {
                 // Distinct values never reach here as equal, so the <= only matters for ties,
                 // which returned 0 earlier.
-                if (v1 <= v2) return -1;
+                if (xPosition <= yPosition) return -1;
 
                 return 1;
             }
             else
             {
-                if (v1 > v2) return -1;
+                if (xPosition > yPosition) return -1;
 
                 return 1;
             }

@@ -137,54 +137,54 @@ namespace ZenreVex.Config
 			ConfigPreflopDiagram modelForPreview = Model.GetModel();
 			Children.Clear();
 			Cells.Clear();
-			int num = 0;
-			int num2 = 0;
-			double num3 = 0.0;
-			double num4 = 0.0;
+			int raiseCells = 0;
+			int allCells = 0;
+			double raiseSum = 0.0;
+			double allSum = 0.0;
 			for (int i = 0; i < 13; i++)
 			{
 				for (int j = 0; j < 13; j++)
 				{
-					int num5 = AllCount[i][j];
-					int num6 = RaiseCount[i][j];
-					if (num5 > 0)
+					int allCount = AllCount[i][j];
+					int raiseCount = RaiseCount[i][j];
+					if (allCount > 0)
 					{
 						// Cell index is row-major (13 * i + j), as the cell ids passed on below.
-						num4 += (double)num5 / (double)PreflopDiagramHelper.GetCellWeight((13 * i) + j);
-						num2++;
+						allSum += (double)allCount / PreflopDiagramHelper.GetCellWeight(13 * i + j);
+						allCells++;
 					}
-					if (num6 > 0)
+					if (raiseCount > 0)
 					{
-						num3 += (double)num6 / (double)PreflopDiagramHelper.GetCellWeight((13 * i) + j);
-						num++;
+						raiseSum += (double)raiseCount / PreflopDiagramHelper.GetCellWeight(13 * i + j);
+						raiseCells++;
 					}
 				}
 			}
 			// Average weighted count over non-empty cells; if no cell is non-empty the divisor is
 			// zero and the result is NaN, not an exception, since this is double division.
-			double raiseOverCall = num3 / (double)num;
-			double callOverRaise = num4 / (double)num2;
-			for (int k = 0; k < 13; k++)
+			double raiseAverage = raiseSum / raiseCells;
+			double callAverage = allSum / allCells;
+			for (int i = 0; i < 13; i++)
 			{
-				for (int l = 0; l < 13; l++)
+				for (int j = 0; j < 13; j++)
 				{
-					int num7 = AllCount[k][l];
-					int num8 = RaiseCount[k][l];
-					List<int> list = new List<int>();
-					List<int> list2 = new List<int>();
+					int allCount = AllCount[i][j];
+					int raiseCount = RaiseCount[i][j];
+					List<int> callHands = new List<int>();
+					List<int> raiseHands = new List<int>();
 					// Builds the list 0..count-1, e.g. a count of 3 gives [0, 1, 2].
-					for (int m = 0; m < num7; m++)
+					for (int hand = 0; hand < allCount; hand++)
 					{
-						list.Add(m);
+						callHands.Add(hand);
 					}
-					for (int n = 0; n < num8; n++)
+					for (int hand = 0; hand < raiseCount; hand++)
 					{
-						list2.Add(n);
+						raiseHands.Add(hand);
 					}
-					if (num7 > 0 || num8 > 0)
+					if (allCount > 0 || raiseCount > 0)
 					{
 						// The cast to byte holds because the largest id is 12 * 13 + 12 = 168.
-						Cells.Add(new PreflopDiagramCellRenderData((byte)((k * 13) + l), list, list2, raiseOverCall, callOverRaise, IsRaiseDiagram, null, IsDoubleDiagram, Size, modelForPreview));
+						Cells.Add(new PreflopDiagramCellRenderData((byte)(i * 13 + j), callHands, raiseHands, raiseAverage, callAverage, IsRaiseDiagram, null, IsDoubleDiagram, Size, modelForPreview));
 					}
 				}
 			}

@@ -17,7 +17,7 @@ namespace ZenreVex.PopupHudEditor
         public readonly UndoRedoManager UndoRedoManager;
 
         // The cells the last drag-over of a diagram highlighted.
-        private List<StatsTableCellViewModel> gxl = new List<StatsTableCellViewModel>();
+        private List<StatsTableCellViewModel> _highlightedCells = new List<StatsTableCellViewModel>();
         private StatsTableCellViewModel _focusedCell;
         private AlignmentDialogViewModel _alignmentDialog;
         private bool _isSelectionEmpty = true;

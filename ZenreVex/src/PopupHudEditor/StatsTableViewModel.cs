@@ -409,10 +409,10 @@ namespace ZenreVex.PopupHudEditor
 
 			cells.ForEach(c => c.NoDiagramInsertAvailable());
 			// Cells highlighted on the previous drag-over that are not under the new area are
-			// reset, then gxl remembers the current set for the next call.
-			gxl.Where(c => !cells.Contains(c)).ForEach(c => c.NoDragOver());
+			// reset, then _highlightedCells remembers the current set for the next call.
+			_highlightedCells.Where(c => !cells.Contains(c)).ForEach(c => c.NoDragOver());
 
-			gxl = cells;
+			_highlightedCells = cells;
 
 			return true;
 		}
@@ -437,7 +437,7 @@ namespace ZenreVex.PopupHudEditor
 				masterCell.SetContent(new PostflopDiagramCellContentViewModel(dragInfo.Diagram, masterCell, UndoRedoManager, true));
 
 				// Highlighting from the last drag-over is cleared once the drop is handled.
-				gxl.ForEach(c => c.NoDragOver());
+				_highlightedCells.ForEach(c => c.NoDragOver());
 
                 masterCell.SetAlignment(HorizontalAlignment.Stretch, VerticalAlignment.Stretch); // PostflopDiagram should occupy the whole cell
                 masterCell.SetPadding(new Thickness());

@@ -15,75 +15,9 @@ namespace ZenreVex.PopupHudEditor
     {
         public readonly UndoRedoManager UndoRedoManager;
 
-        private Action<StatPageItemViewModel> selected;
-        /// <summary>
-        /// Handlers are added and removed in a lock-free compare-and-swap loop. If another thread
-        /// swaps the delegate between the read and the exchange, the loop retries with the newer
-        /// value, so no subscription is lost.
-        /// </summary>
-        public event Action<StatPageItemViewModel> Selected
-        {
-            add
-            {
-                var sh = selected;
-                Action<StatPageItemViewModel> nv;
+        public event Action<StatPageItemViewModel> Selected;
 
-                do
-                {
-                    nv = sh;
-                    var nv1 = (Action<StatPageItemViewModel>) Delegate.Combine(nv, value);
-                    sh = System.Threading.Interlocked.CompareExchange(ref selected, nv1, nv);
-                }
-                while (sh != nv);
-            }
-            remove
-            {
-                var sh = selected;
-                Action<StatPageItemViewModel> nv;
-
-                do
-                {
-                    nv = sh;
-                    var nv1 = (Action<StatPageItemViewModel>) Delegate.Remove(nv, value);
-                    sh = System.Threading.Interlocked.CompareExchange(ref selected, nv1, nv);
-                }
-                while (sh != nv);
-            }
-        }
-
-        private Action<StatPageItemViewModel> unselected;
-        /// <summary>
-        /// Uses the same compare-and-swap subscription pattern as Selected.
-        /// </summary>
-        public event Action<StatPageItemViewModel> Unselected
-        {
-            add
-            {
-                var sh = unselected;
-                Action<StatPageItemViewModel> nv;
-
-                do
-                {
-                    nv = sh;
-                    var nv1 = (Action<StatPageItemViewModel>) Delegate.Combine(nv, value);
-                    sh = System.Threading.Interlocked.CompareExchange(ref unselected, nv1, nv);
-                }
-                while (sh != nv);
-            }
-            remove
-            {
-                var sh = unselected;
-                Action<StatPageItemViewModel> nv;
-
-                do
-                {
-                    nv = sh;
-                    var nv1 = (Action<StatPageItemViewModel>) Delegate.Remove(nv, value);
-                    sh = System.Threading.Interlocked.CompareExchange(ref unselected, nv1, nv);
-                }
-                while (sh != nv);
-            }
-        }
+        public event Action<StatPageItemViewModel> Unselected;
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public override void SetModel(StatPageItem model)
@@ -230,14 +164,14 @@ namespace ZenreVex.PopupHudEditor
 
                 if (value)
                 {
-                    selected?.Invoke(this);
+                    Selected?.Invoke(this);
                     // Lets the nearest editor react to the content of the newly selected item.
                     // Nothing happens when there is no EditorViewModel above it.
                     ViewModelTreeHelper.FindParent<EditorViewModel>(this)?.OnItemInWorkingAreaSelected(Content);
                 }
                 else
                 {
-                    unselected?.Invoke(this);
+                    Unselected?.Invoke(this);
                 }
             }
         }

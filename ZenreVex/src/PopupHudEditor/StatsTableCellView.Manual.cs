@@ -25,7 +25,7 @@ namespace ZenreVex.PopupHudEditor
         private ContentPresenter _contentPresenter;
         private StatsTableCellViewModel _vm;
 
-        private bool _isSelectionAnimated = false;
+        private bool _isFocusedSelectionBorderVisible = false;
         private bool _isUnfocusedSelectionBorderVisible = false;
         private static StringOrNullToBrushConverter _borderBrushConvertor = new StringOrNullToBrushConverter();
         #endregion Private Fields
@@ -52,9 +52,9 @@ namespace ZenreVex.PopupHudEditor
         #endregion Private Properties
 
         #region Protected Methods
-        protected override void OnInitialized(EventArgs e1)
+        protected override void OnInitialized(EventArgs e)
         {
-            base.OnInitialized(e1);
+            base.OnInitialized(e);
             // The cell is registered as a drag source before the view model is read, so the
             // registration holds even if view model setup throws.
             DragDropController.SetIsDragSource(this, true);
@@ -309,16 +309,16 @@ namespace ZenreVex.PopupHudEditor
                 RootBorder = RootBorder ?? new Border();
                 if (!Children.Contains(RootBorder))
                 {
-                    int size = Children.Count;
+                    int index = Children.Count;
                     if (_contentPresenter != null && Children.Contains(_contentPresenter))
                     {
-                        size = Children.IndexOf(_contentPresenter);
+                        index = Children.IndexOf(_contentPresenter);
                     }
 
                     // Insert the background border just below the content presenter, or at the end
                     // when there is none, so the stat content always draws above the background
                     // and border.
-                    Children.Insert(size, RootBorder); // stat item will always be on top
+                    Children.Insert(index, RootBorder); // stat item will always be on top
                 }
                 // The bindings resolve against the inherited DataContext, so the border follows
                 // later background and border brush changes without this method running again.
@@ -346,12 +346,12 @@ namespace ZenreVex.PopupHudEditor
             }
         }
         /// <summary>
-        /// _isSelectionAnimated marks that the focused border is shown. The unfocused border is
+        /// Sets _isFocusedSelectionBorderVisible once the border is shown. The unfocused border is
         /// removed first, so at most one selection border is on screen.
         /// </summary>
         private void AddFocusedSelection()
         {
-            if (_isSelectionAnimated)
+            if (_isFocusedSelectionBorderVisible)
             {
                 return;
             }
@@ -359,21 +359,21 @@ namespace ZenreVex.PopupHudEditor
             RemoveUnfocusedVisibleSelection();
             _focusedSelectionBorder = _focusedSelectionBorder ?? GetSelectionBorder(false);
             Children.Add(_focusedSelectionBorder);
-            _isSelectionAnimated = true;
+            _isFocusedSelectionBorderVisible = true;
         }
         /// <summary>
         /// The flag and field are reset only if the border is actually a child. A border already
-        /// removed some other way leaves _isSelectionAnimated set, and later calls to
+        /// removed some other way leaves _isFocusedSelectionBorderVisible set, and later calls to
         /// AddFocusedSelection do nothing.
         /// </summary>
         private void RemoveFocusedSelection()
         {
-            if (_isSelectionAnimated)
+            if (_isFocusedSelectionBorderVisible)
             {
                 if (Children.Contains(_focusedSelectionBorder))
                 {
                     Children.Remove(_focusedSelectionBorder);
-                    _isSelectionAnimated = false;
+                    _isFocusedSelectionBorderVisible = false;
                     _focusedSelectionBorder = null;
                 }
             }
@@ -384,7 +384,7 @@ namespace ZenreVex.PopupHudEditor
         /// </summary>
         private void AddUnfocusedVisibleSelection()
         {
-            if (_isUnfocusedSelectionBorderVisible || _isSelectionAnimated)
+            if (_isUnfocusedSelectionBorderVisible || _isFocusedSelectionBorderVisible)
             {
                 return;
             }

@@ -399,7 +399,7 @@ namespace ZenreVex.PopupHudEditor
         }
         private void OnPreviewAlignmentChanged(AlignmentDialogViewModel sender, AlignmentDialogChangedEventArgs args)
         {
-            PushSetDisplayOptionsUndo();
+            PushSetAlignmentUndo();
         }
         private void OnDisplayOptionsChanged()
         {
@@ -424,11 +424,11 @@ namespace ZenreVex.PopupHudEditor
             IsDisplayOptionsMarkerShown = !DisplayOptions.GetModel().IsDefault() && IsFocused;
         }
 
-        private void PushSetDisplayOptionsUndo()
+        private void PushSetAlignmentUndo()
         {
             // The captured alignment is copied into a struct, so the undo lambda keeps the values
             // from before the change.
-            SetDisplayOptionsAction buf;
+            AlignmentBuf buf;
             buf.verticalAlignBuf = AlignmentDialog.VerticalAlignment;
             buf.horizontalAlignBuf = AlignmentDialog.HorizontalAlignment;
             UndoRedoManager.Push(new UndoRedoOperation<StatsTableCellViewModel>(x => x.AlignmentDialog.Align(buf.verticalAlignBuf, buf.horizontalAlignBuf)), this);
@@ -558,7 +558,7 @@ namespace ZenreVex.PopupHudEditor
         private Thickness borderThickness;
         private bool showOnlyOnHero;
 
-        struct SetDisplayOptionsAction
+        struct AlignmentBuf
         {
             public VerticalAlignment verticalAlignBuf;
             public HorizontalAlignment horizontalAlignBuf;
@@ -675,13 +675,13 @@ namespace ZenreVex.PopupHudEditor
             // Content without alignment ignores the call and pushes no undo entry.
             if (Content is IHasAlignment)
             {
-                var buf = Content.Cast<IHasAlignment>();
-                HorizontalAlignment horizontalBuf = buf.HorizontalAlignment;
-                VerticalAlignment verticalBuf = buf.VerticalAlignment;
+                var alignedContent = Content.Cast<IHasAlignment>();
+                HorizontalAlignment horizontalBuf = alignedContent.HorizontalAlignment;
+                VerticalAlignment verticalBuf = alignedContent.VerticalAlignment;
                 UndoRedoManager.Push(new UndoRedoOperation<StatsTableCellViewModel>(x => x.SetAlignment(horizontalBuf, verticalBuf)), this, "Cell.SetAlignment");
 
-                buf.HorizontalAlignment = horizontal;
-                buf.VerticalAlignment = vertical;
+                alignedContent.HorizontalAlignment = horizontal;
+                alignedContent.VerticalAlignment = vertical;
             }
         }
 
@@ -816,9 +816,9 @@ namespace ZenreVex.PopupHudEditor
             var datas = new List<object>();
             if (!IsEmpty())
                 datas.Add(this);
-            var buf = GetFilterId();
-            if (buf != 0)
-                datas.Add(MultyEntityExtensions.GetEntity<Filter>(buf));
+            var filterId = GetFilterId();
+            if (filterId != 0)
+                datas.Add(MultyEntityExtensions.GetEntity<Filter>(filterId));
             return datas;
         }
         public bool OnDragOver(Filter filter)

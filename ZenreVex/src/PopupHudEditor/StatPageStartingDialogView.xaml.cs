@@ -77,9 +77,9 @@ namespace ZenreVex.PopupHudEditor
             };
             transformGroup.Children.Add(scaleTransform);
             RootGrid.RenderTransform = transformGroup;
-            DoubleAnimation doubleAnimation = new DoubleAnimation(1.0, TimeSpan.FromMilliseconds(75.0));
-            doubleAnimation.EasingFunction = new ExponentialEase { EasingMode = EasingMode.EaseInOut };
-            doubleAnimation.Completed += (s, args) =>
+            DoubleAnimation scaleAnimation = new DoubleAnimation(1.0, TimeSpan.FromMilliseconds(75.0));
+            scaleAnimation.EasingFunction = new ExponentialEase { EasingMode = EasingMode.EaseInOut };
+            scaleAnimation.Completed += (s, args) =>
             {
                 // The popup may be closed during the 75 ms scale step; stopping here clears the
                 // busy flag, which would otherwise block the add button for good.
@@ -93,7 +93,7 @@ namespace ZenreVex.PopupHudEditor
                 moveAnimation.Completed += OnRootGridExpanded;
                 moveTransform.BeginAnimation(TranslateTransform.YProperty, moveAnimation);
             };
-            scaleTransform.BeginAnimation(ScaleTransform.ScaleXProperty, doubleAnimation);
+            scaleTransform.BeginAnimation(ScaleTransform.ScaleXProperty, scaleAnimation);
         }
 
         private DoubleAnimation AnimateElementAppearance(UIElement element, int duration, int delay)
@@ -101,24 +101,24 @@ namespace ZenreVex.PopupHudEditor
             TranslateTransform translateTransform = new TranslateTransform();
             element.RenderTransform = translateTransform;
             // Each button slides in from 60 pixels left while it fades in.
-            DoubleAnimation doubleAnimation = new DoubleAnimation(-60.0, 0.0, TimeSpan.FromMilliseconds(duration));
-            doubleAnimation.BeginTime = TimeSpan.FromMilliseconds(delay);
-            doubleAnimation.EasingFunction = new ExponentialEase
+            DoubleAnimation slideAnimation = new DoubleAnimation(-60.0, 0.0, TimeSpan.FromMilliseconds(duration));
+            slideAnimation.BeginTime = TimeSpan.FromMilliseconds(delay);
+            slideAnimation.EasingFunction = new ExponentialEase
             {
                 EasingMode = EasingMode.EaseOut
             };
-            translateTransform.BeginAnimation(TranslateTransform.XProperty, doubleAnimation);
-            DoubleAnimation result = new DoubleAnimation(0.0, 1.0, TimeSpan.FromMilliseconds(duration), FillBehavior.Stop);
+            translateTransform.BeginAnimation(TranslateTransform.XProperty, slideAnimation);
+            DoubleAnimation fadeAnimation = new DoubleAnimation(0.0, 1.0, TimeSpan.FromMilliseconds(duration), FillBehavior.Stop);
             // FillBehavior.Stop drops the animated value on completion, so the final opacity is
             // written directly: 1 if still open, 0 if it closed meanwhile.
-            result.Completed += (s, args) => element.Opacity = Popup.IsOpen ? 1.0 : 0.0;
-            result.BeginTime = TimeSpan.FromMilliseconds(delay);
-            result.EasingFunction = new ExponentialEase
+            fadeAnimation.Completed += (s, args) => element.Opacity = Popup.IsOpen ? 1.0 : 0.0;
+            fadeAnimation.BeginTime = TimeSpan.FromMilliseconds(delay);
+            fadeAnimation.EasingFunction = new ExponentialEase
             {
                 EasingMode = EasingMode.EaseOut
             };
-            element.BeginAnimation(UIElement.OpacityProperty, result);
-            return result;
+            element.BeginAnimation(UIElement.OpacityProperty, fadeAnimation);
+            return fadeAnimation;
         }
 
         private void AddButton_Click(object sender, RoutedEventArgs e)
@@ -152,30 +152,30 @@ namespace ZenreVex.PopupHudEditor
             AnimationExtensions.AnimateOpacity(CloseButton, 1.0, 75, new ExponentialEase
             {
                 EasingMode = EasingMode.EaseOut
-            }, FillBehavior.Stop, new Action(OnCloseButtonShown), 0);
+            }, FillBehavior.Stop, OnCloseButtonShown, 0);
             AnimationExtensions.AnimateOpacity(CreateTextBlock, 1.0, 75, new ExponentialEase
             {
                 EasingMode = EasingMode.EaseOut
-            }, FillBehavior.Stop, new Action(OnCreateTextBlockShown), 0);
+            }, FillBehavior.Stop, OnCreateTextBlockShown, 0);
             // Buttons start 100 ms apart (75, 175, ... 475) and each runs 150 ms, so the last ends
             // about 625 ms after the grid has expanded.
-            AnimateElementAppearance(ButtonAddTable, 150, 75);
-            AnimateElementAppearance(ButtonAddTabs, 150, 175);
-            AnimateElementAppearance(ButtonAddPreflopDiagram, 150, 275);
-            AnimateElementAppearance(ButtonAddHands, 150, 375);
+            AnimateElementAppearance(ButtonAddTable, AnimationDuration, 75);
+            AnimateElementAppearance(ButtonAddTabs, AnimationDuration, 175);
+            AnimateElementAppearance(ButtonAddPreflopDiagram, AnimationDuration, 275);
+            AnimateElementAppearance(ButtonAddHands, AnimationDuration, 375);
             // Only the last button releases the busy flag, since it is the final animation to
             // complete.
-            AnimateElementAppearance(ButtonAddNotes, 150, 475).Completed += OnLastElementShown;
+            AnimateElementAppearance(ButtonAddNotes, AnimationDuration, 475).Completed += OnLastElementShown;
         }
 
         private void OnCloseButtonShown()
         {
-            CloseButton.Opacity = (!Popup.IsOpen) ? 0.0 : 1.0;
+            CloseButton.Opacity = !Popup.IsOpen ? 0.0 : 1.0;
         }
 
         private void OnCreateTextBlockShown()
         {
-            CreateTextBlock.Opacity = (!Popup.IsOpen) ? 0.0 : 1.0;
+            CreateTextBlock.Opacity = !Popup.IsOpen ? 0.0 : 1.0;
         }
 
         private void OnLastElementShown(object sender, EventArgs e)

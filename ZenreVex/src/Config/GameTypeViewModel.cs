@@ -39,8 +39,8 @@ namespace ZenreVex.Config
         #region Ctor
 
         /// <summary>
-        /// With setModel true the base class presumably fills the properties from the model;
-        /// SetModel below must have run before GetModel, or the range properties are null.
+        /// With setModel true the base constructor runs SetModel below; otherwise SetModel must
+        /// have run before GetModel, or the range properties are null.
         /// </summary>
         public GameTypeViewModel(GameType model, bool setModel = true, object parent = null)
             : base(model, setModel, parent)

@@ -5,7 +5,7 @@ using ZenreVex;
 
 namespace ZenreVex.Config
 {
-	public partial class ConfigPreflopDiagramView : System.Windows.Controls.UserControl
+	public partial class ConfigPreflopDiagramView : UserControl
 	{
 		/// <summary>
 		/// Layout and bindings are defined in XAML.

@@ -291,7 +291,7 @@ namespace ZenreVex.PopupHudEditor
             // need to make 1000 because othwervise when stat is moved to another cell position stat tooltip could be hidden
             // by another cell
             Panel.SetZIndex(
-                (this.FindParent<ItemsControl>().ItemContainerGenerator.ContainerFromItem(DataContext)).Cast<UIElement>(),
+                this.FindParent<ItemsControl>().ItemContainerGenerator.ContainerFromItem(DataContext).Cast<UIElement>(),
                 1000);
             return displayOptionsMarker;
         }

@@ -622,14 +622,14 @@ namespace ZenreVex.PopupHudEditor
         {
             // Text content holding only whitespace counts as empty, so it is neither dragged nor
             // treated as content.
-            return Content == null || Content is TextCellContentViewModel && string.IsNullOrWhiteSpace(((Content as TextCellContentViewModel).Text));
+            return Content == null || Content is TextCellContentViewModel && string.IsNullOrWhiteSpace((Content as TextCellContentViewModel).Text);
         }
 
         public CellStyle GetStyle()
         {
             CellStyle style = new CellStyle();
             if (Content is IHasTemplatableFontOptionsViewModel)
-                style.FontOptions = ((Content as IHasTemplatableFontOptionsViewModel).FontOptions.GetModel()).CloneByProto();
+                style.FontOptions = (Content as IHasTemplatableFontOptionsViewModel).FontOptions.GetModel().CloneByProto();
 
             style.VerticalAlignment = _alignmentDialog?.VerticalAlignment ?? Model.VerticalAlignment;
             style.HorizontalAlignment = _alignmentDialog?.HorizontalAlignment ?? Model.HorizontalAlignment;

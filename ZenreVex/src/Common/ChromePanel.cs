@@ -142,11 +142,10 @@ namespace ZenreVex.Common
         /// </summary>
         private void cancelDrag()
         {
-            var chromePanel = this;
             if (this._isDragging)
             {
-                chromePanel.ignoreValueCommittedEvent = true;
-                chromePanel._isDragging = false;
+                this.ignoreValueCommittedEvent = true;
+                this._isDragging = false;
                 this.draggedElement.ReleaseMouseCapture();
 
                 var chromeSlot = this.chromeSlots.First(x => x.IsDragInitiatorSlot);
@@ -156,24 +155,24 @@ namespace ZenreVex.Common
                 var animation = this.AnimateTo(this.draggedElement, animateToSlot);
 
                 animation.Completed += delegate {
-                    Panel.SetZIndex(chromePanel.draggedElement, 0);
+                    Panel.SetZIndex(this.draggedElement, 0);
 
                     if (chromeSlot.InitialIndex != chromeSlot.CurrentIndex)
                     {
                         // Only reorders when the slot actually moved, so a drag that ends where it
                         // started leaves the items untouched.
-                        chromePanel.ParentItemsControl.MoveItem(chromeSlot.InitialIndex, chromeSlot.CurrentIndex,
-                                                                chromeSlot.Bounds);
+                        this.ParentItemsControl.MoveItem(chromeSlot.InitialIndex, chromeSlot.CurrentIndex,
+                                                         chromeSlot.Bounds);
                     }
 
                     // The reorder puts items in their new layout positions, so the temporary drag
                     // offsets must be cleared or they would be applied twice.
-                    foreach (FrameworkElement child in chromePanel.Children)
+                    foreach (FrameworkElement child in this.Children)
                     {
                         child.Margin = new Thickness(0);
                     }
 
-                    chromePanel.ignoreValueCommittedEvent = false;
+                    this.ignoreValueCommittedEvent = false;
                 };
             }
         }

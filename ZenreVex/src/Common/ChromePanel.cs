@@ -35,11 +35,10 @@ namespace ZenreVex.Common
         private Point mousePositionLastFrame;
         private bool _isDragging;
         /// <summary>
-        /// Despite the name, this is the grab point inside the dragged element, not a previous
-        /// panel position. Subtracting it from the mouse position gives the element's left or top
-        /// edge.
+        /// Where the dragged element was grabbed, in its own coordinates. Subtracting it from the
+        /// mouse position gives the element's left or top edge.
         /// </summary>
-        private Point previousMousePosition;
+        private Point grabPositionInElement;
         private bool ignoreValueCommittedEvent;
 
         #endregion Private Fields
@@ -91,7 +90,7 @@ namespace ZenreVex.Common
 
             if (this._isDragging)
             {
-                this.cancelDrag();
+                this.endDrag();
             }
         }
 
@@ -129,7 +128,7 @@ namespace ZenreVex.Common
             Panel.SetZIndex(this.draggedElement, 250);
 
             this.dragInitiationMousePosition = dragStartPosition;
-            this.previousMousePosition = this.TranslatePoint(this.dragInitiationMousePosition, this.draggedElement);
+            this.grabPositionInElement = this.TranslatePoint(this.dragInitiationMousePosition, this.draggedElement);
             this.mousePositionLastFrame = this.dragInitiationMousePosition;
 
             this._isDragging = true;
@@ -140,7 +139,7 @@ namespace ZenreVex.Common
         /// does it move the item in the ItemsControl and zero every child's margin. Doing this
         /// earlier would let the re-layout fight the running animations.
         /// </summary>
-        private void cancelDrag()
+        private void endDrag()
         {
             if (this._isDragging)
             {
@@ -191,13 +190,13 @@ namespace ZenreVex.Common
 
             if (Mouse.LeftButton != MouseButtonState.Pressed)
             {
-                this.cancelDrag();
+                this.endDrag();
                 return;
             }
 
             // Distance moved since the last frame, not since the drag started.
-            var distanceFromStartX = mousePosition.X - this.mousePositionLastFrame.X;
-            var distanceFromStartY = mousePosition.Y - this.mousePositionLastFrame.Y;
+            var distanceSinceLastFrameX = mousePosition.X - this.mousePositionLastFrame.X;
+            var distanceSinceLastFrameY = mousePosition.Y - this.mousePositionLastFrame.Y;
 
             var draggedElementBounds = this.getBounds(this.draggedElement);
 
@@ -215,11 +214,11 @@ namespace ZenreVex.Common
                     // Returning before the margin is set keeps the element at its last valid
                     // offset. This holds it inside the panel: its left edge (mouse minus grab
                     // point) must stay above 0, and its right edge below ActualWidth.
-                    if (mousePosition.X - this.previousMousePosition.X <= 0)
+                    if (mousePosition.X - this.grabPositionInElement.X <= 0)
                     {
                         return;
                     }
-                    if (mousePosition.X + this.draggedElement.ActualWidth - this.previousMousePosition.X >= this.ActualWidth)
+                    if (mousePosition.X + this.draggedElement.ActualWidth - this.grabPositionInElement.X >= this.ActualWidth)
                     {
                         return;
                     }
@@ -233,12 +232,12 @@ namespace ZenreVex.Common
                     // loop.
                     foreach (var adjacentSlot in this.chromeSlots.Where(x => !x.IsDragInitiatorSlot).ToList())
                     {
-                        if (distanceFromStartX > 0)
+                        if (distanceSinceLastFrameX > 0)
                         {
                             // dragging into the center-x of any element
                             if (rightOfDraggedElementLayout < adjacentSlot.BoundsCenter.X)
                             {
-                                if (adjacentSlot.BoundsCenter.X <= rightOfDraggedElementLayout + distanceFromStartX)
+                                if (adjacentSlot.BoundsCenter.X <= rightOfDraggedElementLayout + distanceSinceLastFrameX)
                                 {
                                     this.swapRight(adjacentSlot);
                                     continue;
@@ -248,7 +247,7 @@ namespace ZenreVex.Common
                         else
                         {
                             // dragging into the center-x of any element
-                            if (leftOfDraggedElementLayout + distanceFromStartX <= adjacentSlot.BoundsCenter.X && adjacentSlot.BoundsCenter.X < leftOfDraggedElementLayout)
+                            if (leftOfDraggedElementLayout + distanceSinceLastFrameX <= adjacentSlot.BoundsCenter.X && adjacentSlot.BoundsCenter.X < leftOfDraggedElementLayout)
                             {
                                 this.swapLeft(adjacentSlot);
                                 continue;
@@ -262,11 +261,11 @@ namespace ZenreVex.Common
                     // centre-y crossings.
                     marginOffset = new Thickness(0, mousePosition.Y - this.dragInitiationMousePosition.Y, 0,
                                                  this.dragInitiationMousePosition.Y - mousePosition.Y);
-                    if (mousePosition.Y - this.previousMousePosition.Y <= 0)
+                    if (mousePosition.Y - this.grabPositionInElement.Y <= 0)
                     {
                         return;
                     }
-                    if (mousePosition.Y + this.draggedElement.ActualHeight - this.previousMousePosition.Y >= this.ActualHeight)
+                    if (mousePosition.Y + this.draggedElement.ActualHeight - this.grabPositionInElement.Y >= this.ActualHeight)
                     {
                         return;
                     }
@@ -276,12 +275,12 @@ namespace ZenreVex.Common
 
                     foreach (var adjacentSlot in this.chromeSlots.Where(x => !x.IsDragInitiatorSlot).ToList())
                     {
-                        if (distanceFromStartY > 0)
+                        if (distanceSinceLastFrameY > 0)
                         {
                             // dragging into the center-y of any element
                             if (bottomOfDraggedElementLayout < adjacentSlot.BoundsCenter.Y)
                             {
-                                if (adjacentSlot.BoundsCenter.Y <= bottomOfDraggedElementLayout + distanceFromStartY)
+                                if (adjacentSlot.BoundsCenter.Y <= bottomOfDraggedElementLayout + distanceSinceLastFrameY)
                                 {
                                     this.swapDown(adjacentSlot);
                                     continue;
@@ -291,7 +290,7 @@ namespace ZenreVex.Common
                         else
                         {
                             // dragging into the center-y of any element
-                            if (topOfDraggedElementLayout + distanceFromStartY <= adjacentSlot.BoundsCenter.Y && adjacentSlot.BoundsCenter.Y < topOfDraggedElementLayout)
+                            if (topOfDraggedElementLayout + distanceSinceLastFrameY <= adjacentSlot.BoundsCenter.Y && adjacentSlot.BoundsCenter.Y < topOfDraggedElementLayout)
                             {
                                 this.swapUp(adjacentSlot);
                                 continue;
@@ -313,12 +312,12 @@ namespace ZenreVex.Common
         /// </summary>
         private List<ChromeSlot> createChromeSlots(FrameworkElement draggedElement)
         {
-            var mciChromeSlots = new List<ChromeSlot>();
+            var slots = new List<ChromeSlot>();
 
             int i = 0;
             foreach (FrameworkElement child in this.Children)
             {
-                mciChromeSlots.Add(new ChromeSlot
+                slots.Add(new ChromeSlot
                                    {
                                        InitialIndex = i,
                                        CurrentIndex = i,
@@ -331,7 +330,7 @@ namespace ZenreVex.Common
                 i++;
             }
 
-            return mciChromeSlots;
+            return slots;
         }
 
         /// <summary>
@@ -457,15 +456,15 @@ namespace ZenreVex.Common
         /// </summary>
         private AnimationTimeline AnimateTo(FrameworkElement item, Thickness newMargin)
         {
-            var da = new ThicknessAnimation
+            var animation = new ThicknessAnimation
             {
                 To = newMargin,
                 Duration = TimeSpan.FromMilliseconds(250),
                 FillBehavior = FillBehavior.Stop,
                 EasingFunction = new ExponentialEase {EasingMode = EasingMode.EaseInOut}
             };
-            item.Animate(MarginProperty, da, () => { item.Margin = newMargin; });
-            return da;
+            item.Animate(MarginProperty, animation, () => { item.Margin = newMargin; });
+            return animation;
         }
 
         #endregion Private Methods
@@ -588,18 +587,18 @@ namespace ZenreVex.Common
         }
 
         /// <summary>
-        /// Horizontal orientation uses the row layout in arrangeVertical; the other orientation
-        /// stacks children in ArrangeHorizontal.
+        /// Horizontal orientation uses the row layout in arrangeRows; the other orientation stacks
+        /// children in ArrangeColumn.
         /// </summary>
         protected override Size ArrangeOverride(Size arrangeSize)
         {
             switch (this.Orientation)
             {
                 case Orientation.Horizontal:
-                    this.arrangeVertical(arrangeSize);
+                    this.arrangeRows(arrangeSize);
                     break;
                 default:
-                    this.ArrangeHorizontal(arrangeSize);
+                    this.ArrangeColumn(arrangeSize);
                     break;
             }
 
@@ -645,7 +644,7 @@ namespace ZenreVex.Common
         /// </summary>
         private double[] InternalColumnWidths()
         {
-            var _colWidths = new double[this._nItems];
+            var columnWidths = new double[this._nItems];
             var iColumn = 0;
 
             foreach (UIElement child in this.InternalChildren)
@@ -656,11 +655,11 @@ namespace ZenreVex.Common
                 }
 
                 Size size = GetDesiredChildSize(child);
-                _colWidths[iColumn] = size.Width;
+                columnWidths[iColumn] = size.Width;
                 iColumn++;
             }
 
-            return _colWidths;
+            return columnWidths;
         }
 
         /// <summary>
@@ -669,7 +668,7 @@ namespace ZenreVex.Common
         /// selected row. Example with 3 rows and row 1 selected: row 0 at h, row 1 at 2h, row 2 at
         /// 0.
         /// </summary>
-        private void arrangeVertical(Size arrangeSize)
+        private void arrangeRows(Size arrangeSize)
         {
             var anyRowsPresent = this.rows > 1;
             var selectedRow = 0;
@@ -678,11 +677,11 @@ namespace ZenreVex.Common
 
             // calculateRowBreaks adds each row's spare width into this array in place, so the
             // arranged widths fill their rows.
-            var mciColumnWidths = this.InternalColumnWidths();
+            var columnWidths = this.InternalColumnWidths();
 
             if (anyRowsPresent)
             {
-                rowEndIndices = this.calculateRowBreaks(arrangeSize.Width, mciColumnWidths);
+                rowEndIndices = this.calculateRowBreaks(arrangeSize.Width, columnWidths);
                 selectedRow = this.getSelectedRow(rowEndIndices);
 
                 if (this.Orientation == Orientation.Horizontal)
@@ -710,7 +709,7 @@ namespace ZenreVex.Common
                                   iColumn == this._nItems - 1;
                 }
 
-                var childDesiredRectSize = new Size(mciColumnWidths[iColumn], this._maxHeight);
+                var childDesiredRectSize = new Size(columnWidths[iColumn], this._maxHeight);
                 if (isLastInRow)
                 {
                     childDesiredRectSize.Width = arrangeSize.Width - offset.X;
@@ -739,7 +738,7 @@ namespace ZenreVex.Common
             }
         }
 
-        private void ArrangeHorizontal(Size finalSize)
+        private void ArrangeColumn(Size finalSize)
         {
             var top = 0.0;
             foreach (UIElement internalChild in this.InternalChildren)
@@ -759,12 +758,12 @@ namespace ZenreVex.Common
         /// is the last index of its row). With no selection, or no breaks, Horizontal falls back to
         /// the last row, which gives an offset of 0 and keeps the natural order.
         /// </summary>
-        private int getSelectedRow(int[] _visibleRowIndices)
+        private int getSelectedRow(int[] rowEndIndices)
         {
             var row = 0;
             var index = 0;
 
-            if (_visibleRowIndices.Length != 0)
+            if (rowEndIndices.Length != 0)
             {
                 foreach (UIElement child in this.InternalChildren)
                 {
@@ -778,7 +777,7 @@ namespace ZenreVex.Common
                         return row;
                     }
 
-                    if (row < _visibleRowIndices.Length && _visibleRowIndices[row] == index)
+                    if (row < rowEndIndices.Length && rowEndIndices[row] == index)
                     {
                         row++;
                     }

@@ -27,13 +27,13 @@ namespace ZenreVex.Common
 
 		private static void ChangedHandler(DependencyObject depObj, DependencyPropertyChangedEventArgs e)
 		{
-			FlowDocument myFlow = depObj as FlowDocument;
+			FlowDocument document = depObj as FlowDocument;
 
 			// The document is cleared first, so it always holds only the current paragraph, or
 			// nothing when the paragraph is null.
-			myFlow.Blocks.Clear();
+			document.Blocks.Clear();
 			if (GetParagraph(depObj) != null)
-				myFlow.Blocks.Add(GetParagraph(depObj));
+				document.Blocks.Add(GetParagraph(depObj));
 		}
 	}
 }

@@ -10,7 +10,7 @@ namespace ZenreVex.Common
 	/// </summary>
 	public class Focusable
 	{
-		private static Dictionary<string, FrameworkElement> dict;
+		private static Dictionary<string, FrameworkElement> focusedByGroup;
 
 		public static readonly DependencyProperty EnabledProperty;
 
@@ -20,7 +20,7 @@ namespace ZenreVex.Common
 
 		static Focusable()
 		{
-			dict = new Dictionary<string, FrameworkElement>();
+			focusedByGroup = new Dictionary<string, FrameworkElement>();
 			EnabledProperty = DependencyProperty.RegisterAttached("Enabled", typeof(bool), typeof(Focusable),
 				new PropertyMetadata(false, EnabledChanged));
 			FocusGroupProperty = DependencyProperty.RegisterAttached("FocusGroup", typeof(string), typeof(Focusable),
@@ -65,14 +65,14 @@ namespace ZenreVex.Common
 
 			// Removed first, so the handler is attached once while Enabled is true and not at all
 			// after it turns false.
-			fe.PreviewMouseDown -= FeElementOnPreviewMouseDown;
+			fe.PreviewMouseDown -= OnPreviewMouseDown;
 
 			if ((bool)e.NewValue == false)
 			{
 				return;
 			}
 
-			fe.PreviewMouseDown += FeElementOnPreviewMouseDown;
+			fe.PreviewMouseDown += OnPreviewMouseDown;
 		}
 
 		private static void IsFocusedChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
@@ -91,14 +91,14 @@ namespace ZenreVex.Common
 		/// <summary>
 		/// Handles every mouse press on an element while its Enabled is true.
 		/// </summary>
-		private static void FeElementOnPreviewMouseDown(object sender, MouseButtonEventArgs e)
+		private static void OnPreviewMouseDown(object sender, MouseButtonEventArgs e)
 		{
 			var fe = sender as FrameworkElement;
 
-			string fg = GetFocusGroup(fe);
+			string focusGroup = GetFocusGroup(fe);
 			// The dictionary holds at most one focused element per group name; elements with no
 			// group share the empty-string key.
-			var focused = dict.GetValue(fg);
+			var focused = focusedByGroup.GetValue(focusGroup);
 			// Clicking the element that already holds focus in its group changes nothing.
 			if (Equals(focused, fe))
 			{
@@ -120,10 +120,10 @@ namespace ZenreVex.Common
 		/// </summary>
 		private static void AddFocused(FrameworkElement fe)
 		{
-			string fg = GetFocusGroup(fe);
+			string focusGroup = GetFocusGroup(fe);
 
 			SetIsFocused(fe, true);
-			dict.AddOrSet(fg, fe);
+			focusedByGroup.AddOrSet(focusGroup, fe);
 		}
 
 		/// <summary>
@@ -132,13 +132,11 @@ namespace ZenreVex.Common
 		/// </summary>
 		private static void RemoveFocus(FrameworkElement fe)
 		{
-			string fg;
-
-			fg = GetFocusGroup(fe);
+			string focusGroup = GetFocusGroup(fe);
 
 			SetIsFocused(fe, false);
-			if (Equals(dict.GetValue(fg), fe))
-				dict.RemoveIfExists(fg);
+			if (Equals(focusedByGroup.GetValue(focusGroup), fe))
+				focusedByGroup.RemoveIfExists(focusGroup);
 		}
 	}
 }

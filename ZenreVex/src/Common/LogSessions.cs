@@ -85,7 +85,7 @@ namespace ZenreVex.Common {
 			string logFile = logDir + "\\logs.sil";
 			// Logs go both to a named pipe for a live viewer and to a file capped at 1000 MB that
 			// rotates weekly.
-			Si.Si.Connections = $"pipe(), file(filename=\"{logFile}\", maxsize=\"{1000}MB\", rotate=weekly)";
+			Si.Si.Connections = $"pipe(), file(filename=\"{logFile}\", maxsize=\"1000MB\", rotate=weekly)";
 			Si.Si.Enabled = true;
 
 			Si.Main.ClearAll();
@@ -99,7 +99,7 @@ namespace ZenreVex.Common {
 		/// Reads ConfigLogging.I rather than the argument for the switches, so the current
 		/// singleton decides which sessions are active.
 		/// </summary>
-		static void OnConfigLoggingOnChanged(ConfigLogging a)
+		static void OnConfigLoggingOnChanged(ConfigLogging config)
 		{
 			// Already-created table and player sessions follow the HUD switch; the per-connection
 			// sessions are not touched here.
@@ -110,7 +110,7 @@ namespace ZenreVex.Common {
 				nickTableSas.Values.ForEach(x => x.Active = ConfigLogging.I.EnableHudLogging);
 			}
 
-			Main.LogString("ConfigLogging", JsonHelper.Serialize(a));
+			Main.LogString("ConfigLogging", JsonHelper.Serialize(config));
 			AutoImport.Active = ConfigLogging.I.EnableAutoImportLogging;
 			Database.Active = ConfigLogging.I.EnableDatabaseLogging;
 			Hud.Active = ConfigLogging.I.EnableHudLogging;
@@ -134,15 +134,12 @@ namespace ZenreVex.Common {
 		/// </summary>
 		public static SessionAdvanced GetSession(NicknameRoom player, string tableName)
 		{
-			NickTableStruct sKey;
-			SessionAdvanced value;
-
-            sKey = new NickTableStruct
+            var key = new NickTableStruct
             {
                 player = player,
                 table = tableName,
             };
-			if (nickTableSas.TryGetValue(sKey, out value)) {
+			if (nickTableSas.TryGetValue(key, out var value)) {
 				return value;
 			}
 
@@ -150,7 +147,7 @@ namespace ZenreVex.Common {
 			value = new SessionAdvanced(Si.Si, player.Nickname + "," + tableName) {
 				Active = ConfigLogging.I.EnableHudLogging
 			};
-			nickTableSas.Add(sKey, value);
+			nickTableSas.Add(key, value);
 			return value;
 		}
 
@@ -159,20 +156,19 @@ namespace ZenreVex.Common {
 		/// the table lock.
 		/// </summary>
 		public static SessionAdvanced GetPokerMasterSession(PacketReceivedEventArgs e) {
-			var dict = pokerMasters;
-			SessionAdvanced sa;
-			lock (dict) {
-				var sourceDesc = new SourceDestination(e.IPSource, e.Source.Port, e.IPDestination, e.Destination.Port);
-				if (!pokerMasters.TryGetValue(sourceDesc, out sa)) {
+			SessionAdvanced session;
+			lock (pokerMasters) {
+				var key = new SourceDestination(e.IPSource, e.Source.Port, e.IPDestination, e.Destination.Port);
+				if (!pokerMasters.TryGetValue(key, out session)) {
 					// Only source IP, source port and destination port appear in the name, so two
 					// keys differing only in destination IP get the same session name.
-					string name = $"PM {sourceDesc.IPSource}:{sourceDesc.PortSource}->{sourceDesc.PortDestination}";
+					string name = $"PM {key.IPSource}:{key.PortSource}->{key.PortDestination}";
 					// New connection sessions keep the default active state and ignore the
 					// PokerMaster switch.
-					pokerMasters[sourceDesc] = sa = new SessionAdvanced(Si.Si, name);
+					pokerMasters[key] = session = new SessionAdvanced(Si.Si, name);
 				}
 
-				return sa;
+				return session;
 			}
 		}
 

@@ -55,25 +55,25 @@ namespace ZenreVex.Common.Infrastructure
         [MethodImpl(MethodImplOptions.NoInlining)]
         public async Task<int> LoadNextAsync(int count)
         {
-            var i = 0;
-            var j = 0;
+            var loaded = 0;
+            var attempts = 0;
             CancelLoadingRequested = false;
             // With BreakOnFails set, stops after 2 * count attempts, so for count 10 at most 20
             // loads are tried even if most return null.
-            while (HasItemsToLoad() && i < count && (!BreakOnFails || j < 2 * count) && !CancelLoadingRequested)
+            while (HasItemsToLoad() && loaded < count && (!BreakOnFails || attempts < 2 * count) && !CancelLoadingRequested)
             {
-                var res = await LoadNextAsync();
+                var value = await LoadNextAsync();
 
                 // Only non-null results count toward the requested number; the returned value is
                 // how many were actually added.
-                if (res != null) i++;
-                j++;
+                if (value != null) loaded++;
+                attempts++;
             }
 
             // Reset on exit as well, so a cancel request that arrives after the loop ends does not
             // stop the next call.
             CancelLoadingRequested = false;
-            return i;
+            return loaded;
         }
 
         /// <summary>
@@ -96,8 +96,7 @@ namespace ZenreVex.Common.Infrastructure
                     Add(value);
                 }
 
-                var index = LoadedItemIndex;
-                LoadedItemIndex = ++index;
+                LoadedItemIndex++;
 
                 return value;
             }
@@ -128,8 +127,7 @@ namespace ZenreVex.Common.Infrastructure
                 }
 
                 //add even if it is null
-                var index = LoadedItemIndex;
-                LoadedItemIndex = ++index;
+                LoadedItemIndex++;
                 return value;
             }
 

@@ -34,15 +34,14 @@ namespace ZenreVex.Common
 				CloseAllWindows();
 				if (Workflow.IsInitialized<PsdCache>() && (Workflow.Get<PsdCache>()?.HasChangedAfterAutoImport() ?? false))
 				{
-					ShutDownWindow shutDownWindow = new ShutDownWindow();
-					shutDownWindow.Show();
+					new ShutDownWindow().Show();
 				}
 			});
 			// From the UI thread the remaining work moves to a background task, keeping the
 			// dispatcher free for the marshalled shutdown calls.
 			if (DispatcherHelper.IsMainThread())
 			{
-				Task.Factory.StartNew((Action)ShutDownExecute);
+				Task.Factory.StartNew(ShutDownExecute);
 			}
 			else
 			{

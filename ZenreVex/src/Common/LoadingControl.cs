@@ -40,14 +40,14 @@ namespace ZenreVex.Common
 			IsDelayedLoadingPerformed = true;
 			// Load runs off the UI thread; swapping in Content must be marshalled back through
 			// DispatcherHelper.
-			Task.Factory.StartNew((Action)delegate
+			Task.Factory.StartNew(delegate
 			{
 				IRequireLoad.Load();
-			}).ContinueWith((Task a) => DispatcherHelper.Invoke(delegate
+			}).ContinueWith(task => DispatcherHelper.Invoke(delegate
 			{
 				// A failed load is logged; the content is shown with what it has.
-				if (a.Exception != null)
-					LogSessions.Main.LogException("in LoadingControl.Load", a.Exception);
+				if (task.Exception != null)
+					LogSessions.Main.LogException("in LoadingControl.Load", task.Exception);
 				base.Child = Content.AnimateOpacity(200);
 			}));
 		}
@@ -58,7 +58,7 @@ namespace ZenreVex.Common
 		private async void OnReloadRequested()
 		{
 			base.Child = ProgressRing;
-			await Task.Factory.StartNew((Action)IRequireLoad.Reload);
+			await Task.Factory.StartNew(IRequireLoad.Reload);
 			base.Child = Content.AnimateOpacity(200);
 		}
 	}

@@ -168,12 +168,12 @@ namespace ZenreVex.Common
 			{
 				// Custom sorting needs a ListCollectionView as ItemsSource, because CustomSort
 				// exists only on that type; any other source throws on header click.
-				if (!(grid.ItemsSource is ListCollectionView customLCV))
+				if (!(grid.ItemsSource is ListCollectionView view))
 					throw new Exception("The DataGrid's ItemsSource property must be of type, ListCollectionView");
 
-				var cs = GetCustomSorter(e.Column);
+				var sorter = GetCustomSorter(e.Column);
 				// Columns without a sorter fall through to the grid's default sorting.
-				if (cs == null)
+				if (sorter == null)
 					return;
 
 				// Marking the event handled stops the grid's built-in sort, so only the custom
@@ -182,11 +182,11 @@ namespace ZenreVex.Common
 				// Any state other than Ascending, including unsorted (null), becomes Ascending, so
 				// clicks alternate Ascending, Descending, Ascending.
 				ListSortDirection direction = (e.Column.SortDirection != ListSortDirection.Ascending ? ListSortDirection.Ascending : ListSortDirection.Descending);
-				cs.SortDirection = direction;
+				sorter.SortDirection = direction;
 				e.Column.SortDirection = direction;
 				// Assigning CustomSort re-sorts the view; the sorter's direction must be set
 				// before this line for the new order to apply.
-				customLCV.CustomSort = cs;
+				view.CustomSort = sorter;
 			}
 		}
 

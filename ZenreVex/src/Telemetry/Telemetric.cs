@@ -90,19 +90,19 @@ namespace ZenreVex.Telemetry
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        private static Dictionary<string, double> GetMetricsDictionary(object[] a)
+        private static Dictionary<string, double> GetMetricsDictionary(object[] metrics)
         {
-            if (a == null || a.Length == 0)
+            if (metrics == null || metrics.Length == 0)
                 return null;
 
-            var dic = new Dictionary<string, double>();
+            var dictionary = new Dictionary<string, double>();
             // Expects an even count alternating string key and numeric value. An odd count throws
             // IndexOutOfRange, a repeated key throws on Add, and a non-string key throws
             // InvalidCast.
-            for (int i = 0; i < a.Length; i += 2)
-                dic.Add((string)a[i], Convert.ToDouble(a[i + 1], CultureInfo.InvariantCulture));
+            for (int i = 0; i < metrics.Length; i += 2)
+                dictionary.Add((string)metrics[i], Convert.ToDouble(metrics[i + 1], CultureInfo.InvariantCulture));
 
-            return dic;
+            return dictionary;
         }
     }
 

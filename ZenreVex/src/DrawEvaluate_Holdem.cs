@@ -76,7 +76,7 @@ namespace ZenreVex
 
             if (intersection.Count == 0)
             {
-                var gShout = 0;
+                var bothCardsGutshotOut = 0;
                 // Each pair of board ranks is taken together with both hole ranks. An open-ended
                 // draw ends the search.
                 foreach (var combo in boardRanks.GetCombo(2))
@@ -86,10 +86,10 @@ namespace ZenreVex
                     if (!res.Gutshot) continue;
                     // Two gutshots with different missing ranks give two outs, so they are
                     // reported as a straight draw.
-                    if (gShout != 0 && gShout != res.GutshotOut) { result.StraightDraw = true; return result; }
-                    gShout = res.GutshotOut;
+                    if (bothCardsGutshotOut != 0 && bothCardsGutshotOut != res.GutshotOut) { result.StraightDraw = true; return result; }
+                    bothCardsGutshotOut = res.GutshotOut;
                 }
-                if (gShout != 0) result.Gutshot = true;
+                if (bothCardsGutshotOut != 0) result.Gutshot = true;
             }
 
             var gutshotOut = 0;
@@ -111,30 +111,29 @@ namespace ZenreVex
         }
 
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-        private DrawEvaluationResult GetStraightList(List<int> en)
+        private DrawEvaluationResult GetStraightList(List<int> ranks)
         {
             var res = new DrawEvaluationResult();
-            int p = 0;
-            // GetStraightOuts returns 2 for an open-ended draw, 1 for a gutshot and 0 for none. p
-            // holds the rank of the gutshot card.
-            int gOut = GetStraightOuts(en, out p);
+            // GetStraightOuts returns 2 for an open-ended draw, 1 for a gutshot and 0 for none.
+            // gutshotOut holds the rank of the gutshot card.
+            int outs = GetStraightOuts(ranks, out var gutshotOut);
 
-            if (gOut == 2) { res.StraightDraw = true; res.Gutshot = false; }
-            if (gOut == 1) { res.Gutshot = true; res.GutshotOut = p; }
+            if (outs == 2) { res.StraightDraw = true; res.Gutshot = false; }
+            if (outs == 1) { res.Gutshot = true; res.GutshotOut = gutshotOut; }
 
             // special case: ace can hold value both high and low on the board
-            if (en.Contains(14))
+            if (ranks.Contains(14))
             {
-                var en2 = en.ToList();
-                en2.RemoveAll(x => x == 14);
-                en2.Add(1);
+                var ranksWithLowAce = ranks.ToList();
+                ranksWithLowAce.RemoveAll(x => x == 14);
+                ranksWithLowAce.Add(1);
 
-                var res2 = GetStraightList(en2);
+                var res2 = GetStraightList(ranksWithLowAce);
 
                 if (res2.StraightDraw)
                     return new DrawEvaluationResult { StraightDraw = true };
                 else if (res2.Gutshot)
-                { res.Gutshot = true; res.GutshotOut = p; }
+                { res.Gutshot = true; res.GutshotOut = gutshotOut; }
             }
             return res;
         }
@@ -158,23 +157,23 @@ namespace ZenreVex
                 return 1;
             }
 
-            int qt = 0;
+            int outs = 0;
             // Each rank missing from min-1 to max, kept within 1..14, is added to see if it makes
-            // five in a row. For example 5-6-8-9 needs the 7 and gives qt 1.
+            // five in a row. For example 5-6-8-9 needs the 7 and gives outs 1.
             for (int card = min - 1; card <= max && card < 15 && card > 0; card++)
             {
                 if (values.Contains(card)) continue;
                 values.Add(card);
                 if (values.IsInARowForDistinct())
                 {
-                    qt++;
+                    outs++;
                     gutShoutOut = card;
                 }
                 values.RemoveAt(values.Count - 1);
             }
             // With the ace still high, A-2-3-5 type sets are checked as the wheel. The out is the
             // first of 14, 2, 3, 4, 5 that is missing.
-            if (qt == 0 && max == 14 && min <= 5)
+            if (outs == 0 && max == 14 && min <= 5)
             {
                 if (values.All(x => x == 14 || x == 2 || x == 3 || x == 4 || x == 5))
                 {
@@ -183,7 +182,7 @@ namespace ZenreVex
                 }
                 else return 0;
             }
-            return qt;
+            return outs;
         }
     }
 }

@@ -99,30 +99,30 @@ namespace ZenreVex
         /// Flags are checked in a fixed order, so the first set flag wins. Throws if none is set.
         /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
-        private static double GetStacksize(ActionInHand a, BetSizingOption b)
+        private static double GetStacksize(ActionInHand actionInHand, BetSizingOption bsOption)
         {
-            if (b.ToPot)
-                return a.EffStacksize/a.EffPotBeforeAction;
-            if (b.InBB)
-                return a.EffStacksizeInBB;
-            if (b.InM)
-                return a.EffStacksizeInM;
-            if (b.ToPrevAction)
-                return a.EffStacksizeToPrevAction;
+            if (bsOption.ToPot)
+                return actionInHand.EffStacksize/actionInHand.EffPotBeforeAction;
+            if (bsOption.InBB)
+                return actionInHand.EffStacksizeInBB;
+            if (bsOption.InM)
+                return actionInHand.EffStacksizeInM;
+            if (bsOption.ToPrevAction)
+                return actionInHand.EffStacksizeToPrevAction;
             throw new ArgumentException("wrong stacksize type");
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        private static double GetAmount(ActionInHand a, BetSizingOption b)
+        private static double GetAmount(ActionInHand actionInHand, BetSizingOption bsOption)
         {
-            if (b.ToPot)
-                return a.AmountToPot;
-            if (b.InBB)
-                return a.AmountEffInBB;
-            if (b.InM)
-                return a.AmountEffInM;
-            if (b.ToPrevAction)
-                return a.AmountToPrevAction;
+            if (bsOption.ToPot)
+                return actionInHand.AmountToPot;
+            if (bsOption.InBB)
+                return actionInHand.AmountEffInBB;
+            if (bsOption.InM)
+                return actionInHand.AmountEffInM;
+            if (bsOption.ToPrevAction)
+                return actionInHand.AmountToPrevAction;
             throw new ArgumentException("wrong amount type");
         }
 

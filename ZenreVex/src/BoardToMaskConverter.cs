@@ -146,36 +146,36 @@ namespace ZenreVex
                 flopMask |= FlopBoard.AllThreeCardsOfDifferrentSuit;
             }
 
-            int gapFlop = board.GapFlop1;
+            int gapFlop1 = board.GapFlop1;
             int gapFlop2 = board.GapFlop2;
             // Both gaps zero returns early with no connectedness bits set, so all the gap checks
             // below are skipped.
-            if (gapFlop == 0 && gapFlop2 == 0)
+            if (gapFlop1 == 0 && gapFlop2 == 0)
             {
                 return flopMask;
             }
 
-            if (gapFlop == 1 && gapFlop2 == 1)
+            if (gapFlop1 == 1 && gapFlop2 == 1)
             {
                 flopMask |= FlopBoard.AllThreeCardsInARow;
             }
-            if ((gapFlop == 1 && gapFlop2 == 2) || (gapFlop == 2 && gapFlop2 == 1))
+            if ((gapFlop1 == 1 && gapFlop2 == 2) || (gapFlop1 == 2 && gapFlop2 == 1))
             {
                 flopMask |= FlopBoard.CardsAreInARow1Gap;
             }
             // Gap pairs (1,3), (3,1) and (2,2) all span five ranks, e.g. 9-8-6 gives gaps 1 and 2,
             // while 9-8-5 gives 1 and 3; each of these sets CardsAreInARow2Gap.
-            if ((gapFlop == 1 && gapFlop2 == 3) || (gapFlop == 3 && gapFlop2 == 1) || (gapFlop == 2 && gapFlop2 == 2))
+            if ((gapFlop1 == 1 && gapFlop2 == 3) || (gapFlop1 == 3 && gapFlop2 == 1) || (gapFlop1 == 2 && gapFlop2 == 2))
             {
                 flopMask |= FlopBoard.CardsAreInARow2Gap;
             }
             // These two checks are independent of the run checks above, so a board such as 9-8-7
             // gets AllThreeCardsInARow and AnyTwoCardsAreConnected together.
-            if (gapFlop == 1 || gapFlop2 == 1)
+            if (gapFlop1 == 1 || gapFlop2 == 1)
             {
                 flopMask |= FlopBoard.AnyTwoCardsAreConnected;
             }
-            if (gapFlop == 2 || gapFlop2 == 2)
+            if (gapFlop1 == 2 || gapFlop2 == 2)
             {
                 flopMask |= FlopBoard.TwoCardsAreGapped;
             }

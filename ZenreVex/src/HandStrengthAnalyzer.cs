@@ -40,9 +40,9 @@ namespace ZenreVex
         {
             // With no mask for the nickname only an empty expression, which puts no limit on the
             // hand, counts as a hit, as in HitCase.
-            if (heroMasks.TryGetValue(nickname, out var v) == false)
+            if (heroMasks.TryGetValue(nickname, out var handMask) == false)
                 return string.IsNullOrEmpty(hsProxy.Exression);
-            return HitCase(hsProxy,heroMasks[nickname]);
+            return HitCase(hsProxy, handMask);
         }
 
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]

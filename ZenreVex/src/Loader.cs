@@ -107,8 +107,8 @@ namespace ZenreVex
 			observer.OnStatusChanged("Loading application...");
 			await Task.Factory.StartNew(() =>
 				{
-					var loader = new ZenreVexModule();
-					loader.Initialize();
+					var coreModule = new ZenreVexModule();
+					coreModule.Initialize();
 				});
 			// OverrideMetadata runs on the calling thread after Initialize has finished on the
 			// worker thread, the same order as in ComponentLoad.

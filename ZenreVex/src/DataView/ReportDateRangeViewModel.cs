@@ -26,7 +26,6 @@ namespace ZenreVex.DataView
         /// flip the selection flags.
         /// </summary>
         private bool suppressModelChange;
-        private Action<ReportDateRange> dateRangeChanged;
 
         public static string DateFormat = "dd.MM.yyyy";
         private bool isCanceled;
@@ -35,37 +34,7 @@ namespace ZenreVex.DataView
 
         #region Events
 
-        /// <summary>
-        /// Subscribe and unsubscribe with a compare-and-swap loop, so concurrent callers never lose
-        /// each other's handlers.
-        /// </summary>
-        public event Action<ReportDateRange> DateRangeChanged
-        {
-            add
-            {
-                Action<ReportDateRange> action;
-                Action<ReportDateRange> currentAction = dateRangeChanged;
-                do
-                {
-                    action = currentAction;
-                    var newAction = (Action<ReportDateRange>)Delegate.Combine(action, value);
-                    // If another thread replaced the delegate in between, currentAction differs
-                    // from action and the loop retries on the fresh value.
-                    currentAction = System.Threading.Interlocked.CompareExchange(ref dateRangeChanged, newAction, action);
-                } while (action != currentAction);
-            }
-            remove
-            {
-                Action<ReportDateRange> action;
-                Action<ReportDateRange> currentAction = dateRangeChanged;
-                do
-                {
-                    action = currentAction;
-                    var newAction = (Action<ReportDateRange>)Delegate.Remove(action, value);
-                    currentAction = System.Threading.Interlocked.CompareExchange(ref dateRangeChanged, newAction, action);
-                } while (action != currentAction);
-            }
-        }
+        public event Action<ReportDateRange> DateRangeChanged;
 
         #endregion
 
@@ -435,7 +404,7 @@ namespace ZenreVex.DataView
             if (!LastAppliedDateRange.Equals(newDateRange))
             {
                 LastAppliedDateRange = newDateRange;
-                dateRangeChanged?.Invoke(newDateRange);
+                DateRangeChanged?.Invoke(newDateRange);
             }
             IsDialogOpened = false;
             isCanceled = false;

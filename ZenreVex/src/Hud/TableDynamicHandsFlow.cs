@@ -12,8 +12,7 @@ namespace ZenreVex.Hud
     {
         private Hand _lastHand;
 
-        // The first letter is the Cyrillic С (U+0421), as TableHudManager writes it.
-        public long СurrentGamenumber { get; private set; }
+        public long CurrentGamenumber { get; private set; }
 
         public bool IsHerosFoldHappened { get; private set; }
 
@@ -21,9 +20,9 @@ namespace ZenreVex.Hud
         // everything received for its game, so a fold of the hero is seen in every later hand too.
         public void OnDynamicHandReceived(Hand hand)
         {
-            if (hand.GameNumber != СurrentGamenumber)
+            if (hand.GameNumber != CurrentGamenumber)
             {
-                СurrentGamenumber = hand.GameNumber;
+                CurrentGamenumber = hand.GameNumber;
                 IsHerosFoldHappened = false;
             }
 

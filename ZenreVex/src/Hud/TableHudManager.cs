@@ -178,7 +178,7 @@ namespace ZenreVex.Hud
 
           // After the hero's fold in the current hand has been seen, further messages for the same
           // game number are ignored until a new hand starts.
-          if (_handsFlow.СurrentGamenumber == hand.GameNumber && _handsFlow.IsHerosFoldHappened)
+          if (_handsFlow.CurrentGamenumber == hand.GameNumber && _handsFlow.IsHerosFoldHappened)
             return;
 
           // This runs only after the skip checks above, so the hands flow never records hands that

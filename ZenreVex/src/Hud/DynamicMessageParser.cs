@@ -45,7 +45,7 @@ namespace ZenreVex.Hud
         {
             // Field 0 is the message type. Every later index assumes the sender's fixed field
             // order, and a short message throws IndexOutOfRangeException.
-            string[] msgFields = msg.Split((char) 31).ToList().ToArray();
+            string[] msgFields = msg.Split(fieldSeparator);
 
             switch (DynamicMessageParser.GetMessageType(msgFields[0]))
             {
@@ -56,7 +56,7 @@ namespace ZenreVex.Hud
                         GameNumber = Convert.ToInt64(msgFields[1]),
                         // HACK: in case of using side caption on PC, we'll receive tableHwnd as HEX, all the rest - in decimal
                         TableHwnd = sideSoftware.IsCaption()
-                            ? new IntPtr((long) long.Parse(msgFields[2], NumberStyles.HexNumber))
+                            ? new IntPtr(long.Parse(msgFields[2], NumberStyles.HexNumber))
                             : new IntPtr(long.Parse(msgFields[2])),
                         // current PC broadcaster always send in cents according docs
                         SBAmount = sideSoftware.IsCaption() ? msgFields[3].ToInt()/100.0 : Convert.ToDouble(msgFields[3], CultureInfo.InvariantCulture),
@@ -68,7 +68,7 @@ namespace ZenreVex.Hud
                         OriginalMessage = msg,
                     };
 
-                    System.Collections.Generic.List<PlayerMessageData> seats = new System.Collections.Generic.List<PlayerMessageData>();
+                    List<PlayerMessageData> seats = new List<PlayerMessageData>();
 
                     // Only caption messages carry the hero name at field 7, which pushes the seat
                     // list to field 8.
@@ -77,7 +77,7 @@ namespace ZenreVex.Hud
 
                     // Empty entries are dropped so a trailing separator does not produce a seat
                     // string.
-                    System.Collections.Generic.IEnumerable<string> playersMessagesStrings = msgFields[sideSoftware.IsCaption() ? 8 : 7].Split('\x1e')
+                    IEnumerable<string> playersMessagesStrings = msgFields[sideSoftware.IsCaption() ? 8 : 7].Split(stringsListSeparator)
                         .Where(x => !string.IsNullOrEmpty(x));
 
                     foreach (string str in playersMessagesStrings)
@@ -105,15 +105,14 @@ namespace ZenreVex.Hud
 
                     data.Players = seats;
 
-                    StartHandMessageData hand = data;
                     // Must run before any Action or Deal for this game is parsed, or their
                     // TableHwnd stays unresolved.
-                    realTablesHandlersByGameNumber.Add(hand.GameNumber, (IntPtr) hand.TableHwnd);
+                    realTablesHandlersByGameNumber.Add(data.GameNumber, data.TableHwnd);
 
-                    return hand;
+                    return data;
 
                 case DynamicMessageTypes.Action:
-                    var res = new ActionMessageData()
+                    var action = new ActionMessageData()
                     {
                         Type = DynamicMessageTypes.Action,
                         GameNumber = Convert.ToInt64(msgFields[1]),
@@ -122,27 +121,27 @@ namespace ZenreVex.Hud
                         OriginalMessage = msg,
                     };
 
-                    if (string.IsNullOrWhiteSpace(res.Nickname))
+                    if (string.IsNullOrWhiteSpace(action.Nickname))
                         throw new InvalidDataException($"Can't read nickname from dynamic action message = '{msg}'");
 
                     // Actions that arrive before their StartHand get whatever GetValue returns for
                     // a missing key, not the real window.
-                    res.TableHwnd = realTablesHandlersByGameNumber.GetValue(res.GameNumber);
+                    action.TableHwnd = realTablesHandlersByGameNumber.GetValue(action.GameNumber);
 
 					// Fold and Check carry no amount; for the other actions a blank amount field
 					// counts as 0.
-					if (res.ActionType != ActionTypes.Fold
-					    && res.ActionType != ActionTypes.Check)
+					if (action.ActionType != ActionTypes.Fold
+					    && action.ActionType != ActionTypes.Check)
                     {
-                        res.BetAmount = string.IsNullOrWhiteSpace(msgFields[4]) ? 0 :
+                        action.BetAmount = string.IsNullOrWhiteSpace(msgFields[4]) ? 0 :
 							sideSoftware.IsCaption() ? msgFields[4].ToInt()/100.0
 							: Convert.ToDouble(msgFields[4], CultureInfo.InvariantCulture);
                     }
 
-                    return res;
+                    return action;
 
                 case DynamicMessageTypes.Deal:
-                    var board = new DealMessageData()
+                    var deal = new DealMessageData()
                     {
                         Type = DynamicMessageTypes.Deal,
                         GameNumber = Convert.ToInt64(msgFields[1]),
@@ -150,38 +149,38 @@ namespace ZenreVex.Hud
                         OriginalMessage = msg
                     };
 
-                    board.TableHwnd = realTablesHandlersByGameNumber.GetValue(board.GameNumber);
+                    deal.TableHwnd = realTablesHandlersByGameNumber.GetValue(deal.GameNumber);
 
-                    string board_cards = null;
+                    string boardCards = null;
                     // Cards may be spread across several fields and are joined without their null
                     // padding, which would fail the length check below; with no card fields
-                    // board_cards stays null.
+                    // boardCards stays null.
                     for (int i = 3; i < msgFields.Length; i++)
-                        board_cards += msgFields[i].Remove("\0").Trim();
+                        boardCards += msgFields[i].Remove("\0").Trim();
 
                     // For these two caption tools the shown cards replace whatever was received.
                     if (sideSoftware == SideSoftware.PacificCaption || sideSoftware == SideSoftware.FullTiltCaption)
-                        board_cards = board.Street == Streets.Flop ? "AsAdAh" : board.Street == Streets.Turn ? "Ac" : "2c";
+                        boardCards = deal.Street == Streets.Flop ? "AsAdAh" : deal.Street == Streets.Turn ? "Ac" : "2c";
 
                     if (sideSoftware == SideSoftware.WPNTools || sideSoftware == SideSoftware.IPokerTools)
                     {
                         // These tools write ten as "10", which would break the
                         // two-characters-per-card length check below.
-                        board_cards = board_cards?.Replace("10", "T");
+                        boardCards = boardCards?.Replace("10", "T");
                     }
 
                     // Flop cards are always parsed; turn and river cards only when exactly one
                     // card (two characters) was received.
-                    if (board_cards != null && (board_cards.Length == 2 || board.Street == Streets.Flop))
+                    if (boardCards != null && (boardCards.Length == 2 || deal.Street == Streets.Flop))
                     {
                         // Null characters are stripped before the cards are parsed.
-                        var board_cards_list = board_cards.Trim().Remove("\0").ReadCards();
+                        var newBoardCards = boardCards.Trim().Remove("\0").ReadCards();
 
-                        if (board_cards_list?.Count > 0)
-                            board.NewBoardCards.AddRange(board_cards_list);
+                        if (newBoardCards?.Count > 0)
+                            deal.NewBoardCards.AddRange(newBoardCards);
                     }
 
-                    return board;
+                    return deal;
 
                 default:
                     // Unreachable in practice, since GetMessageType already throws for unknown
@@ -221,7 +220,7 @@ namespace ZenreVex.Hud
         private static PlayerMessageData getSeat(string seatString, SideSoftware sideSoftware)
         {
             // Seat record layout: seat index, nickname, stack, position, alive flag.
-            List<string> parts = seatString.Split((char) 29).ToList();
+            List<string> parts = seatString.Split(seatDataSeparator).ToList();
 
             var player = new PlayerMessageData();
             // The sender counts seats from 0, so "0" becomes seat 1.

@@ -10,15 +10,12 @@ namespace ZenreVex.Hud
     /// </summary>
     public class EarlyActionsManager
     {
-        /// <summary>
-        /// Despite the name, the key is the game number, not a table handle.
-        /// </summary>
-        private static Dictionary<long, List<IDynamicMessageData>> earlyActionsByTableHandler = new Dictionary<long, List<IDynamicMessageData>>();
+        private static Dictionary<long, List<IDynamicMessageData>> earlyActionsByGameNumber = new Dictionary<long, List<IDynamicMessageData>>();
 
         private static HashSet<long> gameNumbersIgnoredActions = new HashSet<long>();
 
         /// <summary>
-        ///     если действие получено первым, запоминает его в <see cref="earlyActionsByTableHandler" /> и возвращает action==null
+        ///     если действие получено первым, запоминает его в <see cref="earlyActionsByGameNumber" /> и возвращает action==null
         /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
         public static bool OnMessageReceived(IDynamicMessageData data,
@@ -30,9 +27,9 @@ namespace ZenreVex.Hud
                 // being queued. The set is never cleared.
                 gameNumbersIgnoredActions.Add(data.GameNumber);
 
-                if (earlyActionsByTableHandler.TryGetValue(data.GameNumber, out earlyActions))
+                if (earlyActionsByGameNumber.TryGetValue(data.GameNumber, out earlyActions))
                 {
-                    earlyActionsByTableHandler.Remove(data.GameNumber);
+                    earlyActionsByGameNumber.Remove(data.GameNumber);
                     // Returns true either way; earlyActions is null when nothing was queued.
                     return true;
                 }
@@ -46,7 +43,7 @@ namespace ZenreVex.Hud
                 return true;
 
 			// Queued; returning false tells the caller to hold this action until its hand starts.
-			earlyActionsByTableHandler.AddOrAddToList(data.GameNumber, data);
+			earlyActionsByGameNumber.AddOrAddToList(data.GameNumber, data);
 
             return false;
         }

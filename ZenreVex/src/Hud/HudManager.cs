@@ -27,7 +27,7 @@ namespace ZenreVex.Hud
         private readonly IFindTable _findTable;
 
         private bool _pacificDetected;
-        private int _lastAccPacMsg_LIVE;
+        private int _lastAcceptedMsgIndex;
 
         private readonly object _syncRoot = new object();
 
@@ -112,7 +112,7 @@ namespace ZenreVex.Hud
                     LogSessions.Hud.LogMessage($"Entered lock in OnPPDynHandRec  #{msgIndex}");
 
                     //  ignore obsolete messages
-                    if (msgIndex < _lastAccPacMsg_LIVE)
+                    if (msgIndex < _lastAcceptedMsgIndex)
                     {
                         return;
                     }
@@ -128,7 +128,7 @@ namespace ZenreVex.Hud
                     Task.Factory.StartNew(() => tableHudManager.HandleDynamicHand(hand));
                     // The watermark advances only after the hand is handed to its task, so a
                     // message that throws before this point does not move it forward.
-                    _lastAccPacMsg_LIVE = msgIndex;
+                    _lastAcceptedMsgIndex = msgIndex;
                 }
             }
             finally

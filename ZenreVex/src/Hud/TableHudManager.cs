@@ -235,8 +235,7 @@ namespace ZenreVex.Hud
             //Update onlive HUD that stored in Db after auto-import
             HudData dbHud = HudDataHelper.GetHudDataOnActionInHand(hand, HandSources.Dynamic, hand.HeroPlayer, Log,_tablesInStatsMode.ToList());
             // A null result means no overlay data exists for this hand, so nothing is redrawn.
-            bool hudIsShown = dbHud != null;
-            if (hudIsShown)
+            if (dbHud != null)
             {
               dbHud.TableHudManager = this;
               UpdateHudForHand(dbHud);
@@ -608,11 +607,10 @@ namespace ZenreVex.Hud
       long? lastUpd = _handsFlow.GetLastHand()?.GameNumber;
       // A refresh is requested only when this data matches the newest live hand in the flow and
       // the last action was not the hero's fold. Replayer data never qualifies.
-      bool requiresHudUpdate = lastUpd == hudData.Hand.GameNumber
+      return lastUpd == hudData.Hand.GameNumber
         && hudData.Hand.IsDynamic 
         && !hudData.Hand.IsLastActionHerosFold()
         && hudData.HandSource != HandSources.Replayer;
-      return requiresHudUpdate;
     }
 
 
@@ -658,7 +656,7 @@ namespace ZenreVex.Hud
       // is loaded, its own size replaces the width and height.
       if (hudData.HandSource == HandSources.Replayer)
       {
-        area = area.Value.SubsctractMargin(ObteTia.MaterialWindow.ShadowMarginShift).ExtentTop(-30); //Шаг 1
+        area = area.Value.SubsctractMargin(ObteTia.MaterialWindow.ShadowMarginShift).ExtentTop(-30);
 
         if (hudData.ReplayerViewModel?.CurrentHand == null)
           return area;
@@ -690,7 +688,7 @@ namespace ZenreVex.Hud
         // removed, so no table is reported.
         if(area.Value.Height < 30)
           return null;   //Минимальная высота окна Replayer - 30px             
-        area = area.Value.SubsctractMargin(ObteTia.MaterialWindow.ShadowMarginShift).ExtentTop(-30); //Шаг 1
+        area = area.Value.SubsctractMargin(ObteTia.MaterialWindow.ShadowMarginShift).ExtentTop(-30);
       }
       else
         return area;

@@ -11,15 +11,15 @@ namespace ZenreVex.Hud
     public static class HudDataHelper
     {
         public static HudData GetHudDataOnHandStart(Hand hand, HandSources handSource, PlayerInHand playerOnPrefferedSeat, SessionAdvanced log,
-            List<string> tablesInStatsMode, GameTypeOption gameTypeOption = null, ReplayerViewModel replayerViewModel = null)
+            List<string> playersInTableStatsMode, GameTypeOption gameTypeOption = null, ReplayerViewModel replayerViewModel = null)
         {
-            return GetHudData(hand, handSource, playerOnPrefferedSeat, log, tablesInStatsMode, gameTypeOption, replayerViewModel, true);
+            return GetHudData(hand, handSource, playerOnPrefferedSeat, log, playersInTableStatsMode, gameTypeOption, replayerViewModel, true);
         }
 
         public static HudData GetHudDataOnActionInHand(Hand hand, HandSources handSource, PlayerInHand playerOnPrefferedSeat, SessionAdvanced log,
-            List<string> tablesInStatsMode, GameTypeOption gameTypeOption = null, ReplayerViewModel replayerViewModel = null)
+            List<string> playersInTableStatsMode, GameTypeOption gameTypeOption = null, ReplayerViewModel replayerViewModel = null)
         {
-            return GetHudData(hand, handSource, playerOnPrefferedSeat, log, tablesInStatsMode, gameTypeOption, replayerViewModel, false);
+            return GetHudData(hand, handSource, playerOnPrefferedSeat, log, playersInTableStatsMode, gameTypeOption, replayerViewModel, false);
         }
 
         /// <summary>
@@ -28,7 +28,7 @@ namespace ZenreVex.Hud
         /// else the first configured.
         /// </summary>
         private static HudData GetHudData(Hand hand, HandSources handSource, PlayerInHand playerOnPrefferedSeat, SessionAdvanced log,
-            List<string> tablesInStatsMode, GameTypeOption gameTypeOption, ReplayerViewModel replayerViewModel, bool isInitialHandState)
+            List<string> playersInTableStatsMode, GameTypeOption gameTypeOption, ReplayerViewModel replayerViewModel, bool isInitialHandState)
         {
             if (hand == null || hand.Players.Count == 0)
                 return null;
@@ -46,7 +46,7 @@ namespace ZenreVex.Hud
                 Hand = hand,
                 HandSource = handSource,
                 PlayerOnPrefferedSeat = playerOnPrefferedSeat ?? hand.Players.First(),
-                PlayersInTableStatsMode = tablesInStatsMode,
+                PlayersInTableStatsMode = playersInTableStatsMode,
                 ReplayerViewModel = replayerViewModel,
                 IsInitialHandState = isInitialHandState,
                 GameTypeOption = gameTypeOption,

@@ -40,7 +40,7 @@ namespace ZenreVex.Hud
     public bool    IsReplayer;
     public bool    IsHudCreated;
 
-    private        List<string>                                     _tablesInStatsMode;
+    private        List<string>                                     _playersInTableStatsMode;
     private        readonly Dictionary<SideSoftware, HandFromMessageManager> _handFromMessagesProvider;
     private readonly TablesPsdCache _tablesPsdCache;
 
@@ -54,7 +54,7 @@ namespace ZenreVex.Hud
       _lockObject = new object();
       _regHelper = Workflow.Get<IRegHelper>() ?? new RegHelper_EveryoneFish();
       _handsFlow = new TableDynamicHandsFlow();
-      _tablesInStatsMode = new List<string>();
+      _playersInTableStatsMode = new List<string>();
       _handFromMessagesProvider = new Dictionary<SideSoftware, HandFromMessageManager>();
       _tablesPsdCache = Workflow.Get<TablesPsdCache>();
       Log = LogSessions.GetTableSession(tableHwnd);
@@ -211,9 +211,9 @@ namespace ZenreVex.Hud
             HudData hudData;
 
             if (hand.IsInInitialState || hand.IsLiveUnverified)
-              hudData = HudDataHelper.GetHudDataOnHandStart(hand, HandSources.Dynamic, hand.HeroPlayer, Log, _tablesInStatsMode.ToList());
+              hudData = HudDataHelper.GetHudDataOnHandStart(hand, HandSources.Dynamic, hand.HeroPlayer, Log, _playersInTableStatsMode.ToList());
             else
-              hudData = HudDataHelper.GetHudDataOnActionInHand(hand, HandSources.Dynamic, hand.HeroPlayer, Log, _tablesInStatsMode.ToList());
+              hudData = HudDataHelper.GetHudDataOnActionInHand(hand, HandSources.Dynamic, hand.HeroPlayer, Log, _playersInTableStatsMode.ToList());
 
             // Without HUD data nothing is shown, and the hand is tried again when it next arrives.
             if (hudData == null)
@@ -233,7 +233,7 @@ namespace ZenreVex.Hud
           else if (!hand.IsLiveUnverified)   //required for BombPot case
           {
             //Update onlive HUD that stored in Db after auto-import
-            HudData dbHud = HudDataHelper.GetHudDataOnActionInHand(hand, HandSources.Dynamic, hand.HeroPlayer, Log,_tablesInStatsMode.ToList());
+            HudData dbHud = HudDataHelper.GetHudDataOnActionInHand(hand, HandSources.Dynamic, hand.HeroPlayer, Log,_playersInTableStatsMode.ToList());
             // A null result means no overlay data exists for this hand, so nothing is redrawn.
             if (dbHud != null)
             {
@@ -282,7 +282,7 @@ namespace ZenreVex.Hud
           return;
         }
 
-        HudData hudData = HudDataHelper.GetHudDataOnHandStart(hand, HandSources.AutoImport, hand.HeroPlayer, Log, _tablesInStatsMode.ToList());
+        HudData hudData = HudDataHelper.GetHudDataOnHandStart(hand, HandSources.AutoImport, hand.HeroPlayer, Log, _playersInTableStatsMode.ToList());
         if (hudData == null)
         {
           Log.LeaveMethod("TableHudManager.OnHandAutoImported");
@@ -346,11 +346,11 @@ namespace ZenreVex.Hud
       lock (_lockObject)
       {
         if (isTableStatsModeActivated)
-          _tablesInStatsMode.AddIfNotContains(nickname);
+          _playersInTableStatsMode.AddIfNotContains(nickname);
         else
-          _tablesInStatsMode.RemoveIfExists(nickname);
+          _playersInTableStatsMode.RemoveIfExists(nickname);
 
-        CurrentHudData.PlayersInTableStatsMode = _tablesInStatsMode.ToList();
+        CurrentHudData.PlayersInTableStatsMode = _playersInTableStatsMode.ToList();
 
         _hudView?.HandleTableStatsModeSwitch(nickname, isTableStatsModeActivated);
         _tableHudViewManger.OnHandUpdate(() => RequiresToUpdateHud(CurrentHudData));
@@ -760,12 +760,12 @@ namespace ZenreVex.Hud
       if (CurrentHudData.IsInitialHandState)
       {
         hudData = HudDataHelper.GetHudDataOnHandStart(CurrentHudData.Hand, CurrentHudData.HandSource, CurrentHudData.PlayerOnPrefferedSeat, Log,
-          _tablesInStatsMode.ToList(), null, CurrentHudData.ReplayerViewModel);
+          _playersInTableStatsMode.ToList(), null, CurrentHudData.ReplayerViewModel);
       }
       else
       {
         hudData = HudDataHelper.GetHudDataOnActionInHand(CurrentHudData.Hand, CurrentHudData.HandSource, CurrentHudData.PlayerOnPrefferedSeat, Log,
-          _tablesInStatsMode.ToList(), null, CurrentHudData.ReplayerViewModel);
+          _playersInTableStatsMode.ToList(), null, CurrentHudData.ReplayerViewModel);
       }
 
       // A null rebuild leaves the overlay on its old profile.

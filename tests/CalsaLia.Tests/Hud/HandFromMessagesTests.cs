@@ -109,12 +109,12 @@ namespace CalsaLia.Tests.Hud
             Hand folded = FlowHand(1, ActionTypes.Call, ActionTypes.Fold);
             flow.OnDynamicHandReceived(folded);
             Assert.True(flow.IsHerosFoldHappened);
-            Assert.Equal(1, flow.\u0421urrentGamenumber);
+            Assert.Equal(1, flow.CurrentGamenumber);
             Assert.Same(folded, flow.GetLastHand());
 
             flow.OnDynamicHandReceived(FlowHand(2));
             Assert.False(flow.IsHerosFoldHappened);
-            Assert.Equal(2, flow.\u0421urrentGamenumber);
+            Assert.Equal(2, flow.CurrentGamenumber);
         }
 
         [Fact]

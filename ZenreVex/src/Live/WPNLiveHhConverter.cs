@@ -33,16 +33,16 @@ namespace ZenreVex.Live
             // "6-max".
             stringBuilder.AppendLine(string.Format("Game ID: {0} {1}/{2} {3}{4} ({5}) {6}-max", startHandLive.GameNumber, startHandLive.SBAmount.ToStringInv(), startHandLive.BBAmount.ToStringInv(), tableNamePrefix, startHandLive.TableName, startHandLive.IsOmaha ? "Omaha" : "Hold'em", startHandLive.TableSize));
             stringBuilder.AppendLine(string.Format("Seat {0} is the button", startHandLive.GetDealerSeatNmb()));
-            foreach (PlayerSeatInfoLive playerSeatInfoLive in startHandLive.Seats)
+            foreach (PlayerSeatInfoLive seat in startHandLive.Seats)
             {
-                stringBuilder.AppendLine(string.Format("Seat {0}: {1} ({2}).", playerSeatInfoLive.SeatNmb, playerSeatInfoLive.Nickname, playerSeatInfoLive.Stacksize.ToStringInv()));
+                stringBuilder.AppendLine(string.Format("Seat {0}: {1} ({2}).", seat.SeatNmb, seat.Nickname, seat.Stacksize.ToStringInv()));
             }
             // When the ante is positive, an ante line is written for every listed seat.
             if (startHandLive.Ante > 0d)
             {
-                foreach (PlayerSeatInfoLive playerSeatInfoLive2 in startHandLive.Seats)
+                foreach (PlayerSeatInfoLive seat in startHandLive.Seats)
                 {
-                    stringBuilder.AppendLine(string.Format("Player {0} ante ({1})", playerSeatInfoLive2.Nickname, startHandLive.Ante.ToStringInv()));
+                    stringBuilder.AppendLine(string.Format("Player {0} ante ({1})", seat.Nickname, startHandLive.Ante.ToStringInv()));
                 }
             }
             stringBuilder.AppendLine(string.Format("Player {0} has small blind ({1})", startHandLive.GetSmallBlind().Nickname, startHandLive.SBAmount.ToStringInv()));
@@ -53,104 +53,101 @@ namespace ZenreVex.Live
             }
             // Every seat gets exactly two card lines. Only a hero with known cards shows real
             // cards; everyone else gets placeholder lines.
-            foreach (PlayerSeatInfoLive playerSeatInfoLive3 in startHandLive.Seats)
+            foreach (PlayerSeatInfoLive seat in startHandLive.Seats)
             {
-                if (playerSeatInfoLive3.IsHero && playerSeatInfoLive3.PocketCards != null)
+                if (seat.IsHero && seat.PocketCards != null)
                 {
                     // Each card is taken as two characters, so PocketCards needs at least four.
                     // Only the first four characters are printed here.
-                    stringBuilder.AppendLine(string.Format("Player {0} received card: [{1}]", playerSeatInfoLive3.Nickname, playerSeatInfoLive3.PocketCards.Substring(0, 2)));
-                    stringBuilder.AppendLine(string.Format("Player {0} received card: [{1}]", playerSeatInfoLive3.Nickname, playerSeatInfoLive3.PocketCards.Substring(2, 2)));
+                    stringBuilder.AppendLine(string.Format("Player {0} received card: [{1}]", seat.Nickname, seat.PocketCards.Substring(0, 2)));
+                    stringBuilder.AppendLine(string.Format("Player {0} received card: [{1}]", seat.Nickname, seat.PocketCards.Substring(2, 2)));
                 }
                 else
                 {
-                    stringBuilder.AppendLine(string.Format("Player {0} received a card.", playerSeatInfoLive3.Nickname));
-                    stringBuilder.AppendLine(string.Format("Player {0} received a card.", playerSeatInfoLive3.Nickname));
+                    stringBuilder.AppendLine(string.Format("Player {0} received a card.", seat.Nickname));
+                    stringBuilder.AppendLine(string.Format("Player {0} received a card.", seat.Nickname));
                 }
             }
             Street street = Street.Preflop;
             // Holds the last dealt board for the summary. If it stays null, no street was dealt
             // and the Board line is left out.
-            string text = null;
+            string lastBoard = null;
             foreach (ILiveAction liveAction in liveHandActions.Actions)
             {
-                if (liveAction is DealLive)
+                if (liveAction is DealLive dealLive)
                 {
-                    DealLive dealLive = (DealLive)liveAction;
                     street = dealLive.Street;
                     // The street name is upper-cased, so Flop becomes "*** FLOP ***".
-                    string text2 = string.Format("*** {0} ***", street.ToString().ToUpper());
+                    string dealLine = string.Format("*** {0} ***", street.ToString().ToUpper());
                     if (street == Street.Flop)
                     {
-                        text2 += string.Format(": [{0}]", dealLive.Board.SplitCards(" "));
+                        dealLine += string.Format(": [{0}]", dealLive.Board.SplitCards(" "));
                     }
                     else if (street == Street.Turn)
                     {
                         // Turn and river lines show the earlier board first, then the new street
                         // card in its own brackets.
-                        text2 += string.Format(": [{0}] [{1}]", dealLive.FlopBoard.SplitCards(" "), dealLive.StreetCards);
+                        dealLine += string.Format(": [{0}] [{1}]", dealLive.FlopBoard.SplitCards(" "), dealLive.StreetCards);
                     }
                     else
                     {
-                        text2 += string.Format(": [{0}] [{1}]", dealLive.TurnBoard.SplitCards(" "), dealLive.StreetCards);
+                        dealLine += string.Format(": [{0}] [{1}]", dealLive.TurnBoard.SplitCards(" "), dealLive.StreetCards);
                     }
-                    stringBuilder.AppendLine(text2);
-                    text = dealLive.Board;
+                    stringBuilder.AppendLine(dealLine);
+                    lastBoard = dealLive.Board;
                 }
-                else if (liveAction is ActionLive)
+                else if (liveAction is ActionLive actionLive)
                 {
-                    ActionLive actionLive = (ActionLive)liveAction;
                     // The action type is lower-cased and gets an "s" added, so Raise becomes
                     // "raises".
-                    string text3 = string.Format("Player {0} {1}s", startHandLive.GetNickname(actionLive.SeatNmb), actionLive.Type.ToString().ToLower());
+                    string actionLine = string.Format("Player {0} {1}s", startHandLive.GetNickname(actionLive.SeatNmb), actionLive.Type.ToString().ToLower());
                     // Amounts within 0.00001 of zero are left out, so zero-amount actions get no
                     // bracket.
                     if (actionLive.Amount != null && !actionLive.Amount.Value.IsAlmostZero(0.00001))
                     {
                         // For a raise, the raise difference is printed instead of the total
                         // amount.
-                        text3 += string.Format(" ({0})", actionLive.Type == ActionType.Raise ? actionLive.RaiseAmountDifference.Value.ToStringInv() : actionLive.Amount.Value.ToStringInv());
+                        actionLine += string.Format(" ({0})", actionLive.Type == ActionType.Raise ? actionLive.RaiseAmountDifference.Value.ToStringInv() : actionLive.Amount.Value.ToStringInv());
                     }
-                    stringBuilder.AppendLine(text3);
+                    stringBuilder.AppendLine(actionLine);
                 }
-                else if (liveAction is SummaryLive)
+                else if (liveAction is SummaryLive summaryLive)
                 {
-                    SummaryLive summaryLive = (SummaryLive)liveAction;
                     // A null ReturnedBet fails the greater-than test, so only positive returned
                     // bets reach the loop.
-                    foreach (SummaryPlayerInfoLive summaryPlayerInfoLive in summaryLive.SummaryPlayerInfos.Where(x => x.ReturnedBet > 0d))
+                    foreach (SummaryPlayerInfoLive returned in summaryLive.SummaryPlayerInfos.Where(x => x.ReturnedBet > 0d))
                     {
-                        if (summaryPlayerInfoLive.ReturnedBet != null && !summaryPlayerInfoLive.ReturnedBet.Value.IsAlmostZero(0.00001))
+                        if (returned.ReturnedBet != null && !returned.ReturnedBet.Value.IsAlmostZero(0.00001))
                         {
-                            stringBuilder.AppendLine(string.Format("Uncalled bet ({0}) returned to {1}", summaryPlayerInfoLive.ReturnedBet.Value.ToString(CultureInfo.InvariantCulture), startHandLive.GetNickname(summaryPlayerInfoLive.SeatNmb)));
+                            stringBuilder.AppendLine(string.Format("Uncalled bet ({0}) returned to {1}", returned.ReturnedBet.Value.ToString(CultureInfo.InvariantCulture), startHandLive.GetNickname(returned.SeatNmb)));
                         }
                     }
                     stringBuilder.AppendLine("------ Summary ------");
                     stringBuilder.AppendLine(string.Format("Pot: {0}. Rake 0", summaryLive.FinalPot.ToStringInv()));
-                    if (text != null)
+                    if (lastBoard != null)
                     {
-                        stringBuilder.AppendLine(string.Format("Board: [{0}]", text.SplitCards(" ")));
+                        stringBuilder.AppendLine(string.Format("Board: [{0}]", lastBoard.SplitCards(" ")));
                     }
-                    foreach (PlayerSeatInfoLive playerSeatInfoLive4 in startHandLive.Seats)
+                    foreach (PlayerSeatInfoLive seat in startHandLive.Seats)
                     {
-                        string text5 = null;
+                        string summaryLine = null;
                         // The hero's summary line starts with "*".
-                        if (playerSeatInfoLive4.IsHero)
+                        if (seat.IsHero)
                         {
-                            text5 += "*";
+                            summaryLine += "*";
                         }
-                        if (playerSeatInfoLive4.PocketCards != null)
+                        if (seat.PocketCards != null)
                         {
-                            text5 += string.Format("Player {0} shows: [{1}].", playerSeatInfoLive4.Nickname, playerSeatInfoLive4.PocketCards.SplitCards(" "));
+                            summaryLine += string.Format("Player {0} shows: [{1}].", seat.Nickname, seat.PocketCards.SplitCards(" "));
                         }
                         else
                         {
-                            text5 += string.Format("Player {0} doesn't show cards.", playerSeatInfoLive4.Nickname);
+                            summaryLine += string.Format("Player {0} doesn't show cards.", seat.Nickname);
                         }
                         // A seat with no summary entry is shown as collecting 0.
-                        SummaryPlayerInfoLive summaryPlayerInfoLive2 = summaryLive.FindPlayerInfo(playerSeatInfoLive4.SeatNmb);
-                        text5 += string.Format(" Bets: 0. Collects: {0}. Wins: 0", (summaryPlayerInfoLive2?.PotWon ?? 0.0).ToStringInv());
-                        stringBuilder.AppendLine(text5);
+                        SummaryPlayerInfoLive playerInfo = summaryLive.FindPlayerInfo(seat.SeatNmb);
+                        summaryLine += string.Format(" Bets: 0. Collects: {0}. Wins: 0", (playerInfo?.PotWon ?? 0.0).ToStringInv());
+                        stringBuilder.AppendLine(summaryLine);
                     }
                 }
             }

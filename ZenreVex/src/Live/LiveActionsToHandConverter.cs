@@ -23,14 +23,12 @@ namespace ZenreVex.Live
 
             liveHandActions.Verify();
 
-            StreetData streetData = null;
-
             StartHandLive startHandLive = liveHandActions.StartHandLive;
             Hand hand = Hand.FromStartHandLive(startHandLive);
 
             // Preflop has no deal action, so its street record is created up front; actions before
             // any deal go here.
-            streetData = new StreetData { Street = Streets.Preflop };
+            StreetData streetData = new StreetData { Street = Streets.Preflop };
 
             hand.StreetDatas = new List<StreetData> { streetData };
 
@@ -38,9 +36,8 @@ namespace ZenreVex.Live
             {
                 // Order matters: a deal replaces streetData, so every following action is attached
                 // to the newly dealt street.
-                if (liveAction is DealLive)
+                if (liveAction is DealLive dealLive)
                 {
-                    var dealLive = (DealLive) liveAction;
                     streetData = new StreetData
                     {
                         Street = dealLive.Street.ToStreets(),
@@ -49,10 +46,8 @@ namespace ZenreVex.Live
                     hand.StreetDatas.Add(streetData);
                     hand.Board = dealLive.Board;
                 }
-                else if (liveAction is ActionLive)
+                else if (liveAction is ActionLive actionLive)
                 {
-                    var actionLive = (ActionLive) liveAction;
-
                     // A missing type cannot be mapped to an action kind, so the whole conversion
                     // fails rather than guessing.
                     if (!actionLive.Type.HasValue)
@@ -65,16 +60,15 @@ namespace ZenreVex.Live
                         Nickname = startHandLive.GetNickname(actionLive.SeatNmb)
                     });
                 }
-                else if (liveAction is ShowedCardsLive)
+                else if (liveAction is ShowedCardsLive showedCardsLive)
                 {
-                    var showedCardsLive = (ShowedCardsLive) liveAction;
                     hand.GetPlayer(showedCardsLive.SeatNmb).PocketCards = new PocketCards(showedCardsLive.PoketCards);
                 }
-                else if (liveAction is SummaryLive)
+                else if (liveAction is SummaryLive summaryLive)
                 {
                     // Summary entries without shown cards leave the player's existing pocket cards
                     // unchanged.
-                    foreach (SummaryPlayerInfoLive playerInfoLive in ((SummaryLive) liveAction).SummaryPlayerInfos)
+                    foreach (SummaryPlayerInfoLive playerInfoLive in summaryLive.SummaryPlayerInfos)
                     {
                         hand.GetPlayer(playerInfoLive.SeatNmb).AmountCollected = playerInfoLive.PotWon ?? 0;
                         if (playerInfoLive.ShownCards != null)

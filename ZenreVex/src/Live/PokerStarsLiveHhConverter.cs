@@ -120,7 +120,7 @@ namespace ZenreVex.Live
             SummaryDataLive summaryData = state.CalculateSummaryData();
             if (!summaryData.UncalledBet.IsAlmostZero(1e-05))
             {
-                builder.Append($"\nUncalled bet (${summaryData.UncalledBet.ToString(CultureInfo.InvariantCulture)}) returned to {initialState.GetNickname(summaryData.UncalledBetSetNmb)}");
+                builder.Append($"\nUncalled bet (${summaryData.UncalledBet.ToString(CultureInfo.InvariantCulture)}) returned to {initialState.GetNickname(summaryData.UncalledBetSeatNmb)}");
             }
 
             // A showdown is assumed only when the hand reaches the river and its last street ends
@@ -157,7 +157,7 @@ namespace ZenreVex.Live
             else
             {
                 // Without a showdown the whole pot goes to the seat whose bet was uncalled.
-                builder.Append($"\n{initialState.GetNickname(summaryData.UncalledBetSetNmb)} collected ${potSize.ToString(CultureInfo.InvariantCulture)} from pot");
+                builder.Append($"\n{initialState.GetNickname(summaryData.UncalledBetSeatNmb)} collected ${potSize.ToString(CultureInfo.InvariantCulture)} from pot");
             }
 
             builder.Append($"\n*** SUMMARY ***");

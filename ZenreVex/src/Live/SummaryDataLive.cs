@@ -9,7 +9,7 @@ namespace ZenreVex.Live
         public double[] BetAmounts { get; set; }
 
         public double UncalledBet { get; set; }
-        public int UncalledBetSetNmb { get; set; }
+        public int UncalledBetSeatNmb { get; set; }
 
         /// <summary>
         /// Total of all seat investments minus the uncalled bet; e.g. investments 10, 30 with 20

@@ -77,7 +77,7 @@ namespace ZenreVex.Live.Entities
             {
                 Investments = investments,
                 BetAmounts = bets,
-                UncalledBetSetNmb = ordered[0],
+                UncalledBetSeatNmb = ordered[0],
                 UncalledBet = investments[ordered[0]] - (ordered.Count > 1 ? investments[ordered[1]] : 0)
             };
         }
@@ -91,7 +91,7 @@ namespace ZenreVex.Live.Entities
         {
             var summary = CalculateSummaryData();
             var investments = summary.Investments.ToArray();
-            investments[summary.UncalledBetSetNmb] -= summary.UncalledBet;
+            investments[summary.UncalledBetSeatNmb] -= summary.UncalledBet;
 
             var contenders = InitialState.Seats.Where(x => !IsFolded(x.SeatNmb)).ToList();
             if (contenders.Count == 1)

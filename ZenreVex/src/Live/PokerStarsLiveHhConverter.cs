@@ -18,11 +18,10 @@ namespace ZenreVex.Live
         public string Convert(HandStateLive state)
         {
             Board board = state.Board.Board;
-            StringBuilder builder;
 
             InitialHandStateLive initialState = state.InitialState;
 
-            builder = new StringBuilder();
+            StringBuilder builder = new StringBuilder();
             // Amounts use the invariant culture so the decimal separator is always a dot, whatever
             // the machine locale.
             builder.Append($"PokerStars Hand #{initialState.GameNumber}:  Hold'em No Limit (${initialState.SBAmount.ToString(CultureInfo.InvariantCulture)}/${initialState.BBAmount.ToString(CultureInfo.InvariantCulture)} USD) - {initialState.StartDate.ToString("yyyy/MM/dd HH:mm:ss", CultureInfo.InvariantCulture)}");

@@ -45,29 +45,20 @@ namespace ZenreVex.Hud.Helpers
         /// </summary>
         public static bool IsOutParentGrid(FrameworkElement el)
         {
-            Grid parentGrid;
-            Thickness margin;
-
-            parentGrid = el.FindParent<Grid>();
+            Grid parentGrid = el.FindParent<Grid>();
             if (parentGrid == null)
                 throw new InvalidOperationException("Parent grid can't be null");
 
-            margin = el.Margin;
+            Thickness margin = el.Margin;
 
             if (margin.Left < 0)
                 return true;
 
-            margin = el.Margin;
-
             if (margin.Top < 0)
                 return true;
 
-            margin = el.Margin;
-
             if (margin.Left + el.ActualWidth - 1 > parentGrid.ActualWidth)
                 return true;
-
-            margin = el.Margin;
 
             return margin.Top + el.ActualHeight - 1 > parentGrid.ActualHeight;
         }
@@ -77,14 +68,11 @@ namespace ZenreVex.Hud.Helpers
         /// </summary>
         public static Point ShiftToVisibleArea(FrameworkElement el, Rect tableArea)
         {
-            Grid parentGrid;
-            Thickness margin;
-
-            parentGrid = el.FindParent<Grid>();
+            Grid parentGrid = el.FindParent<Grid>();
             if (parentGrid == null)
                 throw new InvalidOperationException("Parent grid can't be null");
 
-            margin = el.Margin;
+            Thickness margin = el.Margin;
 
             // Clamps the margin so the element sits at least 2px inside the right and bottom edges
             // and at 0 or more on the left and top; right and bottom margins are reset to 0.

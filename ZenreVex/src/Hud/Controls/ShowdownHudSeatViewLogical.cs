@@ -30,7 +30,7 @@ namespace ZenreVex.Hud.Controls
             _context = context;
             HudDeltaParams = hudDeltaParams;
             _seatNmb = seatNmb;
-            EventAggregator.GetEvent<ShowdownSeatViewMoved>().Subscribe(_onRootViewMoved);
+            EventAggregator.GetEvent<ShowdownSeatViewMoved>().Subscribe(OnShowdownSeatViewMoved);
         }
 
         public void OnShowdownSeatHudInfoChanged(ShowdownSeatHudInfo info)
@@ -104,7 +104,7 @@ namespace ZenreVex.Hud.Controls
             });
         }
 
-        private void _onRootViewMoved(ShowdownSeatViewMovedEventArgs args)
+        private void OnShowdownSeatViewMoved(ShowdownSeatViewMovedEventArgs args)
         {
             if (RootView == null)
             {
@@ -116,8 +116,7 @@ namespace ZenreVex.Hud.Controls
             {
                 return;
             }
-            var equals = args.ViewLogical.HudDeltaParams.Equals(HudDeltaParams);
-            if (!equals)
+            if (!args.ViewLogical.HudDeltaParams.Equals(HudDeltaParams))
             {
                 return;
             }

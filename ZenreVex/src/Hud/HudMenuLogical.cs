@@ -6,11 +6,11 @@ namespace ZenreVex.Hud
     public class HudMenuLogical :
         ZenreVex.DataView.FrameworkElementLogical
     {
-        private readonly DataView.StatisticsViewContext _models;
+        private readonly DataView.StatisticsViewContext _context;
 
         public HudMenuLogical(DataView.StatisticsViewContext context)
         {
-            _models = context;
+            _context = context;
             global::Common.Workflow.EventAggregator.GetEvent<HudMenuMoved>().Subscribe(OnHudMenuMoved);
         }
         
@@ -26,7 +26,7 @@ namespace ZenreVex.Hud
             set;
         }
 
-        public Common.ISwitchProfileDialogObserver ISwitchProfileDialogObserver { get; set; }
+        public Common.ISwitchProfileDialogObserver SwitchProfileDialogObserver { get; set; }
 
         public HudDeltaParams HudDeltaParams { get; set; }
 
@@ -41,7 +41,7 @@ namespace ZenreVex.Hud
         public override System.Windows.FrameworkElement GetRootView()
         {
             var hudView = new HudMenuView();
-            hudView.DataContext = new HudMenuViewModel(GameType, HudProfileId, ISwitchProfileDialogObserver, TableHwnd);
+            hudView.DataContext = new HudMenuViewModel(GameType, HudProfileId, SwitchProfileDialogObserver, TableHwnd);
             // Nearly transparent rather than null, so the menu still receives mouse hits across
             // its whole area and can be dragged.
             hudView.Background = "#01000000".ToBrush();
@@ -66,7 +66,7 @@ namespace ZenreVex.Hud
         private void MovedHandlerTableScalable(object sender, global::Common.MovingHelper.MovedEventArgs e)
         {
             var hud = (System.Windows.FrameworkElement)sender;
-            var workingArea = this._models.TableHudManager?.GetTablePrescaleClientArea();
+            var workingArea = this._context.TableHudManager?.GetTablePrescaleClientArea();
             var gridParent = hud.FindParent<System.Windows.Controls.Grid>();
 
             // With no table manager, no client area, or no enclosing Grid, nothing is published
@@ -106,7 +106,7 @@ namespace ZenreVex.Hud
             if (!Config.ConfigReplayer.I.SynscronizeHUDWithRealGame && this.IsReplayer != args.HudMenuLogical.IsReplayer)
                 return;
 
-            var manager = this._models.TableHudManager;
+            var manager = this._context.TableHudManager;
             if (manager == null)
                 return;
 

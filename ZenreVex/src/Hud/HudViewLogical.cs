@@ -68,7 +68,7 @@ namespace ZenreVex.Hud
                 HudProfileId = hudProfileId,
                 TableHwnd = tableHudManager.TableHwnd,
                 IsReplayer = tableHudManager.IsReplayer,
-                ISwitchProfileDialogObserver = tableHudManager,
+                SwitchProfileDialogObserver = tableHudManager,
                 HudDeltaParams = menuParams
             };
             Place(menu, menuParams, MenuPlace);

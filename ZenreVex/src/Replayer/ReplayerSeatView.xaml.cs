@@ -81,23 +81,19 @@ namespace ZenreVex.Replayer
 
         public void OnChipsAnimated()
         {
-            double translateX, translateY;
-
             // The seat centre minus the chips' bottom-left corner gives the offset of the seat
             // relative to the bet spot. For example, a centre at (200,150) and a corner at
             // (260,90) give (-60,60). Chips start there and slide to (0,0) at the bet spot while
             // fading in.
-            translateX = ViewModel.SeatBounds.Center.X - ViewModel.ChipsLeftBottomCorner.X;
-			translateY = ViewModel.SeatBounds.Center.Y - ViewModel.ChipsLeftBottomCorner.Y;
+            double translateX = ViewModel.SeatBounds.Center.X - ViewModel.ChipsLeftBottomCorner.X;
+			double translateY = ViewModel.SeatBounds.Center.Y - ViewModel.ChipsLeftBottomCorner.Y;
 			AnimateTranslate(ChipsView, translateX, translateY, 0, 0, EasingMode.EaseOut, EasingMode.EaseInOut, 1, null, true);
         }
 
         public void OnChipsBackAnimated()
         {
-            double translateX, translateY;
-
-            translateX = ViewModel.SeatBounds.Center.X - ViewModel.ChipsLeftBottomCorner.X;
-			translateY = ViewModel.SeatBounds.Center.Y - ViewModel.ChipsLeftBottomCorner.Y;
+            double translateX = ViewModel.SeatBounds.Center.X - ViewModel.ChipsLeftBottomCorner.X;
+			double translateY = ViewModel.SeatBounds.Center.Y - ViewModel.ChipsLeftBottomCorner.Y;
 
 			// This is the reverse move: from the bet spot to the seat, fading out.
 			// SetBetAmountToZero runs only after the X animation finishes, so the amounts stay on
@@ -194,13 +190,10 @@ namespace ZenreVex.Replayer
         public void OnChipsToWinnerAnimated(double wonchips, double wonamount)
         {
             // Animate chips from Pot to Winner's View
-            double translateX, translateY;
+			Point potChipsStartPoint = ViewModel.ParentHandViewModel.PotChipsStartPoint;
 
-            Point potChipsStartPoint;
-			potChipsStartPoint = ViewModel.ParentHandViewModel.PotChipsStartPoint;
-
-			translateX = potChipsStartPoint.X - ViewModel.ChipsLeftBottomCorner.X;
-			translateY = potChipsStartPoint.Y - ViewModel.ChipsLeftBottomCorner.Y;
+			double translateX = potChipsStartPoint.X - ViewModel.ChipsLeftBottomCorner.X;
+			double translateY = potChipsStartPoint.Y - ViewModel.ChipsLeftBottomCorner.Y;
 			// The chips move from the pot start point to the bet spot.
 			AnimateTranslate(ChipsView, translateX, translateY, 0, 0, EasingMode.EaseInOut, EasingMode.EaseInOut, -1, null, true);
         }

@@ -80,20 +80,20 @@ public class TournamentSummaryBuildHelper
             // below to roll back an earlier result for the same tournament.
             this.tournamentInfoRepository.ImportTournamentSummary(summaryData, out var tournamentInfo);
 
-            foreach (PlayerTournamentSummaryParseData t in summaryData.PlayerDatas)
+            foreach (PlayerTournamentSummaryParseData player in summaryData.PlayerDatas)
             {
                 // In summaries with more than two players only the hero is updated. Everyone is
                 // kept when there are at most two players, for satellites, or for a PT4 import
                 // with no configured hero name.
-                if (!t.IsHero && summaryData.PlayerDatas.Count > 2 && t.Nickname != heroname && (heroname != null || !summaryData.IsImportedFromPT4) && !summaryData.IsSatellite)
+                if (!player.IsHero && summaryData.PlayerDatas.Count > 2 && player.Nickname != heroname && (heroname != null || !summaryData.IsImportedFromPT4) && !summaryData.IsSatellite)
                     continue;
 
                 // Load + update stats
-                PlayerStatisticsData psd = this.playerStatisticsDataProvider.GetPsd(t.Nickname, summaryData.Room, summaryData.TournamentId);
+                PlayerStatisticsData psd = this.playerStatisticsDataProvider.GetPsd(player.Nickname, summaryData.Room, summaryData.TournamentId);
 
                 // Overwriting hands back the previously stored summary for this tournament id, if
                 // any, so its effect can be undone before the new result is added.
-                psd.TournamentSummaries.OverwriteSummary(summaryData.TournamentId, t, summaryData.StartDate, out PlayerTournamentSummary summary);
+                psd.TournamentSummaries.OverwriteSummary(summaryData.TournamentId, player, summaryData.StartDate, out PlayerTournamentSummary summary);
 
                 // The rollback runs only when a previous summary exists and the stored tournament
                 // has a buy-in. Prize minus bounties and the money invested are converted from the
@@ -112,16 +112,16 @@ public class TournamentSummaryBuildHelper
                 // The buy-in with rake is counted once per entry. For example, 1100 with 3 entries
                 // is 3300. The prize and the buy-in are converted into the totals' currency.
                 psd.WinnningsSummary.TournamentsWinData.OnFinishedTournament(
-                    CurrencyExtensions.ConvertCurrencies(t.Prize, summaryData.Currency, psd.WinnningsSummary.TournamentsWinData.Currency),
+                    CurrencyExtensions.ConvertCurrencies(player.Prize, summaryData.Currency, psd.WinnningsSummary.TournamentsWinData.Currency),
                     CurrencyExtensions.ConvertCurrencies(summaryData.BuyInWithRake, summaryData.Currency,
-                        psd.WinnningsSummary.TournamentsWinData.Currency) * t.EntriesCount);
+                        psd.WinnningsSummary.TournamentsWinData.Currency) * player.EntriesCount);
 
                 if (markPsdAsChangedByAutoImport)
                     psd.IsChangedByAutoImport = true;
 
                 // In a satellite, processing stops after the hero's row, so rows listed after the
                 // hero are not updated.
-                if (summaryData.IsSatellite && t.Nickname == heroname)
+                if (summaryData.IsSatellite && player.Nickname == heroname)
                     return;
             }
         }

@@ -39,6 +39,6 @@ public class PlayerMessageData
         // The sitting-out suffix is added only when IsSittingOut is true. Otherwise the fifth
         // placeholder is null and formats as empty. The stack size uses the current culture's
         // number format.
-        return string.Format("{0}, {1}, {2}, {3}{4}", this.Nickname, this.SeatNmb, this.InitialStacksize, this.Position, this.IsSittingOut == true ? ", seating out" : null);
+        return string.Format("{0}, {1}, {2}, {3}{4}", this.Nickname, this.SeatNmb, this.InitialStacksize, this.Position, this.IsSittingOut ? ", seating out" : null);
     }
 }

@@ -11,11 +11,11 @@ namespace ZenreVex.Live
     {
         public string Directory;
 
-        public void SaveLiveHh(string hh, DateTime datePlayer, string tableName, string roomName)
+        public void SaveLiveHh(string hh, DateTime datePlayed, string tableName, string roomName)
         {
             // Example: room "R", 2020-03-05, table "T" gives Directory\R\2020\3\5\T.txt; month and
             // day are not zero-padded.
-            string path = $"{Directory}\\{GetFileName(hh, datePlayer, tableName, roomName)}";
+            string path = $"{Directory}\\{GetFileName(hh, datePlayed, tableName, roomName)}";
             DirectoryHelper.CreateIfNotExists(path.GetDirFromPath());
 
             // Hands in an existing file are separated by one blank line; a new file starts with

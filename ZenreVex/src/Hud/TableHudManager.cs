@@ -40,7 +40,7 @@ namespace ZenreVex.Hud
     public bool    IsReplayer;
     public bool    IsHudCreated;
 
-    private        List<string>                                     _tablesInStatsMode;
+    private        List<string>                                     _playersInTableStatsMode;
     private        readonly Dictionary<SideSoftware, HandFromMessageManager> _handFromMessagesProvider;
     private readonly TablesPsdCache _tablesPsdCache;
 
@@ -54,7 +54,7 @@ namespace ZenreVex.Hud
       _lockObject = new object();
       _regHelper = Workflow.Get<IRegHelper>() ?? new RegHelper_EveryoneFish();
       _handsFlow = new TableDynamicHandsFlow();
-      _tablesInStatsMode = new List<string>();
+      _playersInTableStatsMode = new List<string>();
       _handFromMessagesProvider = new Dictionary<SideSoftware, HandFromMessageManager>();
       _tablesPsdCache = Workflow.Get<TablesPsdCache>();
       Log = LogSessions.GetTableSession(tableHwnd);
@@ -178,7 +178,7 @@ namespace ZenreVex.Hud
 
           // After the hero's fold in the current hand has been seen, further messages for the same
           // game number are ignored until a new hand starts.
-          if (_handsFlow.СurrentGamenumber == hand.GameNumber && _handsFlow.IsHerosFoldHappened)
+          if (_handsFlow.CurrentGamenumber == hand.GameNumber && _handsFlow.IsHerosFoldHappened)
             return;
 
           // This runs only after the skip checks above, so the hands flow never records hands that
@@ -211,9 +211,9 @@ namespace ZenreVex.Hud
             HudData hudData;
 
             if (hand.IsInInitialState || hand.IsLiveUnverified)
-              hudData = HudDataHelper.GetHudDataOnHandStart(hand, HandSources.Dynamic, hand.HeroPlayer, Log, _tablesInStatsMode.ToList());
+              hudData = HudDataHelper.GetHudDataOnHandStart(hand, HandSources.Dynamic, hand.HeroPlayer, Log, _playersInTableStatsMode.ToList());
             else
-              hudData = HudDataHelper.GetHudDataOnActionInHand(hand, HandSources.Dynamic, hand.HeroPlayer, Log, _tablesInStatsMode.ToList());
+              hudData = HudDataHelper.GetHudDataOnActionInHand(hand, HandSources.Dynamic, hand.HeroPlayer, Log, _playersInTableStatsMode.ToList());
 
             // Without HUD data nothing is shown, and the hand is tried again when it next arrives.
             if (hudData == null)
@@ -233,10 +233,9 @@ namespace ZenreVex.Hud
           else if (!hand.IsLiveUnverified)   //required for BombPot case
           {
             //Update onlive HUD that stored in Db after auto-import
-            HudData dbHud = HudDataHelper.GetHudDataOnActionInHand(hand, HandSources.Dynamic, hand.HeroPlayer, Log,_tablesInStatsMode.ToList());
+            HudData dbHud = HudDataHelper.GetHudDataOnActionInHand(hand, HandSources.Dynamic, hand.HeroPlayer, Log,_playersInTableStatsMode.ToList());
             // A null result means no overlay data exists for this hand, so nothing is redrawn.
-            bool hudIsShown = dbHud != null;
-            if (hudIsShown)
+            if (dbHud != null)
             {
               dbHud.TableHudManager = this;
               UpdateHudForHand(dbHud);
@@ -283,7 +282,7 @@ namespace ZenreVex.Hud
           return;
         }
 
-        HudData hudData = HudDataHelper.GetHudDataOnHandStart(hand, HandSources.AutoImport, hand.HeroPlayer, Log, _tablesInStatsMode.ToList());
+        HudData hudData = HudDataHelper.GetHudDataOnHandStart(hand, HandSources.AutoImport, hand.HeroPlayer, Log, _playersInTableStatsMode.ToList());
         if (hudData == null)
         {
           Log.LeaveMethod("TableHudManager.OnHandAutoImported");
@@ -347,11 +346,11 @@ namespace ZenreVex.Hud
       lock (_lockObject)
       {
         if (isTableStatsModeActivated)
-          _tablesInStatsMode.AddIfNotContains(nickname);
+          _playersInTableStatsMode.AddIfNotContains(nickname);
         else
-          _tablesInStatsMode.RemoveIfExists(nickname);
+          _playersInTableStatsMode.RemoveIfExists(nickname);
 
-        CurrentHudData.PlayersInTableStatsMode = _tablesInStatsMode.ToList();
+        CurrentHudData.PlayersInTableStatsMode = _playersInTableStatsMode.ToList();
 
         _hudView?.HandleTableStatsModeSwitch(nickname, isTableStatsModeActivated);
         _tableHudViewManger.OnHandUpdate(() => RequiresToUpdateHud(CurrentHudData));
@@ -608,11 +607,10 @@ namespace ZenreVex.Hud
       long? lastUpd = _handsFlow.GetLastHand()?.GameNumber;
       // A refresh is requested only when this data matches the newest live hand in the flow and
       // the last action was not the hero's fold. Replayer data never qualifies.
-      bool requiresHudUpdate = lastUpd == hudData.Hand.GameNumber
+      return lastUpd == hudData.Hand.GameNumber
         && hudData.Hand.IsDynamic 
         && !hudData.Hand.IsLastActionHerosFold()
         && hudData.HandSource != HandSources.Replayer;
-      return requiresHudUpdate;
     }
 
 
@@ -658,7 +656,7 @@ namespace ZenreVex.Hud
       // is loaded, its own size replaces the width and height.
       if (hudData.HandSource == HandSources.Replayer)
       {
-        area = area.Value.SubsctractMargin(ObteTia.MaterialWindow.ShadowMarginShift).ExtentTop(-30); //Шаг 1
+        area = area.Value.SubsctractMargin(ObteTia.MaterialWindow.ShadowMarginShift).ExtentTop(-30);
 
         if (hudData.ReplayerViewModel?.CurrentHand == null)
           return area;
@@ -690,7 +688,7 @@ namespace ZenreVex.Hud
         // removed, so no table is reported.
         if(area.Value.Height < 30)
           return null;   //Минимальная высота окна Replayer - 30px             
-        area = area.Value.SubsctractMargin(ObteTia.MaterialWindow.ShadowMarginShift).ExtentTop(-30); //Шаг 1
+        area = area.Value.SubsctractMargin(ObteTia.MaterialWindow.ShadowMarginShift).ExtentTop(-30);
       }
       else
         return area;
@@ -762,12 +760,12 @@ namespace ZenreVex.Hud
       if (CurrentHudData.IsInitialHandState)
       {
         hudData = HudDataHelper.GetHudDataOnHandStart(CurrentHudData.Hand, CurrentHudData.HandSource, CurrentHudData.PlayerOnPrefferedSeat, Log,
-          _tablesInStatsMode.ToList(), null, CurrentHudData.ReplayerViewModel);
+          _playersInTableStatsMode.ToList(), null, CurrentHudData.ReplayerViewModel);
       }
       else
       {
         hudData = HudDataHelper.GetHudDataOnActionInHand(CurrentHudData.Hand, CurrentHudData.HandSource, CurrentHudData.PlayerOnPrefferedSeat, Log,
-          _tablesInStatsMode.ToList(), null, CurrentHudData.ReplayerViewModel);
+          _playersInTableStatsMode.ToList(), null, CurrentHudData.ReplayerViewModel);
       }
 
       // A null rebuild leaves the overlay on its old profile.

@@ -18,11 +18,10 @@ namespace ZenreVex.Live
         public string Convert(HandStateLive state)
         {
             Board board = state.Board.Board;
-            StringBuilder builder;
 
             InitialHandStateLive initialState = state.InitialState;
 
-            builder = new StringBuilder();
+            StringBuilder builder = new StringBuilder();
             // Amounts use the invariant culture so the decimal separator is always a dot, whatever
             // the machine locale.
             builder.Append($"PokerStars Hand #{initialState.GameNumber}:  Hold'em No Limit (${initialState.SBAmount.ToString(CultureInfo.InvariantCulture)}/${initialState.BBAmount.ToString(CultureInfo.InvariantCulture)} USD) - {initialState.StartDate.ToString("yyyy/MM/dd HH:mm:ss", CultureInfo.InvariantCulture)}");
@@ -120,7 +119,7 @@ namespace ZenreVex.Live
             SummaryDataLive summaryData = state.CalculateSummaryData();
             if (!summaryData.UncalledBet.IsAlmostZero(1e-05))
             {
-                builder.Append($"\nUncalled bet (${summaryData.UncalledBet.ToString(CultureInfo.InvariantCulture)}) returned to {initialState.GetNickname(summaryData.UncalledBetSetNmb)}");
+                builder.Append($"\nUncalled bet (${summaryData.UncalledBet.ToString(CultureInfo.InvariantCulture)}) returned to {initialState.GetNickname(summaryData.UncalledBetSeatNmb)}");
             }
 
             // A showdown is assumed only when the hand reaches the river and its last street ends
@@ -157,7 +156,7 @@ namespace ZenreVex.Live
             else
             {
                 // Without a showdown the whole pot goes to the seat whose bet was uncalled.
-                builder.Append($"\n{initialState.GetNickname(summaryData.UncalledBetSetNmb)} collected ${potSize.ToString(CultureInfo.InvariantCulture)} from pot");
+                builder.Append($"\n{initialState.GetNickname(summaryData.UncalledBetSeatNmb)} collected ${potSize.ToString(CultureInfo.InvariantCulture)} from pot");
             }
 
             builder.Append($"\n*** SUMMARY ***");

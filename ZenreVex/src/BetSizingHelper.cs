@@ -1,7 +1,6 @@
 using System;
 using System.Diagnostics.CodeAnalysis;
 using System.Linq;
-using System.Runtime.CompilerServices;
 using ZenreVex.Common;
 using ZenreVex.Model;
 using ZenreVex.ParseAndProcess;
@@ -15,7 +14,6 @@ namespace ZenreVex
     /// </summary>
     public static class BetSizingHelper
     {
-        [MethodImpl(MethodImplOptions.NoInlining)]
         [SuppressMessage("ReSharper", "CompareOfFloatsByEqualityOperator")]
         public static bool ActionHitCase(ActionInHand actionInHand, BetSizingOption bsOption,
             PlayerInHand playerInHand)
@@ -57,7 +55,6 @@ namespace ZenreVex
         /// Checks whether the player had the chance to act as the filter describes, not whether
         /// they did.
         /// </summary>
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public static bool ActionHitOpp(ActionInHand actionInHand, BetSizingOption bsOption, PlayerInHand playerInHand, Hand hand)
         {
             if (bsOption.ActionType == ActionTypes.Call || bsOption.ActionType == ActionTypes.Check)
@@ -98,7 +95,6 @@ namespace ZenreVex
         /// <summary>
         /// Flags are checked in a fixed order, so the first set flag wins. Throws if none is set.
         /// </summary>
-        [MethodImpl(MethodImplOptions.NoInlining)]
         private static double GetStacksize(ActionInHand actionInHand, BetSizingOption bsOption)
         {
             if (bsOption.ToPot)
@@ -112,7 +108,6 @@ namespace ZenreVex
             throw new ArgumentException("wrong stacksize type");
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         private static double GetAmount(ActionInHand actionInHand, BetSizingOption bsOption)
         {
             if (bsOption.ToPot)
@@ -126,7 +121,6 @@ namespace ZenreVex
             throw new ArgumentException("wrong amount type");
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public static Range GetPossibleAmountRange(ActionInHand actionInHand, BetSizingOption bs, Hand hand)
         {
             Range possibleAmountRange;

@@ -1,5 +1,4 @@
 using System.Linq;
-using System.Runtime.CompilerServices;
 using ZenreVex.Model;
 using ZenreVex.Poker;
 using Common;
@@ -12,7 +11,6 @@ namespace ZenreVex
     /// </summary>
     public class BoardToMaskConverter
     {
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public static FlopBoard GetFlopMask(Board board)
         {
             if (board.IsEmptyOnStreet(Streets.Flop))
@@ -183,7 +181,6 @@ namespace ZenreVex
             return flopMask;
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public static TurnBoard GetTurnMask(Board board)
         {
             if (board.IsEmptyOnStreet(Streets.Turn))
@@ -347,7 +344,6 @@ namespace ZenreVex
             return turnMask;
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public static RiverBoard GetRiverMask(Board board)
         {
             if (board.IsEmptyOnStreet(Streets.River))

@@ -14,7 +14,6 @@ namespace ZenreVex
         private List<Card> heroCards;
         private List<Card> boardCards;
 
-        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public DrawEvaluate_Holdem(List<Card> heroCards, List<Card> boardCards)
         {
             this.heroCards = heroCards;
@@ -24,7 +23,6 @@ namespace ZenreVex
         /// <summary>
         /// Check drawings on flop, turn
         /// </summary>
-        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public DrawEvaluationResult Evaluate()
         {
             var result = new DrawEvaluationResult();
@@ -110,7 +108,6 @@ namespace ZenreVex
             return result;
         }
 
-        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         private DrawEvaluationResult GetStraightList(List<int> ranks)
         {
             var res = new DrawEvaluationResult();

@@ -29,13 +29,11 @@ namespace ZenreVex
             });
         }
 
-        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public CaseOpp CheckHandForFilter(HandStrengthProxy hsProxy, string nickname)
         {
             return Compare(hsProxy, heroMasks[nickname]);
         }
 
-        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public bool HitsCase(HandStrengthProxy hsProxy, string nickname)
         {
             // With no mask for the nickname only an empty expression, which puts no limit on the
@@ -45,7 +43,6 @@ namespace ZenreVex
             return HitCase(hsProxy, handMask);
         }
 
-        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         private HandValues GetHandValues(Streets street, PlayerInHand heroInHand, Board board)
         {
             if (!heroInHand.IsCardsKnown)
@@ -54,7 +51,6 @@ namespace ZenreVex
             return HandValueEvaluator.GetHandValueMask(heroInHand.PocketCards.ListCards, board, street);
         }
 
-        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public static CaseOpp Compare(HandStrengthProxy hsProxy, HandHsMask handMask)
         {
             // Two copies of one expression: case1 asks whether the hero's hand meets the filter,
@@ -92,7 +88,6 @@ namespace ZenreVex
             };
         }
 
-        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public static bool HitCase(HandStrengthProxy hsProxy, HandHsMask handMask)
         {
             var expression = hsProxy.Exression;
@@ -115,7 +110,6 @@ namespace ZenreVex
             }
         }
 
-        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public static bool HitCase(HandStrengthCardCell filterCellMask, HandHsMask handMask)
         {
             // HighCard on a street in the filter means no condition for that street. Otherwise the
@@ -135,7 +129,6 @@ namespace ZenreVex
             return CompareBoard(filterCellMask, handMask);
         }
 
-        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public static CaseOpp Compare(HandStrengthCardCell filterCellMask, HandHsMask handMask)
         {
             // This is the same street-by-street test as HitCase for a single cell, written as one
@@ -167,7 +160,6 @@ namespace ZenreVex
             };
         }
 
-        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public static bool CompareBoard(HandStrengthCardCell filterCellMask, HandHsMask handMask)
         {
             // A zero board mask in the filter means no condition for that street. Otherwise the

@@ -1,6 +1,5 @@
 using System;
 using System.Diagnostics;
-using System.Runtime.CompilerServices;
 using System.Threading.Tasks;
 using System.Windows;
 using System.Windows.Threading;
@@ -25,7 +24,6 @@ namespace ZenreVex
 	{
 		public static Stopwatch LoadingClock;
 
-		[MethodImpl(MethodImplOptions.NoInlining)]
 		public static void ComponentLoad()
 		{
 			LogSessions.Enable();
@@ -48,7 +46,6 @@ namespace ZenreVex
 			ZenreVexModule.OverrideMetadata();
 		}
 
-		[MethodImpl(MethodImplOptions.NoInlining)]
 		public static async Task<bool> LoadAsync(ILoadStatusObserver observer)
 		{
 			// Started before anything else, so the measured time covers the whole startup

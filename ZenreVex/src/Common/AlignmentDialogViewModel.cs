@@ -1,6 +1,5 @@
 using System;
 using System.ComponentModel;
-using System.Runtime.CompilerServices;
 using System.Windows;
 using Common;
 
@@ -26,7 +25,6 @@ namespace ZenreVex.Common
 
         #region Public Methods
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public AlignmentDialogViewModel Align(VerticalAlignment vertical, HorizontalAlignment horizontal)
         {
             // Returns this so a caller can configure the dialog and use it in one expression.
@@ -38,7 +36,6 @@ namespace ZenreVex.Common
 
         #region Service Methods
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         void SetAll(bool value)
         {
             // Writes the fields, not the properties, so clearing raises no change notifications
@@ -54,7 +51,6 @@ namespace ZenreVex.Common
             isBottomRight = value;
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         bool AlignIsValid()
         {
             // False when no cell is selected, for example while a radio group clears the old flag
@@ -63,7 +59,6 @@ namespace ZenreVex.Common
                    || IsBottomLeft || IsBottomCenter || IsBottomRight;
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         void AlignInternal(VerticalAlignment vertical, HorizontalAlignment horizontal)
         {
             // Set while the flags are rewritten here; nothing in the shown handlers reads it.
@@ -112,7 +107,6 @@ namespace ZenreVex.Common
             calculationInProgress = false;
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         HorizontalAlignment CalculateHorizontalAlignment()
         {
             // Picks the column of the set cell; with no flag set this falls through to Stretch.
@@ -125,7 +119,6 @@ namespace ZenreVex.Common
             return HorizontalAlignment.Stretch;
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         VerticalAlignment CalculateVerticalAlignment()
         {
             // Picks the row of the set cell; for example IsBottomCenter gives Bottom, and no flag
@@ -143,7 +136,6 @@ namespace ZenreVex.Common
 
         #region Handlers
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         void OnPropertyChanged(object sender, PropertyChangedEventArgs e)
         {
             // Only flag properties matter here; the match is a substring test, so any property
@@ -164,7 +156,6 @@ namespace ZenreVex.Common
             FireAlignmentChanged();
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         void FireAlignmentChanged()
         {
             // Guards re-entry: if a handler changes a flag, the nested change does not raise
@@ -182,7 +173,6 @@ namespace ZenreVex.Common
             alignmentChangedInProgress = false;
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         void FirePreviewAlignmentChanged()
         {
             // Same re-entry guard as FireAlignmentChanged, kept separately so a preview handler
@@ -215,9 +205,7 @@ namespace ZenreVex.Common
         #region Properties
         public bool IsTopLeft
         {
-            [MethodImpl(MethodImplOptions.NoInlining)]
             get { return isTopLeft; }
-            [MethodImpl(MethodImplOptions.NoInlining)]
             set
             {
                 isTopLeft = value;
@@ -227,9 +215,7 @@ namespace ZenreVex.Common
 
         public bool IsTopCenter
         {
-            [MethodImpl(MethodImplOptions.NoInlining)]
             get { return isTopCenter; }
-            [MethodImpl(MethodImplOptions.NoInlining)]
             set
             {
                 isTopCenter = value;
@@ -239,9 +225,7 @@ namespace ZenreVex.Common
 
         public bool IsTopRight
         {
-            [MethodImpl(MethodImplOptions.NoInlining)]
             get { return isTopRight; }
-            [MethodImpl(MethodImplOptions.NoInlining)]
             set
             {
                 isTopRight = value;
@@ -251,9 +235,7 @@ namespace ZenreVex.Common
 
         public bool IsCenterLeft
         {
-            [MethodImpl(MethodImplOptions.NoInlining)]
             get { return isCenterLeft; }
-            [MethodImpl(MethodImplOptions.NoInlining)]
             set
             {
                 isCenterLeft = value;
@@ -263,9 +245,7 @@ namespace ZenreVex.Common
 
         public bool IsCenterCenter
         {
-            [MethodImpl(MethodImplOptions.NoInlining)]
             get { return isCenterCenter; }
-            [MethodImpl(MethodImplOptions.NoInlining)]
             set
             {
                 isCenterCenter = value;
@@ -275,9 +255,7 @@ namespace ZenreVex.Common
 
         public bool IsCenterRight
         {
-            [MethodImpl(MethodImplOptions.NoInlining)]
             get { return isCenterRight; }
-            [MethodImpl(MethodImplOptions.NoInlining)]
             set
             {
                 isCenterRight = value;
@@ -287,9 +265,7 @@ namespace ZenreVex.Common
 
         public bool IsBottomLeft
         {
-            [MethodImpl(MethodImplOptions.NoInlining)]
             get { return isBottomLeft; }
-            [MethodImpl(MethodImplOptions.NoInlining)]
             set
             {
                 isBottomLeft = value;
@@ -299,9 +275,7 @@ namespace ZenreVex.Common
 
         public bool IsBottomCenter
         {
-            [MethodImpl(MethodImplOptions.NoInlining)]
             get { return isBottomCenter; }
-            [MethodImpl(MethodImplOptions.NoInlining)]
             set
             {
                 isBottomCenter = value;
@@ -311,9 +285,7 @@ namespace ZenreVex.Common
 
         public bool IsBottomRight
         {
-            [MethodImpl(MethodImplOptions.NoInlining)]
             get { return isBottomRight; }
-            [MethodImpl(MethodImplOptions.NoInlining)]
             set
             {
                 isBottomRight = value;
@@ -327,17 +299,13 @@ namespace ZenreVex.Common
         /// </summary>
         public VerticalAlignment VerticalAlignment
         {
-            [MethodImpl(MethodImplOptions.NoInlining)]
             get { return verticalAlignment; }
-            [MethodImpl(MethodImplOptions.NoInlining)]
             set { verticalAlignment = value; }
         }
 
         public HorizontalAlignment HorizontalAlignment
         {
-            [MethodImpl(MethodImplOptions.NoInlining)]
             get { return horizontalAlignment; }
-            [MethodImpl(MethodImplOptions.NoInlining)]
             set { horizontalAlignment = value; }
         }
 

@@ -1,5 +1,4 @@
 using System;
-using System.Runtime.CompilerServices;
 using Common;
 
 namespace ZenreVex.Common
@@ -13,7 +12,6 @@ namespace ZenreVex.Common
         public event EventHandler<SingleValueEventArgs<string>> SelectedColorChanged = delegate { };
 
         #region Constructors
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public ColorDialogViewModel(string model)
             : base(model, true, null)
         {
@@ -24,7 +22,6 @@ namespace ZenreVex.Common
         #endregion Constructors
 
         #region Overridden Methods
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public override void SetModel(string model)
         {
             SelectedColor = model;
@@ -33,7 +30,6 @@ namespace ZenreVex.Common
         /// <summary>
         /// Ignores the argument and returns the current selection.
         /// </summary>
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public override string GetModel(string model)
         {
             return SelectedColor;
@@ -43,9 +39,7 @@ namespace ZenreVex.Common
         #region Properties
         public string SelectedColor
         {
-            [MethodImpl(MethodImplOptions.NoInlining)]
             get { return selectedColor; }
-            [MethodImpl(MethodImplOptions.NoInlining)]
             set
             {
                 // Compared before assigning so the event fires only on a real change, while

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using System.Runtime.CompilerServices;
 using Common;
 using ProtoBuf;
 
@@ -13,7 +12,7 @@ namespace ZenreVex.Common
     {
         static ConfigFirstRunUpdates _i;
 
-        public static ConfigFirstRunUpdates I { [MethodImpl(MethodImplOptions.NoInlining)] get => _i ?? (_i = new ConfigFirstRunUpdates().Load()); }
+        public static ConfigFirstRunUpdates I { get => _i ?? (_i = new ConfigFirstRunUpdates().Load()); }
 
         [ProtoMember(1)]
         public List<string> DoneUpdates = new List<string>();

@@ -1,4 +1,3 @@
-using System.Runtime.CompilerServices;
 using System.Windows;
 using System.Windows.Controls;
 
@@ -20,9 +19,7 @@ namespace ZenreVex.Common {
 
         public FrameworkElement DialogContent
         {
-            [MethodImpl(MethodImplOptions.NoInlining)]
             get { return (FrameworkElement) GetValue(DialogContentProperty); }
-            [MethodImpl(MethodImplOptions.NoInlining)]
             set { SetValue(DialogContentProperty, value); }
         }
 

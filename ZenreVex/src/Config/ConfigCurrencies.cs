@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using System.Runtime.CompilerServices;
 using Common;
 using ProtoBuf;
 using ZenreVex.Poker;
@@ -11,7 +10,7 @@ namespace ZenreVex.Config
     {
         static ConfigCurrencies _i;
 
-        public static ConfigCurrencies I { [MethodImpl(MethodImplOptions.NoInlining)] get => _i ?? (_i = new ConfigCurrencies().Load()); }
+        public static ConfigCurrencies I { get => _i ?? (_i = new ConfigCurrencies().Load()); }
 
         // The currency that money totals over several currencies are kept in.
         [ProtoMember(1)]

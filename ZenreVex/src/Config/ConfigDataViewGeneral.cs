@@ -1,4 +1,3 @@
-using System.Runtime.CompilerServices;
 using Common;
 using ProtoBuf;
 
@@ -10,7 +9,7 @@ namespace ZenreVex.Config
     {
         static ConfigDataViewGeneral _i;
 
-        public static ConfigDataViewGeneral I { [MethodImpl(MethodImplOptions.NoInlining)] get => _i ?? (_i = new ConfigDataViewGeneral().Load()); }
+        public static ConfigDataViewGeneral I { get => _i ?? (_i = new ConfigDataViewGeneral().Load()); }
 
         // Values up to this one are shown with one decimal.
         [ProtoMember(1, IsRequired = true)]

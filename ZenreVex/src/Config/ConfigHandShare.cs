@@ -1,4 +1,3 @@
-using System.Runtime.CompilerServices;
 using Common;
 using ProtoBuf;
 
@@ -10,7 +9,7 @@ namespace ZenreVex.Config
     {
         static ConfigHandShare _i;
 
-        public static ConfigHandShare I { [MethodImpl(MethodImplOptions.NoInlining)] get => _i ?? (_i = new ConfigHandShare().Load()); }
+        public static ConfigHandShare I { get => _i ?? (_i = new ConfigHandShare().Load()); }
 
         [ProtoMember(1)]
         public string Host { get; set; } = "127.0.0.1";

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using System.Runtime.CompilerServices;
 using Common;
 using ProtoBuf;
 using ZenreVex.Poker;
@@ -11,7 +10,7 @@ namespace ZenreVex.Config
     {
         static ConfigHeronames _i;
 
-        public static ConfigHeronames I { [MethodImpl(MethodImplOptions.NoInlining)] get => _i ?? (_i = new ConfigHeronames().Load()); }
+        public static ConfigHeronames I { get => _i ?? (_i = new ConfigHeronames().Load()); }
 
         // Every nickname the user plays under, by room.
         [ProtoMember(1)]

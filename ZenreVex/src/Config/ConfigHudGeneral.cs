@@ -1,4 +1,3 @@
-using System.Runtime.CompilerServices;
 using Common;
 using ProtoBuf;
 
@@ -9,7 +8,7 @@ namespace ZenreVex.Config
     {
         static ConfigHudGeneral _i;
 
-        public static ConfigHudGeneral I { [MethodImpl(MethodImplOptions.NoInlining)] get => _i ?? (_i = new ConfigHudGeneral().Load()); }
+        public static ConfigHudGeneral I { get => _i ?? (_i = new ConfigHudGeneral().Load()); }
 
         // No stat popups open from any HUD.
         [ProtoMember(1)]

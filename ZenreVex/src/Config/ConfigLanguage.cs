@@ -1,4 +1,3 @@
-using System.Runtime.CompilerServices;
 using Common;
 using ProtoBuf;
 
@@ -9,7 +8,7 @@ namespace ZenreVex.Config
     {
         static ConfigLanguage _i;
 
-        public static ConfigLanguage I { [MethodImpl(MethodImplOptions.NoInlining)] get => _i ?? (_i = new ConfigLanguage().Load()); }
+        public static ConfigLanguage I { get => _i ?? (_i = new ConfigLanguage().Load()); }
 
         /// <summary>
         /// The language the user chose; null follows the system.

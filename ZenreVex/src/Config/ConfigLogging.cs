@@ -1,4 +1,3 @@
-using System.Runtime.CompilerServices;
 using Common;
 using ProtoBuf;
 
@@ -13,7 +12,7 @@ namespace ZenreVex.Config
     {
         static ConfigLogging _i;
 
-        public static ConfigLogging I { [MethodImpl(MethodImplOptions.NoInlining)] get => _i ?? (_i = new ConfigLogging().Load()); }
+        public static ConfigLogging I { get => _i ?? (_i = new ConfigLogging().Load()); }
 
         [ProtoMember(1)]
         public bool EnableHudLogging;

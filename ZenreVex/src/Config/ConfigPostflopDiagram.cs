@@ -1,4 +1,3 @@
-using System.Runtime.CompilerServices;
 using Common;
 using ProtoBuf;
 
@@ -10,7 +9,7 @@ namespace ZenreVex.Config
     {
         static ConfigPostflopDiagram _i;
 
-        public static ConfigPostflopDiagram I { [MethodImpl(MethodImplOptions.NoInlining)] get => _i ?? (_i = new ConfigPostflopDiagram().Load()); }
+        public static ConfigPostflopDiagram I { get => _i ?? (_i = new ConfigPostflopDiagram().Load()); }
 
         [ProtoMember(1, IsRequired = true)]
         public double WeakHandsPercentFontSize = 12;

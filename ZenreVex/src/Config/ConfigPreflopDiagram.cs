@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using System.Runtime.CompilerServices;
 using Common;
 using ProtoBuf;
 using ZenreVex.Common;
@@ -14,7 +13,7 @@ namespace ZenreVex.Config
     {
         static ConfigPreflopDiagram _i;
 
-        public static ConfigPreflopDiagram I { [MethodImpl(MethodImplOptions.NoInlining)] get => _i ?? (_i = new ConfigPreflopDiagram().Load()); }
+        public static ConfigPreflopDiagram I { get => _i ?? (_i = new ConfigPreflopDiagram().Load()); }
 
         [ProtoMember(1)]
         public bool DisplayAlternativeRangeInHUD;

@@ -1,4 +1,3 @@
-using System.Runtime.CompilerServices;
 using Common;
 using ProtoBuf;
 
@@ -9,7 +8,7 @@ namespace ZenreVex.Config
     {
         static ConfigReplayer _i;
 
-        public static ConfigReplayer I { [MethodImpl(MethodImplOptions.NoInlining)] get => _i ?? (_i = new ConfigReplayer().Load()); }
+        public static ConfigReplayer I { get => _i ?? (_i = new ConfigReplayer().Load()); }
 
         // HUD panels moved over the replayer move on the real tables too, and the other way round.
         [ProtoMember(1)]

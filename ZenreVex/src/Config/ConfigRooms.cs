@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using System.Runtime.CompilerServices;
 using Common;
 using ProtoBuf;
 using ZenreVex.Poker;
@@ -11,7 +10,7 @@ namespace ZenreVex.Config
     {
         static ConfigRooms _i;
 
-        public static ConfigRooms I { [MethodImpl(MethodImplOptions.NoInlining)] get => _i ?? (_i = new ConfigRooms().Load()); }
+        public static ConfigRooms I { get => _i ?? (_i = new ConfigRooms().Load()); }
 
         // The hero's nickname the user set for a room.
         [ProtoMember(1)]

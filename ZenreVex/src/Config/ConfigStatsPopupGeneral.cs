@@ -1,4 +1,3 @@
-using System.Runtime.CompilerServices;
 using Common;
 using ProtoBuf;
 
@@ -10,7 +9,7 @@ namespace ZenreVex.Config
     {
         static ConfigStatsPopupGeneral _i;
 
-        public static ConfigStatsPopupGeneral I { [MethodImpl(MethodImplOptions.NoInlining)] get => _i ?? (_i = new ConfigStatsPopupGeneral().Load()); }
+        public static ConfigStatsPopupGeneral I { get => _i ?? (_i = new ConfigStatsPopupGeneral().Load()); }
 
         // A cell's assigned popup opens on a click; hovering shows the stat's own popup.
         [ProtoMember(1)]

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using System.Runtime.CompilerServices;
 using ZenreVex.Model;
 
 namespace ZenreVex.DataView
@@ -11,7 +10,6 @@ namespace ZenreVex.DataView
 	/// </summary>
 	public class ColorRangesHelper
 	{
-		[MethodImpl(MethodImplOptions.NoInlining)]
 		public static string GetColor(List<ColorRange> colorRanges, double? statValue)
 		{
 			// A missing stat gives no color rather than matching a range.
@@ -23,7 +21,6 @@ namespace ZenreVex.DataView
 			return colorRanges.FirstOrDefault(x => x.Range.Contains(statValue.Value))?.Color;
 		}
 
-		[MethodImpl(MethodImplOptions.NoInlining)]
 		public ColorRangesHelper()
 		{
 		}

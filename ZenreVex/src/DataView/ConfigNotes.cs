@@ -1,4 +1,3 @@
-using System.Runtime.CompilerServices;
 using Common;
 using ProtoBuf;
 
@@ -10,7 +9,7 @@ namespace ZenreVex.DataView
     {
         static ConfigNotes _i;
 
-        public static ConfigNotes I { [MethodImpl(MethodImplOptions.NoInlining)] get => _i ?? (_i = new ConfigNotes().Load()); }
+        public static ConfigNotes I { get => _i ?? (_i = new ConfigNotes().Load()); }
 
         [ProtoMember(1, IsRequired = true)]
         public double NotesFontSize = 12;

@@ -1,4 +1,3 @@
-using System.Runtime.CompilerServices;
 using Common;
 using ProtoBuf;
 using ZenreVex.DataView.Reports;
@@ -13,7 +12,7 @@ namespace ZenreVex.DataView
     {
         static ConfigSessions _i;
 
-        public static ConfigSessions I { [MethodImpl(MethodImplOptions.NoInlining)] get => _i ?? (_i = new ConfigSessions().Load()); }
+        public static ConfigSessions I { get => _i ?? (_i = new ConfigSessions().Load()); }
 
         [ProtoMember(1)]
         public NicknameRoom? LastSelectedPlayer;

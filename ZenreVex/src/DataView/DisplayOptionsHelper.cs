@@ -1,6 +1,5 @@
 using System;
 using System.Linq;
-using System.Runtime.CompilerServices;
 using ZenreVex.Common;
 using ZenreVex.Config;
 using ZenreVex.DataModel;
@@ -16,7 +15,6 @@ namespace ZenreVex.DataView
 		/// Only options without display filters can be decided at hand start; filtered ones wait
 		/// for dynamic data.
 		/// </summary>
-		[MethodImpl(MethodImplOptions.NoInlining)]
 		public static bool HitsOnHandStart(Hand hand, PlayerInHand player, PlayerInHand hero, DisplayOptions displayOptions, int playerHandsCount, bool playerIsFish, GameTypeStatData gameTypeStatData, int contextFilterId)
 		{
 			if (displayOptions.FiltersToHit.Count == 0 && HitsInitialOptions(hand, player, hero, displayOptions, playerHandsCount, playerIsFish, gameTypeStatData, contextFilterId) && displayOptions.CanHitOnHandStart())
@@ -32,7 +30,6 @@ namespace ZenreVex.DataView
 		/// Checks the table, position, stack and sample conditions known when a hand begins; any
 		/// failing condition hides the panel.
 		/// </summary>
-		[MethodImpl(MethodImplOptions.NoInlining)]
 		public static bool HitsInitialOptions(Hand hand, PlayerInHand player, PlayerInHand hero, DisplayOptions displayOptions, int playerHandsCount, bool playerIsFish, GameTypeStatData gameTypeStatData, int contextFilterId)
 		{
 			// A hero position mask covering every position is treated as "any", so an absent or
@@ -146,7 +143,6 @@ namespace ZenreVex.DataView
 		/// Predicts whether the options will hit in the next hand, using estimated positions,
 		/// stacks and player count.
 		/// </summary>
-		[MethodImpl(MethodImplOptions.NoInlining)]
 		public static bool HitsInitialOptionsBasedOnPreviousHand(Hand hand, PlayerInHand player, PlayerInHand hero, DisplayOptions displayOptions, int handsCount, bool playerIsFish, GameTypeStatData gameTypeStatData, int contextFilterId)
 		{
 			// Filtered or ignored options cannot be predicted from the previous hand.
@@ -225,7 +221,6 @@ namespace ZenreVex.DataView
 		/// Checks conditions that change during a hand, such as filters hit, actions taken and the
 		/// current street.
 		/// </summary>
-		[MethodImpl(MethodImplOptions.NoInlining)]
 		public static bool HitsDynamicOptions(DisplayOptions options, PlayerDynamicDisplayData data)
 		{
 			// No options means nothing restricts display.
@@ -330,7 +325,6 @@ namespace ZenreVex.DataView
 		/// Checks the sample size of the selected stat filter against the configured opportunities
 		/// range.
 		/// </summary>
-		[MethodImpl(MethodImplOptions.NoInlining)]
 		public static bool HitsOpportunities(this DisplayOptions displayOptions, GameTypeStatData gameTypeStatData, int contextFilterId)
 		{
 			// With no filter chosen on either side there is nothing to measure.

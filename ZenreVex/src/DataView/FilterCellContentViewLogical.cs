@@ -6,7 +6,6 @@ using ZenreVex.Model;
 using System;
 using System.Globalization;
 using System.Linq;
-using System.Runtime.CompilerServices;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Documents;
@@ -73,7 +72,6 @@ namespace ZenreVex.DataView
 			_markerRowSpan = markerRowSpan;
 		}
 
-		[MethodImpl(MethodImplOptions.NoInlining)]
 		public void Update(StatCellContent statCellContent, StatisticsViewData data, StatisticsViewContext context)
 		{
 			_statCellContent = statCellContent;
@@ -156,7 +154,6 @@ namespace ZenreVex.DataView
 			}
 		}
 
-		[MethodImpl(MethodImplOptions.NoInlining)]
 		public override FrameworkElement UpdateRootView(FrameworkElement rootView)
 		{
 			// Callers must pass the TextBlock created by GetRootView; any other element type
@@ -214,7 +211,6 @@ namespace ZenreVex.DataView
 			return textBlock;
 		}
 
-		[MethodImpl(MethodImplOptions.NoInlining)]
 		public override FrameworkElement GetRootView()
 		{
 			TextBlock textBlock = new TextBlock();
@@ -226,7 +222,6 @@ namespace ZenreVex.DataView
 			return SetProperties(textBlock);
 		}
 
-		[MethodImpl(MethodImplOptions.NoInlining)]
 		public void AssignPopup(FrameworkElement element)
 		{
 			// When the assigned popup opens on click, hover gets the default popup instead, and
@@ -266,7 +261,6 @@ namespace ZenreVex.DataView
 			StatsTableCellPopupHelper.AssignPopupOnClick(element, _statCellContent.AssignedPopupId, _data, _context.Clone(x => x.IsAssignedPopup = true));
 		}
 
-		[MethodImpl(MethodImplOptions.NoInlining)]
 		public void OnColorDependancyFilterDataChanged()
 		{
 			string color = ColorRangesHelper.GetColor(_statCellContent.ColorRanges, _data.GameTypeStatData?.GetStatData(_statCellContent.ColorRangesDependancyId)?.StatValueDouble());
@@ -291,7 +285,6 @@ namespace ZenreVex.DataView
 			RequiresUpdate = true;
 		}
 
-		[MethodImpl(MethodImplOptions.NoInlining)]
 		public void OnFilterDataChanged()
 		{
 			// Existing stat data is reused; otherwise a copy of the view data is given this cell's
@@ -300,7 +293,6 @@ namespace ZenreVex.DataView
 			RequiresUpdate = true;
 		}
 
-		[MethodImpl(MethodImplOptions.NoInlining)]
 		public override string ToString()
 		{
 			string text;

@@ -1,5 +1,4 @@
 using System.Linq;
-using System.Runtime.CompilerServices;
 using Common;
 
 namespace ZenreVex.DataView
@@ -15,7 +14,6 @@ namespace ZenreVex.DataView
 
         // The collapsed layout, then each street view in it is replaced by one that tells every
         // action on its own, folds included.
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public void PopuplateExpandedView()
         {
             PopuplateCollapsedView();

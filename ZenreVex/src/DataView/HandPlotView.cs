@@ -6,7 +6,6 @@ using Common;
 namespace ZenreVex.DataView
 {
     using System.Collections.Generic;
-    using System.Runtime.CompilerServices;
     using System.Windows;
     using System.Windows.Controls;
 
@@ -60,7 +59,6 @@ namespace ZenreVex.DataView
             ButtonsFont = new FontOptions("#80FFFFFF", 14, false, false);
         }
 
-		[MethodImpl(MethodImplOptions.NoInlining)]
         private void PopulateView()
         {
             // The grid must be emptied first. Otherwise the populate methods would add rows and
@@ -78,7 +76,6 @@ namespace ZenreVex.DataView
             }
         }
 
-		[MethodImpl(MethodImplOptions.NoInlining)]
         public void PopuplateCollapsedView()
         {
             // The header goes in row 0. Each later section adds its own row and is placed at
@@ -118,7 +115,6 @@ namespace ZenreVex.DataView
             buttonsGrid.AddChild(new HandPlotTextButton(handPlotInfo), 2, 0).WithMargin(8, 0, 0, 0);
         }
 
-	    [MethodImpl(MethodImplOptions.NoInlining)]
         public void SwitchToCollapsedView()
         {
             // Same reset as PopulateView. The layout is kept in the options, so the rebuild after
@@ -130,7 +126,6 @@ namespace ZenreVex.DataView
             this.PopuplateCollapsedView();
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public void SwitchToExpandedView()
         {
             this.RowDefinitions.Clear();
@@ -140,13 +135,11 @@ namespace ZenreVex.DataView
             this.PopuplateExpandedView();
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public static FrameworkElement CreateCardsView(string cards)
         {
             return HandPlotView.CreateCardsView(cards.ReadCards());
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public static FrameworkElement CreateCardsView(List<Card> cards)
         {
             // Cards sit in one row, 22 wide, with a left gap of 5 except the first. Three cards
@@ -163,7 +156,6 @@ namespace ZenreVex.DataView
                         .WithMargin(cards.First() == x ? 0 : 5, 0, 0, 0)).ToArray());
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public void OnPlayerHighlighted(string nickname)
         {
             // A new highlight rebuilds the whole view so every section picks up the new player.

@@ -1,6 +1,5 @@
 using System;
 using System.Globalization;
-using System.Runtime.CompilerServices;
 using System.Windows.Data;
 
 namespace ZenreVex.DataView
@@ -12,7 +11,6 @@ namespace ZenreVex.DataView
     /// </summary>
     public class HandPlotViewModelToViewConverter : IMultiValueConverter
     {
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public object Convert(object[] values, Type targetType, object parameter, CultureInfo culture)
         {
             return
@@ -20,7 +18,6 @@ namespace ZenreVex.DataView
                     (HandPlotOptions) values[1]);
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public object[] ConvertBack(object value, Type[] targetTypes, object parameter, CultureInfo culture)
         {
             // One-way only. A view cannot be turned back into its source values.

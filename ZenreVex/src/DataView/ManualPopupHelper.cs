@@ -1,5 +1,4 @@
 using System.Linq;
-using System.Runtime.CompilerServices;
 using System.Windows;
 using System.Windows.Controls;
 using Common;
@@ -10,7 +9,6 @@ namespace ZenreVex.DataView
 {
 	public static class ManualPopupHelper
 	{
-		[MethodImpl(MethodImplOptions.NoInlining)]
 		public static Window OpenMainPopup(StatisticsViewData data, StatisticsViewContext context, PopupProfile popupProfile, 
 			int firstSelectedTabIndex = 0)
 		{
@@ -46,7 +44,6 @@ namespace ZenreVex.DataView
 			return popup;
 		}
 
-		[MethodImpl(MethodImplOptions.NoInlining)]
 		public static FrameworkElement InitializePopup(this FrameworkElement parentView, FrameworkElementLogical parentViewLogical,
 			FrameworkElementLogical popupViewLogical, int firstSelectedTabIndex = 0)
 		{
@@ -96,7 +93,6 @@ namespace ZenreVex.DataView
 			return popupView;
 		}
 
-		[MethodImpl(MethodImplOptions.NoInlining)]
 		private static void BuildVisualTreeOnSelectionChanged(TabItem tabItem)
 		{
 			if (tabItem == null)

@@ -1,6 +1,5 @@
 using System;
 using System.Linq;
-using System.Runtime.CompilerServices;
 using System.Windows;
 using System.Windows.Controls;
 using Common;
@@ -18,12 +17,10 @@ namespace ZenreVex.DataView
 	public static class ManualTreeHelper
 	{
 		public static readonly DependencyProperty LogicalViewProperty = DependencyProperty.RegisterAttached("LogicalView", typeof(FrameworkElementLogical), typeof(ManualTreeHelper), new PropertyMetadata(null));
-		[MethodImpl(MethodImplOptions.NoInlining)]
 		public static FrameworkElementLogical GetLogicalView(DependencyObject obj)
 		{
 			return (FrameworkElementLogical)obj.GetValue(LogicalViewProperty);
 		}
-		[MethodImpl(MethodImplOptions.NoInlining)]
 		public static void SetLogicalView(this DependencyObject obj, FrameworkElementLogical value)
 		{
 			obj.SetValue(LogicalViewProperty, value);
@@ -32,7 +29,6 @@ namespace ZenreVex.DataView
 		/// <summary>
 		/// Построение UI-отображения для логической модели.
 		/// </summary>
-		[MethodImpl(MethodImplOptions.NoInlining)]
 		public static FrameworkElement BuildVisualTree(this FrameworkElement parentView, FrameworkElementLogical logicalElement, Func<bool> cancellactionCondition = null)
 		{
 			// Returns null when the element was already built, so repeated calls do not add a
@@ -95,7 +91,6 @@ namespace ZenreVex.DataView
 		/// <summary>
 		/// Возвращает rootView добавленнного корневого элемента
 		/// </summary>
-		[MethodImpl(MethodImplOptions.NoInlining)]
 		public static FrameworkElement AddRootViewToParent(this FrameworkElementLogical logicalElement, FrameworkElement parentView, FrameworkElementLogical parentViewLogical)
 		{
 			// Unlike BuildVisualTree, this creates and attaches only the root; its content is not
@@ -108,7 +103,6 @@ namespace ZenreVex.DataView
 			return rootView;
 		}
 
-		[MethodImpl(MethodImplOptions.NoInlining)]
 		public static void BuildNotInitializedChildren(this FrameworkElement parentView, FrameworkElementLogical parentViewLogical, Func<bool> cancellactionCondition = null)
 		{
 			foreach (var child in parentViewLogical.Children.Where(x => !x.IsInitialized))
@@ -123,7 +117,6 @@ namespace ZenreVex.DataView
 		/// <summary>
 		/// Обновляет существующее UI-отображение для логической модели
 		/// </summary>
-		[MethodImpl(MethodImplOptions.NoInlining)]
 		public static bool UpdateVisualTree(FrameworkElementLogical logicalElement, Func<bool> cancellactionCondition = null)
 		{
 			bool isUpdated = false;

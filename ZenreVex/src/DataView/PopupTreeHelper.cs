@@ -2,7 +2,6 @@ using System;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
-using System.Runtime.CompilerServices;
 using Common;
 
 namespace ZenreVex.DataView
@@ -33,79 +32,66 @@ namespace ZenreVex.DataView
         /// </summary>
         public const int BaseClosingPopupsDelaysMs = 300;
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public static Point GetMouseLocationWhenOpened(DependencyObject obj)
         {
             return (Point) obj.GetValue(MouseLocationWhenOpenedProperty);
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public static void SetMouseLocationWhenOpened(DependencyObject obj, Point value)
         {
             obj.SetValue(MouseLocationWhenOpenedProperty, value);
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public static object GetParentDrawnElement(DependencyObject obj)
         {
             return obj.GetValue(ParentDrawnElementProperty);
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public static void SetParentDrawnElement(DependencyObject obj, object value)
         {
             obj.SetValue(ParentDrawnElementProperty, value);
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public static Func<Window> GetCreatePopupFunc(DependencyObject obj)
         {
             return (Func<Window>) obj.GetValue(CreatePopupFuncProperty);
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public static void SetCreatePopupFunc(DependencyObject obj, Func<Window> value)
         {
             obj.SetValue(CreatePopupFuncProperty, value);
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public static Guid GetGuid(DependencyObject obj)
         {
             return (Guid)obj.GetValue(GuidProperty);
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public static void SetGuid(DependencyObject obj, Guid value)
         {
             obj.SetValue(GuidProperty, value);
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public static DependencyObject GetParentElement(DependencyObject obj)
         {
             return (DependencyObject)obj.GetValue(ParentElementProperty);
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public static void SetParentElement(DependencyObject obj, DependencyObject value)
         {
             obj.SetValue(ParentElementProperty, value);
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public static Window GetChildPopupWindow(DependencyObject obj)
         {
             return (Window)obj.GetValue(ChildPopupWindowProperty);
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public static void SetChildPopupWindow(DependencyObject obj, Window value)
         {
             obj.SetValue(ChildPopupWindowProperty, value);
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public static void OnMouseHovered(object sender, RoutedEventArgs e)
         {
             try
@@ -159,7 +145,6 @@ namespace ZenreVex.DataView
             }
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public static void OnMouseLeavePopup(object sender, RoutedEventArgs e)
         {
             UIElement element = Common.HitTestHelper.GetElementUnderMouse();
@@ -200,7 +185,6 @@ namespace ZenreVex.DataView
             ClosePopupsTree(guid);
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public static async void OnMousLeaveRootElement(object sender, MouseEventArgs e)
         {
             UIElement element = Common.HitTestHelper.GetElementUnderMouse();
@@ -299,7 +283,6 @@ namespace ZenreVex.DataView
                 GetDelayMs(childPopup, BaseClosingPopupsDelaysMs));
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public static bool IsMouseOverPopupTree(Guid popupTreeGuid)
         {
             UIElement element = Common.HitTestHelper.GetElementUnderMouse();
@@ -319,7 +302,6 @@ namespace ZenreVex.DataView
         /// chain with a single predicate. A popup opened from inside another popup inherits that
         /// popup's guid. A popup opened from a plain window starts a new tree.
         /// </summary>
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public static void SetGuid(DependencyObject rootElement, Window popupWindow)
         {
             //set parent window's guid to the window
@@ -342,7 +324,6 @@ namespace ZenreVex.DataView
             SetGuid(popupWindow, guid);
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public static void ClosePopupsTree(Guid guid)
         {
             if (guid != Guid.Empty)
@@ -353,14 +334,12 @@ namespace ZenreVex.DataView
             }
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public static void CloseAllChildPopupsOfParentWindow(DependencyObject el)
         {
             Window parentWnd = el.FindParentWindow();
             CloseAllChildPopups(parentWnd);
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public static void CloseAllChildPopups(DependencyObject obj)
         {
             // Covers the case where CloseAllChildPopupsOfParentWindow finds no window above the
@@ -381,13 +360,11 @@ namespace ZenreVex.DataView
             }
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public static int GetDelayMs(Window wnd, int baseDelayMs = BaseClosingPopupsDelaysMs)
         {
             return baseDelayMs;
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public static int GetDelayMs(double popupX, double popupY, double popupWidth, double popupHeight,
             Point initialMousePosition, Point currentMousePosition, int baseDelayMs)
         {

@@ -40,13 +40,11 @@ namespace ZenreVex.DataView
 
         public ReportFilter ReportFilter
         {
-            [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
             get
             {
                 return _reportFilter;
             }
 
-            [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
             set
             {
                 _reportFilter = value;
@@ -54,7 +52,6 @@ namespace ZenreVex.DataView
         }
 
         [SuppressMessage("StyleCop.CSharp.NamingRules", "SA1300:ElementMustBeginWithUpperCaseLetter", Justification = "Reviewed. Suppression is OK here.")]
-        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public bool ProcessReportHandData(ReportHandData data)
         {
             if (!_hasSingleSessionFilter)

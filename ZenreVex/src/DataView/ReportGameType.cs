@@ -28,7 +28,6 @@ namespace ZenreVex.DataView
         [SuppressMessage("StyleCop.CSharp.ReadabilityRules", "SA1123:DoNotPlaceRegionsWithinElements", Justification = "Reviewed. Suppression is OK here.")]
         #region Static Members
 
-        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public static ReportGameType FromReportHandData(ReportHandData data)
         {
             bool isTourney = data.IsTourney;
@@ -52,7 +51,6 @@ namespace ZenreVex.DataView
         #endregion
         #region Public Methods and Operators
 
-        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public override string ToString()
         {
             // Example: no-limit, BBAmount 50, heads-up gives "NL 50" plus the currency

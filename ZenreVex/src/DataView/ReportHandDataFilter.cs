@@ -121,7 +121,6 @@ namespace ZenreVex.DataView
         [SuppressMessage("StyleCop.CSharp.ReadabilityRules", "SA1123:DoNotPlaceRegionsWithinElements", Justification = "Reviewed. Suppression is OK here.")]
         #region Public Methods and Operators
 
-        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public bool Hits(ReportHandData data)
         {
             // Every boolean flag only narrows: a false flag accepts all hands, so the no-limit
@@ -206,7 +205,6 @@ namespace ZenreVex.DataView
         /// Hour window with both ends inclusive; 0 to 0 means no limit, so hour zero alone cannot
         /// be picked.
         /// </summary>
-        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public bool HitsDatePlayedHour(DateTime datePlayed)
         {
             if (DatePlayedHourLeft == 0 && DatePlayedHourRight == 0)
@@ -234,7 +232,6 @@ namespace ZenreVex.DataView
         /// True when every setting matches a freshly built filter, letting callers skip filtering;
         /// ranges are compared by overlap with the defaults, not by equality.
         /// </summary>
-        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public bool HitsAllHands()
         {
             var valid = new ReportHandDataFilter();
@@ -268,7 +265,6 @@ namespace ZenreVex.DataView
         /// <summary>
         /// Compares every serialized field; a null argument throws instead of returning false.
         /// </summary>
-        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public bool Equals(ReportHandDataFilter other)
         {
             if (Room == other.Room &&
@@ -311,7 +307,6 @@ namespace ZenreVex.DataView
         /// player; distances beyond half the starting player count never match, e.g. at most 3
         /// seats away with 6 or 7 players.
         /// </summary>
-        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         private bool ContainsFishShifted(
             Positions playerPosition,
             Positions fishPositions,

@@ -45,7 +45,6 @@ namespace ZenreVex.DataView
         /// Treats ranges overlapping their widest values and table sizes 2 to 10 as unset, so only
         /// narrowed ranges, a bounty requirement or a room make it filter.
         /// </summary>
-        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public bool HitsAllHands()
         {
             if (!BuyIn.Overlaps(Range.ZeroToInf) ||
@@ -61,7 +60,6 @@ namespace ZenreVex.DataView
             return true;
         }
 
-        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public bool Hits(TournamentInfo info)
         {
             // An unknown buy-in or starting stack passes only when its range is unset, so
@@ -85,7 +83,6 @@ namespace ZenreVex.DataView
             return false;
         }
 
-        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public bool Equals(TournamentInfoFilter other)
         {
             if (BuyIn.Equals(other.BuyIn) &&

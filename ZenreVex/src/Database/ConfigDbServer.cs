@@ -1,6 +1,5 @@
 using System;
 using System.IO;
-using System.Runtime.CompilerServices;
 using Common;
 using ProtoBuf;
 
@@ -15,7 +14,7 @@ namespace ZenreVex.Database
     {
         static ConfigDbServer _i;
 
-        public static ConfigDbServer I { [MethodImpl(MethodImplOptions.NoInlining)] get => _i ?? (_i = new ConfigDbServer().Load()); }
+        public static ConfigDbServer I { get => _i ?? (_i = new ConfigDbServer().Load()); }
 
         [ProtoMember(1)]
         public string DataDirectory = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "pgsql", "data");

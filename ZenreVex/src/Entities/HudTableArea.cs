@@ -1,5 +1,4 @@
 using System.Windows;
-using System.Runtime.CompilerServices;
 
 namespace ZenreVex.Entities;
 
@@ -34,7 +33,6 @@ public class HudTableArea
     /// </summary>
     public double ScaledGapX
     {
-        [MethodImpl(MethodImplOptions.NoInlining)]
         get
         {
             // The gap grows with the scale. A 10 gap at ScaleX 1.5 becomes 15.
@@ -47,7 +45,6 @@ public class HudTableArea
     /// </summary>
     public double ScaledGapY
     {
-        [MethodImpl(MethodImplOptions.NoInlining)]
         get
         {
             return this.PrescaledGapY * this.ScaleY;
@@ -59,7 +56,6 @@ public class HudTableArea
     /// </summary>
     public Size PrescaledClientAreaSize
     {
-        [MethodImpl(MethodImplOptions.NoInlining)]
         get
         {
             return new Size(this.PrescaledClientArea.Width, this.PrescaledClientArea.Height);
@@ -71,7 +67,6 @@ public class HudTableArea
     /// </summary>
     public Size PrescaledtAreaSize
     {
-        [MethodImpl(MethodImplOptions.NoInlining)]
         get
         {
             return new Size(this.PrescaledArea.Width, this.PrescaledArea.Height);
@@ -84,7 +79,6 @@ public class HudTableArea
     /// <returns>The client area size.</returns>
     public Size ScaledClientArea
     {
-        [MethodImpl(MethodImplOptions.NoInlining)]
         get
         {
             // The scaled gap is removed from both sides of the scaled area. With width 200 and a
@@ -100,7 +94,6 @@ public class HudTableArea
     /// <returns>The prescaled client area size.</returns>
     public Rect PrescaledClientArea
     {
-        [MethodImpl(MethodImplOptions.NoInlining)]
         get
         {
             // The prescaled area is inset by the unscaled gap on every side. A gap larger than
@@ -119,7 +112,6 @@ public class HudTableArea
     /// <returns>The adjusted area rectangle of the HUD table.</returns>
     public Rect Area
     {
-        [MethodImpl(MethodImplOptions.NoInlining)]
         get
         {
             // The area is scaled around its centre. Width 100 at ScaleX 1.2 becomes 120, and Left
@@ -136,7 +128,6 @@ public class HudTableArea
     /// Returns a string that represents the current object.
     /// </summary>
     /// <returns>A string that represents the current object.</returns>
-    [MethodImpl(MethodImplOptions.NoInlining)]
     public override string ToString()
     {
         return $" PrescaledArea = {this.PrescaledArea};ScaledArea={this.Area};";

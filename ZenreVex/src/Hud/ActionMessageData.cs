@@ -1,5 +1,4 @@
 using ZenreVex.Poker;
-using System.Runtime.CompilerServices;
 
 namespace ZenreVex.Hud;
 
@@ -22,13 +21,11 @@ public class ActionMessageData : IDynamicMessageData
     /// </summary>
     public DynamicMessageTypes Type
     {
-        [MethodImpl(MethodImplOptions.NoInlining)]
         get
         {
             // Type is stored as given. Nothing here checks that it matches an action message.
             return _type;
         }
-        [MethodImpl(MethodImplOptions.NoInlining)]
         set
         {
             _type = value;
@@ -40,12 +37,10 @@ public class ActionMessageData : IDynamicMessageData
     /// </summary>
     public long GameNumber
     {
-        [MethodImpl(MethodImplOptions.NoInlining)]
         get
         {
             return _gameNumber;
         }
-        [MethodImpl(MethodImplOptions.NoInlining)]
         set
         {
             _gameNumber = value;
@@ -57,14 +52,12 @@ public class ActionMessageData : IDynamicMessageData
     /// </summary>
     public nint TableHwnd
     {
-        [MethodImpl(MethodImplOptions.NoInlining)]
         get
         {
             // The window handle is used only as a key and in ToString output. This class never
             // dereferences it.
             return _tableHwnd;
         }
-        [MethodImpl(MethodImplOptions.NoInlining)]
         set
         {
             _tableHwnd = value;
@@ -89,12 +82,10 @@ public class ActionMessageData : IDynamicMessageData
     /// </summary>
     public string OriginalMessage
     {
-        [MethodImpl(MethodImplOptions.NoInlining)]
         get
         {
             return _originalMessage;
         }
-        [MethodImpl(MethodImplOptions.NoInlining)]
         set
         {
             _originalMessage = value;
@@ -105,7 +96,6 @@ public class ActionMessageData : IDynamicMessageData
     /// Returns a string representation of the ActionMessageData object.
     /// </summary>
     /// <returns>A string representation of the ActionMessageData object.</returns>
-    [MethodImpl(MethodImplOptions.NoInlining)]
     public override string ToString()
     {
         // The format is game number and handle separated by semicolons, then nickname, action and

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using System.Runtime.CompilerServices;
 using System.Windows;
 using Common;
 using ProtoBuf;
@@ -12,7 +11,7 @@ namespace ZenreVex.Hud
     {
         static ConfigHudDeltas _i;
 
-        public static ConfigHudDeltas I { [MethodImpl(MethodImplOptions.NoInlining)] get => _i ?? (_i = new ConfigHudDeltas().Load()); }
+        public static ConfigHudDeltas I { get => _i ?? (_i = new ConfigHudDeltas().Load()); }
 
         private readonly object _lock = new object();
 

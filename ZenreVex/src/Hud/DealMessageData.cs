@@ -1,7 +1,6 @@
 using Common;
 using ZenreVex.Poker;
 using System.Collections.Generic;
-using System.Runtime.CompilerServices;
 
 namespace ZenreVex.Hud;
 
@@ -24,13 +23,11 @@ public class DealMessageData : IDynamicMessageData
     /// </summary>
     public DynamicMessageTypes Type
     {
-        [MethodImpl(MethodImplOptions.NoInlining)]
         get
         {
             // Type is returned as stored. Nothing here ties it to a deal message.
             return _type;
         }
-        [MethodImpl(MethodImplOptions.NoInlining)]
         set
         {
             _type = value;
@@ -42,12 +39,10 @@ public class DealMessageData : IDynamicMessageData
     /// </summary>
     public long GameNumber
     {
-        [MethodImpl(MethodImplOptions.NoInlining)]
         get
         {
             return _gameNumber;
         }
-        [MethodImpl(MethodImplOptions.NoInlining)]
         set
         {
             _gameNumber = value;
@@ -59,12 +54,10 @@ public class DealMessageData : IDynamicMessageData
     /// </summary>
     public nint TableHwnd
     {
-        [MethodImpl(MethodImplOptions.NoInlining)]
         get
         {
             return _tableHwnd;
         }
-        [MethodImpl(MethodImplOptions.NoInlining)]
         set
         {
             _tableHwnd = value;
@@ -85,12 +78,10 @@ public class DealMessageData : IDynamicMessageData
     /// </summary>
     public string OriginalMessage
     {
-        [MethodImpl(MethodImplOptions.NoInlining)]
         get
         {
             return _originalMessage;
         }
-        [MethodImpl(MethodImplOptions.NoInlining)]
         set
         {
             _originalMessage = value;
@@ -101,7 +92,6 @@ public class DealMessageData : IDynamicMessageData
     /// Returns a string representation of the DealMessageData object.
     /// </summary>
     /// <returns>A string representation of the DealMessageData object.</returns>
-    [MethodImpl(MethodImplOptions.NoInlining)]
     public override string ToString()
     {
         // When NewBoardCards is null the text after the colon is empty, so ToString stays safe to

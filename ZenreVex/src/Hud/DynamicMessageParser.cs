@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
 using System.Linq;
-using System.Runtime.CompilerServices;
 using ClientServerCommon;
 using Common;
 using ZenreVex.Poker;
@@ -40,7 +39,6 @@ namespace ZenreVex.Hud
         /// <param name="msg"></param>
         /// <param name="sideSoftware">Room's side software</param>
         /// <returns>Data class: <see cref="StartHandMessageData" />, <see cref="ActionMessageData" /> or <see cref="DealMessageData" /></returns>
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public static IDynamicMessageData Parse(string msg, SideSoftware sideSoftware)
         {
             // Field 0 is the message type. Every later index assumes the sender's fixed field
@@ -191,7 +189,6 @@ namespace ZenreVex.Hud
 
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public static DynamicMessageTypes GetMessageType(string stroke)
         {
             switch (stroke)
@@ -216,7 +213,6 @@ namespace ZenreVex.Hud
 
 //------------------------------------------------------------------------------------------
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         private static PlayerMessageData getSeat(string seatString, SideSoftware sideSoftware)
         {
             // Seat record layout: seat index, nickname, stack, position, alive flag.
@@ -268,7 +264,6 @@ namespace ZenreVex.Hud
             return player;
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         private static ActionTypes getActionType(string action)
         {
             switch (action)
@@ -290,7 +285,6 @@ namespace ZenreVex.Hud
             }
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         private static Positions getPosition(string position)
         {
             // Positions is treated as a bit flag: index 3 gives 1 << 3 = 8.
@@ -314,7 +308,6 @@ namespace ZenreVex.Hud
         public List<PlayerMessageData> Players;
 
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public override string ToString()
         {
             return "StartHand, " + GameNumber + ", " + TableHwnd + ", " + BBAmount + "/" + SBAmount +

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.Runtime.CompilerServices;
 
 namespace ZenreVex.Hud
 {
@@ -18,7 +17,6 @@ namespace ZenreVex.Hud
         /// <summary>
         /// Считает номер для посл-ти сообщений
         /// </summary>
-        [MethodImpl( MethodImplOptions.NoInlining )]
         public static int GetIndexOnTable(IntPtr tableHwnd)
         {
             // The first message on a table gets 1, and each later one increments by 1. Counters

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using System.Runtime.CompilerServices;
 using ZenreVex.Poker;
 
 //------------------------------------------------------------------------------------------
@@ -51,7 +50,6 @@ namespace ZenreVex.Hud
 
 
         //------------------------------------------------------------------------------------------
-        [MethodImpl( MethodImplOptions.NoInlining )]
         public DynamicMessagesSequence( IDynamicMessageData msg, List<IDynamicMessageData> earlyActions, SideSoftware sideSoftware, int indexOverall = 0, int indexOnTable = 0 )
         {
             // Keeps the head message first, which Type, FirstMessage and StartHandMessage depend
@@ -71,7 +69,6 @@ namespace ZenreVex.Hud
             IndexOverall = indexOverall;
         }
 
-        [MethodImpl( MethodImplOptions.NoInlining )]
         public override string ToString()
         {
             return Messages.FirstOrDefault() + (Messages.Count > 1 ? " + " + Messages.Count : null) + "; #" + IndexOverall + " (#" + IndexOnTable + ")";

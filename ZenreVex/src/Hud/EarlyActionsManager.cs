@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using System.Runtime.CompilerServices;
 using Common;
 
 namespace ZenreVex.Hud
@@ -17,7 +16,6 @@ namespace ZenreVex.Hud
         /// <summary>
         ///     если действие получено первым, запоминает его в <see cref="earlyActionsByGameNumber" /> и возвращает action==null
         /// </summary>
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public static bool OnMessageReceived(IDynamicMessageData data,
             out List<IDynamicMessageData> earlyActions)
         {

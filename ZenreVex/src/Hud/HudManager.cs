@@ -58,7 +58,6 @@ namespace ZenreVex.Hud
             EventAggregator.GetEvent<HandAutoImported>().Subscribe(HandleHandAutoImported);
         }
 
-        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public void OnDynamicMessagesReceived(DynamicMessagesSequence msg)
         {
             LogSessions.Hud.EnterMethod($"HM.OnDynMsgRec #{msg?.IndexOverall}");
@@ -101,7 +100,6 @@ namespace ZenreVex.Hud
             LogSessions.Hud.LeaveMethod($"HM.OnDynMsgRec #{msg?.IndexOverall}");
         }
 
-        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public void OnPartyPokerDynamicHandReceived(ZenreVex.ParseAndProcess.Hand hand, int msgIndex)
         {
             LogSessions.Hud.EnterMethod($"OnPPDynHandRec #{msgIndex}");
@@ -137,7 +135,6 @@ namespace ZenreVex.Hud
             }
         }
 
-        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public void OnLiveHandReceived(ZenreVex.ParseAndProcess.Hand hand)
         {
             if (hand == null) throw new ArgumentNullException(nameof(hand));
@@ -170,7 +167,6 @@ namespace ZenreVex.Hud
         }
 
 
-        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public void HandleHandAutoImported(ZenreVex.ParseAndProcess.Hand hand)
         {
             // Imported hands are routed only while auto-import is running, so a manual import
@@ -248,7 +244,6 @@ namespace ZenreVex.Hud
         /// Returns the single overlay manager for a window, creating it on first use. The lock is
         /// re-entrant, so callers that already hold it can call this safely.
         /// </summary>
-        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         private TableHudManager GetOrCreateTableMan(IntPtr hwnd, Rooms room)
         {
             TableHudManager tableHudManager;
@@ -262,7 +257,6 @@ namespace ZenreVex.Hud
             return tableHudManager;
         }
 
-        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public void OnTableClosed(IntPtr tableHwnd)
         {
             LogSessions.Hud.EnterMethod("HudManager.OnTableClosed");

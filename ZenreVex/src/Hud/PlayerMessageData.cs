@@ -1,5 +1,4 @@
 using ZenreVex.Poker;
-using System.Runtime.CompilerServices;
 
 namespace ZenreVex.Hud;
 
@@ -33,7 +32,6 @@ public class PlayerMessageData
     /// Returns a string representation of the PlayerMessageData object.
     /// </summary>
     /// <returns>A string representation of the PlayerMessageData object.</returns>
-    [MethodImpl(MethodImplOptions.NoInlining)]
     public override string ToString()
     {
         // The sitting-out suffix is added only when IsSittingOut is true. Otherwise the fifth

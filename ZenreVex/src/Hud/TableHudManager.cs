@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Diagnostics;
 using System.Linq;
-using System.Runtime.CompilerServices;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Threading;
@@ -65,9 +64,7 @@ namespace ZenreVex.Hud
 
     public ZenreVex.Poker.Rooms Room
     {
-      [MethodImpl(MethodImplOptions.NoInlining)]
       get { return _room; }
-      [MethodImpl(MethodImplOptions.NoInlining)]
       set { _room = value; }
     }
 
@@ -76,9 +73,7 @@ namespace ZenreVex.Hud
 
     public IntPtr TableHwnd
     {
-      [MethodImpl(MethodImplOptions.NoInlining)]
       get { return _tableHwnd; }
-      [MethodImpl(MethodImplOptions.NoInlining)]
       set { _tableHwnd = value; }
     }
 
@@ -87,9 +82,7 @@ namespace ZenreVex.Hud
 
     public HudData CurrentHudData
     {
-      [MethodImpl(MethodImplOptions.NoInlining)]
       get { return _currentHudData; }
-      [MethodImpl(MethodImplOptions.NoInlining)]
       private set { _currentHudData = value; }
     }
 
@@ -97,7 +90,6 @@ namespace ZenreVex.Hud
 
 
     private long? _lastHudUpdatedByNonPlayerGameNumber = null;
-    [MethodImpl(MethodImplOptions.NoInlining)]
     public void HandleDynamicMsg(DynamicMessagesSequence msg)
     {
       if (_disposed)
@@ -135,7 +127,6 @@ namespace ZenreVex.Hud
 
 
 
-    [MethodImpl(MethodImplOptions.NoInlining)]
     public void HandleDynamicHand(Hand hand)
     {
       try
@@ -252,7 +243,6 @@ namespace ZenreVex.Hud
 
 
 
-    [MethodImpl(MethodImplOptions.NoInlining)]
     public void OnHandAutoImported(Hand hand)
     {
       Log.EnterMethod("TableHudManager.OnHandAutoImported");
@@ -312,7 +302,6 @@ namespace ZenreVex.Hud
 
 
 
-    [MethodImpl(MethodImplOptions.NoInlining)]
     public void HandleNewShowdownInfo(ShowdownHudInfo info)
     {
       if (info == null)
@@ -340,7 +329,6 @@ namespace ZenreVex.Hud
     /// Adds or removes one nickname from the table-stats list, with no duplicates. The current data
     /// receives a copy, so later changes to the list do not alter data the view already holds.
     /// </summary>
-    [MethodImpl(MethodImplOptions.NoInlining)]
     public void HandleTableStatsModeSwitch(string nickname, bool isTableStatsModeActivated)
     {
       lock (_lockObject)
@@ -367,7 +355,6 @@ namespace ZenreVex.Hud
     /// it exists. Callers depend on this wait, so they never update an overlay that has not been
     /// built yet.
     /// </summary>
-    [MethodImpl(MethodImplOptions.NoInlining)]
     public void CreateHud(HudData hudData)
     {
       //наполняем и выводим худ
@@ -527,7 +514,6 @@ namespace ZenreVex.Hud
     #endregion
 
 
-    [MethodImpl(MethodImplOptions.NoInlining)]
     public void UpdateHudForNewHand(HudData hudData)
     {
       Log.IncCounter("UpdateHudForNewHand calls");
@@ -569,7 +555,6 @@ namespace ZenreVex.Hud
 
 
 
-    [MethodImpl(MethodImplOptions.NoInlining)]
     public void UpdateHudForHand(HudData hudData)
     {
       Log.IncCounter("UpdateHudForHand calls");
@@ -596,7 +581,6 @@ namespace ZenreVex.Hud
 
 
 
-    [MethodImpl(MethodImplOptions.NoInlining)]
     private bool RequiresToUpdateHud(HudData hudData)
     {
       // In hero-action-only mode, refreshes are driven solely by HandleDynamicHand, so no extra
@@ -621,7 +605,6 @@ namespace ZenreVex.Hud
     /// object. The managers are configured for the Room at that time, so a later change of Room
     /// does not affect managers already created.
     /// </summary>
-    [MethodImpl(MethodImplOptions.NoInlining)]
     public HandFromMessageManager GetHandFromMessageProvider(SideSoftware sideSoftware)
     {
       // Messages from different sources can arrive at the same time. The lock ensures only one
@@ -641,7 +624,6 @@ namespace ZenreVex.Hud
 
 
 
-    [MethodImpl(MethodImplOptions.NoInlining)]
     private Rect? GetWindowAreaForTableHwnd(HudData hudData)
     {
       Rect? area = WinApiHelper.GetClientArea(hudData.TableHwnd);
@@ -674,7 +656,6 @@ namespace ZenreVex.Hud
 
 
 
-    [MethodImpl(MethodImplOptions.NoInlining)]
     public Rect? GetTableClientArea()
     {
       Rect? area = WinApiHelper.GetClientArea(TableHwnd);
@@ -708,7 +689,6 @@ namespace ZenreVex.Hud
 
 
 
-    [MethodImpl(MethodImplOptions.NoInlining)]
     public Rect? GetTablePrescaleClientArea()
     {
       Rect? area = GetTableClientArea();
@@ -721,7 +701,6 @@ namespace ZenreVex.Hud
 
 
 
-    [MethodImpl(MethodImplOptions.NoInlining)]
     public void OnProfileSwitched(GameTypeOption gameType, int profileId)
     {
       gameType.HudProfileId = profileId;
@@ -734,7 +713,6 @@ namespace ZenreVex.Hud
 
 
 
-    [MethodImpl(MethodImplOptions.NoInlining)]
     public void OnGameTypeSwitched(GameTypeOption gameType, int profileId)
     {
       // The game type is put at the front of the recent list only if it is not already in the
@@ -751,7 +729,6 @@ namespace ZenreVex.Hud
 
 
     //Обновление худа после изменения настроек
-    [MethodImpl(MethodImplOptions.NoInlining)]
     private void UpdateHudProfiles(GameTypeOption gameType, int profileId)
     {
       HudData hudData = null;
@@ -782,7 +759,6 @@ namespace ZenreVex.Hud
 
 
 
-    [MethodImpl(MethodImplOptions.NoInlining)]
     public void Dispose()
     {
       lock (_lockObject)

@@ -2,7 +2,6 @@ using ZenreVex.Common;
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using System.Runtime.CompilerServices;
 using Common;
 
 namespace ZenreVex.Poker
@@ -103,7 +102,6 @@ namespace ZenreVex.Poker
             { PostflopActionRows.BRR.ToString(), PostflopActionRows.BRR }
         };
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public static PreflopActionRows ToPreflopActionRow(string actionStamp)
         {
             // Null, empty or whitespace-only input yields None instead of throwing. Every other
@@ -135,7 +133,6 @@ namespace ZenreVex.Poker
             throw new InvalidOperationException($"Can't convert actionStamp '{actionStamp}' to PreflopActionRow");
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public static PostflopActionRows ToPostflopActionRow(string actionStamp)
         {
             if (string.IsNullOrWhiteSpace(actionStamp))
@@ -157,7 +154,6 @@ namespace ZenreVex.Poker
             throw new InvalidOperationException($"Can't convert actionStamp '{actionStamp}' to PostflopActionRow");
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public static IEnumerable<ActionTypes> ActionStampToActionTypes(string actionStamp)
         {
             // Yields one action per recognised letter and skips any other character silently. A
@@ -194,7 +190,6 @@ namespace ZenreVex.Poker
         /// <summary>
         /// Turns a code into space-separated words, e.g. "XRC" becomes "Check Raise Call".
         /// </summary>
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public static string ActionStampToFullActionsString(string actionStamp)
         {
             string actionText = null;
@@ -239,7 +234,6 @@ namespace ZenreVex.Poker
         /// Compares names as text, so "RRC" starts with "R" and with "RR" but not with "RC". Every
         /// row starts with itself.
         /// </summary>
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public static bool StartsWith(this PreflopActionRows row, PreflopActionRows subRow)
         {
             // The default string comparison is culture-sensitive. For these plain letter names it
@@ -247,7 +241,6 @@ namespace ZenreVex.Poker
             return row.ToString().StartsWith(subRow.ToString());
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public static bool StartsWith(this PostflopActionRows row, PostflopActionRows subRow)
         {
             return row.ToString().StartsWith(subRow.ToString());

@@ -1,5 +1,4 @@
 using System;
-using System.Runtime.CompilerServices;
 using ZenreVex.Common;
 using ZenreVex.ParseAndProcess;
 using ProtoBuf;
@@ -112,7 +111,6 @@ namespace ZenreVex.Poker
         /// Tests whether a recorded hand passes this filter; every flag that is set narrows the
         /// match.
         /// </summary>
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public bool Hits(Hand hand)
         {
             if (IsLimit && !hand.IsLimit)

@@ -1,4 +1,3 @@
-using System.Runtime.CompilerServices;
 using ZenreVex.ParseAndProcess;
 
 namespace ZenreVex.Poker
@@ -8,14 +7,12 @@ namespace ZenreVex.Poker
     /// </summary>
     public static class PokerHandsExtensions
     {
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public static bool LessThen(this PokerHands hand, PokerHands handToCompare)
         {
             // Strictly weaker rank; equal ranks give false.
             return hand < handToCompare;
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public static bool MoreOrEqualThen(this PokerHands hand, PokerHands handToCompare)
         {
             return hand >= handToCompare;

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using System.Linq;
-using System.Runtime.CompilerServices;
 using Common;
 using ZenreVex.ParseAndProcess;
 
@@ -91,7 +90,6 @@ namespace ZenreVex.Poker
                 
             };
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public static double GetPrizePercentage(Rooms room, TournamentInfo info, int place)
         {
             // Heads-up tables are winner-take-all whatever the room, so this check comes before

@@ -1,5 +1,4 @@
 using System.IO;
-using System.Runtime.CompilerServices;
 using CalsaLia.PokerMasterCore.Services;
 using Common;
 using ProtoBuf;
@@ -14,7 +13,7 @@ namespace ZenreVex.PokerMaster
     {
         static ConfigPokerMaster _i;
 
-        public static ConfigPokerMaster I { [MethodImpl(MethodImplOptions.NoInlining)] get => _i ?? (_i = new ConfigPokerMaster().Load()); }
+        public static ConfigPokerMaster I { get => _i ?? (_i = new ConfigPokerMaster().Load()); }
 
         /// <summary>
         /// Set once the licence server reports a PokerMaster subscription for this user.

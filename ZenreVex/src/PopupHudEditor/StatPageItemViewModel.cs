@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using System.Runtime.CompilerServices;
 using System.Windows;
 using System.Windows.Input;
 using Common;
@@ -19,7 +18,6 @@ namespace ZenreVex.PopupHudEditor
 
         public event Action<StatPageItemViewModel> Unselected;
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public override void SetModel(StatPageItem model)
         {
             // Bounds are rounded on load and again on save in SetCloneToModel.
@@ -38,7 +36,6 @@ namespace ZenreVex.PopupHudEditor
             IsDisplayOptionsHidden = model.IsDisplayOptionsHidden;
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public override StatPageItem GetModel(StatPageItem model)
         {
             SetCloneToModel(model);
@@ -48,7 +45,6 @@ namespace ZenreVex.PopupHudEditor
             return model;
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         private StatPageItem SetCloneToModel(StatPageItem clone)
         {
             // Default display options are stored as null, so a model that round-trips through
@@ -176,7 +172,6 @@ namespace ZenreVex.PopupHudEditor
             }
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public void Select()
         {
             IsSelected = true;
@@ -231,7 +226,6 @@ namespace ZenreVex.PopupHudEditor
 
         private UndoTransaction undoDragTransaction;
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public virtual void OnDragStarted(double actualWidth, double actualHeight)
         {
             DragObserver = new StatPageItemDragObserver(this);
@@ -254,7 +248,6 @@ namespace ZenreVex.PopupHudEditor
             UndoRedoManager.StartTransaction(undoDragTransaction);
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public virtual void OnDragCompleted()
         {
             // The observer is created in OnDragStarted, so this method must only follow
@@ -271,7 +264,6 @@ namespace ZenreVex.PopupHudEditor
             UndoRedoManager.EndTransaction(undoDragTransaction);
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public void OnDragDelta(double shiftX, double shiftY, HorizontalAlignment thumbHorizontalAlignment, VerticalAlignment thumbVerticalAlightment)
         {
             // Each thumb maps the pointer shift to (dX, dY, dWidth, dHeight). A left or top thumb
@@ -341,13 +333,11 @@ namespace ZenreVex.PopupHudEditor
             }
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public virtual bool CanShift(DeltaSize delta)
         {
             return true;
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public virtual void Shift(DeltaSize delta)
         {
             var curWidth = Bounds.Width;
@@ -402,7 +392,6 @@ namespace ZenreVex.PopupHudEditor
                 delta = new DeltaSize(delta.X, delta.Y, Bounds.Width - curWidth, Bounds.Height - curheight);
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public void SetBounds(Rect bounds)
         {
             var boundsBuf = Bounds.GetModel(bounds);
@@ -413,13 +402,11 @@ namespace ZenreVex.PopupHudEditor
             Bounds.SetModel(bounds);
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public IEnumerable<object> GetChildren()
         {
             yield return Content;
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public Thickness GetGapBetweenContent()
         {
             if (Content is PopupViewModel)
@@ -429,7 +416,6 @@ namespace ZenreVex.PopupHudEditor
             return new Thickness(2);
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public Rect GetBoundsRelativeToRoot()
         {
             var rect = Bounds.GetModel();
@@ -462,7 +448,6 @@ namespace ZenreVex.PopupHudEditor
             return rect;
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public Rect GetVisibleBoundsRelativeToRoot()
         {
             var boundsRelativeToRoot = GetBoundsRelativeToRoot();
@@ -475,7 +460,6 @@ namespace ZenreVex.PopupHudEditor
             return new Rect(boundsRelativeToRoot.X, boundsRelativeToRoot.Y, visibleBounds.Width, visibleBounds.Height);
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public Rect GetVisibleBounds()
         {
             var parentItem = ViewModelTreeHelper.FindParent<StatPageItemViewModel>(this);
@@ -498,13 +482,11 @@ namespace ZenreVex.PopupHudEditor
             return default(Rect);
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public bool HasVisibleBounds()
         {
             return GetVisibleBounds() != new Rect();
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public ViewModelBase MassClone(MassCloneDialogResult dialogResult, object parent, MassCloneHelper massCloneHelper)
         {
             ViewModelBase createdContentViewModel;

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using System.Runtime.CompilerServices;
 using System.Windows;
 using ZenreVex.Common;
 using ZenreVex.Common.UndoRedo.Zenmenia;
@@ -57,7 +56,6 @@ namespace ZenreVex.PopupHudEditor
             isSetFromModel = false;
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public override TextCellContent GetModel(TextCellContent model)
         {
             if (model == null)

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.Runtime.CompilerServices;
 using Common;
 using ProtoBuf;
 using ZenreVex.Poker;
@@ -32,7 +31,7 @@ namespace ZenreVex.RangeResearch
     {
         static ConfigColorMarkers _i;
 
-        public static ConfigColorMarkers I { [MethodImpl(MethodImplOptions.NoInlining)] get => _i ?? (_i = new ConfigColorMarkers().Load()); }
+        public static ConfigColorMarkers I { get => _i ?? (_i = new ConfigColorMarkers().Load()); }
 
         // Until the user saves his own, four markers with fixed ids, so reports keep them.
         [ProtoMember(1, OverwriteList = true)]

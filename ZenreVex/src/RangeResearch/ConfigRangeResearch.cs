@@ -1,4 +1,3 @@
-using System.Runtime.CompilerServices;
 using Common;
 using ProtoBuf;
 
@@ -19,6 +18,6 @@ namespace ZenreVex.RangeResearch
         /// Loaded lazily on first access and cached; the check is not locked, so concurrent first
         /// access may load twice.
         /// </summary>
-        public static ConfigRangeResearch I { [MethodImpl(MethodImplOptions.NoInlining)] get => _i ?? (_i = new ConfigRangeResearch().Load()); }
+        public static ConfigRangeResearch I { get => _i ?? (_i = new ConfigRangeResearch().Load()); }
     }
 }

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Globalization;
-using System.Runtime.CompilerServices;
 using System.Windows;
 using Common;
 using Common.CompositeEvents;
@@ -22,7 +21,6 @@ namespace ZenreVex.Telemetry
         public static TelemetryClient Main;
         public static HashSet<string> TrackedOneTimeEvents;
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         static Telemetric()
         {
             TrackedOneTimeEvents = new HashSet<string>();
@@ -56,7 +54,6 @@ namespace ZenreVex.Telemetry
             });
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public static TelemetryClient SetContextProperty(string property, object value)
         {
             // Every value is stored as its string form; a null value is stored as null.
@@ -64,7 +61,6 @@ namespace ZenreVex.Telemetry
             return Main;
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public static TelemetryClient TrackEvent(string eventName, params object[] metrics)
         {
             // Metrics come as flat name/value pairs, for example ("Total hands", 120, "Errors
@@ -77,7 +73,6 @@ namespace ZenreVex.Telemetry
         /// Sends the event at most once per process; later calls with the same name are ignored
         /// even if the properties differ.
         /// </summary>
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public static void TrackEventOnce(string eventName, Dictionary<string, string> properties = null, Dictionary<string, double> metrics = null)
         {
             // The set is a plain HashSet with no locking, so calls are assumed to come from one
@@ -89,7 +84,6 @@ namespace ZenreVex.Telemetry
             Main.TrackEvent(eventName, properties, metrics);
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         private static Dictionary<string, double> GetMetricsDictionary(object[] metrics)
         {
             if (metrics == null || metrics.Length == 0)

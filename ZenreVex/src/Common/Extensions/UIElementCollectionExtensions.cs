@@ -1,5 +1,4 @@
 using System;
-using System.Runtime.CompilerServices;
 using System.Windows;
 using System.Windows.Controls;
 
@@ -11,7 +10,6 @@ namespace ZenreVex.Common.Extensions
         /// Returns the first child that is a FrameworkElement and satisfies the predicate, or null
         /// if none does; other UIElements are skipped.
         /// </summary>
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public static FrameworkElement FirstFrameworkElementOrDefault(this UIElementCollection coll, Func<FrameworkElement, bool> predicate)
         {
             foreach (var element in coll)

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
-using System.Runtime.CompilerServices;
 using System.Threading.Tasks;
 using Common;
 using Gurock.SmartInspect;
@@ -29,7 +28,6 @@ namespace ZenreVex.Common.Infrastructure
         /// </summary>
         private int _loadedItemIndex = -1;
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         protected LazyObservableCollection(List<TKey> keys, List<TValue> initialValues = null, SessionAdvanced log = null)
             : base(initialValues)
         {
@@ -47,12 +45,10 @@ namespace ZenreVex.Common.Infrastructure
 
         public int LoadedItemIndex
         {
-            [MethodImpl(MethodImplOptions.NoInlining)]
             get => _loadedItemIndex;
-            [MethodImpl(MethodImplOptions.NoInlining)] private set => _loadedItemIndex = value;
+            private set => _loadedItemIndex = value;
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public async Task<int> LoadNextAsync(int count)
         {
             var loaded = 0;
@@ -79,11 +75,9 @@ namespace ZenreVex.Common.Infrastructure
         /// <summary>
         ///     Loading key exists or number of prefetched items is greater than current item index
         /// </summary>
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public bool HasItemsToLoad() => (_prefetchedValues != null && _prefetchedValues.Count > LoadedItemIndex + 1) ||
                                         _loadableKeys.Count > LoadedItemIndex + 1;
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public virtual async Task<TValue> LoadNextAsync()
         {
             // Prefetched values are consumed before any key is loaded, and they share the same
@@ -134,7 +128,6 @@ namespace ZenreVex.Common.Infrastructure
             return default;
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         protected override void ClearItems()
         {
             base.ClearItems();
@@ -154,7 +147,6 @@ namespace ZenreVex.Common.Infrastructure
         private readonly ObservableCollection<TIn> _collection;
         public IConverter<TIn, TOut> Converter;
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         private void _collection_CollectionChanged(object sender, System.Collections.Specialized.NotifyCollectionChangedEventArgs e)
         {
             switch (e.Action)

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using System.Runtime.CompilerServices;
 using System.Windows;
 using Common;
 using ZenreVex.PopupHudEditor;
@@ -8,7 +7,6 @@ namespace ZenreVex.Common.SearchDialog
 {
     public class SearchDialogService<T> where T : class, ISearchableItem
     {
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public static T ShowSearchDialog(string watermark, IEnumerable<T> itemsToSearch,
             System.Action<Window> applyStyleToWnd = null)
         {

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using System.Runtime.CompilerServices;
 using Common;
 using ZenreVex.ParseAndProcess.Helpers;
 
@@ -17,7 +16,6 @@ public class AutoImportFilesSorter : IComparer<string>
     /// <param name="x">The first file to compare.</param>
     /// <param name="y">The second file to compare.</param>
     /// <returns>1 if only x is a tournament summary, -1 if only y is a tournament summary, otherwise the ordinal comparison of x and y.</returns>
-    [MethodImpl(MethodImplOptions.NoInlining)]
     public int Compare(string x, string y)
     {
         bool xTournamentSummary = TournamentSummaryParseHelper.IsTournamentSummary(FileHelper.GetJustFileName(x));

@@ -44,7 +44,6 @@ public class TournamentSummaryBuildHelper
     /// </summary>
     /// <param name="summaryData">The tournament summary data.</param>
     /// <param name="markPsdAsChangedByAutoImport">True to mark the player statistics data as changed by auto import, false otherwise.</param>
-    [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
     public void BuildTournamentSummaryOrCatch(TournamentSummaryParseData summaryData, bool markPsdAsChangedByAutoImport = false)
     {
         // Any exception from building, including a player row with a blank nickname, is logged as
@@ -64,7 +63,6 @@ public class TournamentSummaryBuildHelper
     /// </summary>
     /// <param name="summaryData">The <see cref="TournamentSummaryParseData"/> object containing the data for building the tournament summary.</param>
     /// <param name="markPsdAsChangedByAutoImport">Indicates whether to mark the tournament summaries as changed by auto import.</param>
-    [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
     public void BuildTournamentSummary(TournamentSummaryParseData summaryData, bool markPsdAsChangedByAutoImport = false)
     {
         // Without trial or subscription permission the summary is dropped silently: nothing is
@@ -132,7 +130,6 @@ public class TournamentSummaryBuildHelper
     /// </summary>
     /// <param name="summaryData">The tournament summary parse data.</param>
     /// <returns>True if the summary data has permission, otherwise false.</returns>
-    [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
     private bool HasPermission(TournamentSummaryParseData summaryData)
     {
         // The decryptor is fetched on every call, even when the cached trial or subscription info

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using System.Linq;
-using System.Runtime.CompilerServices;
 using ZenreVex.ParseAndProcess;
 
 namespace ZenreVex.Replayer.Helpers
@@ -11,7 +10,6 @@ namespace ZenreVex.Replayer.Helpers
     /// </summary>
     public class ReplayerHandListItemHelper
     {
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public static IEnumerable<ReplayerHandListItem> Convert(IEnumerable<Hand> hands, string heroname)
         {
             // Lazy: each hand converts only when the sequence is enumerated, and again on every
@@ -19,7 +17,6 @@ namespace ZenreVex.Replayer.Helpers
             return hands.Select(x => Convert(x, heroname));
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public static ReplayerHandListItem Convert(Hand hand, string heroname)
         {
             var item = new ReplayerHandListItem { Hand = hand, FinalPot = hand.FinalPotSize, HasShowdown = hand.HasShowDown };
